@@ -1,0 +1,11 @@
+using System.Web;
+
+namespace PMS.App_Code.CLS_PL
+{
+    public class PLCOMPANY
+    {
+        public PLCOMPANY()
+        {
+        }
+    }
+}

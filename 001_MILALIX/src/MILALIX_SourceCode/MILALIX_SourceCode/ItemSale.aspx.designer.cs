@@ -1,0 +1,32 @@
+namespace MILALIX
+{
+    public partial class ItemSale
+    {
+        protected global::System.Web.UI.WebControls.Button btnExcel;
+        protected global::System.Web.UI.WebControls.Button btnExcel2;
+        protected global::System.Web.UI.WebControls.Button btnExcel3;
+        protected global::System.Web.UI.WebControls.Button btnMonthlycondiment;
+        protected global::System.Web.UI.UpdatePanel updatepanel1;
+        protected global::System.Web.UI.WebControls.TextBox txtStartDt;
+        protected global::AjaxControlToolkit.CalendarExtender calFirstDueDate;
+        protected global::System.Web.UI.WebControls.TextBox txtEndDt;
+        protected global::AjaxControlToolkit.CalendarExtender CalendarExtender1;
+        protected global::System.Web.UI.WebControls.Label lblBranchAliasName;
+        protected global::System.Web.UI.WebControls.DropDownList cmbBranches;
+        protected global::System.Web.UI.WebControls.DropDownList cmbSelectby;
+        protected global::System.Web.UI.WebControls.TextBox txtID;
+        protected global::System.Web.UI.WebControls.TextBox txtName;
+        protected global::System.Web.UI.WebControls.Button btnApplySearch;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl idSearch;
+        protected global::System.Web.UI.WebControls.Label lblSearchResult;
+        protected global::System.Web.UI.WebControls.Panel Panel8;
+        protected global::System.Web.UI.WebControls.GridView grv;
+        protected global::System.Web.UI.WebControls.Button btnGetReports;
+        protected global::System.Web.UI.WebControls.Label lblGreeting;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl idGenReport;
+        protected global::System.Web.UI.WebControls.Label lblReportSearchResult;
+        protected global::System.Web.UI.WebControls.Label lblMsgTotalSelection;
+        protected global::System.Web.UI.WebControls.GridView gvProductsale;
+        protected global::System.Web.UI.UpdateProgress UpdateProgress;
+    }
+}

@@ -1,0 +1,25 @@
+namespace MILALIX
+{
+    public partial class CategoryCustomize
+    {
+        protected global::System.Web.UI.UpdatePanel updatepanel1;
+
+        protected global::System.Web.UI.WebControls.DropDownList cmbBranches;
+
+        protected global::System.Web.UI.WebControls.TextBox txtStartDt;
+
+        protected global::AjaxControlToolkit.CalendarExtender calFirstDueDate;
+
+        protected global::System.Web.UI.WebControls.TextBox txtEndDt;
+
+        protected global::AjaxControlToolkit.CalendarExtender CalendarExtender1;
+
+        protected global::System.Web.UI.WebControls.Button btnGetReports;
+
+        protected global::System.Web.UI.WebControls.Panel Panel8;
+
+        protected global::System.Web.UI.WebControls.GridView grdCategoryCustom;
+
+        protected global::System.Web.UI.WebControls.GridView GridView1;
+    }
+}

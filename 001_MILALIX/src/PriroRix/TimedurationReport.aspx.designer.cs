@@ -1,0 +1,25 @@
+namespace MILALIX
+{
+    public partial class TimedurationReport
+    {
+        protected global::System.Web.UI.UpdatePanel updatepanel1;
+
+        protected global::System.Web.UI.WebControls.TextBox txtStartDt;
+
+        protected global::AjaxControlToolkit.CalendarExtender calFirstDueDate;
+
+        protected global::System.Web.UI.WebControls.TextBox txtEndDt;
+
+        protected global::AjaxControlToolkit.CalendarExtender CalendarExtender1;
+
+        protected global::System.Web.UI.WebControls.Label lblBranchAliasName;
+
+        protected global::System.Web.UI.WebControls.DropDownList cmbBranches;
+
+        protected global::System.Web.UI.WebControls.Label lblGreeting;
+
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl idGenReport;
+
+        protected global::System.Web.UI.WebControls.Label lblMsgTotalSelection;
+    }
+}

@@ -1,0 +1,29 @@
+namespace MILALIX
+{
+    public partial class TimeInOutReport
+    {
+        protected global::System.Web.UI.WebControls.Button btnExcel;
+
+        protected global::System.Web.UI.UpdatePanel updatepanel1;
+
+        protected global::System.Web.UI.WebControls.TextBox txtStartDt;
+
+        protected global::AjaxControlToolkit.CalendarExtender calFirstDueDate;
+
+        protected global::System.Web.UI.WebControls.TextBox txtEndDt;
+
+        protected global::AjaxControlToolkit.CalendarExtender CalendarExtender1;
+
+        protected global::System.Web.UI.WebControls.Label lblBranchAliasName;
+
+        protected global::System.Web.UI.WebControls.DropDownList cmbBranches;
+
+        protected global::System.Web.UI.WebControls.Button btnGetReports;
+
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl idGenReport;
+
+        protected global::System.Web.UI.WebControls.Label lblMsgTotalSelection;
+
+        protected global::System.Web.UI.WebControls.GridView GridView1;
+    }
+}

@@ -1,0 +1,7 @@
+namespace MilaLix.Model
+{
+    public class CurrentPointModel
+    {
+        public double CurrentPoint { get; set; }
+    }
+}

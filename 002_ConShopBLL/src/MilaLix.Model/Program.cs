@@ -1,0 +1,9 @@
+namespace MilaLix.Model
+{
+    class Program
+    {
+        static void Main(string[] args)
+        {
+        }
+    }
+}
