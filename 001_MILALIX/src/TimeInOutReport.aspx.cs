@@ -12,7 +12,6 @@ using MySql.Data.MySqlClient;
 using CLS_BL;
 using CLS_PL;
 using CLS_DL;
-using CLS_COMMON;
 using Encoder = Microsoft.Security.Application.Encoder;
 
 namespace MILALIX

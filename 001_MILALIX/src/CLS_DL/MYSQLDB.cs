@@ -175,7 +175,7 @@ namespace CLS_DL
 
         #region NewConection
 
-        public DataTable NewGetData_DT(string mysqlQuery, MySqlParameter[] param)
+        public DataTable NewGetData_DT(string mysqlQuery, params MySqlParameter[] param)
         {
             CLS_BL.BL_ErrorLog objLog = new CLS_BL.BL_ErrorLog();
             DataTable dataSet = new DataTable();

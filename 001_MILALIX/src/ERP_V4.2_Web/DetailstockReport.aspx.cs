@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using System.Data;
 using CLS_PL;
 using CLS_BL;
-using CLS_SL;
 using CLS_DL;
 using MySql.Data.MySqlClient;
 using System.Configuration;

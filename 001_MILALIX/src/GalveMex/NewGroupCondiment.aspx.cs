@@ -9,7 +9,6 @@ using CLS_DL;
 using System.Configuration;
 using MySql.Data.MySqlClient;
 using Newtonsoft.Json;
-using CommonLib.Models;
 using System.Text;
 using System.Net.Mail;
 using Microsoft.Security.Application;

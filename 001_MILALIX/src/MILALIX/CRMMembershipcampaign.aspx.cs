@@ -1,11 +1,9 @@
 using CLS_BL;
 using CLS_DL;
 using CLS_PL;
-using FusionChartsHelper;
 using MySql.Data.MySqlClient;
 using Newtonsoft.Json;
 using RestSharp;
-using Shared;
 using System;
 using System.Configuration;
 using System.Data;

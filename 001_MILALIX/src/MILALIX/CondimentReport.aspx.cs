@@ -1,6 +1,5 @@
 using CLS_DL;
 using MySql.Data.MySqlClient;
-using MILALIX.GenericControls;
 using System;
 using System.Configuration;
 using System.Data;

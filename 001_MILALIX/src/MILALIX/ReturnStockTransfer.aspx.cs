@@ -16,7 +16,6 @@ using MySql.Data.MySqlClient;
 using System.ComponentModel;
 using System.Drawing.Text;
 using System.Drawing.Imaging;
-using Microsoft.Reporting.WebForms;
 using System.Web.Services;
 using System.Configuration;
 using System.Web.UI.WebControls.WebParts;
@@ -26,7 +25,6 @@ using Newtonsoft.Json;
 using System.ComponentModel.DataAnnotations;
 using System.Web.Services.Description;
 using System.Web.UI.DataVisualization.Charting;
-using WebSupergoo.ABCpdf10.Operations.TextExtraction;
 using System.Web.DynamicData;
 using System.Web.Security;
 

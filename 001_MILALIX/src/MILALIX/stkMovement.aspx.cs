@@ -13,10 +13,8 @@ using System.Data;
 using System.Configuration;
 using MySql.Data;
 using MySql.Data.MySqlClient;
-using PaymentReports.Common;
 using System.IO;
 using System.Globalization;
-using SaasAdmin;
 using AjaxControlToolkit;
 
 namespace MILALIX

@@ -7,8 +7,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using MILALIX.Bll.DB;
-using MILALIX.Dal.Entities;
 using CLS_BL;
 using CLS_PL;
 using CLS_DL;
@@ -16,12 +14,10 @@ using System.Data.SqlClient;
 using System.Data.Sql;
 using MILALIX;
 using System.Net.Sockets;
-using SalesReport;
 using System.Web.Services;
 using System.Web.UI.DataVisualization.Charting;
 using MySql.Data.MySqlClient;
 using Microsoft.Security.Application;
-using static MILALIX.LowStockPage;
 using log4net.Repository.Hierarchy;
 
 namespace MILALIX

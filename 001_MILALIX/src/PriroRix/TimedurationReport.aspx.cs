@@ -22,9 +22,6 @@ using RestSharp;
 using Newtonsoft.Json;
 using Google.Authenticator;
 using System.Web.Services;
-using CLS_BL.KITCHENCALLDISPLAY;
-using static CLS_BL.KITCHENCALLDISPLAY.CLS_CONST;
-using CLS_PL.KITCHENCALLDISPLAY;
 
 #endregion
 

@@ -3,10 +3,8 @@ namespace MILALIX
     #region Directives
     using AjaxControlToolkit;
     using CLS_BL;
-    using CLS_BL.CLS_SecurityBL;
     using CLS_DL;
     using CLS_PL;
-    using CLS_PL.CLS_SecurityPL;
     using Microsoft.Security.Application;
     using MySql.Data.MySqlClient;
     using System;

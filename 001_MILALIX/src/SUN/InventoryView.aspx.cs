@@ -11,7 +11,6 @@ using System.Data;
 using CLS_DL;
 using CLS_PL;
 using CLS_BL;
-using CLS_UTIL;
 using System.Text;
 using System.Security.Cryptography;
 using Google.Authenticator;

@@ -7,7 +7,6 @@ using System.Configuration;
 using System.Data;
 using System.Web.Script.Services;
 using System.Web.Services;
-using Ajax.Utility;
 using MySql.Data.MySqlClient;
 using CLS_BL;
 using CLS_PL;

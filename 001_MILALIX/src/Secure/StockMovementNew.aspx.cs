@@ -20,7 +20,6 @@ using System.Net.Mail;
 using System.Security.Cryptography;
 using System.Net.Security;
 using System.Web.Script.Serialization;
-using MILALIX.Common;
 using Encoder = Microsoft.Security.Application.Encoder;
 
 namespace MILALIX

@@ -3,7 +3,6 @@
 using CLS_BL;
 using CLS_DL;
 using log4net;
-using Model;
 using MySql.Data.MySqlClient;
 using System;
 using System.Data;

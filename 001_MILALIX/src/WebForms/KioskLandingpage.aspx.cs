@@ -14,7 +14,6 @@ using System.Text;
 using CLS_DL;
 using CLS_PL;
 using CLS_BL;
-using CLS_BL2;
 using Newtonsoft.Json;
 
 namespace MILALIX

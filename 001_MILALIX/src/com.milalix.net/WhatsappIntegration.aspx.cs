@@ -15,8 +15,8 @@ namespace MILALIX
         CLS_BL.BL_SELECT ObjSel = new CLS_BL.BL_SELECT();
         CLS_BL.BLCompany ObjBL = new CLS_BL.BLCompany();
         CLS_PL.PLCOMMON ObjPL = new CLS_PL.PLCOMMON();
-        CLS_BL.BL_USER ObjUserBL = new MILALIX.CLS_BL.BL_USER();
-        CLS_PL.PLCUSTOMER ObjCustPL = new MILALIX.CLS_PL.PLCUSTOMER();
+        CLS_BL.BL_USER ObjUserBL = new CLS_BL.BL_USER();
+        CLS_PL.PLCUSTOMER ObjCustPL = new CLS_PL.PLCUSTOMER();
         private int K = 0, L = 0, S = 0;
         String ConStr = ConfigurationManager.ConnectionStrings["ConMysql"].ConnectionString;
         String ConStr_Rds = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
@@ -24,7 +24,7 @@ namespace MILALIX
         String Curr_DateOnly = DateTime.Now.ToString("yyyy-MM-dd");
         DateTime MonthstartDt;
         DataSet ds = new DataSet();
-        CLS_DL.MYSQLDB ObjMain = new MILALIX.CLS_DL.MYSQLDB();
+        CLS_DL.MYSQLDB ObjMain = new CLS_DL.MYSQLDB();
         DataTable DT = new DataTable();
         DataTable Dt2 = new DataTable();
         DataTable DtLicense = new DataTable();

@@ -1,4 +1,3 @@
-using ZENRARIO_DL;
 using System;
 using System.Collections.Generic;
 using System.Data;

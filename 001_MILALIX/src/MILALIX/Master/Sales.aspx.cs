@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.DataVisualization.Charting;
 using System.Data;
-using MilaLix.Classes;
 using CLS_BL;
 using CLS_PL;
 using System.Data.SqlClient;

@@ -12,7 +12,6 @@ using CLS_PL;
 using System.Configuration;
 using System.Text;
 using System.Web.UI.DataVisualization.Charting;
-using MILALIX.ASPX.ComboFetch;
 
 namespace MILALIX
 {

@@ -8,7 +8,6 @@ using Microsoft.Security.Application;
 using CLS_PL;
 using CLS_BL;
 using System.Data;
-using MenuLibrary;
 using MySql.Data.MySqlClient;
 using CLS_DL;
 using System.Drawing;

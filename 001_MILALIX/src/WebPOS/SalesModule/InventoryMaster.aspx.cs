@@ -1,6 +1,6 @@
 using AjaxControlToolkit;
 using MySql.Data.MySqlClient;
-using MILALIX.Model;
+using MilaLix.Model;
 using System;
 using System.Linq;
 using System.Security.Principal;

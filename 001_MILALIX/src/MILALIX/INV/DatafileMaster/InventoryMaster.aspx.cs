@@ -18,7 +18,6 @@ using log4net;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using MILALIX.App_Code.CLS_PL;
-using MILALIX.App_Code.CLS_BL;
 using CsvHelper;
 using System.Text;
 using System.ComponentModel.DataAnnotations;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Web;
 using System.Web.UI;
 using MILALIX;
-using MILALIX.CLS_BL;
 
 namespace MILALIX
 {

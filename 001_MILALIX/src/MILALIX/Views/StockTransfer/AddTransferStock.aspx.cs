@@ -9,11 +9,9 @@ using System.Data;
 using System.Configuration;
 using MySql.Data.MySqlClient;
 using CLS_BL;
-using InstringApi;
 using System.Web.Script.Serialization;
 using Newtonsoft.Json;
 using CLS_DL;
-using MilaLix.SUNRDS;
 using MilaLix.Model;
 
 namespace MILALIX

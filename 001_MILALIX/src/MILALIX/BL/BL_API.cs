@@ -1,0 +1,6 @@
+namespace CLS_BL
+{
+    public class BL_API
+    {
+    }
+}
