@@ -7,6 +7,11 @@ namespace MILALIX
     {
         private static readonly ILog Logger = LogManager.GetLogger("MILALIX");
 
+        static Log()
+        {
+            log4net.Config.XmlConfigurator.Configure();
+        }
+
         public static void Error(object message)
         {
             Logger.Error(message);

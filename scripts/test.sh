@@ -1,0 +1,10 @@
+#!/usr/bin/env bash
+# Builds the site, starts it (scripts/start.sh), runs the tests in tests/ against it, and stops it after.
+set -uo pipefail
+top=$(cd "$(dirname "$0")/.." && pwd)
+dotnet build "$top/001_MILALIX/src/MILALIX.csproj" -nologo -v q || exit 1
+bash "$top/scripts/start.sh" || { bash "$top/scripts/stop.sh"; exit 1; }
+dotnet test "$top/tests/MILALIX.Tests.csproj" -nologo --logger "console;verbosity=normal"
+rc=$?
+bash "$top/scripts/stop.sh"
+exit $rc

@@ -1,0 +1,130 @@
+using System.Net;
+using System.Text;
+using System.Text.Json;
+using System.Text.RegularExpressions;
+using MySqlConnector;
+using Xunit;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace MILALIX.Tests;
+
+// The running site (scripts/start.sh) over HTTP, with its cookie, as a browser would use it.
+public class Site : IDisposable
+{
+    public static readonly string BaseUrl = Environment.GetEnvironmentVariable("MILALIX_URL") ?? "http://127.0.0.1:8080/";
+    readonly HttpClient http;
+    public string Html { get; private set; } = "";
+    public string Url { get; private set; } = "";
+
+    public Site()
+    {
+        http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = true })
+        { BaseAddress = new Uri(BaseUrl), Timeout = TimeSpan.FromMinutes(3) };
+    }
+
+    public string Get(string page)
+    {
+        return Keep(http.GetAsync(page).Result);
+    }
+
+    // Posts the page's form back: its hidden and input fields as the page gave them, then the changes.
+    public string PostBack(string page, IDictionary<string, string> fields, string button = null, string eventTarget = "")
+    {
+        var form = FormFields(Html);
+        form["__EVENTTARGET"] = eventTarget;
+        form["__EVENTARGUMENT"] = "";
+        foreach (var f in fields)
+            form[Name(f.Key)] = f.Value;
+        if (button != null)
+            form[Name(button)] = "x";
+        return Keep(http.PostAsync(page, new FormUrlEncodedContent(form)).Result);
+    }
+
+    // Calls a page's [WebMethod] the way its JavaScript does; returns the "d" of the answer.
+    public JsonElement WebMethod(string page, string method, object args)
+    {
+        var content = new StringContent(JsonSerializer.Serialize(args), Encoding.UTF8, "application/json");
+        var response = http.PostAsync(page + "/" + method, content).Result;
+        string body = response.Content.ReadAsStringAsync().Result;
+        Assert.True(response.IsSuccessStatusCode, body);
+        return JsonDocument.Parse(body).RootElement.GetProperty("d");
+    }
+
+    public void SignIn(string user, string password)
+    {
+        Db.Execute("UPDATE portaldb.usermaster SET Active=0 WHERE UserName=@u", ("@u", user));
+        Get("Login.aspx");
+        PostBack("Login.aspx", new Dictionary<string, string> { ["txtUserName"] = user, ["txtPassword"] = password }, "btnSingnin");
+    }
+
+    // The full name of a control in the current page's form, from the end of its name.
+    public string Name(string id)
+    {
+        var m = Regex.Match(Html, "name=\"([^\"]*\\$" + Regex.Escape(id) + "|" + Regex.Escape(id) + ")\"");
+        return m.Success ? m.Groups[1].Value : id;
+    }
+
+    static Dictionary<string, string> FormFields(string html)
+    {
+        var form = new Dictionary<string, string>();
+        foreach (Match m in Regex.Matches(html, "<input[^>]*>", RegexOptions.IgnoreCase))
+        {
+            string tag = m.Value;
+            string name = Attr(tag, "name");
+            string type = (Attr(tag, "type") ?? "text").ToLowerInvariant();
+            if (name == null || type is "submit" or "button" or "image" or "file") continue;
+            if (type is "checkbox" or "radio" && !tag.Contains("checked")) continue;
+            form[name] = WebUtility.HtmlDecode(Attr(tag, "value") ?? (type == "checkbox" ? "on" : ""));
+        }
+        foreach (Match m in Regex.Matches(html, "<select[^>]*name=\"([^\"]+)\"[^>]*>(.*?)</select>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
+        {
+            var selected = Regex.Match(m.Groups[2].Value, "<option[^>]*selected[^>]*value=\"([^\"]*)\"|<option[^>]*value=\"([^\"]*)\"[^>]*selected");
+            var first = Regex.Match(m.Groups[2].Value, "<option[^>]*value=\"([^\"]*)\"");
+            var v = selected.Success ? selected : first;
+            if (v.Success) form[m.Groups[1].Value] = WebUtility.HtmlDecode(v.Groups[1].Success && v.Groups[1].Value != "" || !v.Groups[2].Success ? v.Groups[1].Value : v.Groups[2].Value);
+        }
+        foreach (Match m in Regex.Matches(html, "<textarea[^>]*name=\"([^\"]+)\"[^>]*>(.*?)</textarea>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
+            form[m.Groups[1].Value] = WebUtility.HtmlDecode(m.Groups[2].Value);
+        return form;
+    }
+
+    static string Attr(string tag, string name)
+    {
+        var m = Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"", RegexOptions.IgnoreCase);
+        return m.Success ? m.Groups[1].Value : null;
+    }
+
+    string Keep(HttpResponseMessage response)
+    {
+        Html = response.Content.ReadAsStringAsync().Result;
+        Url = response.RequestMessage.RequestUri.ToString();
+        return Html;
+    }
+
+    public void Dispose() => http.Dispose();
+}
+
+// MariaDB of the running site, to set up a try and to check what a job wrote.
+public static class Db
+{
+    public static readonly string ConnectionString = "Server=127.0.0.1;Port=3306;User ID=milalix;Password=milalix;SslMode=None;AllowUserVariables=True";
+
+    public static int Execute(string sql, params (string, object)[] args)
+    {
+        using var con = new MySqlConnection(ConnectionString);
+        con.Open();
+        using var cmd = new MySqlCommand(sql, con);
+        foreach (var (n, v) in args) cmd.Parameters.AddWithValue(n, v);
+        return cmd.ExecuteNonQuery();
+    }
+
+    public static object Scalar(string sql, params (string, object)[] args)
+    {
+        using var con = new MySqlConnection(ConnectionString);
+        con.Open();
+        using var cmd = new MySqlCommand(sql, con);
+        foreach (var (n, v) in args) cmd.Parameters.AddWithValue(n, v);
+        return cmd.ExecuteScalar();
+    }
+}
