@@ -128,3 +128,17 @@ public static class Db
         return cmd.ExecuteScalar();
     }
 }
+
+// Turns on one module of the seeded plan for one test, and off again after it.
+public sealed class Module : IDisposable
+{
+    readonly string flag;
+
+    public Module(string flag)
+    {
+        this.flag = flag;
+        Db.Execute("UPDATE portaldb.portaltypechild SET " + flag + "='Y'");
+    }
+
+    public void Dispose() => Db.Execute("UPDATE portaldb.portaltypechild SET " + flag + "='N'");
+}

@@ -581,8 +581,8 @@ namespace MILALIX
 
 
                         L_SummarySales_light = DtLicense.Rows[0]["SUMMARYREPORT_LIGHT"].ToString();
-                        L_ItemSales_light = DtLicense.Rows[0]["TAXANALYSIS_LIGHT"].ToString();
-                        L_TaxAnalysis_light = DtLicense.Rows[0]["PRODUCTSALE_LIGHT"].ToString();
+                        L_ItemSales_light = DtLicense.Rows[0]["PRODUCTSALE_LIGHT"].ToString();
+                        L_TaxAnalysis_light = DtLicense.Rows[0]["TAXANALYSIS_LIGHT"].ToString();
 
 
 
@@ -625,7 +625,7 @@ namespace MILALIX
                         Session["L_SpecialDiscount"] = L_SpecialDiscount;
                         Session["L_PriceCaptionSetting"] = L_PriceCaptionSetting;
                         Session["L_IorderlaSetting"] = L_IorderlaSetting;
-                        Session["L_LayoutSetting"] = L_IorderlaSetting;
+                        Session["L_LayoutSetting"] = L_LayoutSetting;
                         Session["L_UpsellingSetting"] = L_UpsellingSetting;
                         Session["L_ConsumerBehaviourAnalysis"] = L_ConsumerBehaviourAnalysis;
                         Session["L_ReorderReport"] = L_ReorderReport;
