@@ -181,6 +181,8 @@ namespace MILALIX
             }
             else if (Convert.ToBoolean(Session["IsMultiBranch"]) && Session["PortalTypeId"].ToString() == "")
             {
+                if (!IsPostBack)
+                {
                  System.Threading.Thread.Sleep(2000);
                 LoadBranchName4SuperAdmin();
                 ChkDashBoard = ObjMain.ExecuteScalar("select * from " + Session["Branch_HQ"].ToString() + ".dashboardcount;");
@@ -196,6 +198,7 @@ namespace MILALIX
                     LoadBranchTotalValues();
                     LoadBranchTotalForChart();
                     BindChart();
+                }
                 }
             }
             else if ((Session["PortalTypeId"].ToString() != "" || !Convert.ToBoolean(Session["IsSuperAdmin"])) && !Convert.ToBoolean(Session["IsMultiBranch"])) //if it is a single user
