@@ -18,7 +18,7 @@ if [ ! -d "$run/mysql/mysql" ]; then
   mariadb-install-db --no-defaults --user=root --datadir="$run/mysql" --lower-case-table-names=1 --auth-root-authentication-method=normal > "$run/mysql-install.log" 2>&1
 fi
 if ! [ -f "$run/mysqld.pid" ] || ! kill -0 "$(cat "$run/mysqld.pid")" 2>/dev/null; then
-  mysqld --no-defaults --user=root --datadir="$run/mysql" --socket="$run/mysqld.sock" --port=3306 \
+  setsid mysqld --no-defaults --user=root --datadir="$run/mysql" --socket="$run/mysqld.sock" --port=3306 \
     --bind-address=127.0.0.1 --pid-file="$run/mysqld.pid" --lower-case-table-names=1 \
     --sql-mode=NO_ENGINE_SUBSTITUTION --log-error="$run/mysqld.err" > /dev/null 2>&1 &
   for i in $(seq 1 60); do [ -S "$run/mysqld.sock" ] && mysqladmin --socket="$run/mysqld.sock" -uroot ping >/dev/null 2>&1 && break; sleep 0.5; done
@@ -36,7 +36,8 @@ done
 
 # the site: fastcgi-mono-server4 behind nginx
 if ! [ -f "$run/fastcgi.pid" ] || ! kill -0 "$(cat "$run/fastcgi.pid")" 2>/dev/null; then
-  MONO_IOMAP=all fastcgi-mono-server4 /applications=/:"$web" /socket=tcp:127.0.0.1:9000 /printlog=false > "$run/fastcgi.log" 2>&1 &
+  mkdir -p "$web/Uploads"
+  MONO_IOMAP=all setsid fastcgi-mono-server4 /applications=/:"$web" /socket=tcp:127.0.0.1:9000 /printlog=false > "$run/fastcgi.log" 2>&1 &
   echo $! > "$run/fastcgi.pid"
 fi
 cat > "$run/nginx.conf" <<NGINX

@@ -576,7 +576,7 @@ namespace MILALIX
             INNER JOIN {0}.inventorycostaveragedetail ic  ON AD.InventoryID = ic.InventoryID AND AD.DateAdjusted = ic.StockDate
             WHERE  AD.AdjustQuantity < 0 And AD.Notes<>'*STOCKCHECK*'
             AND AD.Notes = 'Adj Out'
-            AND DATE(DateAdjusted) Between @D1 and @D2) SO  ON IT.INVENTORYID = SO.INVENTORYID
+            AND DATE(DateAdjusted) Between @D1 and @D2 Group by AD.inventoryid) SO  ON IT.INVENTORYID = SO.INVENTORYID
             LEFT JOIN(SELECT D.InventoryID, sum((D.PackCapacity* D.PackQuantity)+D.LO + D.FOC) as qty
             FROM {0}.Purchaseinvoice C JOIN {0}.Purchaseinvoicedetail D ON C.InvoiceID = D.Invoiceid
             Where C.PinvoiceDate  Between @D1 and @D2

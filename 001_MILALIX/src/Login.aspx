@@ -1,4 +1,13 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="MILALIX.Login" %>
+<script runat="server">
+    // Mono writes the startup scripts of a page one after the other with nothing between them: a ";" of its own
+    // keeps a script that does not end in one apart from the script manager's Sys.Application.initialize().
+    protected override void OnPreRender(EventArgs e)
+    {
+        base.OnPreRender(e);
+        ScriptManager.RegisterStartupScript(Page, typeof(Page), "mono-script-separator", ";", true);
+    }
+</script>
 
 <!DOCTYPE html>
 <html>

@@ -372,7 +372,7 @@ namespace MILALIX
                 else
                 {
                     lblMsgTotalSelection.Text = "Search Result - Special Discount Between&nbsp;&nbsp;&nbsp;" + F1 + "&nbsp;&nbsp;&nbsp;  And &nbsp;&nbsp;&nbsp;" + F2 + "";
-                    LoadSpecialDiscountQry(cd_BranchAlias, F1, F2);
+                    LoadSpecialDiscountQry(Cmb_BranchName, F1, F2);
                 }
             }
 

@@ -363,7 +363,7 @@ namespace MILALIX
             {
                 if (Convert.ToString(dr_row["TimeType"]) == "1")
                 {
-                    sCmd = "Insert into {0}.TimeInOutRecord(EmployeeNumber,EmployeeName,InTime) Value ('" + MySqlHelper.EscapeString(dr_row["EmployeeNumber"].ToString()) + "','" + MySqlHelper.EscapeString(dr_row["EmployeeName"].ToString()) + "','" + dr_row["KeyTime"].ToString() + "'); ";
+                    sCmd = "Insert into {0}.TimeInOutRecord(EmployeeNumber,EmployeeName,InTime) Value ('" + MySqlHelper.EscapeString(dr_row["EmployeeNumber"].ToString()) + "','" + MySqlHelper.EscapeString(dr_row["EmployeeName"].ToString()) + "','" + ((DateTime)dr_row["KeyTime"]).ToString("yyyy-MM-dd HH:mm:ss") + "'); ";
                     ExecQry = String.Format(sCmd, BranchAlias);
                     iTbl = ObjCloudMain.ExecuteNonQuery(ExecQry);                  
                     InTime = (DateTime)(dr_row["KeyTime"]);
@@ -392,7 +392,7 @@ namespace MILALIX
         {
             OutTime = Convert.ToDateTime(sOutTime);
             TimeSpan dtDiff = OutTime - InTime;
-            sCmd = "Update {0}.TimeInOutRecord Set OutTime='" + sOutTime + "',WorkTime='" + dtDiff + "' Where InTime='" + pCtr + "' ";
+            sCmd = "Update {0}.TimeInOutRecord Set OutTime='" + sOutTime.ToString("yyyy-MM-dd HH:mm:ss") + "',WorkTime='" + dtDiff + "' Where InTime='" + pCtr.ToString("yyyy-MM-dd HH:mm:ss") + "' ";
 
             ExecQry = string.Format(sCmd, BranchAlias);
             iTbl = ObjCloudMain.ExecuteNonQuery(ExecQry);

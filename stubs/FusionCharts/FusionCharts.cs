@@ -16,7 +16,7 @@ namespace InfoSoftGlobal
             html.Append("<div id=\"" + HttpUtility.HtmlAttributeEncode(chartId) + "\" class=\"fusionchart\" style=\"width:" + chartWidth + "px\">");
             if (!string.IsNullOrEmpty(strXML))
             {
-                XElement chart = XElement.Parse(strXML);
+                XElement chart = Parse(strXML);
                 double max = 0;
                 foreach (XElement set in chart.Descendants("set"))
                     max = Math.Max(max, Value(set));
@@ -32,6 +32,13 @@ namespace InfoSoftGlobal
             }
             html.Append("</div>");
             return html.ToString();
+        }
+
+        // The real chart reads the XML out of an HTML attribute: &quot; in it stands for a quote there.
+        private static XElement Parse(string xml)
+        {
+            try { return XElement.Parse(xml); }
+            catch (System.Xml.XmlException) { return XElement.Parse(HttpUtility.HtmlDecode(xml)); }
         }
 
         private static double Value(XElement set)

@@ -184,7 +184,7 @@ namespace CLS_BL
                        ",P.Read_Access AS Read_Access" +
                        ", P.Write_Access AS Write_Access" +
                        ", P.IDwld_Access AS IDwld_Access" +
-                       "  ,U.Userid AS Userid from " +
+                       "  ,U.Userid AS Userid, U.cd_BranchAlias AS BranchAlias from " +
                        "  portaldb.pagedetails as P inner join  portaldb.usermaster AS U " +
                        " on P.UserId=U.UserId " +
                        "inner join portaldb.pagemaster PM ON P.Pid=PM.Pid " +
@@ -557,7 +557,7 @@ namespace CLS_BL
             try
             {
 
-                DT = MysqlObj.GetData_DT("SELECT b. Branchid ,b.BranchName,b.branchfullname,b.datapath FROM dahq.branches    as b"
+                DT = MysqlObj.GetData_DT("SELECT b. Branchid ,b.BranchName,b.branchfullname,b.datapath FROM " + BranchHQ + ".branches    as b"
                                         + " inner join  portaldb.Companydetails as C on C.cd_branchid = b.Branchid "
                                         + " inner join portaldb.subcompmaster as S  on b.Branchid = S.cd_Branchid"
                                         + "  where S.userid =" + UserId + " and c.Cm_id =" + cm_Id + " and S.Multi_Access<>'N' and c.status = 'A' "

@@ -437,6 +437,7 @@ namespace MILALIX
                     {
                         btnSubmit.Visible = true;
                         btnUpdate.Visible = false;
+                        CmbBranchList.Visible = false;
                         lblMultiBranchMsg.Visible = false;
                         LoadPageList();
                     }
@@ -1772,7 +1773,7 @@ namespace MILALIX
                                 "  Values(@Pid,@BranchId ,@Userid,@Acess_Status,@Read_Access, @Write_Access ,@IDwld_Access);";
 
                             string sqlQry2 = string.Format(myStringVariable2, "portaldb");
-                            MySqlParameter[] MyPara2 = { new MySqlParameter("@Pid", ObjCustPL.Pid), new MySqlParameter("@BranchId", BranchID), new MySqlParameter("@Userid", userid),
+                            MySqlParameter[] MyPara2 = { new MySqlParameter("@Pid", ObjCustPL.Pid), new MySqlParameter("@BranchId", CmbBranchList.SelectedItem.Value), new MySqlParameter("@Userid", userid),
                       new MySqlParameter("@Acess_Status",ObjCustPL.PageAccess ), new MySqlParameter("@Read_Access", ObjCustPL.ReadAccess ), new MySqlParameter("@Write_Access",ObjCustPL.WriteAccess ), new MySqlParameter("@IDwld_Access", ObjCustPL.IsDownload )};
                             K = ObjMain.ExecuteQuery(sqlQry2, MyPara2);
                         }

@@ -1067,9 +1067,9 @@ namespace MILALIX
                         //at type change table, previous subtotal is added to new subtotal
                         for (int i = subTotalRowIndex; i < e.Row.RowIndex; i++)
                         {
-                            subTotal += Convert.ToDecimal(GridView1.Rows[i].Cells[4].Text);
-                            SubDisamt += Convert.ToDecimal(GridView1.Rows[i].Cells[5].Text);
-                            SubTotAmt += Convert.ToDecimal(GridView1.Rows[i].Cells[6].Text);
+                            subTotal += Convert.ToDecimal(dt.Rows[i]["Qty"]);
+                            SubDisamt += Convert.ToDecimal(dt.Rows[i]["Disamt"]);
+                            SubTotAmt += Convert.ToDecimal(dt.Rows[i]["Amount"]);
                         }
                         AddTotalRow(currentId.ToString(), "Sub Total", subTotal.ToString(), "Sub Disamt", SubDisamt.ToString("N2"), "Sub TotalAmount", SubTotAmt.ToString("N2"));
                         subTotalRowIndex = e.Row.RowIndex;

@@ -385,5 +385,17 @@ namespace MILALIX
         {
             return value == null ? string.Empty : MySqlHelper.EscapeString(value);
         }
+
+        //Banners of the user's active branch with their show times, for generaterow(getAdvertisementSchedule())
+        [System.Web.Services.WebMethod]
+        public static string getAdvertisementSchedule()
+        {
+            HttpContext context = HttpContext.Current;
+            CLS_BL.BL_API ObjApi = new CLS_BL.BL_API();
+            string branch = new MYSQLDB().ExecuteScalar("select ActiveValue from portaldb.usermaster  where Userid=" + Convert.ToInt32(context.Session["UserId"]) + " ");
+            string token = ObjApi.GetBarerToken();
+            var result = Newtonsoft.Json.JsonConvert.DeserializeObject(ObjApi.GET_AllBannerImage(token, branch));
+            return (result.ToString());
+        }
     }
 }

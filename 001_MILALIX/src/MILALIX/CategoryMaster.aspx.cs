@@ -1521,7 +1521,7 @@ namespace MILALIX
             txtCategoryDescription.Text = RCate_Descp;
             lblCategoryName.Text = RCategoryName;
 
-            hdnurl.Value = "https://assets.example/309/outlet1/category/jpg/classicdelight.jpg";
+            hdnurl.Value = ConfigurationManager.AppSettings["FileServiceURL"] + "309/outlet1/category/jpg/classicdelight.jpg";
 
             Session["RFlag1_Tax"] = RFlag1_Tax;
             Session["RFlag2_Printer"] = RFlag2_Printer;

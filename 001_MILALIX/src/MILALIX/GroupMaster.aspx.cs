@@ -691,7 +691,7 @@ namespace MILALIX
                 DGroup = "group5";
             }
 
-            if (e.CommandName == "Delete")
+            if (e.CommandName == "DeleteGroup") // not "Delete": Mono's GridView reads a Delete command's argument as a row index
             {
 
                 if (DGroup != "")

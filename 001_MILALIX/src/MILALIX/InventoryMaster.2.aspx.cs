@@ -60,7 +60,7 @@ namespace MILALIX
             DT = ObjCloudMain.GetData_DT(strSql);
             if (sortExpression != null)
             {
-                DataView dv = DT.AsDataView();
+                DataView dv = DT.DefaultView;
                 SortDirection = SortDirection == "ASC" ? "DESC" : "ASC";
 
                 dv.Sort = sortExpression + " " + SortDirection;
@@ -156,7 +156,7 @@ namespace MILALIX
                 BranchAlias = Cmb_BranchName;
 
             }
-            var client = new RestClient("https://www.fileservice.example/api/FileService/Delete?" + "fileName=" + filename + "&" + "bucketName=" + bucketname + "&" + "storeName=" + storename + "&" + "clientname=" + clientname + "");
+            var client = new RestClient(ConfigurationManager.AppSettings["FileServiceURL"] + "Delete?" + "fileName=" + filename + "&" + "bucketName=" + bucketname + "&" + "storeName=" + storename + "&" + "clientname=" + clientname + "");
             client.Timeout = -1;
             var request = new RestRequest(Method.POST);
             request.AddHeader("Content-Type", "application/x-www-form-urlencoded");
@@ -304,37 +304,20 @@ namespace MILALIX
 
 
 
-            string conStr = "";
-            switch (Extension)
-            {
-                case ".xls": //Excel 97-03
-                    conStr = ConfigurationManager.ConnectionStrings["Excel03ConString"]
-                             .ConnectionString;
-                    break;
-                case ".xlsx": //Excel 07
-                    conStr = ConfigurationManager.ConnectionStrings["Excel07ConString"]
-                              .ConnectionString;
-                    break;
-            }
-            conStr = String.Format(conStr, FilePath, isHDR);
-            OleDbConnection connExcel = new OleDbConnection(conStr);
-            OleDbCommand cmdExcel = new OleDbCommand();
-            OleDbDataAdapter oda = new OleDbDataAdapter();
+            //Read Data from First Sheet (.xls / .xlsx; no OLE DB Excel provider on this host: ExcelDataReader)
             DataTable dt = new DataTable();
-            cmdExcel.Connection = connExcel;
-
-            //Get the name of First Sheet
-            connExcel.Open();
-            DataTable dtExcelSchema;
-            dtExcelSchema = connExcel.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
-            string SheetName = dtExcelSchema.Rows[0]["TABLE_NAME"].ToString();
-            connExcel.Close();
-
-            //Read Data from First Sheet
-            connExcel.Open();
-            cmdExcel.CommandText = "SELECT * From [" + SheetName + "]";
-            oda.SelectCommand = cmdExcel;
-            oda.Fill(dt);
+            using (var stream = File.Open(FilePath, FileMode.Open, FileAccess.Read))
+            using (var reader = ExcelDataReader.ExcelReaderFactory.CreateReader(stream))
+            {
+                bool header = isHDR == "Yes";
+                while (reader.Read())
+                {
+                    if (header) { for (int c = 0; c < reader.FieldCount; c++) dt.Columns.Add(Convert.ToString(reader.GetValue(c))); header = false; continue; }
+                    DataRow row = dt.NewRow();
+                    for (int c = 0; c < reader.FieldCount && c < dt.Columns.Count; c++) row[c] = Convert.ToString(reader.GetValue(c));
+                    dt.Rows.Add(row);
+                }
+            }
 
             Session["dt"] = dt;
 
@@ -366,7 +349,6 @@ namespace MILALIX
                 }
             }
 
-            connExcel.Close();
             GridView1.Caption = Path.GetFileName(FilePath);
             GridView1.DataSource = dt;
             GridView1.DataBind();

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Text;
 using System.Web;
+using System.Web.UI;
 
 namespace MILALIX
 {
@@ -216,6 +217,28 @@ namespace MILALIX
             }
         }
         #endregion
+
+        //Save button: a new item (same checks as the Update button)
+        protected void btnSubmit_Click(object sender, EventArgs e)
+        {
+            if (txtBarcode.Text == "")
+            {
+                ScriptManager.RegisterStartupScript(Page, Page.GetType(), "err_msg", "alert(' Please enter valid Barcode ') ", true);
+            }
+            else if (cmbCategoryName.SelectedIndex != 0)
+            {
+                SaveInventoryInfo();
+                if (K > 0)
+                {
+                    ClearInvForm();
+                    ScriptManager.RegisterStartupScript(Page, Page.GetType(), "err_msg", "alert(' Inventory Saved Successfully ');location.href='InventoryMaster.aspx' ", true);
+                }
+            }
+            else
+            {
+                ScriptManager.RegisterStartupScript(Page, Page.GetType(), "err_msg", "alert(' You must select the CategoryName ') ", true);
+            }
+        }
 
         public void ClearInvForm()
         {

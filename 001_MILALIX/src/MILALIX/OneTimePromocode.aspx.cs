@@ -555,7 +555,7 @@ namespace MILALIX
                 BranchAlias = Encoder.HtmlEncode(Cmb_BranchName);
             }
             string cmdName = e.CommandName;
-            if (cmdName == "Delete")
+            if (cmdName == "DeletePromo")
             {
                 int _promoid = Convert.ToInt32(e.CommandArgument);
                 string CommandText = "DELETE FROM {0}.OnetimePromocode   where Promoid=@Promoid;";

@@ -1099,7 +1099,7 @@ namespace MILALIX
                 {
                     if (chkSalesInvoiceReturn.Checked == true)
                     {
-                        Q4 = " SELECT B.InventoryID,'' as BatchID,IV.CategoryID,Barcode,IV.Description,A.SReturnDate As RefDate,'Sales Return' AS RefType,A.SReturnNumber AS RefNo,   (PackCapacity*PackQuantity)+LO+FOC As StockInQty, 0.00 AS StockOutQty, 0 As StockCheck   FROM (({0}.SalesReturn A INNER JOIN {0}.SalesReturnDetail B   ON A.ReturnID = B.ReturnID) Inner Join {0}.Inventory IV   ON B.InventoryID = IV.InventoryID)   WHERE ( A.SReturnDate " + CDate + ") " + SubQryValue + "   Order By B.InventoryID ";
+                        Q4 = " SELECT B.InventoryID,IV.CategoryID,'' as BatchID,Barcode,IV.Description,A.SReturnDate As RefDate,'Sales Return' AS RefType,A.SReturnNumber AS RefNo,   (PackCapacity*PackQuantity)+LO+FOC As StockInQty, 0.00 AS StockOutQty, 0 As StockCheck   FROM (({0}.SalesReturn A INNER JOIN {0}.SalesReturnDetail B   ON A.ReturnID = B.ReturnID) Inner Join {0}.Inventory IV   ON B.InventoryID = IV.InventoryID)   WHERE ( A.SReturnDate " + CDate + ") " + SubQryValue + "   Order By B.InventoryID ";
                         Q4 = CQuery + Q4;
                         Q4 = string.Format(Q4, BranchAlias);
                         MySqlParameter[] Q4params = {new MySqlParameter("@StartDT", StartDt),
@@ -1222,6 +1222,7 @@ namespace MILALIX
         {
             GetConsilidatedRPT();
             LoadStockMovement();
+            Session["tdc"] = Newtonsoft.Json.JsonConvert.SerializeObject(dtTransdetailCosting = ObjSel.TransDetailCosting(BranchAlias));
             ScriptManager.RegisterStartupScript(this, this.GetType(), "Script", " loadData('" + HttpUtility.JavaScriptStringEncode(txtStartDt.Text) + "','" + HttpUtility.JavaScriptStringEncode(txtEndDt.Text) + "','" + HttpUtility.JavaScriptStringEncode(Session["tdc"].ToString().Trim()) + "');", true);
         }
         #endregion

@@ -576,6 +576,11 @@ namespace MILALIX
 
         }
 
+        //The row of a Delete command is deleted in grdPriceSwitch_RowCommand; the grid asks for this handler
+        protected void grdPriceSwitch_RowDeleting(object sender, GridViewDeleteEventArgs e)
+        {
+        }
+
         protected void btnToggle_Click(object sender, EventArgs e)
         {
             bool isSelectAll = (btnToggle.Text == "Select All");   // Checking the SELECT ALL button

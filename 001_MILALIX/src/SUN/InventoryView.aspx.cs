@@ -381,7 +381,7 @@ namespace MILALIX
             
             if (sortExpression != null)
             {
-               DataView DTVW = DT.AsDataView();
+               DataView DTVW = DT.DefaultView;
                SortDirection = SortDirection == "ASC" ? "DESC" : "ASC";
                DTVW.Sort = sortExpression + " " + SortDirection;
 
@@ -1488,7 +1488,7 @@ namespace MILALIX
         public void LoadCategoryList()
         {
             cmbCategoryName.DataSource = ObjSel.Inv_CategoryList(BranchAlias);
-            cmbCategoryName.DataTextField = "CategoryName";
+            cmbCategoryName.DataTextField = "Description";
             cmbCategoryName.DataValueField = "CategoryID";
             cmbCategoryName.DataBind();
             cmbCategoryName.Items.Insert(0, "Select Category");
@@ -1498,7 +1498,7 @@ namespace MILALIX
         public void LoadGrp1()
         {
             cmbGroup1.DataSource = ObjSel.Inv_Grp1List(BranchAlias);
-            cmbGroup1.DataValueField = "Groupid";
+            cmbGroup1.DataValueField = "GroupName1";
             cmbGroup1.DataTextField = "GroupName1";
             cmbGroup1.DataBind();
             cmbGroup1.Items.Insert(0, "");
@@ -1507,7 +1507,7 @@ namespace MILALIX
         {
             cmbGroup2.DataSource = ObjSel.Inv_Grp2List(BranchAlias);
             cmbGroup2.DataValueField = "GroupName2";
-            cmbGroup2.DataTextField = "Groupid";
+            cmbGroup2.DataTextField = "GroupName2";
             cmbGroup2.DataBind();
             cmbGroup2.Items.Insert(0, "");
         }
@@ -1516,7 +1516,7 @@ namespace MILALIX
         {
             cmbGroup3.DataSource = ObjSel.Inv_Grp3List(BranchAlias);
             cmbGroup3.DataValueField = "GroupName3";
-            cmbGroup3.DataTextField = "Groupid";
+            cmbGroup3.DataTextField = "GroupName3";
             cmbGroup3.DataBind();
             cmbGroup3.Items.Insert(0, "");
         }
@@ -1525,7 +1525,7 @@ namespace MILALIX
         {
             cmbGroup4.DataSource = ObjSel.Inv_Grp4List(BranchAlias);
             cmbGroup4.DataValueField = "GroupName4";
-            cmbGroup4.DataTextField = "Groupid";
+            cmbGroup4.DataTextField = "GroupName4";
             cmbGroup4.DataBind();
             cmbGroup4.Items.Insert(0, "");
         }
@@ -1534,7 +1534,7 @@ namespace MILALIX
         {
             cmbGroup5.DataSource = ObjSel.Inv_Grp5List(BranchAlias);
             cmbGroup5.DataValueField = "GroupName5";
-            cmbGroup5.DataTextField = "Groupid";
+            cmbGroup5.DataTextField = "GroupName5";
             cmbGroup5.DataBind();
             cmbGroup5.Items.Insert(0, "");
         }
@@ -1612,7 +1612,15 @@ namespace MILALIX
                     ObjPL.MaixmumLevel = Convert.ToInt64(txtMaximum.Text);
                 }
 
-                string Cmd = "insert into " + BranchAlias + ".inventory(InventoryID,BarCode,InventoryName,Description,CategoryID,Class,Unit,Price,  Price2,Price3,Price4,DateCreated,Group1,Group2,Group3,Group4,Group5,NoPriceShift,Active,Updated,  Notes,BranchUpdated,StockCode,Flag1,Flag2,ReorderLevel,MaxiumLevel,SafetyLevel)  values (" + ObjPL.InventoryId + "  ,'" + SqlEsc(txtBarcode.Text) + "', '" + SqlEsc(txtInventoryName.Text) + "','" + SqlEsc(txtDescription.Text) + "','" + SqlEsc(cmbCategoryName.SelectedValue) + "',   '" + SqlEsc(cmbClass.SelectedItem.Value) + "' , '" + SqlEsc(ObjPL.Units) + "'," + ObjPL.Price1.ToString() + "," + ObjPL.Price2.ToString() + "," + ObjPL.Price3.ToString() + "," + ObjPL.Price4.ToString() + ",'" + Curr_DateOnly + "','" + SqlEsc(cmbGroup1.SelectedItem.Text) + "','" + SqlEsc(cmbGroup2.SelectedItem.Text) + "',  '" + SqlEsc(cmbGroup3.SelectedItem.Text) + "','" + SqlEsc(cmbGroup4.SelectedItem.Text) + "','" + SqlEsc(cmbGroup5.SelectedItem.Text) + "',0,-1,0,' ',0, '" + SqlEsc(txtStockCode.Text) + "', '" + SqlEsc(hidenInventoryTax.Value) + "','" + SqlEsc(HideInvenPrinter.Value) + "'," + ObjPL.ReoderLevel.ToString() + " ," + ObjPL.SaftyLevel.ToString()  + "," + ObjPL.MaixmumLevel.ToString() + ");";
+                if (hidenInventoryTax.Value == "")
+                {
+                    TaxValue2();
+                }
+                if (HideInvenPrinter.Value == "")
+                {
+                    Flag2Value2();
+                }
+                string Cmd = "insert into " + BranchAlias + ".inventory(InventoryID,BarCode,InventoryName,Description,CategoryID,Class,Unit,Price,  Price2,Price3,Price4,DateCreated,Group1,Group2,Group3,Group4,Group5,NoPriceShift,Active,Updated,  Notes,BranchUpdated,StockCode,Flag1,Flag2,ReorderLevel,MaxiumLevel,SafetyLevel)  values (" + ObjPL.InventoryId + "  ,'" + SqlEsc(txtBarcode.Text) + "', '" + SqlEsc(txtInventoryName.Text) + "','" + SqlEsc(txtDescription.Text) + "','" + SqlEsc(cmbCategoryName.SelectedValue) + "',   '" + SqlEsc(cmbClass.SelectedItem.Value) + "' , '" + SqlEsc(ObjPL.Units) + "'," + ObjPL.Price1.ToString() + "," + ObjPL.Price2.ToString() + "," + ObjPL.Price3.ToString() + "," + ObjPL.Price4.ToString() + ",'" + Curr_DateOnly + "','" + SqlEsc(cmbGroup1.SelectedItem.Text) + "','" + SqlEsc(cmbGroup2.SelectedItem.Text) + "',  '" + SqlEsc(cmbGroup3.SelectedItem.Text) + "','" + SqlEsc(cmbGroup4.SelectedItem.Text) + "','" + SqlEsc(cmbGroup5.SelectedItem.Text) + "',0,-1,0,' ',0, '" + SqlEsc(txtStockCode.Text) + "', '" + SqlEsc(hidenInventoryTax.Value) + "','" + SqlEsc(HideInvenPrinter.Value) + "'," + ObjPL.ReoderLevel.ToString() + " ," + ObjPL.MaixmumLevel.ToString()  + "," + ObjPL.SaftyLevel.ToString() + ");";
                 K = ObjCloudMain.ExecuteNonQuery(Cmd);
 
                 string RegCommCost = "INSERT INTO " + BranchAlias + ".inventorycostaverage(`InventoryID`, `PQuantity`, `PAmount`, `CutQuantity`, `CutAmount`, `UnitCost`, `RetailQty`, `RetailAmount`)VALUES (" + ObjPL.InventoryId + ",'0.0000','0.0000','0.0000','0.0000','0.0000','0','0.0000');";

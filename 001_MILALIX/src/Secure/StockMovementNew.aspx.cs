@@ -940,7 +940,7 @@ namespace MILALIX
                         Qrry = CQuery + Qrry;
 
 
-                        string QQQ = string.Format(Qrry, Cmb_BranchName);
+                        string QQQ = string.Format(Qrry, BranchAlias);
 
                         MySqlParameter[] myParameters1 = {
                              new MySqlParameter("@StartDT", Date1),
@@ -1548,7 +1548,7 @@ namespace MILALIX
 
                         string Ins_Qry_Temp = "SELECT Barcode,InventoryName,Description,RefDate as TransactionDate,RefType as Type , RefNo as ReceiptNo , StockInQty, StockOutQty, StockCheck" +
                                               "   FROM  {0}.common_stkmovement   order by categoryid,InventoryName,Refdate ;";
-                        string Ins_Qry = string.Format(Ins_Qry_Temp, Cmb_BranchName);
+                        string Ins_Qry = string.Format(Ins_Qry_Temp, BranchAlias);
 
                         dtTemp = ObjMain.GetData_DT(Ins_Qry);
 

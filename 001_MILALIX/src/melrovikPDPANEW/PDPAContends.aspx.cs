@@ -305,7 +305,7 @@ namespace MILALIX
         public static string putPDPAConsent(string data)
         {
 
-            string DbName = "da1";
+            string DbName = new MYSQLDB().ExecuteScalar("select ActiveValue from portaldb.usermaster  where Userid=" + Convert.ToInt32(HttpContext.Current.Session["UserId"]) + " ");
             string id = "1";
             BL_API obj = new BL_API();
             string key = string.Empty;
@@ -318,7 +318,7 @@ namespace MILALIX
         [WebMethod]
         public static string GetPDPA()
         {
-            string DbName = "da1";
+            string DbName = new MYSQLDB().ExecuteScalar("select ActiveValue from portaldb.usermaster  where Userid=" + Convert.ToInt32(HttpContext.Current.Session["UserId"]) + " ");
             string id = "1";
             BL_API obj = new BL_API();
             string key = string.Empty;

@@ -920,9 +920,9 @@ namespace MILALIX
                 dr["OldQty"] = txtOnHand.Text;
                 dr["CheckedQty"] = txtCheckqty.Text;
                
-                if (Convert.ToInt32(txtOnHand.Text) > 0)
+                if (Convert.ToDecimal(txtOnHand.Text) > 0)
                 {
-                    dr["Diffs"] = Convert.ToDecimal(Encoder.HtmlEncode(txtOnHand.Text)) + Convert.ToDecimal(Encoder.HtmlEncode(txtCheckqty.Text));
+                    dr["Diffs"] = Convert.ToDecimal(Encoder.HtmlEncode(txtOnHand.Text)) - Convert.ToDecimal(Encoder.HtmlEncode(txtCheckqty.Text));
                 }
                 else
                 {
@@ -1020,9 +1020,9 @@ namespace MILALIX
                     dr["CheckedQty"] = Encoder.HtmlEncode(txtCheckqty.Text);
 
                    
-                    if (Convert.ToInt32(txtOnHand.Text) > 0)
+                    if (Convert.ToDecimal(txtOnHand.Text) > 0)
                     {
-                        dr["Diffs"] = Convert.ToDecimal(Encoder.HtmlEncode(txtOnHand.Text)) + Convert.ToDecimal(Encoder.HtmlEncode(txtCheckqty.Text));
+                        dr["Diffs"] = Convert.ToDecimal(Encoder.HtmlEncode(txtOnHand.Text)) - Convert.ToDecimal(Encoder.HtmlEncode(txtCheckqty.Text));
                     }
                     else
                     {
@@ -1066,9 +1066,9 @@ namespace MILALIX
                     dr["CheckedQty"] = Encoder.HtmlEncode(txtCheckqty.Text);
 
                     
-                    if (Convert.ToInt32(Encoder.HtmlEncode(txtOnHand.Text)) > 0)
+                    if (Convert.ToDecimal(Encoder.HtmlEncode(txtOnHand.Text)) > 0)
                     {
-                        dr["Diffs"] = Convert.ToDecimal(Encoder.HtmlEncode(txtOnHand.Text)) + Convert.ToDecimal(Encoder.HtmlEncode(txtCheckqty.Text));
+                        dr["Diffs"] = Convert.ToDecimal(Encoder.HtmlEncode(txtOnHand.Text)) - Convert.ToDecimal(Encoder.HtmlEncode(txtCheckqty.Text));
                     }
                     else
                     {
@@ -1113,9 +1113,9 @@ namespace MILALIX
                 dr["CheckedQty"] = txtCheckqty.Text;
 
                 
-                if (Convert.ToInt32(Encoder.HtmlEncode(txtOnHand.Text)) > 0)
+                if (Convert.ToDecimal(Encoder.HtmlEncode(txtOnHand.Text)) > 0)
                 {
-                    dr["Diffs"] = Convert.ToDecimal(Encoder.HtmlEncode(txtOnHand.Text)) + Convert.ToDecimal(Encoder.HtmlEncode(txtCheckqty.Text));
+                    dr["Diffs"] = Convert.ToDecimal(Encoder.HtmlEncode(txtOnHand.Text)) - Convert.ToDecimal(Encoder.HtmlEncode(txtCheckqty.Text));
                 }
                 else
                 {

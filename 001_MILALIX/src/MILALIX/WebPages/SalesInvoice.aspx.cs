@@ -469,6 +469,7 @@ namespace MILALIX
             string selecteddb = context.Session["selecteddb"].ToString();
             BL_API BLAPI = new BL_API();
             string TOKEN = String.Empty;
+            TOKEN = BLAPI.GetBarerToken();
             string POST = BLAPI.PUT_SITrans(TOKEN, selecteddb, jsondata);
             return POST;
         }

@@ -846,7 +846,7 @@ namespace MILALIX
         {
             string SD = Encoder.HtmlEncode(txtStartDt.Text);
             string ED = Encoder.HtmlEncode(txtEndDt.Text);
-            int carid = int.Parse(e.CommandName.ToString());
+            string carid = e.CommandName.ToString();
             int rowID = int.Parse(e.CommandArgument.ToString());
 
             GridView GridView2 = (GridView)gvProductsale.Rows[rowID].FindControl("gvchild");

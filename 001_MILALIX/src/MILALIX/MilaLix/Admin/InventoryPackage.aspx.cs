@@ -1021,6 +1021,7 @@ namespace MILALIX
                 txtPBarcode.Text = DTInvInfo.Rows[0]["Barcode"].ToString();
                 txtPDescription.Text = DTInvInfo.Rows[0]["Description"].ToString();
                 txtPInventoryName.Text = DTInvInfo.Rows[0]["InventoryName"].ToString();
+                Session["Current_PInventoryId"] = txtPInvID.Text;
 
                 // Load the Package Items under the Selected Package Master..!
 

@@ -1047,7 +1047,7 @@ namespace MILALIX
                 RowIndex = int.Parse(e.CommandArgument.ToString());
 
                 string psdbarcode = grdTransferDetails.DataKeys[RowIndex]["Barcode"].ToString();
-                string psdTSDetailID = grdTransferDetails.DataKeys[RowIndex]["lblTSDetailID"].ToString();
+                string psdTSDetailID = grdTransferDetails.DataKeys[RowIndex]["TSDetailID"].ToString();
 
                 GridViewRow gv = grdTransferDetails.Rows[RowIndex];
 

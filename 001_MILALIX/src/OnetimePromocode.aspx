@@ -1,0 +1,1 @@
+OnetimePromoCode.aspx

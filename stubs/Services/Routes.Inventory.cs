@@ -1,0 +1,67 @@
+namespace MILALIX.Services;
+
+// File service of the item images (Web.config FileServiceURL = http://127.0.0.1:8091/api/FileService/):
+// Upload keeps a posted file under .run/files/<bucket>/uat/sg/<client>/<store>/<folder>/<file name> and answers its
+// path as {"dbPath": ...}; the path is then served back by GET; Delete removes it. The browser posts the upload itself,
+// so the answers carry Access-Control-Allow-Origin.
+public static class InventoryRoutes
+{
+    static readonly string Root = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "..", "files"));
+
+    // One path segment from the caller: no separators and no "..".
+    static string Segment(string value, string fallback)
+    {
+        string s = (value ?? "").Trim();
+        if (s == "" || s == "." || s == ".." || s.IndexOfAny(['/', '\\']) >= 0) return fallback;
+        return s;
+    }
+
+    public static void Map(WebApplication app)
+    {
+        app.MapPost("/api/FileService/Upload", async (HttpRequest request, HttpResponse response) =>
+        {
+            response.Headers.AccessControlAllowOrigin = "*";
+            if (!request.HasFormContentType) return Results.BadRequest(new { error = "multipart form expected" });
+            var form = await request.ReadFormAsync();
+            var file = form.Files.FirstOrDefault();
+            if (file == null || file.Length == 0) return Results.BadRequest(new { error = "no file" });
+            string fileName = Segment(Path.GetFileName(file.FileName), "");
+            if (fileName == "") return Results.BadRequest(new { error = "no file name" });
+            string dbPath = string.Join("/", Segment(form["bucketName"], "images"), "uat", "sg", Segment(form["clientname"], "client"),
+                Segment(form["storeName"], "store"), Segment(form["folder"], "Inventory"), fileName);
+            string full = Path.Combine(Root, dbPath);
+            Directory.CreateDirectory(Path.GetDirectoryName(full));
+            using (var stream = File.Create(full))
+                await file.CopyToAsync(stream);
+            return Results.Json(new { dbPath });
+        });
+
+        app.MapPost("/api/FileService/Delete", (HttpResponse response, string fileName, string bucketName, string storeName, string clientname) =>
+        {
+            response.Headers.AccessControlAllowOrigin = "*";
+            string dir = Path.Combine(Root, Segment(bucketName, "images"), "uat", "sg", Segment(clientname, "client"), Segment(storeName, "store"));
+            string name = Segment(fileName, "");
+            if (name == "" || !Directory.Exists(dir)) return Results.NotFound(new { deleted = 0 });
+            int deleted = 0;
+            foreach (string folder in Directory.GetDirectories(dir))
+            {
+                string full = Path.Combine(folder, name);
+                if (File.Exists(full)) { File.Delete(full); deleted++; }
+            }
+            return deleted == 0 ? Results.NotFound(new { deleted }) : Results.Ok(new { deleted });
+        });
+
+        // The stored image itself, by its dbPath.
+        app.MapGet("/api/FileService/{**dbPath}", (string dbPath) =>
+        {
+            string full = Path.GetFullPath(Path.Combine(Root, dbPath ?? ""));
+            if (!full.StartsWith(Root + Path.DirectorySeparatorChar) || !File.Exists(full)) return Results.NotFound();
+            string type = Path.GetExtension(full).ToLowerInvariant() switch
+            {
+                ".png" => "image/png", ".gif" => "image/gif", ".webp" => "image/webp", ".jpg" or ".jpeg" => "image/jpeg",
+                _ => "application/octet-stream"
+            };
+            return Results.File(full, type);
+        });
+    }
+}
