@@ -79,4 +79,108 @@ public class SalesTests
         }
         finally { Restore(); }
     }
+
+    [Fact]
+    public void Sales_opens_on_the_branch()
+    {
+        using var module = new Module("SALES");
+        using var site = SignedIn();
+        site.Get("Sales.aspx");
+        Assert.Contains("<h2>Sales</h2>", site.Html);
+        Assert.Matches("<option selected=\"selected\" value=\"2\">MILALIX OUTLET 1", site.Html);
+    }
+
+    [Fact]
+    public void TimeInOutReport_sums_each_employees_hours()
+    {
+        using var module = new Module("TIMEINOUTREPORT");
+        using var site = SignedIn();
+        site.Get("TimeInOutReport.aspx");
+        site.PostBack("TimeInOutReport.aspx", new Dictionary<string, string> { ["txtStartDt"] = "2026-12-01", ["txtEndDt"] = "2026-12-01" }, "btnGetReports");
+        Assert.Matches("E700001</td><td>Aminah</td><td>08:00:00</td>", site.Html);
+        Assert.Matches("E700002</td><td>Ben Tan</td><td>04:30:00</td>", site.Html);
+        Assert.Contains("2026-12-01 14:30", site.Html);
+    }
+
+    [Fact]
+    public void RetailPayment_totals_sales_and_payments_by_day()
+    {
+        using var module = new Module("RETAILPAYMENT");
+        using var site = SignedIn();
+        site.Get("RetailPayment.aspx");
+        site.PostBack("RetailPayment.aspx", new Dictionary<string, string> { ["txtFromDt"] = "2026-10-12", ["txtToDt"] = "2026-10-13" }, "btnGenerate");
+        Assert.Contains("<th scope=\"col\">VOUCHER</th>", site.Html);
+        Assert.Matches("<td>October-26</td><td>12</td><td>30.00</td><td>5.00</td><td>0.00</td><td>10.00</td><td>20.00</td>", site.Html);
+        Assert.Matches("<td>Total</td><td>&nbsp;</td><td>60.00</td><td>5.00</td><td>50.00</td>", site.Html);
+    }
+
+    [Fact]
+    public void OnlineKDS_lists_orders_and_OnlineKDSDetails_marks_one_prepared_once()
+    {
+        using var module = new Module("ONLINEKDS");
+        using var site = SignedIn();
+        try
+        {
+            site.Get("OnlineKDS.aspx");
+            site.PostBack("OnlineKDS.aspx", new Dictionary<string, string> { ["txtStartDt"] = "2026-10-20", ["txtEndDt"] = "2026-10-20" }, "btnGetReports");
+            Assert.Contains("OL-700011", site.Html);
+            Assert.Contains("OL-700012", site.Html);
+            site.PostBack("OnlineKDS.aspx", new Dictionary<string, string>(), "btnDetails");
+            Assert.Contains("OnlineKDSDetails.aspx?Transid=", site.Url);
+            Assert.Contains("Siti Rahman", site.Html);
+            Assert.Contains("S$ 9.81", site.Html);
+            string details = site.Url;
+            site.PostBack(details, new Dictionary<string, string>(), "btnCofirm");
+            Assert.Contains("Transaction  Completed !", site.Html);
+            Assert.Equal("Prepared", Db.Scalar("SELECT OLStatus FROM milalixoutlet1.trans WHERE TransID = 700011"));
+            site.Get(details);
+            site.PostBack(details, new Dictionary<string, string>(), "btnCofirm");
+            Assert.Contains("Transaction Status already Updated !", site.Html);
+        }
+        finally { Db.Execute("UPDATE milalixoutlet1.trans SET OLStatus = NULL WHERE TransID BETWEEN 700011 AND 700013"); }
+    }
+
+    [Fact]
+    public void JournalReport_shows_bills_and_changes_a_payment_type()
+    {
+        using var module = new Module("JOURNALREPORT");
+        using var site = SignedIn();
+        try
+        {
+            site.Get("JournalReport.aspx");
+            site.PostBack("JournalReport.aspx", new Dictionary<string, string> { ["txtFromDt"] = "2026-10-12", ["txtToDt"] = "2026-10-13" }, "btnGenerate");
+            Assert.Matches("<td>700001</td><td>OL1-700001</td><td>Paid</td>", site.Html);
+            Assert.Contains("<td>Nasi Lemak</td>", site.Html);
+            Assert.Equal("CASH", site.WebMethod("JournalReport.aspx", "getCurrentPaymentType", new { transid = 700001 }).GetString());
+            site.WebMethod("JournalReport.aspx", "putPaymenttype", new { transid = 700001, paymenttype = "NETS" });
+            site.WebMethod("JournalReport.aspx", "postLog", new { transid = 700001, transno = "OL1-700001", transactiondate = "2026-10-12", frompaymenttype = "CASH", changepaymenttypedate = "2026-10-14 10:00:00", topaymenttype = "NETS" });
+            Assert.Equal("NETS", site.WebMethod("JournalReport.aspx", "getCurrentPaymentType", new { transid = 700001 }).GetString());
+            Assert.Equal("CASH", Db.Scalar("SELECT frompaymenttype FROM milalixoutlet1.changepaymentlog WHERE transid = 700001 AND topaymenttype = 'NETS'"));
+        }
+        finally
+        {
+            Db.Execute("UPDATE milalixoutlet1.transpayment SET PaymentType = 'CASH' WHERE PaymentID = 700001");
+            Db.Execute("DELETE FROM milalixoutlet1.changepaymentlog WHERE transid = 700001");
+        }
+    }
+
+    [Fact]
+    public void TimedurationReport_lists_kitchen_times_and_the_orders_over_the_set_time()
+    {
+        using var module = new Module("TIMEDURATIONREPORT");
+        using var site = SignedIn();
+        site.Get("TimedurationReport.aspx");
+        Assert.Contains("tdBranchHQ = 'milalixhq'", site.Html);
+        string db = site.WebMethod("TimedurationReport.aspx", "GetDB", new { SelectedBranch = "MILALIX OUTLET 1", BranchHQ = "milalixhq", UserID = "1" }).GetString();
+        Assert.Equal("milalixoutlet1", db);
+        var all = Json(site.WebMethod("TimedurationReport.aspx", "LoadData", new { DB = db, StartDate = "2026-10-20", EndDate = "2026-10-20" }));
+        Assert.Equal(3, all.GetArrayLength());
+        Assert.Equal("00:25", all[1].GetProperty("Duration").GetString());
+        Assert.Equal("01:15", Json(site.WebMethod("TimedurationReport.aspx", "LoadDataFooter", new { DB = db, StartDate = "2026-10-20", EndDate = "2026-10-20" }))[0].GetProperty("TotalDuration").GetString());
+        string limit = Json(site.WebMethod("TimedurationReport.aspx", "GetTimeDuration", new { DB = db }))[0].GetProperty("Value").GetString();
+        Assert.Equal("00:20:00", limit);
+        var over = new { DB = db, StartDate = "2026-10-20", EndDate = "2026-10-20", TimeDuration = limit };
+        Assert.Equal(2, Json(site.WebMethod("TimedurationReport.aspx", "LoadDataExceed", over)).GetArrayLength());
+        Assert.Equal(2, Json(site.WebMethod("TimedurationReport.aspx", "LoadDataExceedFooter", over))[0].GetProperty("TotalTransaction").GetInt32());
+    }
 }

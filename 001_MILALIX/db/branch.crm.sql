@@ -56,15 +56,24 @@ ALTER TABLE imembership ADD COLUMN IF NOT EXISTS LpID VARCHAR(20) NULL;
 ALTER TABLE imembership ADD COLUMN IF NOT EXISTS PeID INT NOT NULL DEFAULT 0;
 ALTER TABLE imembership ADD COLUMN IF NOT EXISTS CashBackRate DECIMAL(18,2) NOT NULL DEFAULT 0;
 
+-- Membership ids are GUIDs (CRMMembershipcampaign).
+ALTER TABLE imembership MODIFY COLUMN MID VARCHAR(64) NULL;
+ALTER TABLE imembership MODIFY COLUMN LpID VARCHAR(64) NULL;
+
+-- Loyalty point schemes (LpID a GUID): points per dollar (LPRate), redemption rate, points needed to redeem.
 CREATE TABLE IF NOT EXISTS iloyaltypoints (
-  LPid VARCHAR(20) NOT NULL,
+  LPid VARCHAR(64) NOT NULL,
   LPName VARCHAR(100) NULL,
   LPRate DECIMAL(18,2) NOT NULL DEFAULT 1,
+  RDRate DECIMAL(18,2) NOT NULL DEFAULT 0,
+  GenerateDate DATETIME NULL,
+  Notes VARCHAR(255) NULL,
+  CheckPoints DECIMAL(18,2) NOT NULL DEFAULT 0,
   PRIMARY KEY (LPid)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
 CREATE TABLE IF NOT EXISTS ipointexpirymonths (
-  PeId INT NOT NULL,
+  PeId INT NOT NULL AUTO_INCREMENT,
   PeMonths INT NOT NULL DEFAULT 12,
   PRIMARY KEY (PeId)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
@@ -121,4 +130,67 @@ CREATE TABLE IF NOT EXISTS icompaignadjustment (
   CreatedBy VARCHAR(50) NULL,
   CreatedDate DATETIME NULL,
   PRIMARY KEY (id)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- Web orders behind the iCRM transactions (the campaign report opens an earning's order, its items and condiments).
+CREATE TABLE IF NOT EXISTS webtrans (
+  WebTransID VARCHAR(50) NOT NULL,
+  OrderID VARCHAR(50) NOT NULL,
+  TransDate DATETIME NULL,
+  CID VARCHAR(64) NULL,
+  SubTotal DECIMAL(18,2) NOT NULL DEFAULT 0,
+  Total DECIMAL(18,2) NOT NULL DEFAULT 0,
+  Status VARCHAR(20) NULL,
+  PRIMARY KEY (WebTransID), KEY (OrderID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+CREATE TABLE IF NOT EXISTS webtransdetail (
+  ID INT NOT NULL AUTO_INCREMENT,
+  OrderID VARCHAR(50) NOT NULL,
+  ItemID INT NOT NULL,
+  InventoryID INT NOT NULL,
+  Qty DECIMAL(18,2) NOT NULL DEFAULT 1,
+  UnitPrice DECIMAL(18,2) NOT NULL DEFAULT 0,
+  Amount DECIMAL(18,2) NOT NULL DEFAULT 0,
+  PRIMARY KEY (ID), KEY (OrderID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+CREATE TABLE IF NOT EXISTS webtransdetailcondiment (
+  ID INT NOT NULL AUTO_INCREMENT,
+  OrderID VARCHAR(50) NOT NULL,
+  ItemID INT NOT NULL,
+  CondimentName VARCHAR(100) NULL,
+  Price DECIMAL(18,2) NOT NULL DEFAULT 0,
+  PRIMARY KEY (ID), KEY (OrderID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- POS customers (also made by other areas) with their points balance, and their point movements: TransStatus 0 earned on
+-- a sale, 1 earned on a web order, 2 adjusted (Points) or redeemed (RDPoints).
+CREATE TABLE IF NOT EXISTS customers (
+  CustomerNumber VARCHAR(30) NOT NULL,
+  CustomerName VARCHAR(150) NULL,
+  CurrentPoints DECIMAL(18,2) NOT NULL DEFAULT 0,
+  PRIMARY KEY (CustomerNumber)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+ALTER TABLE customers ADD COLUMN IF NOT EXISTS CustomerName VARCHAR(150) NULL;
+ALTER TABLE customers ADD COLUMN IF NOT EXISTS CurrentPoints DECIMAL(18,2) NOT NULL DEFAULT 0;
+-- Customer Master: the running id (CustomerID), the code CUS00001.. (ID), dates, contact and card type.
+ALTER TABLE customers ADD COLUMN IF NOT EXISTS CustomerID INT NOT NULL AUTO_INCREMENT UNIQUE,
+  ADD COLUMN IF NOT EXISTS ID VARCHAR(20) NULL, ADD COLUMN IF NOT EXISTS OpenDate DATETIME NULL, ADD COLUMN IF NOT EXISTS LastDate DATETIME NULL,
+  ADD COLUMN IF NOT EXISTS Birthday DATETIME NULL, ADD COLUMN IF NOT EXISTS ExpiryDate DATETIME NULL, ADD COLUMN IF NOT EXISTS Mobile VARCHAR(30) NULL,
+  ADD COLUMN IF NOT EXISTS EmailAddress VARCHAR(150) NULL, ADD COLUMN IF NOT EXISTS CardType VARCHAR(10) NULL;
+CREATE TABLE IF NOT EXISTS customerpointsdetails (
+  ID INT NOT NULL AUTO_INCREMENT,
+  TransNo VARCHAR(50) NULL,
+  CustomerNumber VARCHAR(30) NOT NULL,
+  Transdate DATETIME NULL,
+  Points DECIMAL(18,2) NOT NULL DEFAULT 0,
+  RDPoints DECIMAL(18,2) NOT NULL DEFAULT 0,
+  TransStatus INT NOT NULL DEFAULT 0,
+  PRIMARY KEY (ID), KEY (CustomerNumber)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+-- Branches whose data another branch database holds (Branchid 1 = that database); none here.
+CREATE TABLE IF NOT EXISTS specialbranches (
+  BranchID INT NOT NULL,
+  BranchName VARCHAR(100) NOT NULL,
+  BranchFullName VARCHAR(150) NULL,
+  PRIMARY KEY (BranchID)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;

@@ -16,7 +16,7 @@ WHERE NOT EXISTS (SELECT 1 FROM portaldb.pagedetails d WHERE d.Pid = p.Pid AND d
 -- The branches run the iCRM integration (IsCRM 2: campaign adjustments allowed).
 UPDATE portaldb.companydetails SET IsCRM = 2 WHERE cd_branchalias IN ('milalixhq', 'milalixoutlet1');
 
-INSERT IGNORE INTO milalixhq.iloyaltypoints (LPid, LPName, LPRate) VALUES ('LP1201', 'Standard points', 1.00);
+INSERT IGNORE INTO milalixhq.iloyaltypoints (LPid, LPName, LPRate, RDRate, GenerateDate, Notes, CheckPoints) VALUES ('LP1201', 'Standard points', 1.00, 0.01, '2026-01-01 00:00:00', '', 100);
 INSERT IGNORE INTO milalixhq.ipointexpirymonths (PeId, PeMonths) VALUES (1201, 12);
 INSERT IGNORE INTO milalixhq.imembership (MembershipID, MID, MembershipName, CashBackRate, LpID, PeID, RegistrationDate) VALUES
   (1201, 'M1201', 'Classic', 1.00, 'LP1201', 1201, '2026-01-01 00:00:00'), (1202, 'M1202', 'Premium', 2.00, 'LP1201', 1201, '2026-01-01 00:00:00');
@@ -34,5 +34,21 @@ INSERT IGNORE INTO milalixhq.iloyaltypointsdetails (ID, LpID, TransID, TransNo, 
   (1202, 'LP1201', 'OL1-T1202', 'OL1-T1202', 'MILALIX OUTLET 1', 'crm-1202', 15.00, 15, 0, 15, 1.00, '2026-11-02 10:00:00', '2027-11-02 00:00:00', '1', 0);
 INSERT IGNORE INTO milalixhq.icashbacktrans (CashbackID, CBID, CID, Mobile, TransID, TransType, Amount, CashbackRate, BusinessDate, TransStatus, BranchID, Notes) VALUES
   (1202, 'cb-1202', 'crm-1202', '91201202', 'OL1-T1202', 0, 5.00, 2.00, '2026-11-02 10:00:00', 0, 2, '');
--- The memberships of the settings area (701 Silver, 702 Gold: 701 is the default of ini 49) earn points of the same scheme.
+-- The memberships of the settings area (701 Silver, 702 Gold: 701 is the default of ini 49; seed.settings.sql runs after
+-- this file and inserts them IGNORE) earn points of the same scheme.
+INSERT IGNORE INTO milalixhq.imembership (MembershipID, MID, MembershipName, CashBackRate, LpID, PeID, RegistrationDate) VALUES
+  (701, 'M701', 'Silver', 1.00, 'LP1201', 1201, '2026-01-01 00:00:00'), (702, 'M702', 'Gold', 2.00, 'LP1201', 1201, '2026-01-01 00:00:00');
 UPDATE milalixhq.imembership SET LpID = 'LP1201', PeID = 1201 WHERE MembershipID IN (701, 702) AND IFNULL(LpID, '') = '';
+-- The web order of Alice's earning OL1-T1201 at OUTLET 1: two Kopi O (1001) with less sugar.
+INSERT IGNORE INTO milalixoutlet1.webtrans (WebTransID, OrderID, TransDate, CID, SubTotal, Total, Status) VALUES ('OL1-T1201', 'W1201', '2026-11-01 10:00:00', 'crm-1201', 40.00, 40.00, 'Closed');
+INSERT IGNORE INTO milalixoutlet1.webtransdetail (ID, OrderID, ItemID, InventoryID, Qty, UnitPrice, Amount) VALUES (1201, 'W1201', 1, 1001, 2, 20.00, 40.00);
+INSERT IGNORE INTO milalixoutlet1.webtransdetailcondiment (ID, OrderID, ItemID, CondimentName, Price) VALUES (1201, 'W1201', 1, 'Less sugar', 0.00);
+
+-- POS customers with points (Points History): 120101 Alice Tan earned 30 + 12 and redeemed 10; 120102 Bob Lim earned 8.
+INSERT IGNORE INTO milalixhq.customers (CustomerNumber, CustomerName, CurrentPoints, ID, OpenDate, LastDate, Birthday, ExpiryDate, Mobile, EmailAddress, CardType) VALUES
+  ('120101', 'Alice Tan', 32, 'CUS01201', '2026-01-05', '2026-11-20', '1990-05-01', '2027-01-05', '91201201', 'alice@example.com', '0'),
+  ('120102', 'Bob Lim', 8, 'CUS01202', '2026-01-06', '2026-11-05', '1988-03-02', '2027-01-06', '91201202', 'bob@example.com', '0');
+INSERT IGNORE INTO milalixoutlet1.customers (CustomerNumber, CustomerName, CurrentPoints) VALUES ('120101', 'Alice Tan', 32), ('120102', 'Bob Lim', 8);
+INSERT IGNORE INTO milalixoutlet1.customerpointsdetails (ID, TransNo, CustomerNumber, Transdate, Points, RDPoints, TransStatus) VALUES
+  (1201, 'OL1-1201', '120101', '2026-11-03 12:00:00', 30, 0, 0), (1202, 'OL1-1202', '120101', '2026-11-10 12:00:00', 12, 0, 0),
+  (1203, 'OL1-1203', '120101', '2026-11-20 12:00:00', 0, 10, 2), (1204, 'OL1-1204', '120102', '2026-11-05 12:00:00', 8, 0, 0);

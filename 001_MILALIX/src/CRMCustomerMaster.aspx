@@ -28,7 +28,7 @@
                     </asp:TemplateField>
                     <asp:BoundField DataField="UserName" HeaderText="User Name" />
                     <asp:BoundField DataField="CustomerName" HeaderText="Customer Name" />
-                    <asp:CommandField ShowSelectButton="true" SelectText="Select" />
+                    <asp:CommandField ShowSelectButton="true" SelectText="Select" ButtonType="Button" />
                 </Columns>
             </asp:GridView>
         </div>

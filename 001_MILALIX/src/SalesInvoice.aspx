@@ -87,7 +87,7 @@
             });
             siCall('GET_AllCustomer', {}, function (d) {
                 var l = $id('siCustomers'); l.innerHTML = '';
-                (siJson(d) || []).forEach(function (c) { siOption(l, c.CustomerNumber || c.customerNumber || '', c.CustomerName || c.customerName || ''); });
+                (siJson(d) || []).forEach(function (c) { siOption(l, c.CID || '', c.CustomerName || ''); });
             }, true);
             siShowLast();
             var edit = /[?&]transid=(\d+)/i.exec(location.search);

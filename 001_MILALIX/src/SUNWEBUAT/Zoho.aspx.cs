@@ -514,7 +514,7 @@ namespace MILALIX
             {
                 CZohoItemSummary.LineItem dd = new CZohoItemSummary.LineItem();
                 dd.name = Dt1.Rows[j]["InventoryDesc"].ToString();
-                dd.quantity = (double)Dt1.Rows[j]["Qty"];
+                dd.quantity = Convert.ToDouble(Dt1.Rows[j]["Qty"]);
                 dd.rate = Convert.ToDecimal(Dt1.Rows[j]["Price"]);
                 Line_Items.Add(dd);
             }

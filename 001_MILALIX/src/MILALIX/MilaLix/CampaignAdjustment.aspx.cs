@@ -206,7 +206,7 @@ namespace MILALIX
 
         public void Load_CampaingnType()
         {
-            cmbCampaignType.Items.Add("Cash Back");
+            cmbCampaignType.Items.Add("CashBack");
             cmbCampaignType.Items.Add("Points");
             cmbCampaignType.Items.Insert(0, "Select CampaignType");
             cmbCampaignType.DataBind();
@@ -1376,7 +1376,7 @@ namespace MILALIX
                 DataTable DTRE = new DataTable();
                 string sqlqueryre = "select * from {0}.ICompaignAdjustment as  CA INNER JOIN {0}.ICustomers as C  on   CA.cid=C.cid   where C.UserName=@UserName ;";
                 string sqlselectre = string.Format(sqlqueryre, Session["Branch_HQ"].ToString());
-                MySqlParameter[] MyParamre = { new MySqlParameter("@UserName",  RtxtUserName.Text.ToString().Trim()) };
+                MySqlParameter[] MyParamre = { new MySqlParameter("@UserName",  ObjSel.EncryptString(RtxtUserName.Text.ToString().Trim(), AES_Key)) };
                 DTRE = ObjMain.NewGetData_DT(sqlselectre, MyParamre);
 
                 if (DTRE.Rows.Count > 0)
@@ -1420,7 +1420,7 @@ namespace MILALIX
                 DataTable DTRE = new DataTable();
                 string sqlqueryre = "select * from {0}.ICompaignAdjustment as  CA INNER JOIN {0}.ICustomers as C  on   CA.cid=C.cid   where C.UserName=@UserName AND   date(CA.CreatedDate) between  @StartDt AND @EndDt;";
                 string sqlselectre = string.Format(sqlqueryre, Session["Branch_HQ"].ToString());
-                MySqlParameter[] MyParamre = { new MySqlParameter("@UserName", RtxtUserName.Text),new MySqlParameter("@StartDt", txtStartDt.Text),
+                MySqlParameter[] MyParamre = { new MySqlParameter("@UserName", ObjSel.EncryptString(RtxtUserName.Text, AES_Key)),new MySqlParameter("@StartDt", txtStartDt.Text),
                                                             new MySqlParameter("@EndDt",txtEndDt.Text)};
                 DTRE = ObjMain.NewGetData_DT(sqlselectre, MyParamre);
 
@@ -1486,7 +1486,7 @@ namespace MILALIX
                 DataTable DTRE = new DataTable();
                 string sqlqueryre = "select * from {0}.ICompaignAdjustment as  CA INNER JOIN {0}.ICustomers as C  on   CA.cid=C.cid   where C.UserName=@UserName   AND  CA.CompaignType=@CompaignType;";
                 string sqlselectre = string.Format(sqlqueryre, Session["Branch_HQ"].ToString());
-                MySqlParameter[] MyParamre = { new MySqlParameter("@UserName", RtxtUserName.Text), new MySqlParameter("@CompaignType", cmbCampaignType.SelectedItem.Text) };
+                MySqlParameter[] MyParamre = { new MySqlParameter("@UserName", ObjSel.EncryptString(RtxtUserName.Text, AES_Key)), new MySqlParameter("@CompaignType", cmbCampaignType.SelectedItem.Text) };
                 DTRE = ObjMain.NewGetData_DT(sqlselectre, MyParamre);
 
                 if (DTRE.Rows.Count > 0)
@@ -1507,7 +1507,7 @@ namespace MILALIX
                 DataTable DTRE = new DataTable();
                 string sqlqueryre = "select * from {0}.ICompaignAdjustment as  CA INNER JOIN {0}.ICustomers as C  on   CA.cid=C.cid   where C.UserName=@UserName  AND  date(CA.CreatedDate) between  @StartDt AND @EndDt AND  CA.CompaignType=@CompaignType;";
                 string sqlselectre = string.Format(sqlqueryre, Session["Branch_HQ"].ToString());
-                MySqlParameter[] MyParamre = { new MySqlParameter("@UserName", RtxtUserName.Text),new MySqlParameter("@StartDt", txtStartDt.Text),
+                MySqlParameter[] MyParamre = { new MySqlParameter("@UserName", ObjSel.EncryptString(RtxtUserName.Text, AES_Key)),new MySqlParameter("@StartDt", txtStartDt.Text),
                                                             new MySqlParameter("@EndDt",txtEndDt.Text), new MySqlParameter("@CompaignType", cmbCampaignType.SelectedItem.Text)};
                 DTRE = ObjMain.NewGetData_DT(sqlselectre, MyParamre);
 

@@ -434,7 +434,7 @@ namespace MILALIX
         {
             str = str.Replace(" ", "+");
 
-            string key = "QUERYSTRING_DES_KEY_PLACEHOLDER";
+            string key = "CRYPTO_KEY_PLACEHOLDER";
             byte[] DecryptArray;
             byte[] IV = { 0x12, 0x34, 0x56, 0x78, 0x90, 0xAB, 0xCD, 0xEF };
             byte[] inputByteArray = new byte[str.Length];

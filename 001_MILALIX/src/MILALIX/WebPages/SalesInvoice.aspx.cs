@@ -511,7 +511,7 @@ namespace MILALIX
         public static string GET_AllCustomer()
         {
             HttpContext context = HttpContext.Current;
-            string selecteddb = "dahq";
+            string selecteddb = context.Session["Branch_HQ"].ToString();
 
             BL_API BLAPI = new BL_API();
             string TOKEN = String.Empty;

@@ -623,7 +623,7 @@ namespace MILALIX
                 rcd.TotalAmt = Convert.ToDouble(TotDt.Rows[0]["Total"]);
 
                 var sendData = JsonConvert.SerializeObject(rcd, Newtonsoft.Json.Formatting.Indented);
-                var data = objAPI.Quickbook_CreateInvoice(Session["sQBAccessToken"].ToString(), Session["sQBRealmID"].ToString(), sendData, Session["sQBTransBaseURL"].ToString());
+                var data = objAPI.Quickbook_CreateInvoice(Session["sessionQuickbookAccessToken"].ToString(), Session["sQBRealmID"].ToString(), sendData, Session["sQBTransBaseURL"].ToString());
 
                 dynamic json_String = JsonConvert.DeserializeObject<dynamic>(data);
                 string Id = Convert.ToString(json_String["Invoice"]["Id"].ToString());
@@ -673,7 +673,7 @@ namespace MILALIX
                         var sendPmt = JsonConvert.SerializeObject(rpmt, Newtonsoft.Json.Formatting.Indented);
                         System.Console.WriteLine(sendPmt);
 
-                        var pmtData = objAPI.Quickbook_CreatePayment(Session["sQBAccessToken"].ToString(), Session["sQBRealmID"].ToString(), sendPmt, Session["sQBTransBaseURL"].ToString());
+                        var pmtData = objAPI.Quickbook_CreatePayment(Session["sessionQuickbookAccessToken"].ToString(), Session["sQBRealmID"].ToString(), sendPmt, Session["sQBTransBaseURL"].ToString());
 
                         dynamic pmt_String = JsonConvert.DeserializeObject<dynamic>(pmtData);
                         string pmtId = Convert.ToString(pmt_String["Payment"]["Id"].ToString());
