@@ -27,16 +27,14 @@ public class AccountingTests
         try
         {
             // a day without sales: the code's catch
-            using (var empty = Open("Quickbook.aspx", "2026-09-01"))
-            {
-                empty.PostBack("Quickbook.aspx", new Dictionary<string, string>(), "btnUploadSales");
-                Assert.Contains("Upload Process has been Failed", empty.Html);
-            }
-            using var site = Open("Quickbook.aspx", "2026-09-14");
+            using var site = Open("Quickbook.aspx", "2026-09-01");
+            site.PostBack("Quickbook.aspx", new Dictionary<string, string>(), "btnUploadSales");
+            Assert.Contains("Upload Process has been Failed", site.Html);
+            site.PostBack("Quickbook.aspx", new Dictionary<string, string> { ["txtStartDt"] = "2026-09-14", ["txtEndDt"] = "2026-09-14" }, "btnGetReports");
             Assert.Contains("Chicken Rice", site.Html);
             Assert.Equal("5", Scalar("SELECT COUNT(*) FROM milalixoutlet1.quickbookitem"));
             site.PostBack("Quickbook.aspx", new Dictionary<string, string>(), "btnUploadSales");
-            Assert.True(site.Html.Contains("Sales Summary uploaded to Quickbook successfully"), System.Text.RegularExpressions.Regex.Match(site.Html, "alert\\(.*?\\)").Value + Scalar("SELECT GROUP_CONCAT(CONCAT(TransID,':',NavSync)) FROM milalixoutlet1.trans WHERE BusinessDate='2026-09-14'"));
+            Assert.Contains("Sales Summary uploaded to Quickbook successfully", site.Html);
             string invoice = Scalar("SELECT MAX(Id) FROM accountingstandin.qb_invoice");
             Assert.Equal("21.00|0.00", Scalar("SELECT CONCAT(TotalAmt,'|',Balance) FROM accountingstandin.qb_invoice WHERE Id=" + invoice));
             Assert.Equal("11:3.000:7.50", Scalar("SELECT CONCAT(ItemRef,':',Qty,':',Amount) FROM accountingstandin.qb_invoiceline WHERE InvoiceId=" + invoice + " AND ItemRef=11"));

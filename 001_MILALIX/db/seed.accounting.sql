@@ -24,6 +24,21 @@ INSERT INTO milalixoutlet1.xeroposcontacts (XeroContactID, ContactName) VALUES (
 INSERT INTO milalixoutlet1.xerochartofaccount (Type, Code) VALUES ('SALES', 200), ('SVG', 210), ('GST', 820), ('ROUNDDIFF', 860);
 INSERT INTO milalixoutlet1.xerolinkpaymenttype (PaymentTypeID, XeroCode) VALUES (1301, '1010'), (1302, '1020');
 
+-- HQ's links: the same companies, through OAuth clients of its own.
+INSERT IGNORE INTO milalixhq.paymenttype (PaymentTypeID, PaymentTypeName, PaymentType) VALUES (1301, 'CASH', 'CASH'), (1302, 'VISA', 'VISA');
+INSERT INTO milalixhq.quickbookauth (AppID, ClientID, ClientSecret, Code, RealmID, TokenBaseURL, TransBaseURL, AccessToken, RefreshToken, CustomerRef, GenDate) VALUES
+  ('milalix-hq', 'qb-client-hq', 'qb-secret-hq', '', '9130350000000001', 'http://127.0.0.1:8091/qb/oauth2/v1/tokens/bearer',
+   'http://127.0.0.1:8091/qb', 'qb-access-seed-hq', 'qb-refresh-seed-hq', '1', NOW());
+INSERT INTO milalixhq.zohoauth (accesstoken, refreshtoken, clientid, clientsecret, zohoTokenURL, zohoURL, contact_id, organizationID) VALUES
+  ('', 'zoho-refresh-seed-hq', 'zoho-client-hq', 'zoho-secret-hq', 'http://127.0.0.1:8091/zoho/oauth/v2/token',
+   'http://127.0.0.1:8091/zoho/books/v3', '4600000000001', '60000000001');
+INSERT INTO milalixhq.xeroauth (accesstoken, idtoken, refreshtoken, tenantid, xerotokenurl, xerourl, xeroapikey, xerosecret, gendate) VALUES
+  ('', '', 'xero-refresh-seed-hq', '7c1a0f3e-1300-4a00-9000-000000000001', 'http://127.0.0.1:8091/xero/connect/token',
+   'http://127.0.0.1:8091/xero/api.xro/2.0', 'xero-client-hq', 'xero-secret-hq', NOW());
+INSERT INTO milalixhq.xeroposcontacts (XeroContactID, ContactName) VALUES ('5d2b8e10-1300-4a00-9000-000000000002', 'milalixhq');
+INSERT INTO milalixhq.xerochartofaccount (Type, Code) VALUES ('SALES', 200), ('SVG', 210), ('GST', 820), ('ROUNDDIFF', 860);
+INSERT INTO milalixhq.xerolinkpaymenttype (PaymentTypeID, XeroCode) VALUES (1301, '1010'), (1302, '1020');
+
 -- Outlet sales to post: 14 Sep 2026 (QuickBooks), 15 Sep (Zoho), 16 Sep (Xero, with service charge and GST).
 INSERT INTO milalixoutlet1.trans (TransID, TransNo, BusinessDate, TransDate, TransStatus, SubTotal, TaxAmount1, TaxAmount2, Total, NavSync) VALUES
   (130001, 'AC130001', '2026-09-14', '2026-09-14 12:10:00', 2, 11.50, 0, 0, 11.50, 0),
@@ -56,11 +71,17 @@ INSERT INTO milalixoutlet1.transpayment (PaymentID, TransID, BusinessDate, PayDa
 INSERT INTO accountingstandin.client (Service, ClientID, ClientSecret, Company) VALUES
   ('qb', 'qb-client-outlet1', 'qb-secret-outlet1', '9130350000000001'),
   ('zoho', 'zoho-client-outlet1', 'zoho-secret-outlet1', '60000000001'),
-  ('xero', 'xero-client-outlet1', 'xero-secret-outlet1', '7c1a0f3e-1300-4a00-9000-000000000001');
+  ('xero', 'xero-client-outlet1', 'xero-secret-outlet1', '7c1a0f3e-1300-4a00-9000-000000000001'),
+  ('qb', 'qb-client-hq', 'qb-secret-hq', '9130350000000001'),
+  ('zoho', 'zoho-client-hq', 'zoho-secret-hq', '60000000001'),
+  ('xero', 'xero-client-hq', 'xero-secret-hq', '7c1a0f3e-1300-4a00-9000-000000000001');
 INSERT INTO accountingstandin.token (Service, ClientID, AccessToken, RefreshToken, IssuedAt) VALUES
   ('qb', 'qb-client-outlet1', 'qb-access-seed-outlet1', 'qb-refresh-seed-outlet1', NOW()),
   ('zoho', 'zoho-client-outlet1', '', 'zoho-refresh-seed-outlet1', NOW()),
-  ('xero', 'xero-client-outlet1', '', 'xero-refresh-seed-outlet1', NOW());
+  ('xero', 'xero-client-outlet1', '', 'xero-refresh-seed-outlet1', NOW()),
+  ('qb', 'qb-client-hq', 'qb-access-seed-hq', 'qb-refresh-seed-hq', NOW()),
+  ('zoho', 'zoho-client-hq', '', 'zoho-refresh-seed-hq', NOW()),
+  ('xero', 'xero-client-hq', '', 'xero-refresh-seed-hq', NOW());
 INSERT INTO accountingstandin.qb_customer (Company, Id, DisplayName) VALUES ('9130350000000001', 1, 'POS');
 INSERT INTO accountingstandin.qb_item (Company, Id, Name, Sku, UnitPrice) VALUES
   ('9130350000000001', 11, 'Kopi O', 'B1001', 2.50), ('9130350000000001', 12, 'Teh Tarik', 'B1002', 3.00),
@@ -69,7 +90,8 @@ INSERT INTO accountingstandin.qb_item (Company, Id, Name, Sku, UnitPrice) VALUES
 INSERT INTO accountingstandin.qb_paymentmethod (Company, Id, Name, Type) VALUES
   ('9130350000000001', 1, 'CASH', 'NON_CREDIT_CARD'), ('9130350000000001', 3, 'VISA', 'CREDIT_CARD');
 INSERT INTO accountingstandin.zoho_contact (Company, ContactID, ContactName) VALUES ('60000000001', '4600000000001', 'POS Walk-in');
-INSERT INTO accountingstandin.xero_contact (Company, ContactID, Name) VALUES ('7c1a0f3e-1300-4a00-9000-000000000001', '5d2b8e10-1300-4a00-9000-000000000001', 'MILALIX Outlet 1 POS');
+INSERT INTO accountingstandin.xero_contact (Company, ContactID, Name) VALUES ('7c1a0f3e-1300-4a00-9000-000000000001', '5d2b8e10-1300-4a00-9000-000000000001', 'MILALIX Outlet 1 POS'),
+  ('7c1a0f3e-1300-4a00-9000-000000000001', '5d2b8e10-1300-4a00-9000-000000000002', 'MILALIX HQ POS');
 INSERT INTO accountingstandin.xero_account (Company, Code, Name, Type) VALUES
   ('7c1a0f3e-1300-4a00-9000-000000000001', '200', 'Sales', 'REVENUE'), ('7c1a0f3e-1300-4a00-9000-000000000001', '210', 'Service Charge', 'REVENUE'),
   ('7c1a0f3e-1300-4a00-9000-000000000001', '820', 'GST', 'CURRLIAB'), ('7c1a0f3e-1300-4a00-9000-000000000001', '860', 'Rounding', 'EXPENSE'),
