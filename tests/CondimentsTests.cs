@@ -1,3 +1,4 @@
+using System.Text.Json;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -99,14 +100,22 @@ public class CondimentsTests
             site.Get("NewGroupCondiment.aspx");
             site.PostBack("NewGroupCondiment.aspx", F("txtCondimentGroup", "Test Toppings", "txtCondimentGroupDefaultQTY", "1"), "btnSave");
             Assert.Contains("Condiment Group Successfully Added", site.Html);
-            site.PostBack("NewGroupCondiment.aspx", F("txtCondimentName", "Test Pearls", "txtCondimentDesc", "Pearls", "txtCondimentDefaultQTY", "1"), "btnAddCondiment");
+            // the image as the page's UploadImage sends it to the file service; its url goes in hdnPath
+            using var http = new HttpClient();
+            var upload = new MultipartFormDataContent { { new ByteArrayContent(new byte[] { 1, 2, 3 }), "file", "test-pearls.png" },
+                { new StringContent("1"), "clientname" }, { new StringContent(Outlet), "storeName" }, { new StringContent("Condiment"), "folder" } };
+            string url = JsonDocument.Parse(http.PostAsync("http://127.0.0.1:8091/api/FileService/Upload", upload).Result.Content.ReadAsStringAsync().Result).RootElement.GetProperty("url").GetString();
+            site.PostBack("NewGroupCondiment.aspx", F("txtCondimentName", "Test Pearls", "txtCondimentDesc", "Pearls", "txtCondimentDefaultQTY", "1", "hdnPath", "{\"dbPath\":\"" + url + "\"}"), "btnAddCondiment");
             Assert.Contains("Condiment Successfully Added", site.Html);
             Assert.Contains("Test Pearls", site.Html);
+            string id = Db.Scalar($"SELECT CondimentID FROM {Outlet}.condiment WHERE CondimentName='Test Pearls'").ToString();
+            Assert.Equal($"http://127.0.0.1:8091/1/{Outlet}/Condiment/test-pearls.png/{id}.test-pearls.png", Db.Scalar($"SELECT ImagePath FROM {Outlet}.condiment WHERE CondimentID={id}"));
             Assert.Equal("Test Toppings", Db.Scalar($"SELECT g.CondimentGroupName FROM {Outlet}.condiment c JOIN {Outlet}.condimentgroupdetails d ON d.CondimentID=c.CondimentID JOIN {Outlet}.condimentgroup g ON g.CondimentGroupID=d.CondimentGroupID WHERE c.CondimentName='Test Pearls'"));
         }
         finally
         {
             Db.Execute($"DELETE FROM {Outlet}.condimentgroupdetails WHERE CondimentGroupID IN (SELECT CondimentGroupID FROM {Outlet}.condimentgroup WHERE CondimentGroupName='Test Toppings')");
+            Db.Execute($"DELETE FROM {Outlet}.filedetails WHERE Module='Condiment' AND fileName='test-pearls.png'");
             Db.Execute($"DELETE FROM {Outlet}.condiment WHERE CondimentName='Test Pearls'");
             Db.Execute($"DELETE FROM {Outlet}.condimentgroup WHERE CondimentGroupName='Test Toppings'");
         }

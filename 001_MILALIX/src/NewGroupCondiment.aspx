@@ -14,6 +14,25 @@
                 if (ids[i].textContent === id && path) { img.src = path; img.style.display = ''; }
             }
         }
+        // the chosen image goes to the file service (as InventoryMaster's does); its url is kept in hdnPath for the save
+        function UploadImage() {
+            var file = document.querySelector('input[id$="Fileploadid"]').files[0], msg = document.querySelector('span[id$="lblImageError"]');
+            if (!file) { alert('Please choose an image file'); return false; }
+            var data = new FormData();
+            data.append('file', file, file.name);
+            data.append('bucketName', 'example-images-bucket');
+            data.append('clientname', document.querySelector('span[id$="lblclientname"]').innerText);
+            data.append('storeName', document.querySelector('span[id$="lblstorename"]').innerText);
+            data.append('folder', 'Condiment');
+            fetch('<%= System.Configuration.ConfigurationManager.AppSettings["FileServiceURL"] %>' + 'Upload', { method: 'POST', body: data })
+                .then(function (r) { if (!r.ok) throw new Error('upload failed'); return r.json(); })
+                .then(function (res) {
+                    document.querySelector('input[id$="hdnPath"]').value = JSON.stringify({ dbPath: res.url });
+                    msg.innerText = ' Image uploaded, save the condiment to keep it ';
+                })
+                .catch(function (e) { msg.innerText = ' Image not uploaded: ' + e.message; });
+            return false;
+        }
     </script>
 </asp:Content>
 <asp:Content ID="Content2" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
@@ -42,6 +61,7 @@
                 <div class="row"><label>Description</label><asp:TextBox ID="txtCondimentDesc" runat="server" MaxLength="200"></asp:TextBox></div>
                 <div class="row"><label>Default qty</label><asp:TextBox ID="txtCondimentDefaultQTY" runat="server" Text="0"></asp:TextBox></div>
                 <div class="row"><label>Image</label><asp:FileUpload ID="Fileploadid" runat="server" accept="image/*" />
+                    <input type="button" value="Upload image" onclick="return UploadImage();" />
                     <asp:Label ID="lblImageError" runat="server" CssClass="err"></asp:Label>
                     <img id="divCondimentImage" alt="" style="display:none;max-height:60px" /></div>
                 <asp:Button ID="btnAddCondiment" runat="server" Text="Save condiment" OnClick="btnAddCondiment_Click" />

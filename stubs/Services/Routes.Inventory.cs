@@ -2,7 +2,7 @@ namespace MILALIX.Services;
 
 // File service of the item images (Web.config FileServiceURL = http://127.0.0.1:8091/api/FileService/):
 // Upload keeps a posted file under .run/files/<bucket>/uat/sg/<client>/<store>/<folder>/<file name> and answers its
-// path as {"dbPath": ...}; the path is then served back by GET; Delete removes it. The browser posts the upload itself,
+// path as {"dbPath": ..., "url": ...}; the path is then served back by GET; Delete removes it. The browser posts the upload itself,
 // so the answers carry Access-Control-Allow-Origin.
 public static class InventoryRoutes
 {
@@ -33,7 +33,9 @@ public static class InventoryRoutes
             Directory.CreateDirectory(Path.GetDirectoryName(full));
             using (var stream = File.Create(full))
                 await file.CopyToAsync(stream);
-            return Results.Json(new { dbPath });
+            // url: the same file in the shape protocol//domain/container/store/folder/file (condiment images)
+            string url = $"{request.Scheme}://{request.Host}/" + string.Join("/", dbPath.Split('/').Skip(3));
+            return Results.Json(new { dbPath, url });
         });
 
         app.MapPost("/api/FileService/Delete", (HttpResponse response, string fileName, string bucketName, string storeName, string clientname) =>
