@@ -64,83 +64,25 @@ namespace MILALIX
 
         #region Inventory Lists Load
         //Group lists: value = Groupid, text = GroupName (saved into inventory.Group1..Group5)
-        public void LoadGrp1(string sDB)
-        {
-            try
-            {
-                cmbGroup1.DataSource = ObjSel.Inv_Grp1List(sDB);
-                cmbGroup1.DataValueField = "Groupid";
-                cmbGroup1.DataTextField = "GroupName1";
-                cmbGroup1.DataBind();
-                cmbGroup1.Items.Insert(0, "");
-            }
-            catch (Exception ex)
-            {
-                ObjError.Write(ex);
-                Log.Error(ex.Message);
-            }
-        }
+        public void LoadGrp1(string sDB) { LoadGrp(cmbGroup1, ObjSel.Inv_Grp1List, "GroupName1", sDB); }
 
-        public void LoadGrp2(string sDB)
-        {
-            try
-            {
-                cmbGroup2.DataSource = ObjSel.Inv_Grp2List(sDB);
-                cmbGroup2.DataValueField = "Groupid";
-                cmbGroup2.DataTextField = "GroupName2";
-                cmbGroup2.DataBind();
-                cmbGroup2.Items.Insert(0, "");
-            }
-            catch (Exception ex)
-            {
-                ObjError.Write(ex);
-                Log.Error(ex.Message);
-            }
-        }
+        public void LoadGrp2(string sDB) { LoadGrp(cmbGroup2, ObjSel.Inv_Grp2List, "GroupName2", sDB); }
 
-        public void LoadGrp3(string sDB)
-        {
-            try
-            {
-                cmbGroup3.DataSource = ObjSel.Inv_Grp3List(sDB);
-                cmbGroup3.DataValueField = "Groupid";
-                cmbGroup3.DataTextField = "GroupName3";
-                cmbGroup3.DataBind();
-                cmbGroup3.Items.Insert(0, "");
-            }
-            catch (Exception ex)
-            {
-                ObjError.Write(ex);
-                Log.Error(ex.Message);
-            }
-        }
+        public void LoadGrp3(string sDB) { LoadGrp(cmbGroup3, ObjSel.Inv_Grp3List, "GroupName3", sDB); }
 
-        public void LoadGrp4(string sDB)
-        {
-            try
-            {
-                cmbGroup4.DataSource = ObjSel.Inv_Grp4List(sDB);
-                cmbGroup4.DataValueField = "Groupid";
-                cmbGroup4.DataTextField = "GroupName4";
-                cmbGroup4.DataBind();
-                cmbGroup4.Items.Insert(0, "");
-            }
-            catch (Exception ex)
-            {
-                ObjError.Write(ex);
-                Log.Error(ex.Message);
-            }
-        }
+        public void LoadGrp4(string sDB) { LoadGrp(cmbGroup4, ObjSel.Inv_Grp4List, "GroupName4", sDB); }
 
-        public void LoadGrp5(string sDB)
+        public void LoadGrp5(string sDB) { LoadGrp(cmbGroup5, ObjSel.Inv_Grp5List, "GroupName5", sDB); }
+
+        private void LoadGrp(System.Web.UI.WebControls.DropDownList cmbGroup, Func<string, DataTable> groupList, string textField, string sDB)
         {
             try
             {
-                cmbGroup5.DataSource = ObjSel.Inv_Grp5List(sDB);
-                cmbGroup5.DataValueField = "Groupid";
-                cmbGroup5.DataTextField = "GroupName5";
-                cmbGroup5.DataBind();
-                cmbGroup5.Items.Insert(0, "");
+                cmbGroup.DataSource = groupList(sDB);
+                cmbGroup.DataValueField = "Groupid";
+                cmbGroup.DataTextField = textField;
+                cmbGroup.DataBind();
+                cmbGroup.Items.Insert(0, "");
             }
             catch (Exception ex)
             {
