@@ -59,11 +59,11 @@ INSERT IGNORE INTO milalixoutlet1.inventorycostaveragedetail (DetailID, Inventor
 
 -- Stock received from HQ, sent to HQ, and returned by HQ.
 INSERT IGNORE INTO milalixoutlet1.receivestock (ReceiveID, TransferNo, TransferDate, SendDateTime, ConfirmFlag, ConfirmDateTime, ConfirmNo) VALUES
-  (30001, 'TR900001', '2026-11-03 09:00:00', '2026-11-03 08:30:00', 1, '2026-11-03 15:00:00', 'RC900001');
+  (900001, 'TR900001', '2026-11-03 09:00:00', '2026-11-03 08:30:00', 1, '2026-11-03 15:00:00', 'RC900001');
 INSERT IGNORE INTO milalixoutlet1.receivestockdetail (ReceiveDetailID, ReceiveID, InventoryID, Barcode, DeliveryQuantity, AcceptQuantity) VALUES
-  (30001, 30001, 1002, 'B1002', 10, 10), (30002, 30001, 900002, 'B900002', 6, 6);
+  (900001, 900001, 1002, 'B1002', 10, 10), (900002, 900001, 900002, 'B900002', 6, 6);
 INSERT IGNORE INTO milalixoutlet1.receivestockdetailedcost (ReceiveCostID, ReceiveID, InventoryID, BatchID, AcceptedQty) VALUES
-  (30001, 30001, 1002, 'BT-1002-02', 10), (30002, 30001, 900002, 'BT-9002-01', 6);
+  (900001, 900001, 1002, 'BT-1002-02', 10), (900002, 900001, 900002, 'BT-9002-01', 6);
 INSERT IGNORE INTO milalixoutlet1.transferstock (TransferID, TransferNo, TransferDate, SendDateTime, SendFlag, ConfirmFlag) VALUES
   (30001, 'OL1-0030001', '2026-11-05 10:00:00', '2026-11-05 10:30:00', 1, 1);
 INSERT IGNORE INTO milalixoutlet1.transferstockdetail (TransferDetailID, TransferID, InventoryID, Barcode, PackCapacity, PackQuantity, LooseQuantity, FreeOfCharge, RejectQuantity) VALUES
