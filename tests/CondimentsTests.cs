@@ -109,14 +109,18 @@ public class CondimentsTests
             Assert.Contains("Condiment Successfully Added", site.Html);
             Assert.Contains("Test Pearls", site.Html);
             string id = Db.Scalar($"SELECT CondimentID FROM {Outlet}.condiment WHERE CondimentName='Test Pearls'").ToString();
-            Assert.Equal($"http://127.0.0.1:8091/1/{Outlet}/Condiment/test-pearls.png/{id}.test-pearls.png", Db.Scalar($"SELECT ImagePath FROM {Outlet}.condiment WHERE CondimentID={id}"));
+            Assert.Equal(new byte[] { 1, 2, 3 }, http.GetByteArrayAsync(Db.Scalar($"SELECT ImagePath FROM {Outlet}.condiment WHERE CondimentID={id}").ToString()).Result);
+            // the next condiment, saved without choosing an image, keeps none
+            site.PostBack("NewGroupCondiment.aspx", F("txtCondimentName", "Test Jelly", "txtCondimentDesc", "Jelly", "txtCondimentDefaultQTY", "1"), "btnAddCondiment");
+            Assert.Contains("Test Jelly", site.Html);
+            Assert.Equal(DBNull.Value, Db.Scalar($"SELECT ImagePath FROM {Outlet}.condiment WHERE CondimentName='Test Jelly'"));
             Assert.Equal("Test Toppings", Db.Scalar($"SELECT g.CondimentGroupName FROM {Outlet}.condiment c JOIN {Outlet}.condimentgroupdetails d ON d.CondimentID=c.CondimentID JOIN {Outlet}.condimentgroup g ON g.CondimentGroupID=d.CondimentGroupID WHERE c.CondimentName='Test Pearls'"));
         }
         finally
         {
             Db.Execute($"DELETE FROM {Outlet}.condimentgroupdetails WHERE CondimentGroupID IN (SELECT CondimentGroupID FROM {Outlet}.condimentgroup WHERE CondimentGroupName='Test Toppings')");
             Db.Execute($"DELETE FROM {Outlet}.filedetails WHERE Module='Condiment' AND fileName='test-pearls.png'");
-            Db.Execute($"DELETE FROM {Outlet}.condiment WHERE CondimentName='Test Pearls'");
+            Db.Execute($"DELETE FROM {Outlet}.condiment WHERE CondimentName IN ('Test Pearls', 'Test Jelly')");
             Db.Execute($"DELETE FROM {Outlet}.condimentgroup WHERE CondimentGroupName='Test Toppings'");
         }
     }
@@ -259,5 +263,18 @@ public class CondimentsTests
         site.PostBack("SpecialDiscount.aspx", F("txtCustNo", "M0002"), "btnGenerate");
         Assert.Contains("SITI AMINAH", site.Html);
         Assert.DoesNotContain("TAN AH KOW", site.Html);
+        // shift 4 of one business day in its two halves (19:00-23:59:59, 00:00-05:59:59), the same amount in each: both count
+        Db.Execute($"INSERT INTO {Outlet}.trans (TransID, TransNo, BusinessDate, TransDate, TransTime, TransStatus, UserID, CashierName, CustomerNumber, SubTotal, MemberDiscAmount, Total, LastDate) VALUES " +
+            "(691, 'OL1000691', '2026-11-21', '2026-11-21 21:00:00', '2026-11-21 21:00:00', 2, 1, 'CASHIER1', 'M0002', 5.00, 0.50, 4.50, '2026-11-21 21:00:00'), " +
+            "(692, 'OL1000692', '2026-11-21', '2026-11-22 02:00:00', '2026-11-22 02:00:00', 2, 1, 'CASHIER1', 'M0002', 5.00, 0.50, 4.50, '2026-11-22 02:00:00')");
+        try
+        {
+            site.PostBack("SpecialDiscount.aspx", F("txtFromDt", "2026-11-21", "txtToDt", "2026-11-21"), "btnGenerate");
+            Assert.Matches(@"G\.Total:\s+0\.00\s+0\.00\s+0\.00\s+1\.00\s+1\.00", Regex.Replace(Regex.Replace(site.Html, "<[^>]+>", " "), @"\s+", " "));
+        }
+        finally
+        {
+            Db.Execute($"DELETE FROM {Outlet}.trans WHERE TransID IN (691, 692)");
+        }
     }
 }

@@ -121,7 +121,7 @@ public class InventoryTests
             site.Get("InventoryMaster.aspx");
             string beverages = Regex.Match(site.Html, "<option value=\"(\\d+)\">BEVERAGES<").Groups[1].Value;
             site.PostBack("InventoryMaster.aspx", F("txtBarcode", "TST901", "txtInventoryName", "Test Milo", "txtDescription", "Milo ice",
-                "cmbCategoryName", beverages, "txtPrice1", "3.20", "chkTax2", "on"), "btnSubmit");
+                "cmbCategoryName", beverages, "txtPrice1", "3.20", "chkTax2", "on", "cmbClass", "9"), "btnSubmit");
             Assert.Contains("Inventory Saved Successfully", site.Html);
             Assert.Equal("3.20|-1|10000010", Db.Scalar($"SELECT CONCAT_WS('|', Price, Active, Flag1) FROM {Outlet}.inventory WHERE BarCode='TST901'"));
             Assert.Equal(1L, Convert.ToInt64(Db.Scalar($"SELECT COUNT(*) FROM {Outlet}.priceflag WHERE Barcode='TST901'")));
@@ -138,7 +138,7 @@ public class InventoryTests
             Assert.Equal("Test Milo", Value(site, "txtInventoryName"));
             site.PostBack("InventoryMaster.aspx", F("txtPrice1", "3.60", "txtPrice2", "3.40"), "btnUpdateInv");
             Assert.Contains("Inventory Updated Successfully", site.Html);
-            Assert.Equal("3.60|3.40", Db.Scalar($"SELECT CONCAT_WS('|', Price, Price2) FROM {Outlet}.inventory WHERE BarCode='TST901'"));
+            Assert.Equal("3.60|3.40|9", Db.Scalar($"SELECT CONCAT_WS('|', Price, Price2, Class) FROM {Outlet}.inventory WHERE BarCode='TST901'"));
 
             site.PostBack("InventoryMaster.aspx", F("cmbSearch", "2", "txtSearchVal", "TST9"), "btnSearch");
             select = RowCommand(site, "grdInventoryView", "TST901", "Select");
@@ -226,9 +226,15 @@ public class InventoryTests
             Assert.Contains("You must select the CategoryName", site.Html);
             string food = Regex.Match(site.Html, "<option value=\"(\\d+)\">FOOD<").Groups[1].Value;
             site.PostBack("InventoryView.aspx", F("txtBarcode", "TST701", "txtInventoryName", "View Item", "txtDescription", "View Item",
-                "cmbCategoryName", food, "txtPrice1", "5.50", "txtMaximum", "40", "txtSafty", "4"), "btnSubmit");
+                "cmbCategoryName", food, "txtPrice1", "5.50", "txtMaximum", "40", "txtSafty", "4", "cmbClass", "9"), "btnSubmit");
             Assert.Contains("Inventory Created Successfully", site.Html);
-            Assert.Equal("5.50|40|4|00000000", Db.Scalar($"SELECT CONCAT_WS('|', Price, MaxiumLevel, SafetyLevel, Flag1) FROM {Hq}.inventory WHERE BarCode='TST701'"));
+            Assert.Equal("5.50|40|4|00000000|9", Db.Scalar($"SELECT CONCAT_WS('|', Price, MaxiumLevel, SafetyLevel, Flag1, Class) FROM {Hq}.inventory WHERE BarCode='TST701'"));
+
+            // a new category with no tax or printer kept: nothing chosen, as CategoryMaster saves it
+            site.Get("InventoryView.aspx");
+            site.PostBack("InventoryView.aspx", F("txtCategoryName", "TSTCAT", "txtCategoryDescription", "Test category"), "btnSaveCategory");
+            Assert.Contains("Category Name Created", site.Html);
+            Assert.Equal("00000000|00000000000000000000", Db.Scalar($"SELECT CONCAT_WS('|', Flag1, Flag2) FROM {Hq}.inventorycategories WHERE CategoryName='TSTCAT'"));
         }
         finally
         {

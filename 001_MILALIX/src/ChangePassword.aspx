@@ -1,4 +1,4 @@
-<%@ Page Title="Change Password" Language="C#" MasterPageFile="~/SunMaster.Master" AutoEventWireup="true" Inherits="MILALIX.ChangePassword" %>
+<%@ Page Title="Change Password" Language="C#" MasterPageFile="~/Subweb.Master" AutoEventWireup="true" Inherits="MILALIX.ChangePassword" %>
 
 <asp:Content ID="Content1" ContentPlaceHolderID="head" runat="server">
 </asp:Content>

@@ -283,6 +283,7 @@
                     <asp:DropDownList ID="cmbClass" runat="server">
                         <asp:ListItem Value="0">Normal</asp:ListItem>
                         <asp:ListItem Value="3">Assembly</asp:ListItem>
+                        <asp:ListItem Value="9">Package</asp:ListItem>
                         <asp:ListItem Value="10">Master barcode</asp:ListItem>
                         <asp:ListItem Value="11">Slave barcode</asp:ListItem>
                     </asp:DropDownList></div>

@@ -47,7 +47,7 @@
                 <asp:ImageButton ID="ButtonSB" runat="server" AlternateText="Find" OnClick="btnSearchBarcode_Click" /></div>
             <div class="field"><label>Name</label><asp:TextBox ID="txtInventoryName" runat="server" AutoPostBack="true" OnTextChanged="txtInventoryName_TextChanged"></asp:TextBox></div>
             <div class="field"><label>Class</label><asp:DropDownList ID="cmbClass" runat="server">
-                <asp:ListItem Value="0">Normal</asp:ListItem><asp:ListItem Value="3">Assembly</asp:ListItem>
+                <asp:ListItem Value="0">Normal</asp:ListItem><asp:ListItem Value="3">Assembly</asp:ListItem><asp:ListItem Value="9">Package</asp:ListItem>
                 <asp:ListItem Value="10">Master barcode</asp:ListItem><asp:ListItem Value="11">Slave barcode</asp:ListItem></asp:DropDownList></div>
             <div class="field"><label>Description</label><asp:TextBox ID="txtDescription" runat="server"></asp:TextBox></div>
             <div class="field"><label>Unit</label><asp:DropDownList ID="cmbUnits" runat="server">

@@ -2,8 +2,9 @@ namespace MILALIX.Services;
 
 // File service of the item images (Web.config FileServiceURL = http://127.0.0.1:8091/api/FileService/):
 // Upload keeps a posted file under .run/files/<bucket>/uat/sg/<client>/<store>/<folder>/<file name> and answers its
-// path as {"dbPath": ..., "url": ...}; the path is then served back by GET; Delete removes it. The browser posts the upload itself,
-// so the answers carry Access-Control-Allow-Origin.
+// path as {"dbPath": ..., "url": ...}; the path is then served back by GET, and so is the url with "/<id>.<file name>" after it;
+// Delete removes it. The browser posts the upload itself, so the answers carry Access-Control-Allow-Origin.
+// The store holds blank.png (a blank 1x1 image) from the start: the seeded kiosk banner and landing rows point to it.
 public static class InventoryRoutes
 {
     static readonly string Root = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "..", "files"));
@@ -18,6 +19,9 @@ public static class InventoryRoutes
 
     public static void Map(WebApplication app)
     {
+        Directory.CreateDirectory(Root);
+        File.WriteAllBytes(Path.Combine(Root, "blank.png"), Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAAAAAA6fptVAAAACklEQVR4nGP4DwABAQEAsTj2FAAAAABJRU5ErkJggg=="));
+
         app.MapPost("/api/FileService/Upload", async (HttpRequest request, HttpResponse response) =>
         {
             response.Headers.AccessControlAllowOrigin = "*";
@@ -54,16 +58,23 @@ public static class InventoryRoutes
         });
 
         // The stored image itself, by its dbPath.
-        app.MapGet("/api/FileService/{**dbPath}", (string dbPath) =>
+        app.MapGet("/api/FileService/{**dbPath}", (string dbPath) => Serve(dbPath ?? ""));
+
+        // The same image by its url and the "/<CondimentID>.<file name>" that the condiment page puts after it, in whichever bucket it is kept.
+        app.MapGet("/{client}/{store}/{folder}/{file}/{name}", (string client, string store, string folder, string file, string name) =>
+            !name.EndsWith("." + file) ? Results.NotFound()
+                : Serve(Directory.GetDirectories(Root).Select(b => Path.Combine(b, "uat", "sg", client, store, folder, file)).FirstOrDefault(File.Exists) ?? ""));
+    }
+
+    static IResult Serve(string path)
+    {
+        string full = Path.GetFullPath(Path.Combine(Root, path));
+        if (!full.StartsWith(Root + Path.DirectorySeparatorChar) || !File.Exists(full)) return Results.NotFound();
+        string type = Path.GetExtension(full).ToLowerInvariant() switch
         {
-            string full = Path.GetFullPath(Path.Combine(Root, dbPath ?? ""));
-            if (!full.StartsWith(Root + Path.DirectorySeparatorChar) || !File.Exists(full)) return Results.NotFound();
-            string type = Path.GetExtension(full).ToLowerInvariant() switch
-            {
-                ".png" => "image/png", ".gif" => "image/gif", ".webp" => "image/webp", ".jpg" or ".jpeg" => "image/jpeg",
-                _ => "application/octet-stream"
-            };
-            return Results.File(full, type);
-        });
+            ".png" => "image/png", ".gif" => "image/gif", ".webp" => "image/webp", ".jpg" or ".jpeg" => "image/jpeg",
+            _ => "application/octet-stream"
+        };
+        return Results.File(full, type);
     }
 }

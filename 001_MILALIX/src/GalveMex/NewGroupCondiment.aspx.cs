@@ -710,6 +710,7 @@ new MySqlParameter("@CondimentGroupDefaultQTY",CondimentGroupDefaultQTY),
                 txtCondimentName.Text = "";
                 txtCondimentDesc.Text = "";
                 txtCondimentDefaultQTY.Text = "0";
+                hdnPath.Value = "";
             }
 
             else
@@ -721,6 +722,7 @@ new MySqlParameter("@CondimentGroupDefaultQTY",CondimentGroupDefaultQTY),
                 txtCondimentName.Text = "";
                 txtCondimentDesc.Text = "";
                 txtCondimentDefaultQTY.Text = "0";
+                hdnPath.Value = "";
             }
 
         }

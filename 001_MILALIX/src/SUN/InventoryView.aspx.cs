@@ -1106,7 +1106,7 @@ namespace MILALIX
                 string Updated = "0";
                 string BranchUpdated = "0";
                 string Fireindex = "0";
-                string Cmd_Grp1 = "Insert into " + BranchAlias + ".inventorycategories(CategoryID,CategoryNumber,CategoryName,Description,DateCreated,Active,Updated,BranchUpdated,Flag1,Flag2,FireIndex)values(" + Grp1_Maxid + "," + Grp1_Maxid + " ,  '" + SqlEsc(txtCategoryName.Text) + "','" + SqlEsc(txtCategoryDescription.Text) + "','" + Curr_DateOnly + "'," + Active + "," + Updated + "," + BranchUpdated + ",'" + SqlEsc(Session["CTSettings"].ToString()) + "','" + SqlEsc(Session["CPSettings"].ToString()) + "','" + Fireindex + "') ";
+                string Cmd_Grp1 = "Insert into " + BranchAlias + ".inventorycategories(CategoryID,CategoryNumber,CategoryName,Description,DateCreated,Active,Updated,BranchUpdated,Flag1,Flag2,FireIndex)values(" + Grp1_Maxid + "," + Grp1_Maxid + " ,  '" + SqlEsc(txtCategoryName.Text) + "','" + SqlEsc(txtCategoryDescription.Text) + "','" + Curr_DateOnly + "'," + Active + "," + Updated + "," + BranchUpdated + ",'" + SqlEsc((Session["CTSettings"] ?? "00000000").ToString()) + "','" + SqlEsc((Session["CPSettings"] ?? "00000000000000000000").ToString()) + "','" + Fireindex + "') ";
                 K = ObjCloudMain.ExecuteNonQuery(Cmd_Grp1);
                 LoadCategoryList();
                 txtCategoryName.Text = "";
