@@ -20,7 +20,7 @@ fi
 if ! [ -f "$run/mysqld.pid" ] || ! kill -0 "$(cat "$run/mysqld.pid")" 2>/dev/null; then
   setsid mysqld --no-defaults --user=root --datadir="$run/mysql" --socket="$run/mysqld.sock" --port=3306 \
     --bind-address=127.0.0.1 --pid-file="$run/mysqld.pid" --lower-case-table-names=1 \
-    --sql-mode=NO_ENGINE_SUBSTITUTION --log-error="$run/mysqld.err" > /dev/null 2>&1 &
+    --sql-mode=NO_ENGINE_SUBSTITUTION --event-scheduler=ON --log-error="$run/mysqld.err" > /dev/null 2>&1 &
   for i in $(seq 1 60); do [ -S "$run/mysqld.sock" ] && mysqladmin --socket="$run/mysqld.sock" -uroot ping >/dev/null 2>&1 && break; sleep 0.5; done
 fi
 db() { mysql --socket="$run/mysqld.sock" -uroot "$@"; }

@@ -249,12 +249,14 @@ public class SettingsTests
             Assert.True(items >= 5);
             Assert.Equal(items, Db.Scalar("SELECT COUNT(DISTINCT Inventoryid) FROM milalixoutlet1.timeschedule WHERE Days='Sunday'"));
             Assert.Equal(items, Db.Scalar("SELECT COUNT(DISTINCT Inventoryid) FROM milalixoutlet1.timeschedule WHERE Days='Monday' AND TIME_FORMAT(T1_StTm, '%H:%i')='07:00' AND TIME_FORMAT(T1_EndTm, '%H:%i')='21:30'"));
+            // the empty second end (Monday) and the base's NULL times are copied to every item as no time (NULL)
+            Assert.Equal(0L, Db.Scalar("SELECT COUNT(*) FROM milalixoutlet1.timeschedule WHERE COALESCE(T2_StTm, T2_EndTm, T3_StTm, T3_EndTm) IS NOT NULL"));
         }
         finally
         {
             Db.Execute("DELETE FROM milalixoutlet1.timeschedule; INSERT INTO milalixoutlet1.timeschedule SELECT * FROM milalixoutlet1.zz_settings_timeschedule; DROP TABLE milalixoutlet1.zz_settings_timeschedule");
             var times = Convert.ToString(monday).Split('|');
-            Db.Execute("UPDATE milalixoutlet1.baseschedule SET T1_StTm=@s, T1_EndTm=@e WHERE ID=1", ("@s", times[0]), ("@e", times[1]));
+            Db.Execute("UPDATE milalixoutlet1.baseschedule SET T1_StTm=@s, T1_EndTm=@e, T2_EndTm=NULL WHERE ID=1", ("@s", times[0]), ("@e", times[1]));
         }
     }
 

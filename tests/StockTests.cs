@@ -273,11 +273,21 @@ public class StockTests
         site.PostBack("StockReturn.aspx", new Dictionary<string, string> { ["txtStartDt"] = "2026-12-01", ["txtEndDt"] = "2026-12-09" }, "btnApplySearch");
         var link = Regex.Match(site.Html, "href=\"(ReturnStockTransfer.aspx\\?ReturnNo=RTHQ-0000001[^\"]*)\"");
         Assert.True(link.Success, "the seeded return is listed with its link");
-        site.Get(System.Net.WebUtility.HtmlDecode(link.Groups[1].Value));
+        string page = System.Net.WebUtility.HtmlDecode(link.Groups[1].Value);
+        site.Get(page);
         Assert.Contains("OL1-0000001", site.Html);
         Assert.Matches("Sugar 1kg.*?>1<", Regex.Replace(site.Html, "\\s+", " "));
         var header = Json(site.WebMethod("ReturnStockTransfer.aspx", "GetReturnHeader", new { DB = "milalixoutlet1", ReturnID = "1" }));
         Assert.Equal("One bag torn", header[0].GetProperty("TNotes").GetString());
+        // Confirm Return keeps the notes on the return and marks it confirmed (ReturnFlag, as StockReturn reads it)
+        Db.Execute("UPDATE milalixoutlet1.returnstock SET ReturnFlag=0 WHERE ReturnID=1");
+        try
+        {
+            site.PostBack(page, new Dictionary<string, string> { ["txtNotes"] = "Bag replaced" }, "btnConfirmReturn");
+            Assert.Contains("alert(' Return Confirmed. ')", site.Html);
+            Assert.Equal("1|Bag replaced", Db.Scalar("SELECT CONCAT(ReturnFlag, '|', TNotes) FROM milalixoutlet1.returnstock WHERE ReturnID=1"));
+        }
+        finally { Db.Execute("UPDATE milalixoutlet1.returnstock SET ReturnFlag=1, TNotes='One bag torn' WHERE ReturnID=1"); }
     }
 
     [Fact]

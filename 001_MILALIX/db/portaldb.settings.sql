@@ -2,4 +2,4 @@
 -- procedures and event it creates in a branch database. Locked: nobody signs in with it; the routines run with
 -- its rights (read and update the branch tables, run the procedures).
 CREATE USER IF NOT EXISTS 'webadmin'@'%' ACCOUNT LOCK;
-GRANT SELECT, UPDATE, EXECUTE ON *.* TO 'webadmin'@'%';
+GRANT SELECT, UPDATE, EXECUTE, EVENT ON *.* TO 'webadmin'@'%';

@@ -130,13 +130,13 @@ INSERT IGNORE INTO milalixhq.webpricecaption (ID, PriceCaptionName) SELECT ID, P
 INSERT IGNORE INTO milalixhq.webpricecaptiondetail (ID, PriceCaptionID, PriceID, PriceCaption)
 SELECT ID, PriceCaptionID, PriceID, PriceCaption FROM milalixoutlet1.webpricecaptiondetail WHERE ID BETWEEN 700 AND 799;
 
--- ---- Kiosk banners, landing images, PDPA text ----
+-- ---- Kiosk banners, landing images (blank.png: the blank image the file-service stand-in holds from its start), PDPA text ----
 INSERT IGNORE INTO milalixoutlet1.kioskbannerimage (ID, BannerName, ImagePath, SeqNo, Active, StartTime, EndTime, CreatedDate) VALUES
-  (1, 'Breakfast set', 'fentevan-aws-s3/uat/sg/1/milalixoutlet1/KIOSKBANNER/breakfast.png', 1, 1, '07:00', '11:00', '2026-12-01 09:00:00'),
-  (2, 'Teh Tarik promo', 'fentevan-aws-s3/uat/sg/1/milalixoutlet1/KIOSKBANNER/tehtarik.png', 2, 1, '11:00', '22:00', '2026-12-01 09:00:00');
+  (1, 'Breakfast set', 'blank.png', 1, 1, '07:00', '11:00', '2026-12-01 09:00:00'),
+  (2, 'Teh Tarik promo', 'blank.png', 2, 1, '11:00', '22:00', '2026-12-01 09:00:00');
 INSERT IGNORE INTO milalixoutlet1.kiosklandingimage (ID, ImageName, ImagePath, SeqNo, Active, CreatedDate) VALUES
-  (1, 'Welcome', 'fentevan-aws-s3/uat/sg/1/milalixoutlet1/KIOSKLANDING/welcome.png', 1, 1, '2026-12-01 09:00:00'),
-  (2, 'Order here', 'fentevan-aws-s3/uat/sg/1/milalixoutlet1/KIOSKLANDING/orderhere.png', 2, 1, '2026-12-01 09:00:00');
+  (1, 'Welcome', 'blank.png', 1, 1, '2026-12-01 09:00:00'),
+  (2, 'Order here', 'blank.png', 2, 1, '2026-12-01 09:00:00');
 INSERT IGNORE INTO milalixoutlet1.pdpacontent (ID, PDPAContent, ModifiedDate) VALUES
   (1, 'We keep your name and mobile number only to process your orders and membership.', '2026-12-01 09:00:00');
 INSERT IGNORE INTO milalixhq.pdpacontent (ID, PDPAContent, ModifiedDate) SELECT ID, PDPAContent, ModifiedDate FROM milalixoutlet1.pdpacontent;

@@ -64,8 +64,9 @@ INSERT IGNORE INTO milalixoutlet1.receivestockdetail (ReceiveDetailID, ReceiveID
   (900001, 900001, 1002, 'B1002', 10, 10), (900002, 900001, 900002, 'B900002', 6, 6);
 INSERT IGNORE INTO milalixoutlet1.receivestockdetailedcost (ReceiveCostID, ReceiveID, InventoryID, BatchID, AcceptedQty) VALUES
   (900001, 900001, 1002, 'BT-1002-02', 10), (900002, 900001, 900002, 'BT-9002-01', 6);
-INSERT IGNORE INTO milalixoutlet1.transferstock (TransferID, TransferNo, TransferDate, SendDateTime, SendFlag, ConfirmFlag) VALUES
-  (30001, 'OL1-0030001', '2026-11-05 10:00:00', '2026-11-05 10:30:00', 1, 1);
+-- (received at HQ as HQ-0000002, after HQ-0000001 of seed.stock.sql: ReceivingStockTransfer numbers the next receipt on from it)
+INSERT IGNORE INTO milalixoutlet1.transferstock (TransferID, TransferNo, TransferDate, SendDateTime, SendFlag, ConfirmFlag, ConfirmNo) VALUES
+  (30001, 'OL1-0030001', '2026-11-05 10:00:00', '2026-11-05 10:30:00', 1, 1, 'HQ-0000002');
 INSERT IGNORE INTO milalixoutlet1.transferstockdetail (TransferDetailID, TransferID, InventoryID, Barcode, PackCapacity, PackQuantity, LooseQuantity, FreeOfCharge, RejectQuantity) VALUES
   (30001, 30001, 2001, 'B2001', 1, 4, 0, 0, 1);
 INSERT IGNORE INTO milalixoutlet1.transferstockdetailedcost (TransferCostID, TransferID, InventoryID, BatchID, Qty, RejectedQty) VALUES

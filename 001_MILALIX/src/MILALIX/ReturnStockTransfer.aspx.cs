@@ -455,6 +455,16 @@ namespace MILALIX
             string sFStockID = "";
             string sTnotes = txtNotes.Text;
 
+            string sql = "Update {0}.returnstock set ReturnFlag = 1, TNotes = @notes where ReturnID = @returnid";
+            MySqlParameter[] param1 =
+                      {
+                        new MySqlParameter("@notes", sTnotes),
+                        new MySqlParameter("@returnid", sReturnID)
+                       };
+            iUpdateReturn = ObjCloud.ExecuteQuery(string.Format(sql, sDB), param1);
+
+            LoadReturnHeader(sDB, txtReturnNo.Text.Trim(), txtFBranch.Text);
+            ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "err_msg", "alert(' Return Confirmed. ');", true);
         }
 
         private static string QuoteSchema(string name)

@@ -527,11 +527,11 @@ namespace MILALIX
                     TextBox txtT1_EndTm = (TextBox)di.FindControl("txtT1_EndTm");
                     TextBox txtT2_EndTm = (TextBox)di.FindControl("txtT2_EndTm");
                     string stdate = txtT1_StTm.Text;
-                    string starttime = Curr_DateOnly + " " + stdate;
+                    string starttime = stdate == "" ? null : Curr_DateOnly + " " + stdate;
                     string etdate = txtT1_EndTm.Text;
-                    string endtime = Curr_DateOnly + " " + etdate;
+                    string endtime = etdate == "" ? null : Curr_DateOnly + " " + etdate;
                     string t2etdate = txtT2_EndTm.Text;
-                    string t2endtime = Curr_DateOnly + " " + t2etdate;
+                    string t2endtime = t2etdate == "" ? null : Curr_DateOnly + " " + t2etdate;
                     string delampmforbase= "Update  {0}.Baseschedule set T1_StTm=@T1_StTm, T1_EndTm=@T1_EndTm ," +
                                 "T2_EndTm=@T2_EndTm where id=@id AND Days=@Days; ";
                     string insbase = string.Format(delampmforbase, BranchAlias);
@@ -578,7 +578,7 @@ namespace MILALIX
                         flg = ObjMain.ExecuteScalar(CheckFlg);
                         if (flg.Equals("0"))
                         {
-                            string delampmforbase = "Update {0}.timeschedule  set  T1_StTm=@T1_StTm,T1_EndTm=@T1_EndTm,T2_EndTm=@T2_EndTm  where Days=@Days and Inventoryid=@Inventoryid; ";
+                            string delampmforbase = "Update {0}.timeschedule  set  T1_StTm=NULLIF(@T1_StTm,''),T1_EndTm=NULLIF(@T1_EndTm,''),T2_EndTm=NULLIF(@T2_EndTm,'')  where Days=@Days and Inventoryid=@Inventoryid; ";
                             string insbase = string.Format(delampmforbase, BranchAlias);
                             MySqlParameter[] InsbaseParams = { new MySqlParameter("@T1_StTm", T1_StTm),
                                                  new MySqlParameter("@T1_EndTm", T1_EndTm),
@@ -591,7 +591,7 @@ namespace MILALIX
                     else
                     {
                         string insbase = "insert into {0}.timeschedule (Days,Days_Visibility,T1_StTm,T1_EndTm,T2_StTm,T2_EndTm,T3_StTm,T3_EndTm,Inventoryid,Barcode) " +
-                                       " values(@Days,Days_Visibility,@T1_StTm,@T1_EndTm,@T2_StTm,@T2_EndTm,@T3_StTm,@T3_EndTm,@Inventoryid,@Barcode); ";
+                                       " values(@Days,Days_Visibility,NULLIF(@T1_StTm,''),NULLIF(@T1_EndTm,''),NULLIF(@T2_StTm,''),NULLIF(@T2_EndTm,''),NULLIF(@T3_StTm,''),NULLIF(@T3_EndTm,''),@Inventoryid,@Barcode); ";
                         string insbase1 = string.Format(insbase, BranchAlias);
                         MySqlParameter[] InsTimebase = { new MySqlParameter("@Days", Days), new MySqlParameter("@Days_Visibility", "1"),
                                 new MySqlParameter("@T1_StTm", T1_StTm),
@@ -647,11 +647,11 @@ namespace MILALIX
                         TextBox txtT1_EndTm = (TextBox)di.FindControl("txtT1_EndTm");
                         TextBox txtT2_EndTm = (TextBox)di.FindControl("txtT2_EndTm");
                         string stdate = txtT1_StTm.Text;
-                        string starttime = Curr_DateOnly + " " + stdate;
+                        string starttime = stdate == "" ? null : Curr_DateOnly + " " + stdate;
                         string etdate = txtT1_EndTm.Text;
-                        string endtime = Curr_DateOnly + " " + etdate;
+                        string endtime = etdate == "" ? null : Curr_DateOnly + " " + etdate;
                         string t2etdate = txtT2_EndTm.Text;
-                        string t2endtime = Curr_DateOnly + " " + t2etdate;
+                        string t2endtime = t2etdate == "" ? null : Curr_DateOnly + " " + t2etdate;
                         string delampmforbase = "Update  {0}.timeschedule set T1_StTm=@T1_StTm, T1_EndTm=@T1_EndTm,T2_EndTm=@T2_EndTm  where id=@id AND Days=@Days and  inventoryid=@inventoryid ;";
                         string insbase = string.Format(delampmforbase, BranchAlias);
                         MySqlParameter[] InsbaseParams = { new MySqlParameter("@T1_StTm", starttime),
