@@ -44,9 +44,9 @@ public class CrmTests
             site.Get("CRMCustomerMaster.aspx");
             site.PostBack("CRMCustomerMaster.aspx", new Dictionary<string, string> {
                 ["txtUserName"] = "91209901", ["txtPassword"] = "pw9901", ["txtPIN"] = "990199", ["txtCustomerName"] = "Carol Ng",
-                ["txtMobileNo"] = "91209901", ["txtDOB"] = "1991-01-01", ["cmbMembershipType"] = "701" }, "btnSave");
+                ["txtMobileNo"] = "91209901", ["txtDOB"] = "1991-01-01", ["cmbMembershipType"] = "702" }, "btnSave");
             Assert.Contains("Customer Registration completed", Alert(site.Html));
-            Assert.Equal(1L, Convert.ToInt64(Db.Scalar("SELECT COUNT(*) FROM milalixhq.icustomers c JOIN milalixhq.icustomerspin p ON p.CID=c.CID WHERE p.PIN='990199' AND c.UserName <> '91209901' AND c.CustomerName <> 'Carol Ng'")));
+            Assert.Equal(1L, Convert.ToInt64(Db.Scalar("SELECT COUNT(*) FROM milalixhq.icustomers c JOIN milalixhq.icustomerspin p ON p.CID=c.CID WHERE p.PIN='990199' AND c.UserName <> '91209901' AND c.CustomerName <> 'Carol Ng' AND c.MembershipType='702'")));
             site.Get("CRMCustomerMaster.aspx");
             Assert.Contains("Carol Ng", site.Html);
         }
@@ -87,6 +87,13 @@ public class CrmTests
             site.Get("CampaignReport.aspx");
             Assert.Matches(reference + "</td><td>91201202</td><td>Bob Lim</td>", site.Html);
             Assert.Contains("<td>15</td><td>10</td><td>25</td><td>crm-test</td>", site.Html);
+
+            // CashBack: the seeded earn of 5.00 with nothing redeemed; names decrypted, as chosen and by dates.
+            site.PostBack("CampaignReport.aspx", new Dictionary<string, string> { ["cmbCampaignType"] = "CashBack" }, null, site.Name("cmbCampaignType"));
+            Assert.Contains("<td>OL1-T1202</td><td>91201202</td><td>Bob Lim</td>", site.Html);
+            Assert.Matches("Earned <span[^>]*>5.00</span> / Redeemed <span[^>]*>0.00</span>", site.Html);
+            site.PostBack("CampaignReport.aspx", new Dictionary<string, string> { ["txtStartDt"] = "2026-11-01", ["txtEndDt"] = "2026-11-30" }, "btnGetReports");
+            Assert.Contains("<td>OL1-T1202</td><td>91201202</td><td>Bob Lim</td>", site.Html);
         }
         finally
         {
@@ -139,6 +146,10 @@ public class CrmTests
         Assert.Contains("OL1-1202", site.Html);
         Assert.DoesNotContain("OL1-1203", site.Html);
         Assert.Matches("Earned <span[^>]*>42.00</span>", site.Html);
+        // Opening is what stood before the From date (nothing before 3 Nov; 30 before 5 Nov), closing adds the range.
+        Assert.Contains("Alice Tan</td><td>0.00</td><td>42.00</td><td>0.00</td><td>0.00</td><td>42.00</td>", site.Html);
+        site.PostBack("PointsHistory.aspx", new Dictionary<string, string> { ["txtStartDt"] = "2026-11-05", ["txtEndDt"] = "2026-11-30" }, "BtnGenerate");
+        Assert.Contains("Alice Tan</td><td>30.00</td><td>12.00</td><td>10.00</td><td>0.00</td><td>32.00</td>", site.Html);
     }
 
     [Fact]
@@ -174,7 +185,7 @@ public class CrmTests
             Db.Execute("INSERT INTO milalixoutlet1.transdetail (TransID, Barcode, Name, InventoryDesc, CategoryNumber, Qty, Price, Amount, ItemStatus) VALUES (912001, 'CRMT1', 'Crm test item', 'Crm test item', 1, 5, 1.50, 7.50, 0)");
             site.Get("ConsumerBehaviourAnalysis.aspx");
             site.PostBack("ConsumerBehaviourAnalysis.aspx", new Dictionary<string, string> { ["CmbSelect"] = "Memberwise" }, null, site.Name("CmbSelect"));
-            site.PostBack("ConsumerBehaviourAnalysis.aspx", new Dictionary<string, string> { ["txtFromDt"] = "2026-10-01", ["txtToDt"] = "2026-10-31", ["cmbSelectby"] = "AInventory" }, "btnGenerate");
+            site.PostBack("ConsumerBehaviourAnalysis.aspx", new Dictionary<string, string> { ["txtFromDt"] = "2026-10-05", ["txtToDt"] = "2026-10-05", ["cmbSelectby"] = "AInventory" }, "btnGenerate");
             Assert.Matches("<td>CRM-T1</td><td>5.000</td>", site.Html);
             Assert.Contains("CRM912001", site.Html);
             var chart = site.WebMethod("ConsumerBehaviourAnalysis.aspx", "Web_Customerwise_Amount", new { }).GetString();

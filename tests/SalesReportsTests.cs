@@ -85,6 +85,25 @@ public class SalesReportsTests
         Assert.Contains("Chicken Rice", site.Html);
         Assert.DoesNotContain("Kopi O", site.Html);
         Assert.Contains(Money(sales), site.Html);
+        // an item's rows, on screen and in the export, add up its days of the range
+        try
+        {
+            Db.Execute("INSERT INTO milalixoutlet1.productsalesummary_light (BusinessDate, CategoryNumber, CategoryName, Qty, GrossAmt, SalesAmt) VALUES " +
+                "('2026-11-21', 7018, 'TRY18', 5, 12.99, 12.99), ('2026-11-22', 7018, 'TRY18', 4, 9.00, 9.00)");
+            Db.Execute("INSERT INTO milalixoutlet1.productsalesummary_detail_light (BusinessDate, CategoryNumber, CategoryName, Barcode, InventoryName, InventoryDesc, Price, Qty, GrossAmt, SalesAmt) VALUES " +
+                "('2026-11-21', 7018, 'TRY18', 'T18001', 'Try Kopi', 'Try Kopi', 2.50, 3, 8.99, 8.99), ('2026-11-22', 7018, 'TRY18', 'T18001', 'Try Kopi', 'Try Kopi', 2.50, 1, 3.00, 3.00), " +
+                "('2026-11-21', 7018, 'TRY18', 'T18002', 'Try Teh', 'Try Teh', 2.00, 2, 4.00, 4.00), ('2026-11-22', 7018, 'TRY18', 'T18002', 'Try Teh', 'Try Teh', 2.00, 3, 6.00, 6.00)");
+            site.PostBack("ProductSale_Light.aspx", new Dictionary<string, string> { ["txtSearchText"] = "TRY18" }, "btnGetReports");
+            Assert.Contains("Try Kopi</td><td>2.50</td><td>4.000</td><td>11.99</td>", site.Html);
+            Assert.Contains("Try Teh</td><td>2.00</td><td>5.000</td><td>10.00</td>", site.Html);
+            site.PostBack("ProductSale_Light.aspx", new Dictionary<string, string>(), "btnExcel2");
+            Assert.Contains("Try Kopi</td><td>2.50</td><td>4.000</td><td>11.99</td>", site.Html);
+        }
+        finally
+        {
+            Db.Execute("DELETE FROM milalixoutlet1.productsalesummary_light WHERE CategoryNumber = 7018");
+            Db.Execute("DELETE FROM milalixoutlet1.productsalesummary_detail_light WHERE CategoryNumber = 7018");
+        }
     }
 
     [Fact]
@@ -213,5 +232,16 @@ public class SalesReportsTests
             .ToDictionary(b => b.GetProperty("BranchFullName").GetString(), b => b.GetProperty("Amount").GetInt32());
         object outlet = Db.Scalar("SELECT SUM(Total) FROM milalixhq.summarytotal WHERE BranchID = 2 AND BusinessDate BETWEEN '2026-11-01' AND '2026-12-31'");
         Assert.Equal(Convert.ToInt32(outlet), grand["MILALIX OUTLET 1"]);
+        // "Items of the category" adds up each item's days of the range
+        try
+        {
+            Db.Execute("INSERT INTO milalixhq.summaryitem (BranchID, BusinessDate, Barcode, Name, InventoryDesc, CategoryName, Amount, Qty) VALUES " +
+                "(2, '2026-11-21', 'T18001', 'Try Kopi', 'Try Kopi', 'TRY18', 8.99, 3), (2, '2026-11-22', 'T18001', 'Try Kopi', 'Try Kopi', 'TRY18', 3.00, 1), " +
+                "(2, '2026-11-21', 'T18002', 'Try Teh', 'Try Teh', 'TRY18', 4.00, 2), (2, '2026-11-22', 'T18002', 'Try Teh', 'Try Teh', 'TRY18', 6.00, 3)");
+            string items = site.WebMethod("InteractiveDashboard.aspx", "WebGrid11", new { CategoryName = "TRY18" }).GetString();
+            Assert.Matches("<Name>Try Kopi</Name>\\s*<InventoryDesc>Try Kopi</InventoryDesc>\\s*<CategoryName>TRY18</CategoryName>\\s*<Amount>11.99</Amount>\\s*<Qty>4.000</Qty>", items);
+            Assert.Matches("<Name>Try Teh</Name>\\s*<InventoryDesc>Try Teh</InventoryDesc>\\s*<CategoryName>TRY18</CategoryName>\\s*<Amount>10.00</Amount>\\s*<Qty>5.000</Qty>", items);
+        }
+        finally { Db.Execute("DELETE FROM milalixhq.summaryitem WHERE CategoryName = 'TRY18'"); }
     }
 }

@@ -182,5 +182,16 @@ public class SalesTests
         var over = new { DB = db, StartDate = "2026-10-20", EndDate = "2026-10-20", TimeDuration = limit };
         Assert.Equal(2, Json(site.WebMethod("TimedurationReport.aspx", "LoadDataExceed", over)).GetArrayLength());
         Assert.Equal(2, Json(site.WebMethod("TimedurationReport.aspx", "LoadDataExceedFooter", over))[0].GetProperty("TotalTransaction").GetInt32());
+        // the orders over the set time are the completed ones, shown with the time each was completed
+        try
+        {
+            Db.Execute("INSERT INTO milalixoutlet1.webkdstrans VALUES (718001, 'K718001', '2026-10-21 11:00:00', '2026-10-21 11:30:00', 1, 0), " +
+                "(718002, 'K718002', '2026-10-21 12:00:00', '2026-10-21 12:45:00', 1, 0), (718003, 'K718003', '2026-10-21 13:00:00', '2026-10-21 13:50:00', 0, 0)");
+            var late = Json(site.WebMethod("TimedurationReport.aspx", "LoadDataExceed", new { DB = db, StartDate = "2026-10-21", EndDate = "2026-10-21", TimeDuration = limit }));
+            Assert.Equal(2, late.GetArrayLength());
+            Assert.Equal("11:30", late[0].GetProperty("CompletedTime").GetString());
+            Assert.Equal("12:45", late[1].GetProperty("CompletedTime").GetString());
+        }
+        finally { Db.Execute("DELETE FROM milalixoutlet1.webkdstrans WHERE webkdstransid BETWEEN 718001 AND 718003"); }
     }
 }

@@ -1648,7 +1648,7 @@ namespace MILALIX
 
 
 
-            string Query = "Select B.BranchFullName as Branch ,S.Barcode as Barcode ,S.Name as Name ,S.InventoryDesc as InventoryDesc,S.CategoryName as  CategoryName,S.Amount as Amount,S.Qty as Qty, "+
+            string Query = "Select B.BranchFullName as Branch ,S.Barcode as Barcode ,S.Name as Name ,S.InventoryDesc as InventoryDesc,S.CategoryName as  CategoryName,Sum(S.Amount) as Amount,Sum(S.Qty) as Qty, "+
             " DATE_FORMAT(S.Businessdate,'%Y-%m-%d') as  Businessdate  " +
                                                     " From "  + HttpContext.Current.Session["Branch_HQ"].ToString() + ".SummaryItem  as S " +
                                                     " INNER JOIN " + HttpContext.Current.Session["Branch_HQ"].ToString() + ".Branches as B on S.Branchid = B.Branchid " +

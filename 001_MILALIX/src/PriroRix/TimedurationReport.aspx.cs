@@ -368,11 +368,11 @@ namespace MILALIX
 
             string JSONresult = string.Empty;
 
-            Dt = ObjMain.GetData_DT("Select webkdstransid as 'TransID',webkdstransmanualkey as 'RefNo',date(webkdstransdatetime) as 'TransDate',time_format(time(webkdstransdatetime),'%H:%i') as 'TransTime',  date(webkdstransdatetime) as 'CompletedDate', time_format(time(webkdstransdatetime),'%H:%i') as 'CompletedTime',  timediff(webkdstranslastdatetime, webkdstransdatetime) as 'Duration' " +
+            Dt = ObjMain.GetData_DT("Select webkdstransid as 'TransID',webkdstransmanualkey as 'RefNo',date(webkdstransdatetime) as 'TransDate',time_format(time(webkdstransdatetime),'%H:%i') as 'TransTime',  date(webkdstranslastdatetime) as 'CompletedDate', time_format(time(webkdstranslastdatetime),'%H:%i') as 'CompletedTime',  timediff(webkdstranslastdatetime, webkdstransdatetime) as 'Duration' " +
                 " from " + SqlName(DB) + ".webkdstrans where date(webkdstransdatetime) between " +
                 " '" + SqlText(StartDate) + "' and '" + SqlText(EndDate) + "' and " +
                 " timediff(webkdstranslastdatetime, webkdstransdatetime) > '" + SqlText(TimeDuration) + "' " +
-                " and webtransstatus = 0  group by TransID; ");
+                " and webkdstransstatus = 1 and webtransstatus = 0  group by TransID; ");
 
             JSONresult = JsonConvert.SerializeObject(Dt, Newtonsoft.Json.Formatting.Indented);
 

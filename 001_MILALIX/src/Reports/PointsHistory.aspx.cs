@@ -597,10 +597,10 @@ namespace MILALIX
                       "from {0}.customerpointsdetails as T where   T.TransStatus=1 " +
                       "AND   date(T.Transdate) between @D1 and @D2 group by T.CustomerNumber  " +
 
-                      "Union All Select P.Transdate,P.TransNo,P.CustomerNumber, 0 as EP ,0  AS RDM  , 0 as Adj, sum(P.points)-sum(P.rdpoints) as OPBAL " +
+                      "Union All Select Timestamp(@D1) as Transdate,P.TransNo,P.CustomerNumber, 0 as EP ,0  AS RDM  , 0 as Adj, sum(P.points)-sum(P.rdpoints) as OPBAL " +
                      "from {0}.customerpointsdetails AS P " +
                       "  inner join {0}.customers  AS C on P.CustomerNumber=C.CustomerNumber " +
-                      "  where  P.transdate <  @D2 group by P.customernumber " +
+                      "  where  P.transdate <  @D1 group by P.customernumber " +
 
                      " ) H LEFT  join {0}.Customers C " +
                      "  on H.CustomerNumber=C.CustomerNumber " +
@@ -669,7 +669,7 @@ namespace MILALIX
                      " Union All Select P.Transdate,P.TransNo,P.CustomerNumber, 0 as EP ,0  AS RDM  , 0 as Adj, sum(P.points)-sum(P.rdpoints) as OPBAL " +
                      "from {0}.customerpointsdetails AS P " +
                       "  inner join {0}.customers  AS C on P.CustomerNumber=C.CustomerNumber " +
-                      "  where  P.transdate <  @D2 group by P.customernumber  " +
+                      "  where  P.transdate <  @D1 group by P.customernumber  " +
 
                      " ) H LEFT  join {0}.Customers C " +
                      "  on H.CustomerNumber=C.CustomerNumber " +
@@ -732,7 +732,7 @@ namespace MILALIX
                      " Union All Select P.Transdate,P.TransNo,P.CustomerNumber, 0 as EP ,0  AS RDM  , 0 as Adj, sum(P.points)-sum(P.rdpoints) as OPBAL " +
                      "from {0}.customerpointsdetails AS P " +
                       "  inner join {0}.customers  AS C on P.CustomerNumber=C.CustomerNumber " +
-                      "  where  P.transdate <  @D2 group by P.customernumber  " +
+                      "  where  P.transdate <  @D1 group by P.customernumber  " +
 
                      " ) H LEFT  join {0}.Customers C " +
                      "  on H.CustomerNumber=C.CustomerNumber " +
@@ -813,10 +813,10 @@ namespace MILALIX
                               "from {0}.customerpointsdetails as T where   T.TransStatus=1 " +
                               "AND   date(T.Transdate) between @D1 and @D2  group by T.CustomerNumber  " +
 
-                              "Union All Select P.Transdate,P.CustomerNumber, 0 as EarnPoints ,0  AS RedeemPoints  , 0 as AdjustPoints, sum(P.points)-sum(P.rdpoints) as OPBAL " +
+                              "Union All Select Timestamp(@D1) as Transdate,P.CustomerNumber, 0 as EarnPoints ,0  AS RedeemPoints  , 0 as AdjustPoints, sum(P.points)-sum(P.rdpoints) as OPBAL " +
                              "from {0}.customerpointsdetails AS P " +
                               "  inner join {0}.customers  AS C on P.CustomerNumber=C.CustomerNumber " +
-                              "  where  P.transdate <  @D2 group by P.customernumber " +
+                              "  where  P.transdate <  @D1 group by P.customernumber " +
                              " ) H LEFT  join {0}.Customers C " +
                              "  on H.CustomerNumber=C.CustomerNumber " +
                              "  WHERE   date(H.Transdate) " +
@@ -911,7 +911,7 @@ namespace MILALIX
                            " Union All Select P.Transdate,P.TransNo,P.CustomerNumber, 0 as EarnPoints ,0  AS RedeemPoints  , 0 as AdjustPoints, sum(P.points)-sum(P.rdpoints) as OPBAL " +
                            "from {0}.customerpointsdetails AS P " +
                             "  inner join {0}.customers  AS C on P.CustomerNumber=C.CustomerNumber " +
-                            "  where  P.transdate <  @D2 group by P.customernumber  " +
+                            "  where  P.transdate <  @D1 group by P.customernumber  " +
 
                            " ) H LEFT  join {0}.Customers C " +
                            "  on H.CustomerNumber=C.CustomerNumber " +
@@ -1001,7 +1001,7 @@ namespace MILALIX
                            " Union All  Select P.CustomerNumber, 0 as EarnPoints ,0  AS RedeemPoints  , 0 as AdjustPoints, sum(P.points)-sum(P.rdpoints) as OPBAL " +
                            "from {0}.customerpointsdetails AS P " +
                             "  inner join {0}.customers  AS C on P.CustomerNumber=C.CustomerNumber " +
-                            "  where  P.transdate < @D2 group by P.customernumber  " +
+                            "  where  P.transdate < @D1 group by P.customernumber  " +
 
                            " ) H LEFT  join {0}.Customers C " +
                            "  on H.CustomerNumber=C.CustomerNumber " +

@@ -341,6 +341,7 @@ namespace MILALIX
             if (selectedcurr != "")
             {
 
+                cmbMembershipType.SelectedIndex = -1;
                 cmbMembershipType.SelectedValue = selectedcurr;
 
                 cmbMembershipType.DataBind();

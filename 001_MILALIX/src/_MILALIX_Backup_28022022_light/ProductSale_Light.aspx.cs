@@ -681,7 +681,7 @@ namespace MILALIX
         public DataTable LoadProductSale_Child(string db, string D1, string D2, string Categorynumber)
         {
 
-            string QryLoadProductSale_Child = @" select* from {0}.ProductSaleSummary_detail_light where date(businessdate) between @D1 and @D2   and Categorynumber =@Categorynumber group by barcode order by InventoryName; ";
+            string QryLoadProductSale_Child = @" select ID,BusinessDate,CategoryNumber,CategoryName,Barcode,InventoryName,InventoryDesc,Price,sum(Qty) as Qty,sum(GrossAmt) as GrossAmt,sum(DiscAmt) as DiscAmt,sum(SalesAmt) as SalesAmt,sum(GST) as GST,sum(TaxableAmount) as TaxableAmount,sum(PL) as PL,LastUpdate from {0}.ProductSaleSummary_detail_light where date(businessdate) between @D1 and @D2   and Categorynumber =@Categorynumber group by barcode order by InventoryName; ";
             string Query1 = string.Format(QryLoadProductSale_Child, db);
             MySqlParameter[] _arrPara = {
            new MySqlParameter("@D1", D1),
@@ -751,7 +751,7 @@ namespace MILALIX
                 cd_BranchAlias = Session["Branch_HQ"].ToString();
             }
 
-            string QryLoadProductSale_Detail = @" select* from {0}.ProductSaleSummary_detail_light  where date(businessdate) between @D1 and @D2    group by barcode order by InventoryName,businessdate ; ";
+            string QryLoadProductSale_Detail = @" select ID,BusinessDate,CategoryNumber,CategoryName,Barcode,InventoryName,InventoryDesc,Price,sum(Qty) as Qty,sum(GrossAmt) as GrossAmt,sum(DiscAmt) as DiscAmt,sum(SalesAmt) as SalesAmt,sum(GST) as GST,sum(TaxableAmount) as TaxableAmount,sum(PL) as PL,LastUpdate from {0}.ProductSaleSummary_detail_light  where date(businessdate) between @D1 and @D2    group by barcode order by InventoryName,businessdate ; ";
 
             string Query1 = string.Format(QryLoadProductSale_Detail, cd_BranchAlias);
 

@@ -543,6 +543,12 @@ namespace MILALIX
         {
             Dt2 = ObjSel.Get_iTransHistory(HQ);
            
+            AES_Key = ObjApi.Get_AESKey(HQ);
+            foreach (DataRow drUserData in Dt2.Rows)
+            {
+                drUserData.SetField("UserName", ObjSel.DecryptString(drUserData.Field<string>("UserName"), AES_Key));
+                drUserData.SetField("CustomerName", ObjSel.DecryptString(drUserData.Field<string>("CustomerName"), AES_Key));
+            }
             grdWebTransHistory.DataSource = Dt2;
             grdWebTransHistory.DataBind();
         }
@@ -728,6 +734,12 @@ namespace MILALIX
         {
             DataTable DT = new DataTable();
             DT = ObjSel.Get_iTrans_CashBack_By_Date_Alone(HQ, D1, D2);
+            AES_Key = ObjApi.Get_AESKey(HQ);
+            foreach (DataRow drUserData in DT.Rows)
+            {
+                drUserData.SetField("UserName", ObjSel.DecryptString(drUserData.Field<string>("UserName"), AES_Key));
+                drUserData.SetField("CustomerName", ObjSel.DecryptString(drUserData.Field<string>("CustomerName"), AES_Key));
+            }
             grdWebTransHistory.DataSource = DT;
             grdWebTransHistory.DataBind();
 
@@ -977,10 +989,10 @@ namespace MILALIX
                 }
                 else
                 {
-                    SQL = "SELECT Sum(amount) FROM " + Session["Branch_HQ"].ToString() + ".icashbacktrans where TransType = 1 ;";
+                    SQL = "SELECT IfNull(Sum(amount),0) FROM " + Session["Branch_HQ"].ToString() + ".icashbacktrans where TransType = 1 ;";
                     CB_Redeem = decimal.Parse(ObjMain.ExecuteScalar(SQL));
 
-                    SQL2 = "SELECT Sum(amount) FROM " + Session["Branch_HQ"].ToString() + ".icashbacktrans where  TransType= 0 ;";
+                    SQL2 = "SELECT IfNull(Sum(amount),0) FROM " + Session["Branch_HQ"].ToString() + ".icashbacktrans where  TransType= 0 ;";
                     CB_Earn = decimal.Parse(ObjMain.ExecuteScalar(SQL2));
                 }
             }

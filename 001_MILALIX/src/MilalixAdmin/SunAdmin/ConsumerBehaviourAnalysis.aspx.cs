@@ -462,7 +462,7 @@ namespace MILALIX
                           " Concat(Round(Sum(Amount) * 100 / T.TAmount, 2),'%') as AmountPercentage" +
                           " From {0}.CRM Cross Join" +
                           " (Select Sum(Qty) as TQty, Sum(Amount) as TAmount From {0}.CRM ) T " +
-                          " Where TransDate Between @D1 and @D2 " + sWhereCondition + "  Group by Barcode;";
+                          " Where Date(TransDate) Between @D1 and @D2 " + sWhereCondition + "  Group by Barcode;";
 
                 DataTable DtData1 = new DataTable();
 
@@ -550,7 +550,7 @@ namespace MILALIX
                                 " Concat(Round(Sum(Amount) * 100 / T.TAmount, 2), '%') as AmountPercentage" +
                               " From {0}.CRM Cross Join" +
                               " (Select Sum(Qty) as TQty, Sum(Amount) as TAmount From {0}.CRM ) T " +
-                          " Where TransDate Between @D1 and @D2 " + sWhereCondition + "  Group by CategoryName;";
+                          " Where Date(TransDate) Between @D1 and @D2 " + sWhereCondition + "  Group by CategoryName;";
 
                 DataTable DtData1 = new DataTable();
 
@@ -644,7 +644,7 @@ namespace MILALIX
                                 " Round(Sum(TotalDisc), 2) as TotalDisc, " +
                                 " Round(Sum(Amount), 2) as Amount" +
                                 " From {0}.CRM " +
-                          " Where TransDate Between @D1 and @D2 " + sWhereCondition + "  Group by CustomerNumber Order by CustomerNumber;";
+                          " Where Date(TransDate) Between @D1 and @D2 " + sWhereCondition + "  Group by CustomerNumber Order by CustomerNumber;";
 
                 DataTable DtData1 = new DataTable();
 
@@ -779,7 +779,7 @@ namespace MILALIX
                         "Round(TaxAmount1, 2) as TaxAmount1,Round(TaxAmount2, 2) as TaxAmount2, " +
                         "Round(TaxAmount3, 2) as TaxAmount3,Round(ManualDisc, 2) as ItemDisc,Round(MemberDisc, 2) as MemberDisc,Round(TotalDisc, 2) as TotalDisc, " +
                         "Round(UnitCost, 2) as UnitCost,Round(Amount, 2) as Amount From " + BranchAlias + ".CRM  " +
-                        "Where TransDate Between  '" + MySqlHelper.EscapeString(FFormDt) + "' and  '" + MySqlHelper.EscapeString(FToDt) + "'  " +
+                        "Where Date(TransDate) Between  '" + MySqlHelper.EscapeString(FFormDt) + "' and  '" + MySqlHelper.EscapeString(FToDt) + "'  " +
                         "And Customernumber = '" + MySqlHelper.EscapeString(((System.Data.DataRowView)e.Row.DataItem)["CustomerNumber"].ToString()) + "'  " +
                         "Order by TransID,CustomerNumber;";
 
