@@ -25,6 +25,8 @@ app.Run(Environment.GetEnvironmentVariable("SERVICES_URL") ?? "http://127.0.0.1:
 
 namespace MILALIX.Services
 {
+    using System.Globalization;
+    using System.Text.Json;
     using MySqlConnector;
 
     public static class Api
@@ -49,13 +51,31 @@ namespace MILALIX.Services
         public static string ConnectionString(string database) =>
             "Server=127.0.0.1;Port=3306;User ID=milalix;Password=milalix;SslMode=None;AllowUserVariables=True;Database=" + database;
 
+        static MySqlConnection Open(string database)
+        {
+            var con = new MySqlConnection(ConnectionString(database));
+            con.Open();
+            return con;
+        }
+
+        static MySqlCommand Command(MySqlConnection con, string sql, (string, object)[] args)
+        {
+            var cmd = new MySqlCommand(sql, con);
+            foreach (var (n, v) in args) cmd.Parameters.AddWithValue(n, v);
+            return cmd;
+        }
+
         // Rows of a query as name/value maps, which serialize to the JSON arrays the site deserializes.
         public static List<Dictionary<string, object>> Rows(string database, string sql, params (string, object)[] args)
         {
-            using var con = new MySqlConnection(ConnectionString(database));
-            con.Open();
-            using var cmd = new MySqlCommand(sql, con);
-            foreach (var (n, v) in args) cmd.Parameters.AddWithValue(n, v);
+            using var con = Open(database);
+            return Rows(con, sql, args);
+        }
+
+        // The same on a connection a route keeps open for several statements.
+        public static List<Dictionary<string, object>> Rows(MySqlConnection con, string sql, params (string, object)[] args)
+        {
+            using var cmd = Command(con, sql, args);
             using var reader = cmd.ExecuteReader();
             var rows = new List<Dictionary<string, object>>();
             while (reader.Read())
@@ -70,22 +90,62 @@ namespace MILALIX.Services
 
         public static int Execute(string database, string sql, params (string, object)[] args)
         {
-            using var con = new MySqlConnection(ConnectionString(database));
-            con.Open();
-            using var cmd = new MySqlCommand(sql, con);
-            foreach (var (n, v) in args) cmd.Parameters.AddWithValue(n, v);
+            using var con = Open(database);
+            return Execute(con, sql, args);
+        }
+
+        public static int Execute(MySqlConnection con, string sql, params (string, object)[] args)
+        {
+            using var cmd = Command(con, sql, args);
             return cmd.ExecuteNonQuery();
         }
 
         // Runs an insert and gives back the new auto-increment id.
         public static long Insert(string database, string sql, params (string, object)[] args)
         {
-            using var con = new MySqlConnection(ConnectionString(database));
-            con.Open();
-            using var cmd = new MySqlCommand(sql, con);
-            foreach (var (n, v) in args) cmd.Parameters.AddWithValue(n, v);
+            using var con = Open(database);
+            return Insert(con, sql, args);
+        }
+
+        // The same on an open connection.
+        public static long Insert(MySqlConnection con, string sql, params (string, object)[] args)
+        {
+            using var cmd = Command(con, sql, args);
             cmd.ExecuteNonQuery();
             return cmd.LastInsertedId;
+        }
+
+        static readonly JsonSerializerOptions Plain = new() { PropertyNamingPolicy = null, DictionaryKeyPolicy = null };
+
+        // An answer in JSON with the names as they are (the column and model names the site reads).
+        public static IResult Json(object value, int status = 200) => Results.Json(value, Plain, statusCode: status);
+
+        // A property of a JSON body by its name in any case, or null when it is absent or null.
+        public static JsonElement? Prop(JsonElement e, string name)
+        {
+            if (e.ValueKind != JsonValueKind.Object) return null;
+            foreach (var p in e.EnumerateObject())
+                if (string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase) && p.Value.ValueKind != JsonValueKind.Null) return p.Value;
+            return null;
+        }
+
+        // Its text (a string as it is, anything else as its JSON), or the fallback.
+        public static string Str(JsonElement e, string name, string fallback = "")
+        {
+            var p = Prop(e, name);
+            if (p == null) return fallback;
+            return p.Value.ValueKind == JsonValueKind.String ? p.Value.GetString() : p.Value.GetRawText();
+        }
+
+        public static decimal Num(JsonElement e, string name, decimal fallback = 0) =>
+            decimal.TryParse(Str(e, name, null), NumberStyles.Any, CultureInfo.InvariantCulture, out var d) ? d : fallback;
+
+        // The items of a body: the array under list, the body's own array, or the body itself.
+        public static List<JsonElement> Items(JsonElement body, string list = null)
+        {
+            if (list != null && Prop(body, list) is JsonElement inner && inner.ValueKind == JsonValueKind.Array)
+                return inner.EnumerateArray().ToList();
+            return body.ValueKind == JsonValueKind.Array ? body.EnumerateArray().ToList() : new List<JsonElement> { body };
         }
     }
 }

@@ -2,6 +2,7 @@ using System.Globalization;
 using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
+using static MILALIX.Services.Api;
 
 namespace MILALIX.Services;
 
@@ -12,8 +13,6 @@ namespace MILALIX.Services;
 public static class AccountingRoutes
 {
     const string Db = "accountingstandin";
-    static readonly JsonSerializerOptions Plain = new() { PropertyNamingPolicy = null, DictionaryKeyPolicy = null };
-    static IResult Json(object value, int status = 200) => Results.Json(value, Plain, statusCode: status);
     static string Now => DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
 
     static string S(JsonNode n) => n == null ? "" : n.GetValueKind() == JsonValueKind.String ? n.GetValue<string>() : n.ToJsonString();

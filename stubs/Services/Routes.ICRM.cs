@@ -1,4 +1,5 @@
 using System.Text.Json;
+using static MILALIX.Services.Api;
 
 namespace MILALIX.Services;
 
@@ -6,18 +7,6 @@ namespace MILALIX.Services;
 // memberships, members, current points and their expiry period, cashback transactions and loyalty point details.
 public static class ICRMRoutes
 {
-    static readonly JsonSerializerOptions Plain = new() { PropertyNamingPolicy = null, DictionaryKeyPolicy = null };
-
-    static IResult Json(object value) => Results.Json(value, Plain);
-
-    static string Str(JsonElement e, string name)
-    {
-        foreach (var p in e.EnumerateObject())
-            if (string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase))
-                return p.Value.ValueKind == JsonValueKind.String ? p.Value.GetString() : p.Value.ValueKind == JsonValueKind.Null ? null : p.Value.GetRawText();
-        return null;
-    }
-
     public static void Map(WebApplication app)
     {
         app.MapGet("/api/iCRM/GetMembershipByMembershipId", (HttpRequest request, string dbname, string membershipid) =>
@@ -39,10 +28,10 @@ public static class ICRMRoutes
         {
             if (!Api.Authorized(request)) return Results.Unauthorized();
             long id = Api.Insert(dbname, "INSERT INTO icashbacktrans (CBID, CID, Mobile, TransID, TransType, Amount, CashbackRate, BusinessDate, TransStatus, BranchID, Notes) VALUES (@CBID, @CID, @Mobile, @TransID, @TransType, @Amount, @CashbackRate, @BusinessDate, @TransStatus, @BranchID, @Notes)",
-                ("@CBID", Str(body, "CBID")), ("@CID", Str(body, "CID")), ("@Mobile", Str(body, "Mobile")), ("@TransID", Str(body, "TransID")),
-                ("@TransType", Str(body, "TransType") ?? "0"), ("@Amount", Str(body, "Amount") ?? "0"), ("@CashbackRate", Str(body, "CashBackRate") ?? "0"),
-                ("@BusinessDate", DateTime.Parse(Str(body, "BusinessDate") ?? DateTime.Now.ToString("s"))), ("@TransStatus", Str(body, "TransStatus") ?? "0"),
-                ("@BranchID", Str(body, "BranchID")), ("@Notes", Str(body, "Notes")));
+                ("@CBID", Str(body, "CBID", null)), ("@CID", Str(body, "CID", null)), ("@Mobile", Str(body, "Mobile", null)), ("@TransID", Str(body, "TransID", null)),
+                ("@TransType", Str(body, "TransType", null) ?? "0"), ("@Amount", Str(body, "Amount", null) ?? "0"), ("@CashbackRate", Str(body, "CashBackRate", null) ?? "0"),
+                ("@BusinessDate", DateTime.Parse(Str(body, "BusinessDate", null) ?? DateTime.Now.ToString("s"))), ("@TransStatus", Str(body, "TransStatus", null) ?? "0"),
+                ("@BranchID", Str(body, "BranchID", null)), ("@Notes", Str(body, "Notes", null)));
             return Json(id);
         });
 
@@ -50,10 +39,10 @@ public static class ICRMRoutes
         {
             if (!Api.Authorized(request)) return Results.Unauthorized();
             long id = Api.Insert(dbname, "INSERT INTO iloyaltypointsdetails (LpID, TransID, TransNo, BranchName, CID, Amount, Points, RDPoints, CurrentPoint, LPRate, TransDate, DateofExpiry, CashierID, TransStatus) VALUES (@LpID, @TransID, @TransNo, @BranchName, @CID, @Amount, @Points, @RDPoints, @CurrentPoint, @LPRate, @TransDate, @DateofExpiry, @CashierID, @TransStatus)",
-                ("@LpID", Str(body, "LpID")), ("@TransID", Str(body, "TransID")), ("@TransNo", Str(body, "TransNo")), ("@BranchName", Str(body, "BranchName")),
-                ("@CID", Str(body, "CID")), ("@Amount", Str(body, "Amount") ?? "0"), ("@Points", Str(body, "Points") ?? "0"), ("@RDPoints", Str(body, "RDPoints") ?? "0"),
-                ("@CurrentPoint", Str(body, "CurrentPoint") ?? "0"), ("@LPRate", Str(body, "LPRate") ?? "0"), ("@TransDate", DateTime.Parse(Str(body, "TransDate"))),
-                ("@DateofExpiry", DateTime.Parse(Str(body, "DateofExpiry"))), ("@CashierID", Str(body, "CashierID")), ("@TransStatus", Str(body, "TransStatus") ?? "0"));
+                ("@LpID", Str(body, "LpID", null)), ("@TransID", Str(body, "TransID", null)), ("@TransNo", Str(body, "TransNo", null)), ("@BranchName", Str(body, "BranchName", null)),
+                ("@CID", Str(body, "CID", null)), ("@Amount", Str(body, "Amount", null) ?? "0"), ("@Points", Str(body, "Points", null) ?? "0"), ("@RDPoints", Str(body, "RDPoints", null) ?? "0"),
+                ("@CurrentPoint", Str(body, "CurrentPoint", null) ?? "0"), ("@LPRate", Str(body, "LPRate", null) ?? "0"), ("@TransDate", DateTime.Parse(Str(body, "TransDate", null))),
+                ("@DateofExpiry", DateTime.Parse(Str(body, "DateofExpiry", null))), ("@CashierID", Str(body, "CashierID", null)), ("@TransStatus", Str(body, "TransStatus", null) ?? "0"));
             return Json(id);
         });
 
@@ -80,16 +69,16 @@ public static class ICRMRoutes
         app.MapPut("/api/iCRM/PutCurrentPointValue", (HttpRequest request, JsonElement body) =>
         {
             if (!Api.Authorized(request)) return Results.Unauthorized();
-            int n = Api.Execute(Str(body, "dbName"), "INSERT INTO icurrentpoints (CID, CurrentPoint, UpdatedDate) VALUES (@cid, @p, NOW()) ON DUPLICATE KEY UPDATE CurrentPoint=@p, UpdatedDate=NOW()",
-                ("@cid", Str(body, "cid")), ("@p", Str(body, "currentPoints") ?? "0"));
+            int n = Api.Execute(Str(body, "dbName", null), "INSERT INTO icurrentpoints (CID, CurrentPoint, UpdatedDate) VALUES (@cid, @p, NOW()) ON DUPLICATE KEY UPDATE CurrentPoint=@p, UpdatedDate=NOW()",
+                ("@cid", Str(body, "cid", null)), ("@p", Str(body, "currentPoints", null) ?? "0"));
             return Json(n);
         });
 
         app.MapPut("/api/iCRM/PutCurrentPointValueWithPointExpiryMonths", (HttpRequest request, JsonElement body) =>
         {
             if (!Api.Authorized(request)) return Results.Unauthorized();
-            int n = Api.Execute(Str(body, "dbName"), "INSERT INTO icurrentpoints (CID, CurrentPoint, UpdatedDate, PointExpiryOn) VALUES (@cid, @p, NOW(), @e) ON DUPLICATE KEY UPDATE CurrentPoint=@p, UpdatedDate=NOW(), PointExpiryOn=@e",
-                ("@cid", Str(body, "cid")), ("@p", Str(body, "currentPoints") ?? "0"), ("@e", DateTime.Parse(Str(body, "PointExpiryOn"))));
+            int n = Api.Execute(Str(body, "dbName", null), "INSERT INTO icurrentpoints (CID, CurrentPoint, UpdatedDate, PointExpiryOn) VALUES (@cid, @p, NOW(), @e) ON DUPLICATE KEY UPDATE CurrentPoint=@p, UpdatedDate=NOW(), PointExpiryOn=@e",
+                ("@cid", Str(body, "cid", null)), ("@p", Str(body, "currentPoints", null) ?? "0"), ("@e", DateTime.Parse(Str(body, "PointExpiryOn", null))));
             return Json(n);
         });
     }

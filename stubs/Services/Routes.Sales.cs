@@ -1,6 +1,7 @@
 using System.Globalization;
 using System.Text.Json;
 using MySqlConnector;
+using static MILALIX.Services.Api;
 
 namespace MILALIX.Services;
 
@@ -9,30 +10,11 @@ namespace MILALIX.Services;
 // its payments in transpayment; taxes (tax) and payment types (paymenttype) for the invoice form.
 public static class SalesRoutes
 {
-    static readonly JsonSerializerOptions Plain = new() { PropertyNamingPolicy = null, DictionaryKeyPolicy = null };
-
-    static IResult Json(object value) => Results.Json(value, Plain);
-
     const string TransColumns = "TransID, TransNo, DATE_FORMAT(BusinessDate,'%Y-%m-%d') AS BusinessDate, DATE_FORMAT(TransDate,'%Y-%m-%d %H:%i:%s') AS TransDate, " +
         "IFNULL(CustomerNumber,'') AS CustomerNumber, IFNULL(CashierName,'') AS CashierName, SubTotal, DiscAmount, TaxAmount1, Total, TransStatus";
 
     const string PaymentColumns = "PaymentID, TransID, DATE_FORMAT(BusinessDate,'%Y-%m-%d') AS BusinessDate, DATE_FORMAT(PayDate,'%Y-%m-%d %H:%i:%s') AS PayDate, " +
         "PaymentType, PaymentAmount, IFNULL(CardNumber,'') AS CardNumber";
-
-    static List<JsonElement> Items(JsonElement body) =>
-        body.ValueKind == JsonValueKind.Array ? body.EnumerateArray().ToList() : new List<JsonElement> { body };
-
-    static string Str(JsonElement e, string name, string fallback = "")
-    {
-        if (e.ValueKind != JsonValueKind.Object) return fallback;
-        foreach (var p in e.EnumerateObject())
-            if (string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase) && p.Value.ValueKind != JsonValueKind.Null)
-                return p.Value.ValueKind == JsonValueKind.String ? p.Value.GetString() : p.Value.GetRawText();
-        return fallback;
-    }
-
-    static decimal Num(JsonElement e, string name) =>
-        decimal.TryParse(Str(e, name, null), NumberStyles.Any, CultureInfo.InvariantCulture, out var d) ? d : 0;
 
     static object Day(JsonElement e, string name) =>
         DateTime.TryParse(Str(e, name, null), CultureInfo.InvariantCulture, DateTimeStyles.None, out var d) ? d.Date : DateTime.Today;

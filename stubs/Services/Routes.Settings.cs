@@ -105,16 +105,7 @@ public static class SettingsRoutes
             "WHERE @id IS NULL OR ID = @id ORDER BY SeqNo, ID", ("@id", id));
 
     // A property of the JSON body (any case) as text, or null when it is missing or empty.
-    static string Text(JsonElement body, string name)
-    {
-        foreach (var p in body.EnumerateObject())
-            if (string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase) && p.Value.ValueKind != JsonValueKind.Null)
-            {
-                string s = p.Value.ValueKind == JsonValueKind.String ? p.Value.GetString() : p.Value.GetRawText();
-                return s == "" ? null : s;
-            }
-        return null;
-    }
+    static string Text(JsonElement body, string name) => Api.Str(body, name, null) is string s && s != "" ? s : null;
 
     static long? Number(JsonElement body, string name) => long.TryParse(Text(body, name), out long n) ? n : null;
 }

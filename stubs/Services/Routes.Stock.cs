@@ -1,5 +1,6 @@
 using System.Text.Json;
 using MySqlConnector;
+using static MILALIX.Services.Api;
 
 namespace MILALIX.Services;
 
@@ -9,39 +10,11 @@ namespace MILALIX.Services;
 // the batches they move. Names of the answers are the column names the pages and MilaLix.Model read.
 public static class StockRoutes
 {
-    static readonly JsonSerializerOptions Plain = new() { PropertyNamingPolicy = null, DictionaryKeyPolicy = null };
-
-    static IResult Json(object value) => Results.Json(value, Plain);
-
     static MySqlConnection Open(string db)
     {
         var con = new MySqlConnection(Api.ConnectionString(db) + ";ConvertZeroDateTime=True");
         con.Open();
         return con;
-    }
-
-    static List<Dictionary<string, object>> Rows(MySqlConnection con, string sql, params (string, object)[] args)
-    {
-        using var cmd = new MySqlCommand(sql, con);
-        foreach (var (n, v) in args) cmd.Parameters.AddWithValue(n, v);
-        using var reader = cmd.ExecuteReader();
-        var rows = new List<Dictionary<string, object>>();
-        while (reader.Read())
-        {
-            var row = new Dictionary<string, object>();
-            for (int i = 0; i < reader.FieldCount; i++)
-                row[reader.GetName(i)] = reader.IsDBNull(i) ? null : reader.GetValue(i);
-            rows.Add(row);
-        }
-        return rows;
-    }
-
-    static long Exec(MySqlConnection con, string sql, params (string, object)[] args)
-    {
-        using var cmd = new MySqlCommand(sql, con);
-        foreach (var (n, v) in args) cmd.Parameters.AddWithValue(n, v);
-        cmd.ExecuteNonQuery();
-        return cmd.LastInsertedId;
     }
 
     static object Scalar(MySqlConnection con, string sql, params (string, object)[] args)
@@ -51,36 +24,7 @@ public static class StockRoutes
         return cmd.ExecuteScalar();
     }
 
-    // The items of a body: its array, the array under "Details", or the body itself.
-    static List<JsonElement> Items(JsonElement body, string list = null)
-    {
-        if (list != null && body.ValueKind == JsonValueKind.Object && Prop(body, list) is JsonElement inner && inner.ValueKind == JsonValueKind.Array)
-            return inner.EnumerateArray().ToList();
-        return body.ValueKind == JsonValueKind.Array ? body.EnumerateArray().ToList() : new List<JsonElement> { body };
-    }
-
-    static JsonElement? Prop(JsonElement e, string name)
-    {
-        if (e.ValueKind != JsonValueKind.Object) return null;
-        foreach (var p in e.EnumerateObject())
-            if (string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase) && p.Value.ValueKind != JsonValueKind.Null) return p.Value;
-        return null;
-    }
-
     static bool Has(JsonElement e, string name) => Prop(e, name) != null;
-
-    static string Str(JsonElement e, string name, string fallback = "")
-    {
-        var p = Prop(e, name);
-        if (p == null) return fallback;
-        return p.Value.ValueKind == JsonValueKind.String ? p.Value.GetString() : p.Value.GetRawText();
-    }
-
-    static decimal Num(JsonElement e, string name, decimal fallback = 0)
-    {
-        string s = Str(e, name, null);
-        return decimal.TryParse(s, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out var d) ? d : fallback;
-    }
 
     // A date of the body as MySQL takes it, or null when absent.
     static object Date(JsonElement e, string name)
@@ -97,7 +41,7 @@ public static class StockRoutes
 
     static void InsertLedger(MySqlConnection con, object inventoryId, string batch, decimal inQty, decimal outQty, decimal unitCost, object stockDate, string notes, string refNo, object expiry = null, int alarm = 0)
     {
-        Exec(con, "INSERT INTO inventorycostaveragedetail (InventoryID, BatchID, InQty, OutQty, UnitCost, StockDate, Notes, RefNo, ExpiryDate, ExpiryAlarm) " +
+        Execute(con, "INSERT INTO inventorycostaveragedetail (InventoryID, BatchID, InQty, OutQty, UnitCost, StockDate, Notes, RefNo, ExpiryDate, ExpiryAlarm) " +
             "VALUES (@i, @b, @in, @out, @c, IFNULL(@d, NOW()), @n, @r, @e, @a)",
             ("@i", inventoryId), ("@b", batch), ("@in", inQty), ("@out", outQty), ("@c", unitCost), ("@d", stockDate), ("@n", notes), ("@r", refNo), ("@e", expiry), ("@a", alarm));
     }
@@ -162,10 +106,10 @@ public static class StockRoutes
             foreach (var item in Items(body))
             {
                 object id = Num(item, "InventoryID");
-                Exec(con, "INSERT IGNORE INTO inventorycostaverage (InventoryID) VALUES (@i)", ("@i", id));
+                Execute(con, "INSERT IGNORE INTO inventorycostaverage (InventoryID) VALUES (@i)", ("@i", id));
                 foreach (var col in new[] { "PQuantity", "PAmount", "CutQuantity", "CutAmount", "UnitCost", "RetailQty", "RetailAmount" })
                     if (Has(item, col))
-                        Exec(con, "UPDATE inventorycostaverage SET " + col + " = @v WHERE InventoryID = @i", ("@v", Num(item, col)), ("@i", id));
+                        Execute(con, "UPDATE inventorycostaverage SET " + col + " = @v WHERE InventoryID = @i", ("@v", Num(item, col)), ("@i", id));
                 n++;
             }
             return Json(new Dictionary<string, object> { ["updated"] = n });
@@ -200,7 +144,7 @@ public static class StockRoutes
             using var con = Open(dbname);
             var ids = new List<long>();
             foreach (var item in Items(body))
-                ids.Add(Exec(con, "INSERT INTO inventoryadjust (InventoryID, AdjustQuantity, UnitCost, Notes, DateAdjusted, EmployeeID, Userid) VALUES (@i, @q, @c, @n, IFNULL(@d, NOW()), @e, @u)",
+                ids.Add(Insert(con, "INSERT INTO inventoryadjust (InventoryID, AdjustQuantity, UnitCost, Notes, DateAdjusted, EmployeeID, Userid) VALUES (@i, @q, @c, @n, IFNULL(@d, NOW()), @e, @u)",
                     ("@i", Num(item, "InventoryID")), ("@q", Num(item, "AdjustQuantity")), ("@c", Num(item, "UnitCost")), ("@n", Str(item, "Notes")),
                     ("@d", Date(item, "DateAdjusted")), ("@e", Num(item, "EmployeeID", 1)), ("@u", Has(item, "Userid") ? (object)Num(item, "Userid") : null)));
             return Json(Rows(con, "SELECT AdjustID, InventoryID, AdjustQuantity, UnitCost, Notes, DATE_FORMAT(DateAdjusted,'%Y-%m-%d %H:%i:%s') AS DateAdjusted FROM inventoryadjust WHERE FIND_IN_SET(AdjustID, @ids)",
@@ -231,9 +175,9 @@ public static class StockRoutes
         {
             if (!Api.Authorized(request)) return Results.Unauthorized();
             using var con = Open(dbname);
-            long id = Exec(con, "INSERT INTO stockadjustgroupunit (AdjustDate, Notes, Status, Source, UserID, UserName) VALUES (IFNULL(@d, NOW()), @n, 0, @s, @u, @un)",
+            long id = Insert(con, "INSERT INTO stockadjustgroupunit (AdjustDate, Notes, Status, Source, UserID, UserName) VALUES (IFNULL(@d, NOW()), @n, 0, @s, @u, @un)",
                 ("@d", Date(body, "AdjustDate")), ("@n", Str(body, "Notes")), ("@s", Str(body, "Source", "WEB")), ("@u", Num(body, "UserID")), ("@un", Str(body, "UserName")));
-            Exec(con, "UPDATE stockadjustgroupunit SET AdjustNo = CONCAT('ADJ-', LPAD(ID, 7, '0')) WHERE ID = @id AND IFNULL(AdjustNo,'') = ''", ("@id", id));
+            Execute(con, "UPDATE stockadjustgroupunit SET AdjustNo = CONCAT('ADJ-', LPAD(ID, 7, '0')) WHERE ID = @id AND IFNULL(AdjustNo,'') = ''", ("@id", id));
             return Json(Rows(con, "SELECT " + GroupColumns + " FROM stockadjustgroupunit WHERE ID = @id", ("@id", id))[0]);
         });
 
@@ -244,7 +188,7 @@ public static class StockRoutes
             using var con = Open(dbname);
             var ids = new List<long>();
             foreach (var item in Items(body))
-                ids.Add(Exec(con, "INSERT INTO stockadjustunit (GroupID, InventoryID, Barcode, BatchID, AdjustQty, UnitCost, ExpiryDate, Notes, Status) VALUES (@g, @i, @b, @bt, @q, @c, @e, @n, 0)",
+                ids.Add(Insert(con, "INSERT INTO stockadjustunit (GroupID, InventoryID, Barcode, BatchID, AdjustQty, UnitCost, ExpiryDate, Notes, Status) VALUES (@g, @i, @b, @bt, @q, @c, @e, @n, 0)",
                     ("@g", Num(item, "GroupID")), ("@i", Num(item, "InventoryID")), ("@b", Str(item, "Barcode")), ("@bt", Str(item, "BatchID")),
                     ("@q", Num(item, "AdjustQty")), ("@c", Num(item, "UnitCost")), ("@e", Date(item, "ExpiryDate")), ("@n", Str(item, "Notes"))));
             return Json(Rows(con, "SELECT " + UnitColumns + " FROM stockadjustunit WHERE FIND_IN_SET(ID, @ids)", ("@ids", string.Join(",", ids))));
@@ -256,8 +200,8 @@ public static class StockRoutes
             if (!Api.Authorized(request)) return Results.Unauthorized();
             using var con = Open(Db(body));
             object id = Num(body, "ID");
-            if (Has(body, "Notes")) Exec(con, "UPDATE stockadjustgroupunit SET Notes = @n WHERE ID = @id", ("@n", Str(body, "Notes")), ("@id", id));
-            if (Has(body, "Status")) Exec(con, "UPDATE stockadjustgroupunit SET Status = @s, PostedDate = IF(@s = 1, NOW(), NULL) WHERE ID = @id", ("@s", Num(body, "Status")), ("@id", id));
+            if (Has(body, "Notes")) Execute(con, "UPDATE stockadjustgroupunit SET Notes = @n WHERE ID = @id", ("@n", Str(body, "Notes")), ("@id", id));
+            if (Has(body, "Status")) Execute(con, "UPDATE stockadjustgroupunit SET Status = @s, PostedDate = IF(@s = 1, NOW(), NULL) WHERE ID = @id", ("@s", Num(body, "Status")), ("@id", id));
             var rows = Rows(con, "SELECT " + GroupColumns + " FROM stockadjustgroupunit WHERE ID = @id", ("@id", id));
             return rows.Count == 0 ? Results.NotFound() : Json(rows[0]);
         });
@@ -269,8 +213,8 @@ public static class StockRoutes
             using var con = Open(Db(body));
             object id = Num(body, "ID");
             foreach (var col in new[] { "AdjustQty", "UnitCost", "Status" })
-                if (Has(body, col)) Exec(con, "UPDATE stockadjustunit SET " + col + " = @v WHERE ID = @id", ("@v", Num(body, col)), ("@id", id));
-            if (Has(body, "BatchID")) Exec(con, "UPDATE stockadjustunit SET BatchID = @v WHERE ID = @id", ("@v", Str(body, "BatchID")), ("@id", id));
+                if (Has(body, col)) Execute(con, "UPDATE stockadjustunit SET " + col + " = @v WHERE ID = @id", ("@v", Num(body, col)), ("@id", id));
+            if (Has(body, "BatchID")) Execute(con, "UPDATE stockadjustunit SET BatchID = @v WHERE ID = @id", ("@v", Str(body, "BatchID")), ("@id", id));
             var rows = Rows(con, "SELECT " + UnitColumns + " FROM stockadjustunit WHERE ID = @id", ("@id", id));
             return rows.Count == 0 ? Results.NotFound() : Json(rows[0]);
         });
@@ -294,7 +238,7 @@ public static class StockRoutes
             var transfer = Transfer(con, Num(body, "TransferID"));
             if (transfer == null) return Results.NotFound(new Dictionary<string, object> { ["message"] = "No such transfer" });
             string no = Convert.ToString(transfer["TransferNo"]);
-            Exec(con, "DELETE FROM inventorycostaveragedetail WHERE RefNo = @r AND Notes = 'TrS Stock Out'", ("@r", no));
+            Execute(con, "DELETE FROM inventorycostaveragedetail WHERE RefNo = @r AND Notes = 'TrS Stock Out'", ("@r", no));
             foreach (var c in (List<Dictionary<string, object>>)transfer["Costs"])
                 InsertLedger(con, c["InventoryID"], Convert.ToString(c["BatchID"]), 0, Convert.ToDecimal(c["Qty"]), Convert.ToDecimal(c["UnitCost"]), null, "TrS Stock Out", no);
             return Json(transfer);
@@ -306,7 +250,7 @@ public static class StockRoutes
             if (!Api.Authorized(request)) return Results.Unauthorized();
             using var con = Open(Db(body));
             object id = Num(body, "TransferID");
-            Exec(con, "UPDATE transferstock SET SubTotal = (SELECT IFNULL(SUM(ItemTotal),0) FROM transferstockdetail WHERE TransferID = @t), " +
+            Execute(con, "UPDATE transferstock SET SubTotal = (SELECT IFNULL(SUM(ItemTotal),0) FROM transferstockdetail WHERE TransferID = @t), " +
                 "TTotal = (SELECT IFNULL(SUM(ItemTotal),0) FROM transferstockdetail WHERE TransferID = @t) - Discount + GST WHERE TransferID = @t", ("@t", id));
             var transfer = Transfer(con, id);
             return transfer == null ? Results.NotFound() : Json(transfer);
@@ -321,9 +265,9 @@ public static class StockRoutes
             object id = Num(body, "TransferID");
             if (Has(body, "Details"))
                 foreach (var item in Items(body, "Details"))
-                    Exec(con, "UPDATE transferstockdetailedcost SET RejectedQty = @q WHERE TransferID = @t AND Barcode = @b AND BatchID = @bt",
+                    Execute(con, "UPDATE transferstockdetailedcost SET RejectedQty = @q WHERE TransferID = @t AND Barcode = @b AND BatchID = @bt",
                         ("@q", Num(item, "RejectedQty")), ("@t", id), ("@b", Str(item, "Barcode")), ("@bt", Str(item, "BatchID")));
-            Exec(con, "UPDATE transferstockdetail D JOIN (SELECT Barcode, SUM(Qty) AS Q, SUM(Qty * UnitCost) AS A, SUM((Qty - RejectedQty) * UnitCost) AS K " +
+            Execute(con, "UPDATE transferstockdetail D JOIN (SELECT Barcode, SUM(Qty) AS Q, SUM(Qty * UnitCost) AS A, SUM((Qty - RejectedQty) * UnitCost) AS K " +
                 "FROM transferstockdetailedcost WHERE TransferID = @t GROUP BY Barcode) C ON C.Barcode = D.Barcode " +
                 "SET D.PackPrice = IF(C.Q = 0, 0, C.A / C.Q), D.ItemTotal = C.K WHERE D.TransferID = @t", ("@t", id));
             var transfer = Transfer(con, id);
@@ -337,7 +281,7 @@ public static class StockRoutes
             using var con = Open(dbname);
             var ids = new List<long>();
             foreach (var item in Items(body, "Details"))
-                ids.Add(Exec(con, "INSERT INTO transferstockdetailedcost (TransferID, InventoryID, Barcode, BatchID, Qty, UnitCost, RejectedQty) VALUES (@t, @i, @b, @bt, @q, @c, 0)",
+                ids.Add(Insert(con, "INSERT INTO transferstockdetailedcost (TransferID, InventoryID, Barcode, BatchID, Qty, UnitCost, RejectedQty) VALUES (@t, @i, @b, @bt, @q, @c, 0)",
                     ("@t", Num(item, "TransferID", Num(body, "TransferID"))), ("@i", Num(item, "InventoryID")), ("@b", Str(item, "Barcode")), ("@bt", Str(item, "BatchID")),
                     ("@q", Num(item, "Qty")), ("@c", Num(item, "UnitCost"))));
             return Json(Rows(con, "SELECT TransferCostID, TransferID, InventoryID, Barcode, BatchID, Qty, UnitCost, RejectedQty FROM transferstockdetailedcost WHERE FIND_IN_SET(TransferCostID, @ids)",
@@ -350,7 +294,7 @@ public static class StockRoutes
             if (!Api.Authorized(request)) return Results.Unauthorized();
             using var con = Open(dbname);
             string no = Convert.ToString(Scalar(con, "SELECT TransferNo FROM transferstock WHERE TransferID = @t", ("@t", transferid)));
-            Exec(con, "DELETE FROM inventorycostaveragedetail WHERE RefNo = @r AND Notes = 'TrS Stock Out'", ("@r", no));
+            Execute(con, "DELETE FROM inventorycostaveragedetail WHERE RefNo = @r AND Notes = 'TrS Stock Out'", ("@r", no));
             using var cmd = new MySqlCommand("DELETE FROM transferstockdetailedcost WHERE TransferID = @t", con);
             cmd.Parameters.AddWithValue("@t", transferid);
             return Json(new Dictionary<string, object> { ["TransferID"] = transferid, ["deleted"] = cmd.ExecuteNonQuery() });
@@ -381,9 +325,9 @@ public static class StockRoutes
             if (!Api.Authorized(request)) return Results.Unauthorized();
             using var con = Open(dbname);
             object id = Num(body, "ReceiveID");
-            Exec(con, "DELETE FROM receivestockdetailedcost WHERE ReceiveID = @r", ("@r", id));
+            Execute(con, "DELETE FROM receivestockdetailedcost WHERE ReceiveID = @r", ("@r", id));
             foreach (var item in Items(body, "Details"))
-                Exec(con, "INSERT INTO receivestockdetailedcost (ReceiveID, InventoryID, Barcode, BatchID, Qty, UnitCost, AcceptedQty) VALUES (@r, IFNULL(@i, 0), @b, @bt, @q, @c, 0)",
+                Execute(con, "INSERT INTO receivestockdetailedcost (ReceiveID, InventoryID, Barcode, BatchID, Qty, UnitCost, AcceptedQty) VALUES (@r, IFNULL(@i, 0), @b, @bt, @q, @c, 0)",
                     ("@r", id), ("@i", InventoryIdByBarcode(con, Str(item, "Barcode"))), ("@b", Str(item, "Barcode")), ("@bt", Str(item, "BatchID")),
                     ("@q", Num(item, "Qty")), ("@c", Num(item, "UnitCost")));
             return Json(Rows(con, "SELECT ReceiveCostID, ReceiveID, InventoryID, Barcode, BatchID, Qty, UnitCost, AcceptedQty FROM receivestockdetailedcost WHERE ReceiveID = @r", ("@r", id)));
@@ -397,7 +341,7 @@ public static class StockRoutes
             object id = Num(body, "ReceiveID");
             object total = Has(body, "AcceptTotal") ? Num(body, "AcceptTotal")
                 : Scalar(con, "SELECT IFNULL(SUM(AcceptedQty * UnitCost), 0) FROM receivestockdetailedcost WHERE ReceiveID = @r", ("@r", id));
-            Exec(con, "UPDATE receivestock SET AcceptTotal = @a WHERE ReceiveID = @r", ("@a", total), ("@r", id));
+            Execute(con, "UPDATE receivestock SET AcceptTotal = @a WHERE ReceiveID = @r", ("@a", total), ("@r", id));
             var receive = Receive(con, id);
             return receive == null ? Results.NotFound() : Json(receive);
         });
@@ -409,7 +353,7 @@ public static class StockRoutes
             using var con = Open(Db(body));
             object id = Num(body, "ReceiveID");
             foreach (var item in Items(body, "Details"))
-                Exec(con, "UPDATE receivestockdetailedcost SET AcceptedQty = @q WHERE ReceiveCostID = @c AND ReceiveID = @r",
+                Execute(con, "UPDATE receivestockdetailedcost SET AcceptedQty = @q WHERE ReceiveCostID = @c AND ReceiveID = @r",
                     ("@q", Num(item, "AcceptedQty")), ("@c", Num(item, "ReceiveCostID")), ("@r", id));
             var receive = Receive(con, id);
             return receive == null ? Results.NotFound() : Json(receive);
