@@ -5,6 +5,7 @@ using System.Data;
 using System.Text;
 using System.Web;
 using System.Web.UI;
+using System.Web.UI.WebControls;
 
 namespace MILALIX
 {
@@ -64,93 +65,40 @@ namespace MILALIX
 
         #region Inventory Lists Load
         //Group lists: value = Groupid, text = GroupName (saved into inventory.Group1..Group5)
-        public void LoadGrp1(string sDB) { LoadGrp(cmbGroup1, ObjSel.Inv_Grp1List, "GroupName1", sDB); }
+        public void LoadGrp1(string sDB) { LoadList(cmbGroup1, () => ObjSel.Inv_Grp1List(sDB), "GroupName1", "Groupid", ""); }
 
-        public void LoadGrp2(string sDB) { LoadGrp(cmbGroup2, ObjSel.Inv_Grp2List, "GroupName2", sDB); }
+        public void LoadGrp2(string sDB) { LoadList(cmbGroup2, () => ObjSel.Inv_Grp2List(sDB), "GroupName2", "Groupid", ""); }
 
-        public void LoadGrp3(string sDB) { LoadGrp(cmbGroup3, ObjSel.Inv_Grp3List, "GroupName3", sDB); }
+        public void LoadGrp3(string sDB) { LoadList(cmbGroup3, () => ObjSel.Inv_Grp3List(sDB), "GroupName3", "Groupid", ""); }
 
-        public void LoadGrp4(string sDB) { LoadGrp(cmbGroup4, ObjSel.Inv_Grp4List, "GroupName4", sDB); }
+        public void LoadGrp4(string sDB) { LoadList(cmbGroup4, () => ObjSel.Inv_Grp4List(sDB), "GroupName4", "Groupid", ""); }
 
-        public void LoadGrp5(string sDB) { LoadGrp(cmbGroup5, ObjSel.Inv_Grp5List, "GroupName5", sDB); }
+        public void LoadGrp5(string sDB) { LoadList(cmbGroup5, () => ObjSel.Inv_Grp5List(sDB), "GroupName5", "Groupid", ""); }
 
-        private void LoadGrp(System.Web.UI.WebControls.DropDownList cmbGroup, Func<string, DataTable> groupList, string textField, string sDB)
-        {
-            try
-            {
-                cmbGroup.DataSource = groupList(sDB);
-                cmbGroup.DataValueField = "Groupid";
-                cmbGroup.DataTextField = textField;
-                cmbGroup.DataBind();
-                cmbGroup.Items.Insert(0, "");
-            }
-            catch (Exception ex)
-            {
-                ObjError.Write(ex);
-                Log.Error(ex.Message);
-            }
-        }
-
-        public void LoadCategoryList(string sDB)
-        {
-            try
-            {
-                cmbCategoryName.DataSource = ObjSel.Inv_CategoryList(sDB);
-                cmbCategoryName.DataTextField = "Description";
-                cmbCategoryName.DataValueField = "CategoryID";
-                cmbCategoryName.DataBind();
-                cmbCategoryName.Items.Insert(0, "Select Category");
-            }
-            catch (Exception ex)
-            {
-                ObjError.Write(ex);
-                Log.Error(ex.Message);
-            }
-        }
+        public void LoadCategoryList(string sDB) { LoadList(cmbCategoryName, () => ObjSel.Inv_CategoryList(sDB), "Description", "CategoryID", "Select Category"); }
 
         //Units: value = UnitID (ShowInventory finds it by unitid), text = Unit (saved into inventory.Unit)
-        public void LoadUnits(string sDB)
-        {
-            try
-            {
-                cmbUnits.DataSource = ObjSel.Inv_Units(sDB);
-                cmbUnits.DataTextField = "Unit";
-                cmbUnits.DataValueField = "UnitID";
-                cmbUnits.DataBind();
-            }
-            catch (Exception ex)
-            {
-                ObjError.Write(ex);
-                Log.Error(ex.Message);
-            }
-        }
+        public void LoadUnits(string sDB) { LoadList(cmbUnits, () => ObjSel.Inv_Units(sDB), "Unit", "UnitID"); }
 
         //Web price caption headers: text and value are the caption name (looked up with GetPriceCaptionHeaderIDByName)
-        public void LoadPriceCaptionHeader(string sDB)
-        {
-            try
-            {
-                cmbPriceTypeCaption.DataSource = ObjSel.LoadPriceTypeHeader(sDB);
-                cmbPriceTypeCaption.DataTextField = "pricecaptionname";
-                cmbPriceTypeCaption.DataValueField = "pricecaptionname";
-                cmbPriceTypeCaption.DataBind();
-            }
-            catch (Exception ex)
-            {
-                ObjError.Write(ex);
-                Log.Error(ex.Message);
-            }
-        }
+        public void LoadPriceCaptionHeader(string sDB) { LoadList(cmbPriceTypeCaption, () => ObjSel.LoadPriceTypeHeader(sDB), "pricecaptionname", "pricecaptionname"); }
 
         //Take away charges: value = ID (saved into inventory.TAId)
-        public void LoadTakeawayCharge(string sDB)
+        public void LoadTakeawayCharge(string sDB) { LoadList(cmbTakeAway, () => ObjSel.LoadTakeAwayCharge(sDB), "TakeAwayCaption", "ID"); }
+
+        //Binds a list to the rows read; firstItem, when given, goes on top (nothing chosen)
+        private void LoadList(DropDownList list, Func<DataTable> rows, string textField, string valueField, string firstItem = null)
         {
             try
             {
-                cmbTakeAway.DataSource = ObjSel.LoadTakeAwayCharge(sDB);
-                cmbTakeAway.DataTextField = "TakeAwayCaption";
-                cmbTakeAway.DataValueField = "ID";
-                cmbTakeAway.DataBind();
+                list.DataSource = rows();
+                list.DataTextField = textField;
+                list.DataValueField = valueField;
+                list.DataBind();
+                if (firstItem != null)
+                {
+                    list.Items.Insert(0, firstItem);
+                }
             }
             catch (Exception ex)
             {
@@ -214,84 +162,25 @@ namespace MILALIX
         //Inventory tax flag (same positions ShowInventory reads from Flag1)
         public void TaxValue2()
         {
-            string[] RTax1 = new string[8];
-            if (chk2InventoryCate.Checked == true) { RTax1[0] = "1"; }
-            else { RTax1[0] = "0"; }
-            if (chk2Always.Checked == true) { RTax1[1] = "1"; }
-            else { RTax1[1] = "0"; }
-            if (chk2TaxRate6.Checked == true) { RTax1[2] = "1"; }
-            else { RTax1[2] = "0"; }
-            if (chk2TaxRate5.Checked == true) { RTax1[3] = "1"; }
-            else { RTax1[3] = "0"; }
-            if (chk2TaxRate4.Checked == true) { RTax1[4] = "1"; }
-            else { RTax1[4] = "0"; }
-            if (chk2TaxRate3.Checked == true) { RTax1[5] = "1"; }
-            else { RTax1[5] = "0"; }
-            if (chk2GST.Checked == true) { RTax1[6] = "1"; }
-            else { RTax1[6] = "0"; }
-            if (chk2scvc.Checked == true) { RTax1[7] = "1"; }
-            else { RTax1[7] = "0"; }
-            StringBuilder joinflag1 = new StringBuilder();
-            foreach (string flag1 in RTax1)
-            {
-                joinflag1.Append(flag1);
-            }
-            hidenInventoryTax.Value = Convert.ToString(joinflag1);
+            hidenInventoryTax.Value = Flags(chk2InventoryCate, chk2Always, chk2TaxRate6, chk2TaxRate5, chk2TaxRate4, chk2TaxRate3, chk2GST, chk2scvc);
         }
 
         //Inventory printer flag (same positions ShowInventory reads from Flag2)
         public void Flag2Value2()
         {
-            string[] RPrinter = new string[20];
-            if (chk2Invoice2.Checked == true) { RPrinter[0] = "1"; }
-            else { RPrinter[0] = "0"; }
-            if (chk2RP19.Checked == true) { RPrinter[1] = "1"; }
-            else { RPrinter[1] = "0"; }
-            if (chk2RP18.Checked == true) { RPrinter[2] = "1"; }
-            else { RPrinter[2] = "0"; }
-            if (chk2RP17.Checked == true) { RPrinter[3] = "1"; }
-            else { RPrinter[3] = "0"; }
-            if (chk2RP16.Checked == true) { RPrinter[4] = "1"; }
-            else { RPrinter[4] = "0"; }
+            HideInvenPrinter.Value = Flags(chk2Invoice2, chk2RP19, chk2RP18, chk2RP17, chk2RP16, chk2RP15, chk2RP14, chk2RP13, chk2RP12, chk2RP11,
+                chk2RP10, chk2RP9, chk2RP8, chk2RP7, chk2RP6, chk2RP5, chk2RP4, chk2RP3, chk2RP2, chk2RP1);
+        }
 
-            if (chk2RP15.Checked == true) { RPrinter[5] = "1"; }
-            else { RPrinter[5] = "0"; }
-            if (chk2RP14.Checked == true) { RPrinter[6] = "1"; }
-            else { RPrinter[6] = "0"; }
-            if (chk2RP13.Checked == true) { RPrinter[7] = "1"; }
-            else { RPrinter[7] = "0"; }
-            if (chk2RP12.Checked == true) { RPrinter[8] = "1"; }
-            else { RPrinter[8] = "0"; }
-            if (chk2RP11.Checked == true) { RPrinter[9] = "1"; }
-            else { RPrinter[9] = "0"; }
-
-            if (chk2RP10.Checked == true) { RPrinter[10] = "1"; }
-            else { RPrinter[10] = "0"; }
-            if (chk2RP9.Checked == true) { RPrinter[11] = "1"; }
-            else { RPrinter[11] = "0"; }
-            if (chk2RP8.Checked == true) { RPrinter[12] = "1"; }
-            else { RPrinter[12] = "0"; }
-            if (chk2RP7.Checked == true) { RPrinter[13] = "1"; }
-            else { RPrinter[13] = "0"; }
-            if (chk2RP6.Checked == true) { RPrinter[14] = "1"; }
-            else { RPrinter[14] = "0"; }
-
-            if (chk2RP5.Checked == true) { RPrinter[15] = "1"; }
-            else { RPrinter[15] = "0"; }
-            if (chk2RP4.Checked == true) { RPrinter[16] = "1"; }
-            else { RPrinter[16] = "0"; }
-            if (chk2RP3.Checked == true) { RPrinter[17] = "1"; }
-            else { RPrinter[17] = "0"; }
-            if (chk2RP2.Checked == true) { RPrinter[18] = "1"; }
-            else { RPrinter[18] = "0"; }
-            if (chk2RP1.Checked == true) { RPrinter[19] = "1"; }
-            else { RPrinter[19] = "0"; }
-            StringBuilder joinflag2 = new StringBuilder();
-            foreach (string flag2 in RPrinter)
+        //"1" for each ticked box and "0" for each other, in the order given
+        private static string Flags(params CheckBox[] boxes)
+        {
+            StringBuilder flags = new StringBuilder();
+            foreach (CheckBox box in boxes)
             {
-                joinflag2.Append(flag2);
+                flags.Append(box.Checked ? "1" : "0");
             }
-            HideInvenPrinter.Value = Convert.ToString(joinflag2);
+            return flags.ToString();
         }
 
         //Clears the application cache after an image upload, so the new image is read again
