@@ -8,8 +8,7 @@ public class AccountingTests
 {
     static Site Open(string page, string day)
     {
-        var site = new Site();
-        site.SignIn("superadmin", "Admin@123");
+        var site = Site.SignedIn();
         site.Get(page);
         site.PostBack(page, new Dictionary<string, string> { ["txtStartDt"] = day, ["txtEndDt"] = day }, "btnGetReports");
         return site;

@@ -2,6 +2,7 @@ using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using System.Text.RegularExpressions;
 using Xunit;
+using static MILALIX.Tests.Site;
 
 namespace MILALIX.Tests;
 
@@ -12,21 +13,8 @@ public class CatalogueTests
 {
     const string Outlet = "milalixoutlet1";
 
-    static Site SignedIn(string user = "superadmin", string branch = Outlet)
-    {
-        var site = new Site();
-        site.SignIn(user, "Admin@123");
-        // the pages open on the branch last worked on
-        Db.Execute("UPDATE portaldb.usermaster SET ActiveValue=@b WHERE UserName=@u", ("@b", branch), ("@u", user));
-        return site;
-    }
+    static Site SignedIn(string user = "superadmin", string branch = Outlet) => Site.SignedIn(user, branch);
 
-    static Dictionary<string, string> F(params string[] pairs)
-    {
-        var d = new Dictionary<string, string>();
-        for (int i = 0; i < pairs.Length; i += 2) d[pairs[i]] = pairs[i + 1];
-        return d;
-    }
 
     // Posts a grid's command link (Select$n, ...) of the row that shows `rowText`, as the link's __doPostBack does.
     static void RowCommand(Site site, string page, string grid, string rowText, string command, Dictionary<string, string> fields = null)

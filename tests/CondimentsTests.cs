@@ -1,6 +1,7 @@
 using System.Text.Json;
 using System.Text.RegularExpressions;
 using Xunit;
+using static MILALIX.Tests.Site;
 
 namespace MILALIX.Tests;
 
@@ -9,12 +10,6 @@ public class CondimentsTests
 {
     const string Outlet = "milalixoutlet1";
 
-    static Site SignedIn()
-    {
-        var site = new Site();
-        site.SignIn("superadmin", "Admin@123");
-        return site;
-    }
 
     // First capture of `pattern` in a grid row that shows `rowText`.
     static string InRow(Site site, string rowText, string pattern)
@@ -34,12 +29,6 @@ public class CondimentsTests
     // Target of a grid's __doPostBack links (row commands and Select).
     static string Grid(Site site, string id) => Regex.Match(site.Html, "__doPostBack\\(&#39;([^&]*\\$" + id + ")&#39;").Groups[1].Value;
 
-    static Dictionary<string, string> F(params string[] pairs)
-    {
-        var d = new Dictionary<string, string>();
-        for (int i = 0; i < pairs.Length; i += 2) d[pairs[i]] = pairs[i + 1];
-        return d;
-    }
 
     [Fact]
     public void ModifierLinksAnItemToACondimentGroupAndChecksTheMax()

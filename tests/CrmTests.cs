@@ -7,12 +7,6 @@ namespace MILALIX.Tests;
 // and Bob Lim (crm-1202, 91201202, 15 points), names encrypted with the branch AES key the backend API serves.
 public class CrmTests
 {
-    static Site SignedIn()
-    {
-        var site = new Site();
-        site.SignIn("superadmin", "Admin@123");
-        return site;
-    }
 
     // Presses the Select button of the grid row that shows `text` (its __doPostBack(grid, 'Select$n')).
     static void SelectRow(Site site, string page, string grid, string text)
@@ -33,7 +27,7 @@ public class CrmTests
     public void CrmCustomerMaster_RegistersMemberEncrypted_AndRefusesEmptyUserName()
     {
         using var module = new Module("CRMCUSTOMERMASTER");
-        using var site = SignedIn();
+        using var site = Site.SignedIn();
         try
         {
             site.Get("CRMCustomerMaster.aspx");
@@ -64,7 +58,7 @@ public class CrmTests
         using var m1 = new Module("CAMPAIGNADJUSTMENT");
         using var m2 = new Module("MEMBERHISTORY");
         using var m3 = new Module("CAMPAIGNREPORT");
-        using var site = SignedIn();
+        using var site = Site.SignedIn();
         try
         {
             site.Get("CampaignAdjustment.aspx");
@@ -107,7 +101,7 @@ public class CrmTests
     public void CrmMembershipCampaign_AddsExpiryLoyaltySchemeAndLinkedMembership()
     {
         using var module = new Module("CRMMEMBERSHIPCAMPAIGN");
-        using var site = SignedIn();
+        using var site = Site.SignedIn();
         try
         {
             site.Get("CRMMembershipcampaign.aspx");
@@ -138,7 +132,7 @@ public class CrmTests
     public void PointsHistory_ShowsCustomerPointMovements()
     {
         using var module = new Module("RETAILPAYMENT"); // the licence flag the page's code reads
-        using var site = SignedIn();
+        using var site = Site.SignedIn();
         site.Get("PointsHistory.aspx");
         site.PostBack("PointsHistory.aspx", new Dictionary<string, string> { ["txtCutomerNumber"] = "120101" }, "btnSearch");
         Assert.Contains("Alice Tan", site.Html);
@@ -156,7 +150,7 @@ public class CrmTests
     public void CustomerMaster_AddsCustomer_AndAsksForSearchSelection()
     {
         using var module = new Module("CUSTOMERMASTER");
-        using var site = SignedIn();
+        using var site = Site.SignedIn();
         try
         {
             site.Get("CustomerMaster.aspx");
@@ -177,7 +171,7 @@ public class CrmTests
     public void ConsumerBehaviourAnalysis_MemberwiseReportAndChartData()
     {
         using var module = new Module("CONSUMERBEHAVIOURANALYSIS");
-        using var site = SignedIn();
+        using var site = Site.SignedIn();
         try
         {
             // A member's sale at OUTLET 1 (the super admin's branch): 5 x Crm test item at 1.50.

@@ -4,6 +4,7 @@ using System.Text;
 using System.Text.Json;
 using System.Text.RegularExpressions;
 using Xunit;
+using static MILALIX.Tests.Site;
 
 namespace MILALIX.Tests;
 
@@ -13,21 +14,8 @@ public class InventoryTests
 {
     const string Outlet = "milalixoutlet1", Hq = "milalixhq";
 
-    static Site SignedIn()
-    {
-        var site = new Site();
-        site.SignIn("superadmin", "Admin@123");
-        // the pages open on the branch last worked on: the outlet
-        Db.Execute("UPDATE portaldb.usermaster SET ActiveValue=@b WHERE UserName='superadmin'", ("@b", Outlet));
-        return site;
-    }
+    static Site SignedIn() => Site.SignedIn(branch: Outlet);
 
-    static Dictionary<string, string> F(params string[] pairs)
-    {
-        var d = new Dictionary<string, string>();
-        for (int i = 0; i < pairs.Length; i += 2) d[pairs[i]] = pairs[i + 1];
-        return d;
-    }
 
     static string Value(Site site, string id) =>
         Regex.Match(site.Html, "<input[^>]*name=\"[^\"]*\\$" + id + "\"[^>]*value=\"([^\"]*)\"|<input[^>]*value=\"([^\"]*)\"[^>]*name=\"[^\"]*\\$" + id + "\"") is var m && m.Success

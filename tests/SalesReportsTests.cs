@@ -8,12 +8,6 @@ namespace MILALIX.Tests;
 // seed.salesreports.sql (bills 1001-1003 of 20 and 27 November 2026, with taxes, groups and condiments).
 public class SalesReportsTests
 {
-    static Site SignedIn()
-    {
-        var site = new Site();
-        site.SignIn("superadmin", "Admin@123");
-        return site;
-    }
 
     static string Money(object value) => Convert.ToDecimal(value).ToString("N2", CultureInfo.InvariantCulture);
 
@@ -21,7 +15,7 @@ public class SalesReportsTests
     public void HourlySaleChartsAndListsTheSalesOfEachHour()
     {
         using var module = new Module("HOURLYSALE");
-        using var site = SignedIn();
+        using var site = Site.SignedIn();
         site.Get("HourlySale.aspx");
         site.PostBack("HourlySale.aspx", new Dictionary<string, string> { ["txtStartDt"] = "2026-11-20", ["txtEndDt"] = "2026-11-20" }, "btnGetReports");
         // bill 1002 at 13:40: Chicken Rice 21.00 + SVC 2.10 + GST 2.08, Teh Tarik 6.00 + 0.60 + 0.59
@@ -35,7 +29,7 @@ public class SalesReportsTests
     public void MonthlySaleListsTheSalesOfEachDayUnderItsMonth()
     {
         using var module = new Module("MONTHLYSALE");
-        using var site = SignedIn();
+        using var site = Site.SignedIn();
         site.Get("MonthlySale.aspx");
         site.PostBack("MonthlySale.aspx", new Dictionary<string, string> { ["txtFromDt"] = "2026-11-01", ["txtToDt"] = "2026-12-31" }, "btnGenerate");
         object nov27 = Db.Scalar("SELECT SUM(p.PaymentAmount) FROM milalixoutlet1.transpayment p JOIN milalixoutlet1.trans t ON t.TransID = p.TransID WHERE t.TransStatus IN (2,3,4) AND p.BusinessDate = '2026-11-27'");
@@ -48,7 +42,7 @@ public class SalesReportsTests
     public void ItemSaleListsCategoriesAndOpensTheItemsOfOne()
     {
         using var module = new Module("ITEMSALE");
-        using var site = SignedIn();
+        using var site = Site.SignedIn();
         site.Get("ItemSale.aspx");
         site.PostBack("ItemSale.aspx", new Dictionary<string, string> { ["txtStartDt"] = "2026-11-27", ["txtEndDt"] = "2026-11-27", ["cmbSelectby"] = "AInventory" }, "btnGetReports");
         Assert.Contains("BEVERAGES", site.Html);
@@ -64,7 +58,7 @@ public class SalesReportsTests
     public void TopSaleAsksForTheReportBeforeExportAndRanksTheCategories()
     {
         using var module = new Module("TOPSALE");
-        using var site = SignedIn();
+        using var site = Site.SignedIn();
         site.Get("TopsaleNew.aspx");
         site.PostBack("TopsaleNew.aspx", new Dictionary<string, string>(), "btnExcel");
         Assert.Contains("Please generate report first.", site.Html);
@@ -78,7 +72,7 @@ public class SalesReportsTests
     public void ProductSaleLightShowsTheLightSummaryOfACategory()
     {
         using var module = new Module("PRODUCTSALE_LIGHT");
-        using var site = SignedIn();
+        using var site = Site.SignedIn();
         site.Get("ProductSale_Light.aspx");
         site.PostBack("ProductSale_Light.aspx", new Dictionary<string, string> { ["txtStartDt"] = "2026-11-20", ["txtEndDt"] = "2026-11-27", ["cmbSelectby"] = "Category", ["txtSearchText"] = "FOOD" }, "btnGetReports");
         object sales = Db.Scalar("SELECT SUM(SalesAmt) FROM milalixoutlet1.productsalesummary_light WHERE CategoryName = 'FOOD' AND BusinessDate BETWEEN '2026-11-20' AND '2026-11-27'");
@@ -110,7 +104,7 @@ public class SalesReportsTests
     public void GroupSaleTotalsEachGroupWithItsNames()
     {
         using var module = new Module("GROUPSALE");
-        using var site = SignedIn();
+        using var site = Site.SignedIn();
         site.Get("GroupSale.aspx");
         site.PostBack("GroupSale.aspx", new Dictionary<string, string> { ["txtFromDt"] = "2026-11-27", ["txtToDt"] = "2026-11-27" }, "btnGenerate");
         Assert.Contains("<td>COLD DRINKS</td><td>2.000</td><td>7.00</td>", site.Html);
@@ -121,7 +115,7 @@ public class SalesReportsTests
     public void TaxAnalysisShowsTheTaxesOfEachDayAndItsBills()
     {
         using var module = new Module("TAXANALYSIS");
-        using var site = SignedIn();
+        using var site = Site.SignedIn();
         site.Get("TaxAnalysis.aspx");
         site.PostBack("TaxAnalysis.aspx", new Dictionary<string, string> { ["txtFromDt"] = "2026-11-27", ["txtToDt"] = "2026-11-27" }, "btnGetReports");
         Assert.Contains("<td>2026-11-27</td><td>&nbsp;</td><td>16.18</td><td>13.50</td><td>1.35</td><td>1.33</td>", site.Html);
@@ -132,7 +126,7 @@ public class SalesReportsTests
     public void TaxAnalysisLightShowsTheLightTaxSummary()
     {
         using var module = new Module("TAXANALYSIS_LIGHT");
-        using var site = SignedIn();
+        using var site = Site.SignedIn();
         site.Get("Taxanalysis_Light.aspx");
         site.PostBack("Taxanalysis_Light.aspx", new Dictionary<string, string> { ["txtFromDt"] = "2026-11-27", ["txtToDt"] = "2026-11-27" }, "btnGetReports");
         Assert.Contains("<td>2026-11-27</td><td>NetsCC</td><td>16.18</td><td>13.50</td><td>1.35</td><td>1.33</td>", site.Html);
@@ -142,7 +136,7 @@ public class SalesReportsTests
     public void CondimentReportCountsEachCondimentAndItsItems()
     {
         using var module = new Module("CONDIMENTREPORT");
-        using var site = SignedIn();
+        using var site = Site.SignedIn();
         site.Get("CondimentReport.aspx");
         site.PostBack("CondimentReport.aspx", new Dictionary<string, string> { ["txtFromDt"] = "2026-11-20", ["txtToDt"] = "2026-11-27" }, "btnGenerate");
         // LESS SUGAR on Kopi O (4), Teh Tarik (2) and Iced Lemon Tea (2)
@@ -154,7 +148,7 @@ public class SalesReportsTests
     [Fact]
     public void TestChartDrawsItsChart()
     {
-        using var site = SignedIn();
+        using var site = Site.SignedIn();
         site.Get("Testchart.aspx");
         Assert.Contains("Monthly Coffee Production by Country", site.Html);
         Assert.Contains("google.visualization.ComboChart(document.getElementById('chart_div'))", site.Html);
@@ -164,7 +158,7 @@ public class SalesReportsTests
     public void ChartServiceAnswersTheDashboardMonthsOverHttp()
     {
         using var module = new Module("RETAILDASHBOARD");
-        using var site = SignedIn();
+        using var site = Site.SignedIn();
         Assert.EndsWith("Dashboard.aspx", site.Url);
         var months = site.WebMethod("chartservice.asmx", "GetTotAmtByMonth", new { }).EnumerateArray().ToList();
         Assert.Equal(12, months.Count);
@@ -179,7 +173,7 @@ public class SalesReportsTests
     public void InteractiveDashboardAnswersEachWebMethodFromTheSales()
     {
         using var module = new Module("INTERACTIVEDASHBOARD");
-        using var site = SignedIn();
+        using var site = Site.SignedIn();
         site.Get("InteractiveDashboard.aspx");
         site.WebMethod("InteractiveDashboard.aspx", "GetDatesvalues", new { startdate = "2026-11-01", Enddate = "2026-12-31" });
         site.Get("InteractiveDashboard.aspx");

@@ -9,13 +9,7 @@ public class SalesTests
 {
     static string Today => DateTime.Now.ToString("yyyy-MM-dd");
 
-    static Site SignedIn()
-    {
-        var site = new Site();
-        site.SignIn("superadmin", "Admin@123");
-        Db.Execute("UPDATE portaldb.usermaster SET ActiveValue='milalixoutlet1' WHERE Userid=1");
-        return site;
-    }
+    static Site SignedIn() => Site.SignedIn(branch: "milalixoutlet1");
 
     static JsonElement Json(JsonElement d) => JsonDocument.Parse(d.GetString()).RootElement;
 

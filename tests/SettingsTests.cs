@@ -10,14 +10,7 @@ public class SettingsTests
 {
     const string Outlet = "milalixoutlet1";
 
-    static Site SignedIn(string page)
-    {
-        var site = new Site();
-        site.SignIn("superadmin", "Admin@123");
-        site.Get(page);
-        Assert.EndsWith(page, site.Url);
-        return site;
-    }
+    static Site SignedIn(string page) => Site.SignedIn().Open(page);
 
     // The texts of the page's alert('...') scripts.
     static List<string> Alerts(string html) =>

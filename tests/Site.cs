@@ -58,6 +58,33 @@ public class Site : IDisposable
         PostBack("Login.aspx", new Dictionary<string, string> { ["txtUserName"] = user, ["txtPassword"] = password }, "btnSingnin");
     }
 
+    // A new session of a seeded user (password Admin@123), working on the given branch when one is named:
+    // the pages open on the branch the user last worked on.
+    public static Site SignedIn(string user = "superadmin", string branch = null)
+    {
+        var site = new Site();
+        site.SignIn(user, "Admin@123");
+        if (branch != null)
+            Db.Execute("UPDATE portaldb.usermaster SET ActiveValue=@b WHERE UserName=@u", ("@b", branch), ("@u", user));
+        return site;
+    }
+
+    // Opens a page and checks that the site did not send the user elsewhere (Login, DeniedPage).
+    public Site Open(string page)
+    {
+        Get(page);
+        Assert.EndsWith(page, Url);
+        return this;
+    }
+
+    // Form fields from name, value pairs.
+    public static Dictionary<string, string> F(params string[] pairs)
+    {
+        var d = new Dictionary<string, string>();
+        for (int i = 0; i < pairs.Length; i += 2) d[pairs[i]] = pairs[i + 1];
+        return d;
+    }
+
     // The full name of a control in the current page's form, from the end of its name.
     public string Name(string id)
     {

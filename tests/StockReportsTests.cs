@@ -10,14 +10,7 @@ public class StockReportsTests
     static readonly Dictionary<string, string> November = new() { ["txtStartDt"] = "2026-11-01", ["txtEndDt"] = "2026-11-30" };
     static readonly Dictionary<string, string> NovemberFromTo = new() { ["txtFromDt"] = "2026-11-01", ["txtToDt"] = "2026-11-30" };
 
-    static Site Open(string page)
-    {
-        var site = new Site();
-        site.SignIn("superadmin", "Admin@123");
-        site.Get(page);
-        Assert.EndsWith(page, site.Url);
-        return site;
-    }
+    static Site Open(string page) => Site.SignedIn().Open(page);
 
     // The texts of the n cells that follow the cell holding `first` in the page.
     static string[] Cells(string html, string first, int n)

@@ -11,13 +11,7 @@ public class StockTests
 {
     static string Today => DateTime.Now.ToString("yyyy-MM-dd");
 
-    static Site SignedIn(string branch)
-    {
-        var site = new Site();
-        site.SignIn("superadmin", "Admin@123");
-        Db.Execute("UPDATE portaldb.usermaster SET ActiveValue=@b WHERE Userid=1", ("@b", branch));
-        return site;
-    }
+    static Site SignedIn(string branch) => Site.SignedIn(branch: branch);
 
     static decimal OnHand(string db, int id) =>
         Convert.ToDecimal(Db.Scalar($"SELECT PQuantity - (CutQuantity + RetailQty) FROM {db}.inventorycostaverage WHERE InventoryID=@i", ("@i", id)));
