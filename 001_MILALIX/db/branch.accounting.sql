@@ -1,6 +1,6 @@
 -- Accounting integrations (area accounting): the branch's links to QuickBooks, Zoho Books and Xero.
 
--- POS payment types (also created by branch.sales.sql); PaymentType = the name the sales' transpayment rows carry.
+-- POS payment types (used by branch.sales.sql too); PaymentType = the name the sales' transpayment rows carry.
 CREATE TABLE IF NOT EXISTS paymenttype (
   PaymentTypeID INT NOT NULL,
   PaymentTypeName VARCHAR(50) NOT NULL,
@@ -8,7 +8,6 @@ CREATE TABLE IF NOT EXISTS paymenttype (
   PaymentType VARCHAR(50) NULL,
   PRIMARY KEY (PaymentTypeID)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE paymenttype ADD COLUMN IF NOT EXISTS PaymentType VARCHAR(50) NULL;
 
 -- QuickBooks: OAuth app and company of the branch, and the items / payment methods synced from it.
 CREATE TABLE IF NOT EXISTS quickbookauth (

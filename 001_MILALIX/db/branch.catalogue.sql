@@ -1,16 +1,6 @@
 -- Catalogue pages of a branch database (CategoryMaster, CategoryCustomize, GroupMaster, MenuGroupCreation,
 -- InventoryPackage, TaxMaster). No database names: loaded into each branch database by scripts/load-db.sh.
--- Tables other areas may also create: CREATE TABLE IF NOT EXISTS, then ADD COLUMN IF NOT EXISTS for each column used here.
-
--- Category tax (Flag1, 8 bits) and kitchen printer (Flag2, 20 bits) settings are bit strings: the pages read them char by char.
-ALTER TABLE inventorycategories MODIFY COLUMN Flag1 VARCHAR(8) NOT NULL DEFAULT '00000000';
-ALTER TABLE inventorycategories MODIFY COLUMN Flag2 VARCHAR(20) NOT NULL DEFAULT '00000000000000000000';
-
--- Package items (Class 9 = package): PackageType 2 = fixed package price PackageValue.
-ALTER TABLE inventory ADD COLUMN IF NOT EXISTS PackageType INT NOT NULL DEFAULT 0;
-ALTER TABLE inventory ADD COLUMN IF NOT EXISTS PackageValue DECIMAL(18,2) NOT NULL DEFAULT 0;
-ALTER TABLE inventory ADD COLUMN IF NOT EXISTS PackageDiscount DECIMAL(18,2) NULL;
-ALTER TABLE inventory ADD COLUMN IF NOT EXISTS WebstockCount DECIMAL(18,3) NOT NULL DEFAULT 0;
+-- A table several areas use is made once, with all their columns, by the first script loaded that uses it.
 
 -- Web order menu: one row a category (Visibility 'Enable'/'Disable', shown between FromTime and ToTime when ActiveTiming = 1),
 -- grouped by menugroup.
@@ -30,16 +20,6 @@ CREATE TABLE IF NOT EXISTS menu (
   PRIMARY KEY (MenuId),
   KEY ix_menu_category (CategoryId)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE menu ADD COLUMN IF NOT EXISTS ParentMenuId INT NOT NULL DEFAULT 0;
-ALTER TABLE menu ADD COLUMN IF NOT EXISTS Title VARCHAR(100) NULL;
-ALTER TABLE menu ADD COLUMN IF NOT EXISTS Description VARCHAR(200) NULL;
-ALTER TABLE menu ADD COLUMN IF NOT EXISTS Url VARCHAR(255) NULL;
-ALTER TABLE menu ADD COLUMN IF NOT EXISTS SeqNo INT NOT NULL DEFAULT 0;
-ALTER TABLE menu ADD COLUMN IF NOT EXISTS Visibility VARCHAR(10) NOT NULL DEFAULT 'Enable';
-ALTER TABLE menu ADD COLUMN IF NOT EXISTS FromTime DATETIME NULL;
-ALTER TABLE menu ADD COLUMN IF NOT EXISTS ToTime DATETIME NULL;
-ALTER TABLE menu ADD COLUMN IF NOT EXISTS ActiveTiming INT NOT NULL DEFAULT 0;
-ALTER TABLE menu ADD COLUMN IF NOT EXISTS Menugroupid INT NOT NULL DEFAULT 0;
 
 CREATE TABLE IF NOT EXISTS menugroup (
   MenuGroupid INT NOT NULL AUTO_INCREMENT,
@@ -48,28 +28,22 @@ CREATE TABLE IF NOT EXISTS menugroup (
   SeqNo INT NOT NULL DEFAULT 0,
   PRIMARY KEY (MenuGroupid)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE menugroup ADD COLUMN IF NOT EXISTS IsActive INT NOT NULL DEFAULT 1;
-ALTER TABLE menugroup ADD COLUMN IF NOT EXISTS SeqNo INT NOT NULL DEFAULT 0;
 
 -- Item groups 1 to 5 (inventory.Group1..Group5 hold their GroupID).
+-- Item groups 1 to 5 (modifier step types 3 to 7).
+-- Item groups 1..5 (GroupName is what inventory.Group1..5 holds).
+-- Item groups 1..5 (searched by ItemSale and TopsaleNew).
 CREATE TABLE IF NOT EXISTS group1 (GroupID INT NOT NULL, GroupName VARCHAR(100) NOT NULL, Description VARCHAR(200) NULL, DateCreated DATETIME NULL,
-  Active INT NOT NULL DEFAULT -1, Updated INT NOT NULL DEFAULT 0, BranchUpdated INT NOT NULL DEFAULT 0, PRIMARY KEY (GroupID)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+  Active INT NOT NULL DEFAULT -1, Updated INT NULL DEFAULT 0, BranchUpdated INT NULL DEFAULT 0, breakline INT NULL DEFAULT 0, PRIMARY KEY (GroupID)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS group2 LIKE group1;
 CREATE TABLE IF NOT EXISTS group3 LIKE group1;
 CREATE TABLE IF NOT EXISTS group4 LIKE group1;
 CREATE TABLE IF NOT EXISTS group5 LIKE group1;
-ALTER TABLE group1 ADD COLUMN IF NOT EXISTS Description VARCHAR(200) NULL, ADD COLUMN IF NOT EXISTS DateCreated DATETIME NULL, ADD COLUMN IF NOT EXISTS Active INT NOT NULL DEFAULT -1,
-  ADD COLUMN IF NOT EXISTS Updated INT NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS BranchUpdated INT NOT NULL DEFAULT 0;
-ALTER TABLE group2 ADD COLUMN IF NOT EXISTS Description VARCHAR(200) NULL, ADD COLUMN IF NOT EXISTS DateCreated DATETIME NULL, ADD COLUMN IF NOT EXISTS Active INT NOT NULL DEFAULT -1,
-  ADD COLUMN IF NOT EXISTS Updated INT NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS BranchUpdated INT NOT NULL DEFAULT 0;
-ALTER TABLE group3 ADD COLUMN IF NOT EXISTS Description VARCHAR(200) NULL, ADD COLUMN IF NOT EXISTS DateCreated DATETIME NULL, ADD COLUMN IF NOT EXISTS Active INT NOT NULL DEFAULT -1,
-  ADD COLUMN IF NOT EXISTS Updated INT NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS BranchUpdated INT NOT NULL DEFAULT 0;
-ALTER TABLE group4 ADD COLUMN IF NOT EXISTS Description VARCHAR(200) NULL, ADD COLUMN IF NOT EXISTS DateCreated DATETIME NULL, ADD COLUMN IF NOT EXISTS Active INT NOT NULL DEFAULT -1,
-  ADD COLUMN IF NOT EXISTS Updated INT NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS BranchUpdated INT NOT NULL DEFAULT 0;
-ALTER TABLE group5 ADD COLUMN IF NOT EXISTS Description VARCHAR(200) NULL, ADD COLUMN IF NOT EXISTS DateCreated DATETIME NULL, ADD COLUMN IF NOT EXISTS Active INT NOT NULL DEFAULT -1,
-  ADD COLUMN IF NOT EXISTS Updated INT NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS BranchUpdated INT NOT NULL DEFAULT 0;
 
 -- Taxes 1 to 6 of the branch: Tax is a rate (0.07 = 7%), AddOn / TaxOnTax 0 or 1.
+-- Taxes 1..6 (names shown beside the item's tax boxes).
+-- Taxes and payment types offered on the invoice form.
+-- Taxes (Tax = rate, 0.09 = 9%): TaxAnalysis shows the rate of tax 3.
 CREATE TABLE IF NOT EXISTS tax (
   TaxID INT NOT NULL,
   TaxName VARCHAR(50) NOT NULL DEFAULT '',
@@ -80,10 +54,10 @@ CREATE TABLE IF NOT EXISTS tax (
   BranchUpdated INT NOT NULL DEFAULT 0,
   PRIMARY KEY (TaxID)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE tax ADD COLUMN IF NOT EXISTS AddOn INT NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS TaxOnTax INT NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS Updated INT NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS BranchUpdated INT NOT NULL DEFAULT 0;
 
 -- The 19 kitchen printers (Visible 1 = shown on the category page).
+-- Kitchen printers (19 rows, read in order by NewGroupCondiment's printer flags); Visible 1 = shown.
+-- Kitchen printers 1..19 (the page reads them in id order: row 0 is printer 19 ... row 18 is printer 1).
 CREATE TABLE IF NOT EXISTS printerlable (
   id INT NOT NULL,
   PrinterNo INT NOT NULL,
@@ -91,10 +65,9 @@ CREATE TABLE IF NOT EXISTS printerlable (
   Visible INT NOT NULL DEFAULT 0,
   PRIMARY KEY (id)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE printerlable ADD COLUMN IF NOT EXISTS PrinterNo INT NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS PrinterName VARCHAR(50) NOT NULL DEFAULT '',
-  ADD COLUMN IF NOT EXISTS Visible INT NOT NULL DEFAULT 0;
 
 -- Last number given a module (read as INT by the pages).
+-- Last number given a module (Inventory, InventoryCategory, Group1..5): the next InventoryID is RunningNo + 1.
 CREATE TABLE IF NOT EXISTS runningnumber (
   ModuleName VARCHAR(50) NOT NULL,
   RunningNo INT NOT NULL DEFAULT 0,

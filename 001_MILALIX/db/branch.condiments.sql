@@ -1,5 +1,5 @@
 -- Condiments, modifiers and promotions of one branch database (area `condiments`; loaded after branch.sql,
--- no database names). Tables other areas may also create are made IF NOT EXISTS, with the columns used here added.
+-- no database names). A table several areas use is made once, with all their columns, by the first script loaded that uses it.
 
 -- Condiments (Condiment.aspx, NewGroupCondiment.aspx): Available 0 = available; KitchenFlag = 19 printer flags '0'/'1'.
 CREATE TABLE IF NOT EXISTS condiment (
@@ -50,30 +50,10 @@ CREATE TABLE IF NOT EXISTS modifiercontrol (
   PRIMARY KEY (ControlID)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
--- Item groups 1 to 5 (modifier step types 3 to 7).
-CREATE TABLE IF NOT EXISTS group1 (GroupID INT NOT NULL, GroupName VARCHAR(100) NOT NULL, Description VARCHAR(200) NULL, DateCreated DATETIME NULL, Active INT NOT NULL DEFAULT 1, Updated INT NOT NULL DEFAULT 0, BranchUpdated INT NOT NULL DEFAULT 0, PRIMARY KEY (GroupID)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE group1 ADD COLUMN IF NOT EXISTS Description VARCHAR(200) NULL, ADD COLUMN IF NOT EXISTS Active INT NOT NULL DEFAULT 1;
-CREATE TABLE IF NOT EXISTS group2 LIKE group1;
-CREATE TABLE IF NOT EXISTS group3 LIKE group1;
-CREATE TABLE IF NOT EXISTS group4 LIKE group1;
-CREATE TABLE IF NOT EXISTS group5 LIKE group1;
-ALTER TABLE group2 ADD COLUMN IF NOT EXISTS Description VARCHAR(200) NULL, ADD COLUMN IF NOT EXISTS Active INT NOT NULL DEFAULT 1;
-ALTER TABLE group3 ADD COLUMN IF NOT EXISTS Description VARCHAR(200) NULL, ADD COLUMN IF NOT EXISTS Active INT NOT NULL DEFAULT 1;
-ALTER TABLE group4 ADD COLUMN IF NOT EXISTS Description VARCHAR(200) NULL, ADD COLUMN IF NOT EXISTS Active INT NOT NULL DEFAULT 1;
-ALTER TABLE group5 ADD COLUMN IF NOT EXISTS Description VARCHAR(200) NULL, ADD COLUMN IF NOT EXISTS Active INT NOT NULL DEFAULT 1;
-
--- Kitchen printers (19 rows, read in order by NewGroupCondiment's printer flags); Visible 1 = shown.
-CREATE TABLE IF NOT EXISTS printerlable (
-  id INT NOT NULL,
-  PrinterNo INT NOT NULL DEFAULT 0,
-  PrinterName VARCHAR(100) NOT NULL DEFAULT '',
-  Visible INT NOT NULL DEFAULT 0,
-  PRIMARY KEY (id)
-) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE printerlable ADD COLUMN IF NOT EXISTS PrinterNo INT NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS PrinterName VARCHAR(100) NOT NULL DEFAULT '',
-  ADD COLUMN IF NOT EXISTS Visible INT NOT NULL DEFAULT 0;
-
 -- Images kept in the file service (Module 'Condiment': Inventoryid = the condiment's id).
+-- Item images in the file service: one row an item.
+-- Images kept on the file service: item images (Inventoryid) and the web ordering's own images (Module:
+-- LANDINGPAGE, COMPANYLOGO, ADVERTISEMENTIMAGE, ICRMCOMPANYLOGO, ICRMCOMPANYBG).
 CREATE TABLE IF NOT EXISTS filedetails (
   fileid INT NOT NULL AUTO_INCREMENT,
   fileName VARCHAR(200) NULL,
@@ -87,10 +67,6 @@ CREATE TABLE IF NOT EXISTS filedetails (
   ModifiedDate DATETIME NULL,
   PRIMARY KEY (fileid)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE filedetails ADD COLUMN IF NOT EXISTS fileName VARCHAR(200) NULL, ADD COLUMN IF NOT EXISTS BucketName VARCHAR(100) NULL,
-  ADD COLUMN IF NOT EXISTS CompanyName VARCHAR(100) NULL, ADD COLUMN IF NOT EXISTS StoreName VARCHAR(100) NULL,
-  ADD COLUMN IF NOT EXISTS Url VARCHAR(500) NULL, ADD COLUMN IF NOT EXISTS Extention VARCHAR(50) NULL,
-  ADD COLUMN IF NOT EXISTS Inventoryid VARCHAR(50) NULL, ADD COLUMN IF NOT EXISTS Module VARCHAR(50) NULL, ADD COLUMN IF NOT EXISTS ModifiedDate DATETIME NULL;
 
 -- Web order upselling (UpsellingSetting.aspx): items with inventory.Promo = 1 and their positions.
 CREATE TABLE IF NOT EXISTS weborderpromo (
@@ -160,12 +136,26 @@ CREATE TABLE IF NOT EXISTS onetimepromocode (
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
 -- Special discount report (SpecialDiscount.aspx): member discounts of trans by customer and shift.
+-- POS customers (used by other areas too) with their points balance, and their point movements: TransStatus 0 earned on
+-- a sale, 1 earned on a web order, 2 adjusted (Points) or redeemed (RDPoints).
+-- Customer Master: the running id (CustomerID), the code CUS00001.. (ID), dates, contact and card type.
+-- Customers of the sales (HourlySale joins them to trans.CustomerNumber, ItemSale searches them in the HQ database).
 CREATE TABLE IF NOT EXISTS customers (
   CustomerNumber VARCHAR(30) NOT NULL,
   CustomerName VARCHAR(150) NULL,
+  CurrentPoints DECIMAL(18,2) NOT NULL DEFAULT 0,
+  CustomerID INT NOT NULL AUTO_INCREMENT UNIQUE,
+  ID VARCHAR(20) NULL,
+  OpenDate DATETIME NULL,
+  LastDate DATETIME NULL,
+  Birthday DATETIME NULL,
+  ExpiryDate DATETIME NULL,
+  Mobile VARCHAR(30) NULL,
+  EmailAddress VARCHAR(150) NULL,
+  CardType VARCHAR(10) NULL,
+  Address VARCHAR(255) NULL,
   PRIMARY KEY (CustomerNumber)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE customers ADD COLUMN IF NOT EXISTS CustomerName VARCHAR(150) NULL;
 
 CREATE TABLE IF NOT EXISTS officehoursetting (
   Shift1 TIME NOT NULL, Shift1E TIME NOT NULL,
@@ -173,6 +163,3 @@ CREATE TABLE IF NOT EXISTS officehoursetting (
   Shift3 TIME NOT NULL, Shift3E TIME NOT NULL,
   Shift4 TIME NOT NULL, Shift4E TIME NOT NULL
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE officehoursetting ADD COLUMN IF NOT EXISTS Shift1 TIME NULL, ADD COLUMN IF NOT EXISTS Shift1E TIME NULL,
-  ADD COLUMN IF NOT EXISTS Shift2 TIME NULL, ADD COLUMN IF NOT EXISTS Shift2E TIME NULL, ADD COLUMN IF NOT EXISTS Shift3 TIME NULL,
-  ADD COLUMN IF NOT EXISTS Shift3E TIME NULL, ADD COLUMN IF NOT EXISTS Shift4 TIME NULL, ADD COLUMN IF NOT EXISTS Shift4E TIME NULL;

@@ -1,6 +1,5 @@
 -- CRM and loyalty (area crm): the branch's AES key, iCRM members (names encrypted), PINs, points, cashback, campaign adjustments.
 CREATE TABLE IF NOT EXISTS aeskey (aeskey VARCHAR(64) NOT NULL) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE aeskey ADD COLUMN IF NOT EXISTS aeskey VARCHAR(64) NOT NULL;
 
 CREATE TABLE IF NOT EXISTS icustomers (
   CustomerID INT NOT NULL AUTO_INCREMENT,
@@ -40,25 +39,20 @@ CREATE TABLE IF NOT EXISTS icurrentpoints (
 
 CREATE TABLE IF NOT EXISTS icrmsetting (customer_data_retention_period INT NULL) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
--- Memberships (also made by the settings area): the loyalty scheme (LpID) and point expiry period (PeID) of each.
+-- Memberships (the settings area uses them too): the loyalty scheme (LpID) and point expiry period (PeID) of each.
+-- Membership ids are GUIDs (CRMMembershipcampaign).
+-- iCRM memberships (the HQ database's list is offered for the iCRM default membership, ini 49).
 CREATE TABLE IF NOT EXISTS imembership (
   MembershipID INT NOT NULL AUTO_INCREMENT,
-  MID VARCHAR(20) NULL,
+  MID VARCHAR(64) NULL,
   MembershipName VARCHAR(100) NOT NULL,
   CashBackRate DECIMAL(18,2) NOT NULL DEFAULT 0,
-  LpID VARCHAR(20) NULL,
+  LpID VARCHAR(64) NULL,
   PeID INT NOT NULL DEFAULT 0,
   RegistrationDate DATETIME NULL,
   Notes VARCHAR(255) NULL,
   PRIMARY KEY (MembershipID)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE imembership ADD COLUMN IF NOT EXISTS LpID VARCHAR(20) NULL;
-ALTER TABLE imembership ADD COLUMN IF NOT EXISTS PeID INT NOT NULL DEFAULT 0;
-ALTER TABLE imembership ADD COLUMN IF NOT EXISTS CashBackRate DECIMAL(18,2) NOT NULL DEFAULT 0;
-
--- Membership ids are GUIDs (CRMMembershipcampaign).
-ALTER TABLE imembership MODIFY COLUMN MID VARCHAR(64) NULL;
-ALTER TABLE imembership MODIFY COLUMN LpID VARCHAR(64) NULL;
 
 -- Loyalty point schemes (LpID a GUID): points per dollar (LPRate), redemption rate, points needed to redeem.
 CREATE TABLE IF NOT EXISTS iloyaltypoints (
@@ -161,22 +155,6 @@ CREATE TABLE IF NOT EXISTS webtransdetailcondiment (
   Price DECIMAL(18,2) NOT NULL DEFAULT 0,
   PRIMARY KEY (ID), KEY (OrderID)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-
--- POS customers (also made by other areas) with their points balance, and their point movements: TransStatus 0 earned on
--- a sale, 1 earned on a web order, 2 adjusted (Points) or redeemed (RDPoints).
-CREATE TABLE IF NOT EXISTS customers (
-  CustomerNumber VARCHAR(30) NOT NULL,
-  CustomerName VARCHAR(150) NULL,
-  CurrentPoints DECIMAL(18,2) NOT NULL DEFAULT 0,
-  PRIMARY KEY (CustomerNumber)
-) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE customers ADD COLUMN IF NOT EXISTS CustomerName VARCHAR(150) NULL;
-ALTER TABLE customers ADD COLUMN IF NOT EXISTS CurrentPoints DECIMAL(18,2) NOT NULL DEFAULT 0;
--- Customer Master: the running id (CustomerID), the code CUS00001.. (ID), dates, contact and card type.
-ALTER TABLE customers ADD COLUMN IF NOT EXISTS CustomerID INT NOT NULL AUTO_INCREMENT UNIQUE,
-  ADD COLUMN IF NOT EXISTS ID VARCHAR(20) NULL, ADD COLUMN IF NOT EXISTS OpenDate DATETIME NULL, ADD COLUMN IF NOT EXISTS LastDate DATETIME NULL,
-  ADD COLUMN IF NOT EXISTS Birthday DATETIME NULL, ADD COLUMN IF NOT EXISTS ExpiryDate DATETIME NULL, ADD COLUMN IF NOT EXISTS Mobile VARCHAR(30) NULL,
-  ADD COLUMN IF NOT EXISTS EmailAddress VARCHAR(150) NULL, ADD COLUMN IF NOT EXISTS CardType VARCHAR(10) NULL;
 CREATE TABLE IF NOT EXISTS customerpointsdetails (
   ID INT NOT NULL AUTO_INCREMENT,
   TransNo VARCHAR(50) NULL,

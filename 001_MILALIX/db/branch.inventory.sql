@@ -1,70 +1,15 @@
 -- Inventory catalogue tables of a branch database (area `inventory`: InventoryMaster, Inventory, InventoryView,
 -- UpdateInventory, InventoryListReport). Loaded after branch.sql into each branch database; no database names.
--- Tables other areas may also create are made with IF NOT EXISTS and their columns added with ADD COLUMN IF NOT EXISTS.
-
--- The item catalogue keeps group NAMES in Group1..Group5 (the pages look the group id up by name), the tax flags
--- (8 characters) in Flag1 and the kitchen-printer flags (20 characters) in Flag2; stock levels are whole numbers
--- (read with Convert.ToInt64). Updated / BranchUpdated / NoPriceShift take the NULL the pages send for "not set".
-ALTER TABLE inventory
-  MODIFY COLUMN Group1 VARCHAR(50) NOT NULL DEFAULT '',
-  MODIFY COLUMN Group2 VARCHAR(50) NOT NULL DEFAULT '',
-  MODIFY COLUMN Group3 VARCHAR(50) NOT NULL DEFAULT '',
-  MODIFY COLUMN Group4 VARCHAR(50) NOT NULL DEFAULT '',
-  MODIFY COLUMN Group5 VARCHAR(50) NOT NULL DEFAULT '',
-  MODIFY COLUMN Flag1 VARCHAR(10) NOT NULL DEFAULT '00000011',
-  MODIFY COLUMN Flag2 VARCHAR(20) NOT NULL DEFAULT '00000000000000000000',
-  MODIFY COLUMN ReorderLevel INT NOT NULL DEFAULT 0,
-  MODIFY COLUMN MaxiumLevel INT NOT NULL DEFAULT 0,
-  MODIFY COLUMN SafetyLevel INT NOT NULL DEFAULT 0,
-  MODIFY COLUMN NoPriceShift INT NULL DEFAULT 0,
-  MODIFY COLUMN Updated INT NULL DEFAULT 0,
-  MODIFY COLUMN BranchUpdated INT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS WebstockCount DECIMAL(18,3) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS onhand DECIMAL(18,3) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS CommissionPercent1 DECIMAL(18,2) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS CommissionPercent2 DECIMAL(18,2) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS CommissionPercent3 DECIMAL(18,2) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS CommissionAmount1 DECIMAL(18,2) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS CommissionAmount2 DECIMAL(18,2) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS ERPItemCode1 VARCHAR(50) NULL,
-  ADD COLUMN IF NOT EXISTS ERPItemCode2 VARCHAR(50) NULL,
-  ADD COLUMN IF NOT EXISTS ERPItemDesc VARCHAR(200) NULL,
-  ADD COLUMN IF NOT EXISTS Photograph VARCHAR(255) NULL,
-  ADD COLUMN IF NOT EXISTS PriceShiftId INT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS AllowDecimalValue INT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS Serialized INT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS PackageType INT NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS PackageValue DECIMAL(18,2) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS PackageDiscount DECIMAL(18,2) NULL;
-
-ALTER TABLE inventorycategories
-  MODIFY COLUMN Flag1 VARCHAR(8) NOT NULL DEFAULT '00000000',
-  MODIFY COLUMN Flag2 VARCHAR(20) NOT NULL DEFAULT '00000000000000000000',
-  MODIFY COLUMN Updated INT NULL DEFAULT 0,
-  MODIFY COLUMN BranchUpdated INT NULL DEFAULT 0,
-  MODIFY COLUMN FireIndex INT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS Breakline INT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS Flag3 VARCHAR(10) NOT NULL DEFAULT '00000000';
-
--- Item groups 1..5 (GroupName is what inventory.Group1..5 holds).
-CREATE TABLE IF NOT EXISTS group1 (GroupID INT NOT NULL, GroupName VARCHAR(50) NOT NULL, Description VARCHAR(100) NULL,
-  DateCreated DATETIME NULL, Active INT NOT NULL DEFAULT 1, Updated INT NOT NULL DEFAULT 0, BranchUpdated INT NOT NULL DEFAULT 0,
-  PRIMARY KEY (GroupID)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-CREATE TABLE IF NOT EXISTS group2 LIKE group1;
-CREATE TABLE IF NOT EXISTS group3 LIKE group1;
-CREATE TABLE IF NOT EXISTS group4 LIKE group1;
-CREATE TABLE IF NOT EXISTS group5 LIKE group1;
-ALTER TABLE group1 MODIFY COLUMN Updated INT NULL DEFAULT 0, MODIFY COLUMN BranchUpdated INT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS breakline INT NULL DEFAULT 0;
-ALTER TABLE group2 MODIFY COLUMN Updated INT NULL DEFAULT 0, MODIFY COLUMN BranchUpdated INT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS breakline INT NULL DEFAULT 0;
-ALTER TABLE group3 MODIFY COLUMN Updated INT NULL DEFAULT 0, MODIFY COLUMN BranchUpdated INT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS breakline INT NULL DEFAULT 0;
-ALTER TABLE group4 MODIFY COLUMN Updated INT NULL DEFAULT 0, MODIFY COLUMN BranchUpdated INT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS breakline INT NULL DEFAULT 0;
-ALTER TABLE group5 MODIFY COLUMN Updated INT NULL DEFAULT 0, MODIFY COLUMN BranchUpdated INT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS breakline INT NULL DEFAULT 0;
+-- A table several areas use is made once, with all their columns, by the first script loaded that uses it.
 
 CREATE TABLE IF NOT EXISTS inventoryunits (UnitID INT NOT NULL AUTO_INCREMENT, Unit VARCHAR(20) NOT NULL,
+  Fixed INT NULL DEFAULT 0,
+  Active INT NULL DEFAULT 1,
+  Updated INT NULL DEFAULT 0,
+  Notes VARCHAR(200) NULL,
+  BranchUpdated INT NULL DEFAULT 0,
+  UnitValue DECIMAL(18,3) NULL DEFAULT 1,
   PRIMARY KEY (UnitID)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE inventoryunits ADD COLUMN IF NOT EXISTS Fixed INT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS Active INT NULL DEFAULT 1,
-  ADD COLUMN IF NOT EXISTS Updated INT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS Notes VARCHAR(200) NULL,
-  ADD COLUMN IF NOT EXISTS BranchUpdated INT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS UnitValue DECIMAL(18,3) NULL DEFAULT 1;
 
 -- Names of the five item groups (Update Branch copies them from the HQ).
 CREATE TABLE IF NOT EXISTS groupsinformation (GID INT NOT NULL, Fixed INT NULL DEFAULT 0, GroupAlias VARCHAR(50) NULL,
@@ -79,10 +24,6 @@ CREATE TABLE IF NOT EXISTS invadjdetail (ID INT NOT NULL AUTO_INCREMENT, invadjI
   inventoryName VARCHAR(200) NULL, Description VARCHAR(255) NULL, soldqty DECIMAL(18,3) NULL DEFAULT 0, adjqty DECIMAL(18,3) NULL DEFAULT 0,
   printstatus INT NULL DEFAULT 0, UnitCost DECIMAL(18,4) NULL DEFAULT 0, PRIMARY KEY (ID), KEY ix_invadjdetail (invadjID)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
--- Last number given a module (Inventory, InventoryCategory, Group1..5): the next InventoryID is RunningNo + 1.
-CREATE TABLE IF NOT EXISTS runningnumber (ModuleName VARCHAR(50) NOT NULL, RunningNo INT NOT NULL DEFAULT 0,
-  PRIMARY KEY (ModuleName)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-
 -- Master barcode (class 10) and its slave barcodes (class 11).
 CREATE TABLE IF NOT EXISTS inventorymulticode (ID INT NOT NULL AUTO_INCREMENT, MasterBarcode VARCHAR(50) NOT NULL,
   SlaveBarcode VARCHAR(50) NOT NULL, PRIMARY KEY (ID), KEY ix_inventorymulticode_slave (SlaveBarcode)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
@@ -92,59 +33,55 @@ CREATE TABLE IF NOT EXISTS pricecaption (id INT NOT NULL, PriceCaption VARCHAR(5
   PRIMARY KEY (id)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
 -- Web ordering price captions: a header (WebPriceCaption) and its four price names (webpricecaptiondetail).
+-- Web price captions: a caption set (webpricecaption) names the four prices of an item (webpricecaptiondetail,
+-- priceid 1..4) on the web ordering; inventory.webpricecaptionid picks one.
 CREATE TABLE IF NOT EXISTS webpricecaption (ID INT NOT NULL AUTO_INCREMENT, PriceCaptionName VARCHAR(50) NOT NULL,
   PRIMARY KEY (ID)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS webpricecaptiondetail (ID INT NOT NULL AUTO_INCREMENT, PriceCaptionID INT NOT NULL, PriceID INT NOT NULL,
   PriceCaption VARCHAR(50) NOT NULL DEFAULT '', PRIMARY KEY (ID), KEY ix_webpricecaptiondetail (PriceCaptionID, PriceID)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE webpricecaptiondetail
-  ADD COLUMN IF NOT EXISTS PriceCaptionID INT NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS PriceID INT NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS PriceCaption VARCHAR(50) NOT NULL DEFAULT '';
 
 CREATE TABLE IF NOT EXISTS webtakeawaychargeonly (ID INT NOT NULL AUTO_INCREMENT, TakeAwayCaption VARCHAR(50) NOT NULL,
+  Value DECIMAL(18,3) NOT NULL DEFAULT 0,
+  TaxFlag INT NOT NULL DEFAULT 0,
+  IsEnable INT NOT NULL DEFAULT 0,
   PRIMARY KEY (ID)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE webtakeawaychargeonly ADD COLUMN IF NOT EXISTS TakeAwayCaption VARCHAR(50) NOT NULL DEFAULT '';
 
 -- Web ordering flags of each item: which prices show on the web, the daily web stock, the time-schedule flag.
+-- Which of the four prices of an item the web ordering shows (one row an item).
 CREATE TABLE IF NOT EXISTS priceflag (Inventoryid INT NOT NULL, Barcode VARCHAR(50) NULL, Price_Flag INT NOT NULL DEFAULT 0,
   Price2_Flag INT NOT NULL DEFAULT 0, Price3_Flag INT NOT NULL DEFAULT 0, Price4_Flag INT NOT NULL DEFAULT 0,
   PRIMARY KEY (Inventoryid)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS webstockpreset (Inventoryid INT NOT NULL, Barcode VARCHAR(50) NULL, PreSetValue DECIMAL(18,3) NOT NULL DEFAULT 0,
-  PresetTime DATETIME NULL, TriggerDate DATETIME NULL, PRIMARY KEY (Inventoryid)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+  PresetTime DATETIME NULL, TriggerDate DATETIME NULL, WebSTID INT NOT NULL AUTO_INCREMENT UNIQUE, PRIMARY KEY (Inventoryid)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS timescheduleflag (Inventoryid INT NOT NULL, Barcode VARCHAR(50) NULL, IsCommonUpdate INT NOT NULL DEFAULT 0,
   IsNotAvailable INT NOT NULL DEFAULT 0, PRIMARY KEY (Inventoryid)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE timescheduleflag ADD COLUMN IF NOT EXISTS IsNotAvailable INT NOT NULL DEFAULT 0;
 
 -- Selling hours: Baseschedule (a row a day) is copied to timeschedule for each new item.
+-- iOrderla product timing: the selling hours a day of every item (baseschedule), copied to each item
+-- (timeschedule, a row a day and item); timescheduleflag: IsCommonUpdate, IsNotAvailable of each item.
+-- The hours are times of day (TIME): Iorderlasetting copies them from baseschedule to timeschedule as text,
+-- which MariaDB reads back only as a time ("07:00:00").
 CREATE TABLE IF NOT EXISTS baseschedule (ID INT NOT NULL AUTO_INCREMENT, Days VARCHAR(20) NOT NULL,
-  T1_StTm DATETIME NULL, T1_EndTm DATETIME NULL, T2_StTm DATETIME NULL, T2_EndTm DATETIME NULL, T3_StTm DATETIME NULL, T3_EndTm DATETIME NULL,
+  T1_StTm TIME NULL, T1_EndTm TIME NULL, T2_StTm TIME NULL, T2_EndTm TIME NULL, T3_StTm TIME NULL, T3_EndTm TIME NULL,
   PRIMARY KEY (ID)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS timeschedule (ID INT NOT NULL AUTO_INCREMENT, Days VARCHAR(20) NOT NULL, Days_Visibility INT NOT NULL DEFAULT 1,
-  T1_StTm DATETIME NULL, T1_EndTm DATETIME NULL, T2_StTm DATETIME NULL, T2_EndTm DATETIME NULL, T3_StTm DATETIME NULL, T3_EndTm DATETIME NULL,
+  T1_StTm TIME NULL, T1_EndTm TIME NULL, T2_StTm TIME NULL, T2_EndTm TIME NULL, T3_StTm TIME NULL, T3_EndTm TIME NULL,
   Inventoryid INT NOT NULL, Barcode VARCHAR(50) NULL, PRIMARY KEY (ID), KEY ix_timeschedule_inv (Inventoryid)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-
--- Item images in the file service: one row an item.
-CREATE TABLE IF NOT EXISTS filedetails (fileid INT NOT NULL AUTO_INCREMENT, fileName VARCHAR(200) NULL, BucketName VARCHAR(100) NULL,
-  CompanyName VARCHAR(100) NULL, StoreName VARCHAR(100) NULL, Url VARCHAR(500) NULL, Extention VARCHAR(50) NULL,
-  Inventoryid VARCHAR(50) NULL, ModifiedDate DATETIME NULL, PRIMARY KEY (fileid), KEY ix_filedetails_inv (Inventoryid)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE filedetails ADD COLUMN IF NOT EXISTS Inventoryid VARCHAR(50) NULL, ADD COLUMN IF NOT EXISTS ModifiedDate DATETIME NULL;
 
 CREATE TABLE IF NOT EXISTS inventorydeletelog (ID INT NOT NULL AUTO_INCREMENT, Inventoryid INT NOT NULL, Deleteby VARCHAR(100) NULL,
   Deleteddate DATETIME NULL, userid INT NULL, PRIMARY KEY (ID)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
 -- Stock adjustments (the CSV import writes its opening stock and unit cost here).
-CREATE TABLE IF NOT EXISTS inventoryadjust (AdjustID INT NOT NULL AUTO_INCREMENT, InventoryID INT NOT NULL, AdjustQuantity DECIMAL(18,3) NOT NULL DEFAULT 0,
+-- Stock adjustments (StockAdjust writes AdjustQuantity, UnitCost, DateAdjusted, EmployeeID, Userid).
+-- Inventory adjustments (Notes: 'Adj In', 'Adj Out', '...Wastage...', '*STOCKCHECK*').
+CREATE TABLE IF NOT EXISTS inventoryadjust (AdjustID INT NOT NULL AUTO_INCREMENT, InventoryID INT NOT NULL, AdjustQuantity DECIMAL(18,3) NULL DEFAULT 0,
   UnitCost DECIMAL(18,4) NOT NULL DEFAULT 0, Notes VARCHAR(200) NULL, DateAdjusted DATETIME NULL, EmployeeID INT NULL,
+  Userid INT NULL,
   PRIMARY KEY (AdjustID), KEY ix_inventoryadjust_inv (InventoryID)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE inventoryadjust ADD COLUMN IF NOT EXISTS EmployeeID INT NULL, MODIFY COLUMN AdjustQuantity DECIMAL(18,3) NULL DEFAULT 0;
-
--- Kitchen printers 1..19 (the page reads them in id order: row 0 is printer 19 ... row 18 is printer 1).
-CREATE TABLE IF NOT EXISTS printerlable (id INT NOT NULL, PrinterNo INT NOT NULL, PrinterName VARCHAR(50) NOT NULL DEFAULT '',
-  Visible INT NOT NULL DEFAULT 0, PRIMARY KEY (id)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-
--- Taxes 1..6 (names shown beside the item's tax boxes).
-CREATE TABLE IF NOT EXISTS tax (TaxID INT NOT NULL, TaxName VARCHAR(50) NOT NULL, PRIMARY KEY (TaxID)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
 -- Web ordering settings by id (82 = unit price shown on the item page).
+-- Web ordering settings (ini): ID, the setting's caption, its value, and the web page it belongs to
+-- (Index, Product, ViewCart, Post, ICRM, CRM, Charge, Email, SMS, FOMO, Portal).
 CREATE TABLE IF NOT EXISTS weborderinginisetting (ID INT NOT NULL, IniName VARCHAR(150) NULL, IniValue VARCHAR(500) NULL,
+  Page VARCHAR(30) NULL,
   PRIMARY KEY (ID)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;

@@ -1,30 +1,6 @@
 -- Sales, invoices, payments, kitchen and time reports (issue 11, area sales): what these pages read and write in a
 -- branch database beyond trans / transdetail / transpayment of branch.sql. No database names in here.
 
--- Sales invoices (SalesInvoice / SalesInvoiceList through the backend API) are trans rows marked SIFlag = 1.
-ALTER TABLE trans
-  ADD COLUMN IF NOT EXISTS SIFlag INT NOT NULL DEFAULT 0;
-
--- Taxes and payment types offered on the invoice form.
-CREATE TABLE IF NOT EXISTS tax (
-  TaxID INT NOT NULL,
-  TaxName VARCHAR(50) NOT NULL,
-  Tax DECIMAL(10,4) NOT NULL DEFAULT 0,
-  PRIMARY KEY (TaxID)
-) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE tax
-  ADD COLUMN IF NOT EXISTS Tax DECIMAL(10,4) NOT NULL DEFAULT 0;
-
-CREATE TABLE IF NOT EXISTS paymenttype (
-  PaymentTypeID INT NOT NULL,
-  PaymentTypeName VARCHAR(50) NOT NULL,
-  Active INT NOT NULL DEFAULT 1,
-  PRIMARY KEY (PaymentTypeID)
-) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE paymenttype
-  ADD COLUMN IF NOT EXISTS PaymentTypeName VARCHAR(50) NOT NULL DEFAULT '',
-  ADD COLUMN IF NOT EXISTS Active INT NOT NULL DEFAULT 1;
-
 -- Time clock (TimeInOutReport): punches of employees (TimeType 1 = in, else out); the report rebuilds timeinoutrecord.
 CREATE TABLE IF NOT EXISTS employees (
   EmployeeID INT NOT NULL,
@@ -32,9 +8,6 @@ CREATE TABLE IF NOT EXISTS employees (
   EmployeeName VARCHAR(30) NOT NULL,
   PRIMARY KEY (EmployeeID)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE employees
-  ADD COLUMN IF NOT EXISTS EmployeeNumber VARCHAR(20) NOT NULL DEFAULT '',
-  ADD COLUMN IF NOT EXISTS EmployeeName VARCHAR(30) NOT NULL DEFAULT '';
 
 CREATE TABLE IF NOT EXISTS timeinout (
   ID INT NOT NULL AUTO_INCREMENT,
@@ -51,6 +24,7 @@ CREATE TABLE IF NOT EXISTS timeinoutrecord (
 
 -- Retail payment report (RetailPayment): paid outs / received amounts, extra collections by their payment types,
 -- and the list of report dates it rebuilds (olrpdates).
+-- Cash received (TransType 0, RA) and paid out (TransType 1, PO) at the tills.
 CREATE TABLE IF NOT EXISTS rapo (
   RapoID INT NOT NULL AUTO_INCREMENT,
   Termid VARCHAR(20) NULL,
@@ -64,10 +38,6 @@ CREATE TABLE IF NOT EXISTS rapo (
   Businessdate DATE NULL,
   PRIMARY KEY (RapoID)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE rapo
-  ADD COLUMN IF NOT EXISTS Transtype INT NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS Amount DECIMAL(18,2) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS Businessdate DATE NULL;
 
 CREATE TABLE IF NOT EXISTS paymenttypeextra (
   PaymentTypeID INT NOT NULL,
@@ -84,11 +54,6 @@ CREATE TABLE IF NOT EXISTS extracollections (
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
 CREATE TABLE IF NOT EXISTS olrpdates (BusinessDate DATETIME DEFAULT NULL) ENGINE=InnoDB;
-
--- Online orders (OnlineKDS / OnlineKDSDetails): trans.OLStatus is NULL while pending, then 'Prepared' or 'Cancel';
--- the web ordering users who placed them (OLUsermaster) and the kitchen's new-order notifications.
-ALTER TABLE trans
-  MODIFY OLStatus VARCHAR(20) NULL DEFAULT NULL;
 
 CREATE TABLE IF NOT EXISTS olusermaster (
   Userid INT NOT NULL,

@@ -1,26 +1,6 @@
 -- Sales reports and charts (issue 10): what the report pages read in a branch database, beyond
 -- trans / transdetail / transpayment / inventory of branch.sql. No database names in here.
 
--- transdetail.Group1..Group5 carry the item's group NAMES: GroupSale, ItemSale and TopsaleNew test them with <> ''
--- and join them to GroupN.GroupName.
-ALTER TABLE transdetail
-  MODIFY Group1 VARCHAR(50) NOT NULL DEFAULT '',
-  MODIFY Group2 VARCHAR(50) NOT NULL DEFAULT '',
-  MODIFY Group3 VARCHAR(50) NOT NULL DEFAULT '',
-  MODIFY Group4 VARCHAR(50) NOT NULL DEFAULT '',
-  MODIFY Group5 VARCHAR(50) NOT NULL DEFAULT '';
-
--- Customers of the sales (HourlySale joins them to trans.CustomerNumber, ItemSale searches them in the HQ database).
-CREATE TABLE IF NOT EXISTS customers (
-  CustomerNumber VARCHAR(30) NOT NULL,
-  CustomerName VARCHAR(150) NULL,
-  Address VARCHAR(255) NULL,
-  PRIMARY KEY (CustomerNumber)
-) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE customers
-  ADD COLUMN IF NOT EXISTS CustomerName VARCHAR(150) NULL,
-  ADD COLUMN IF NOT EXISTS Address VARCHAR(255) NULL;
-
 -- Condiments chosen on a sold item line (TransID + ItemID of transdetail); a charged one is named 'NAME +price'.
 CREATE TABLE IF NOT EXISTS transdetailcondiment (
   TDCID INT NOT NULL AUTO_INCREMENT,
@@ -31,38 +11,9 @@ CREATE TABLE IF NOT EXISTS transdetailcondiment (
   PRIMARY KEY (TDCID),
   KEY ix_transdetailcondiment_item (TransID, ItemID)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE transdetailcondiment
-  ADD COLUMN IF NOT EXISTS TransID INT NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS ItemID INT NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS CondimentName VARCHAR(100) NOT NULL DEFAULT '',
-  ADD COLUMN IF NOT EXISTS CondimentDesc VARCHAR(200) NULL;
-
--- Taxes (Tax = rate, 0.09 = 9%): TaxAnalysis shows the rate of tax 3.
-CREATE TABLE IF NOT EXISTS tax (
-  TaxID INT NOT NULL,
-  TaxName VARCHAR(50) NOT NULL,
-  Tax DECIMAL(10,4) NOT NULL DEFAULT 0,
-  AddOn INT NOT NULL DEFAULT 0,
-  TaxOnTax INT NOT NULL DEFAULT 0,
-  PRIMARY KEY (TaxID)
-) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE tax
-  ADD COLUMN IF NOT EXISTS TaxName VARCHAR(50) NOT NULL DEFAULT '',
-  ADD COLUMN IF NOT EXISTS Tax DECIMAL(10,4) NOT NULL DEFAULT 0;
-
--- Item groups 1..5 (searched by ItemSale and TopsaleNew).
-CREATE TABLE IF NOT EXISTS group1 (GroupID INT NOT NULL, GroupName VARCHAR(50) NOT NULL, Description VARCHAR(100) NULL, PRIMARY KEY (GroupID)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-CREATE TABLE IF NOT EXISTS group2 (GroupID INT NOT NULL, GroupName VARCHAR(50) NOT NULL, Description VARCHAR(100) NULL, PRIMARY KEY (GroupID)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-CREATE TABLE IF NOT EXISTS group3 (GroupID INT NOT NULL, GroupName VARCHAR(50) NOT NULL, Description VARCHAR(100) NULL, PRIMARY KEY (GroupID)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-CREATE TABLE IF NOT EXISTS group4 (GroupID INT NOT NULL, GroupName VARCHAR(50) NOT NULL, Description VARCHAR(100) NULL, PRIMARY KEY (GroupID)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-CREATE TABLE IF NOT EXISTS group5 (GroupID INT NOT NULL, GroupName VARCHAR(50) NOT NULL, Description VARCHAR(100) NULL, PRIMARY KEY (GroupID)) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE group1 ADD COLUMN IF NOT EXISTS Description VARCHAR(100) NULL;
-ALTER TABLE group2 ADD COLUMN IF NOT EXISTS Description VARCHAR(100) NULL;
-ALTER TABLE group3 ADD COLUMN IF NOT EXISTS Description VARCHAR(100) NULL;
-ALTER TABLE group4 ADD COLUMN IF NOT EXISTS Description VARCHAR(100) NULL;
-ALTER TABLE group5 ADD COLUMN IF NOT EXISTS Description VARCHAR(100) NULL;
 
 -- Parts of an assembled item (inventory.Class = 3): ItemSale costs it from its parts' unit cost.
+-- Set items: InventoryID (class 3) is made of Quantity of AssemblyInventoryID.
 CREATE TABLE IF NOT EXISTS inventoryassembly (
   InventoryID INT NOT NULL,
   AssemblyInventoryID INT NOT NULL,

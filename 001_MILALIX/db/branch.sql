@@ -19,6 +19,9 @@ CREATE TABLE branches (
 -- Sales: trans (one a bill; TransStatus 2,3,4 = completed), transdetail (its item lines; ItemStatus 0 = sold),
 -- transpayment (its payments).
 DROP TABLE IF EXISTS trans;
+-- Sales invoices (SalesInvoice / SalesInvoiceList through the backend API) are trans rows marked SIFlag = 1.
+-- Online orders (OnlineKDS / OnlineKDSDetails): trans.OLStatus is NULL while pending, then 'Prepared' or 'Cancel';
+-- the web ordering users who placed them (OLUsermaster) and the kitchen's new-order notifications.
 CREATE TABLE trans (
   TransID INT NOT NULL AUTO_INCREMENT,
   TransNo VARCHAR(30) NULL,
@@ -42,14 +45,17 @@ CREATE TABLE trans (
   TaxAmount6 DECIMAL(18,2) NOT NULL DEFAULT 0,
   Total DECIMAL(18,2) NOT NULL DEFAULT 0,
   DeliveryDate DATETIME NULL,
-  OLStatus INT NOT NULL DEFAULT 0,
+  OLStatus VARCHAR(20) NULL DEFAULT NULL,
   NavSync INT NOT NULL DEFAULT 0,
   LastDate DATETIME NULL,
+  SIFlag INT NOT NULL DEFAULT 0,
   PRIMARY KEY (TransID),
   KEY ix_trans_businessdate (BusinessDate)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
 DROP TABLE IF EXISTS transdetail;
+-- transdetail.Group1..Group5 carry the item's group NAMES: GroupSale, ItemSale and TopsaleNew test them with <> ''
+-- and join them to GroupN.GroupName.
 CREATE TABLE transdetail (
   ItemID INT NOT NULL AUTO_INCREMENT,
   TransID INT NOT NULL,
@@ -58,11 +64,11 @@ CREATE TABLE transdetail (
   Name VARCHAR(200) NULL,
   CategoryNumber INT NULL,
   Class INT NOT NULL DEFAULT 0,
-  Group1 INT NOT NULL DEFAULT 0,
-  Group2 INT NOT NULL DEFAULT 0,
-  Group3 INT NOT NULL DEFAULT 0,
-  Group4 INT NOT NULL DEFAULT 0,
-  Group5 INT NOT NULL DEFAULT 0,
+  Group1 VARCHAR(50) NOT NULL DEFAULT '',
+  Group2 VARCHAR(50) NOT NULL DEFAULT '',
+  Group3 VARCHAR(50) NOT NULL DEFAULT '',
+  Group4 VARCHAR(50) NOT NULL DEFAULT '',
+  Group5 VARCHAR(50) NOT NULL DEFAULT '',
   Qty DECIMAL(18,3) NOT NULL DEFAULT 0,
   Price DECIMAL(18,2) NOT NULL DEFAULT 0,
   ActualPrice DECIMAL(18,2) NOT NULL DEFAULT 0,
@@ -121,6 +127,7 @@ CREATE TABLE dashboardcount (
 
 -- Item catalogue (read by the master page's reorder count).
 DROP TABLE IF EXISTS inventorycategories;
+-- Category tax (Flag1, 8 bits) and kitchen printer (Flag2, 20 bits) settings are bit strings: the pages read them char by char.
 CREATE TABLE inventorycategories (
   CategoryID INT NOT NULL,
   CategoryNumber INT NOT NULL,
@@ -128,16 +135,24 @@ CREATE TABLE inventorycategories (
   Description VARCHAR(200) NULL,
   DateCreated DATETIME NULL,
   Active INT NOT NULL DEFAULT 1,
-  Updated INT NOT NULL DEFAULT 0,
-  BranchUpdated INT NOT NULL DEFAULT 0,
-  Flag1 INT NOT NULL DEFAULT 0,
-  Flag2 INT NOT NULL DEFAULT 0,
-  FireIndex INT NOT NULL DEFAULT 0,
+  Updated INT NULL DEFAULT 0,
+  BranchUpdated INT NULL DEFAULT 0,
+  Flag1 VARCHAR(8) NOT NULL DEFAULT '00000000',
+  Flag2 VARCHAR(20) NOT NULL DEFAULT '00000000000000000000',
+  FireIndex INT NULL DEFAULT 0,
+  Breakline INT NULL DEFAULT 0,
+  Flag3 VARCHAR(10) NOT NULL DEFAULT '00000000',
   PRIMARY KEY (CategoryID),
   KEY ix_inventorycategories_no (CategoryNumber)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
 DROP TABLE IF EXISTS inventory;
+-- Package items (Class 9 = package): PackageType 2 = fixed package price PackageValue.
+-- The item catalogue keeps group NAMES in Group1..Group5 (the pages look the group id up by name), the tax flags
+-- (8 characters) in Flag1 and the kitchen-printer flags (20 characters) in Flag2; stock levels are whole numbers
+-- (read with Convert.ToInt64). Updated / BranchUpdated / NoPriceShift take the NULL the pages send for "not set".
+-- Web stock: the web ordering stock of an item (inventory.webstockcount) is set back every day, at PresetTime,
+-- to its preset value (webstockpreset, one row an item; TriggerDate = time of the last reset).
 CREATE TABLE inventory (
   InventoryID INT NOT NULL,
   BarCode VARCHAR(50) NOT NULL,
@@ -151,22 +166,22 @@ CREATE TABLE inventory (
   Price3 DECIMAL(18,2) NOT NULL DEFAULT 0,
   Price4 DECIMAL(18,2) NOT NULL DEFAULT 0,
   DateCreated DATETIME NULL,
-  Group1 INT NOT NULL DEFAULT 0,
-  Group2 INT NOT NULL DEFAULT 0,
-  Group3 INT NOT NULL DEFAULT 0,
-  Group4 INT NOT NULL DEFAULT 0,
-  Group5 INT NOT NULL DEFAULT 0,
-  NoPriceShift INT NOT NULL DEFAULT 0,
+  Group1 VARCHAR(50) NOT NULL DEFAULT '',
+  Group2 VARCHAR(50) NOT NULL DEFAULT '',
+  Group3 VARCHAR(50) NOT NULL DEFAULT '',
+  Group4 VARCHAR(50) NOT NULL DEFAULT '',
+  Group5 VARCHAR(50) NOT NULL DEFAULT '',
+  NoPriceShift INT NULL DEFAULT 0,
   Active INT NOT NULL DEFAULT 1,
-  Updated INT NOT NULL DEFAULT 0,
+  Updated INT NULL DEFAULT 0,
   Notes VARCHAR(500) NULL,
-  BranchUpdated INT NOT NULL DEFAULT 0,
+  BranchUpdated INT NULL DEFAULT 0,
   StockCode VARCHAR(50) NULL,
-  Flag1 INT NOT NULL DEFAULT 0,
-  Flag2 INT NOT NULL DEFAULT 0,
-  ReorderLevel DECIMAL(18,3) NOT NULL DEFAULT 0,
-  MaxiumLevel DECIMAL(18,3) NOT NULL DEFAULT 0,
-  SafetyLevel DECIMAL(18,3) NOT NULL DEFAULT 0,
+  Flag1 VARCHAR(10) NOT NULL DEFAULT '00000011',
+  Flag2 VARCHAR(20) NOT NULL DEFAULT '00000000000000000000',
+  ReorderLevel INT NOT NULL DEFAULT 0,
+  MaxiumLevel INT NOT NULL DEFAULT 0,
+  SafetyLevel INT NOT NULL DEFAULT 0,
   webpricecaptionid INT NOT NULL DEFAULT 0,
   imagepath VARCHAR(500) NULL,
   TakeawayFlag INT NOT NULL DEFAULT 0,
@@ -177,6 +192,23 @@ CREATE TABLE inventory (
   TAId INT NOT NULL DEFAULT 0,
   productrelationmain VARCHAR(255) NULL,
   productrelationnotinclude VARCHAR(255) NULL,
+  PackageType INT NOT NULL DEFAULT 0,
+  PackageValue DECIMAL(18,2) NOT NULL DEFAULT 0,
+  PackageDiscount DECIMAL(18,2) NULL,
+  WebstockCount DECIMAL(18,3) NOT NULL DEFAULT 0,
+  onhand DECIMAL(18,3) NOT NULL DEFAULT 0,
+  CommissionPercent1 DECIMAL(18,2) NOT NULL DEFAULT 0,
+  CommissionPercent2 DECIMAL(18,2) NOT NULL DEFAULT 0,
+  CommissionPercent3 DECIMAL(18,2) NOT NULL DEFAULT 0,
+  CommissionAmount1 DECIMAL(18,2) NOT NULL DEFAULT 0,
+  CommissionAmount2 DECIMAL(18,2) NOT NULL DEFAULT 0,
+  ERPItemCode1 VARCHAR(50) NULL,
+  ERPItemCode2 VARCHAR(50) NULL,
+  ERPItemDesc VARCHAR(200) NULL,
+  Photograph VARCHAR(255) NULL,
+  PriceShiftId INT NULL DEFAULT 0,
+  AllowDecimalValue INT NULL DEFAULT 0,
+  Serialized INT NULL DEFAULT 0,
   PRIMARY KEY (InventoryID),
   KEY ix_inventory_barcode (BarCode),
   KEY ix_inventory_category (CategoryID)

@@ -1,33 +1,13 @@
 -- Stock operations of a branch database (area `stock`: StockAdjust, InventoryBatchAdjust, MobileInventoryBatchAdjust,
 -- Stocktransfer, AddTransferStock, StockReceiving, ReceivingStockTransfer, ReturnStockTransfer, StockReturn, StockReport,
 -- StockTransferReports and the backend API's stock routes). Loaded after branch.sql into each branch database.
--- Tables other areas also create: CREATE TABLE IF NOT EXISTS, then ADD COLUMN IF NOT EXISTS for each column used here.
+-- A table several areas use is made once, with all their columns, by the first script loaded that uses it.
 -- The pages count quantities of transfers, receipts and returns in whole units (they compare them with "0" and
 -- Convert.ToInt32 them), so those columns are INT.
 
--- Stock adjustments (StockAdjust writes AdjustQuantity, UnitCost, DateAdjusted, EmployeeID, Userid).
-CREATE TABLE IF NOT EXISTS inventoryadjust (
-  AdjustID INT NOT NULL AUTO_INCREMENT,
-  InventoryID INT NOT NULL,
-  AdjustQuantity DECIMAL(18,3) NOT NULL DEFAULT 0,
-  UnitCost DECIMAL(18,4) NOT NULL DEFAULT 0,
-  Notes VARCHAR(255) NULL,
-  DateAdjusted DATETIME NULL,
-  EmployeeID INT NULL,
-  Userid INT NULL,
-  PRIMARY KEY (AdjustID),
-  KEY ix_inventoryadjust_inv (InventoryID)
-) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE inventoryadjust
-  ADD COLUMN IF NOT EXISTS AdjustQuantity DECIMAL(18,3) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS UnitCost DECIMAL(18,4) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS Notes VARCHAR(255) NULL,
-  ADD COLUMN IF NOT EXISTS DateAdjusted DATETIME NULL,
-  ADD COLUMN IF NOT EXISTS EmployeeID INT NULL,
-  ADD COLUMN IF NOT EXISTS Userid INT NULL;
-
 -- Batch ledger of an item: a row a batch movement (InQty in, OutQty out at UnitCost); RefNo = the note that moved it
 -- ('TrS Stock Out' transfer sent, 'TrS Stock In' transfer received, '(TrR) Stock In' transfer returned, 'Adj In'/'Adj Out').
+-- Batch ledger of an item: one row a stock movement (Notes 'RSC' = sale cancelled, '(TrR) Stock In' = transfer returned).
 CREATE TABLE IF NOT EXISTS inventorycostaveragedetail (
   DetailID INT NOT NULL AUTO_INCREMENT,
   InventoryID INT NOT NULL,
@@ -43,16 +23,6 @@ CREATE TABLE IF NOT EXISTS inventorycostaveragedetail (
   PRIMARY KEY (DetailID),
   KEY ix_icad_inventory (InventoryID, StockDate)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE inventorycostaveragedetail
-  ADD COLUMN IF NOT EXISTS BatchID VARCHAR(30) NULL,
-  ADD COLUMN IF NOT EXISTS InQty DECIMAL(18,3) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS OutQty DECIMAL(18,3) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS UnitCost DECIMAL(18,4) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS StockDate DATETIME NULL,
-  ADD COLUMN IF NOT EXISTS Notes VARCHAR(100) NULL,
-  ADD COLUMN IF NOT EXISTS ExpiryDate DATETIME NULL,
-  ADD COLUMN IF NOT EXISTS ExpiryAlarm INT NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS RefNo VARCHAR(30) NULL;
 
 -- Batch adjusts (InventoryBatchAdjust; MobileInventoryBatchAdjust shows those of the mobile app): a group (Status 1 =
 -- posted to stock) and its units (an item line: AdjustQty + in / - out of BatchID at UnitCost).
@@ -88,6 +58,7 @@ CREATE TABLE IF NOT EXISTS stockadjustunit (
 -- the lines being picked (tmptransferstockdetail: the same 13 columns in the same order, copied with SELECT *), and the
 -- batches each transfer takes (transferstockdetailedcost). The pages key a line by TSDetailID; the stock reports' seed
 -- names its lines TransferDetailID, kept as a plain column.
+-- Stock sent to another branch: transferstock (SendFlag/ConfirmFlag 1 = sent/confirmed), transferstockdetail, transferstockdetailedcost.
 CREATE TABLE IF NOT EXISTS transferstock (
   TransferID INT NOT NULL,
   FromBranchID INT NULL,
@@ -112,26 +83,6 @@ CREATE TABLE IF NOT EXISTS transferstock (
   PRIMARY KEY (TransferID),
   KEY ix_transferstock_no (TransferNo)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE transferstock
-  ADD COLUMN IF NOT EXISTS FromBranchID INT NULL,
-  ADD COLUMN IF NOT EXISTS ToBranchID INT NULL,
-  ADD COLUMN IF NOT EXISTS TransferNo VARCHAR(30) NULL,
-  ADD COLUMN IF NOT EXISTS TransferDate DATETIME NULL,
-  ADD COLUMN IF NOT EXISTS SendDateTime DATETIME NULL,
-  ADD COLUMN IF NOT EXISTS ConfirmNo VARCHAR(30) NULL,
-  ADD COLUMN IF NOT EXISTS ConfirmDateTime DATETIME NULL,
-  ADD COLUMN IF NOT EXISTS AdjustDateTime DATETIME NULL,
-  ADD COLUMN IF NOT EXISTS SInvoiceNo VARCHAR(30) NULL,
-  ADD COLUMN IF NOT EXISTS SubTotal DECIMAL(18,2) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS Discount DECIMAL(18,2) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS GST DECIMAL(18,2) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS TTotal DECIMAL(18,2) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS TNotes VARCHAR(500) NULL,
-  ADD COLUMN IF NOT EXISTS Employeename VARCHAR(100) NULL,
-  ADD COLUMN IF NOT EXISTS SendFlag INT NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS ConfirmFlag INT NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS OriginalBranchID INT NULL,
-  ADD COLUMN IF NOT EXISTS OriginalTransferNo VARCHAR(30) NULL;
 
 CREATE TABLE IF NOT EXISTS transferstockdetail (
   TSDetailID INT NOT NULL AUTO_INCREMENT,
@@ -148,22 +99,10 @@ CREATE TABLE IF NOT EXISTS transferstockdetail (
   RejectQuantity INT NOT NULL DEFAULT 0,
   Reason VARCHAR(200) NULL,
   SellingPrice DECIMAL(18,2) NOT NULL DEFAULT 0,
+  TransferDetailID INT NULL,
   PRIMARY KEY (TSDetailID),
   KEY ix_transferstockdetail_transfer (TransferID)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE transferstockdetail
-  ADD COLUMN IF NOT EXISTS TSDetailID INT NULL,
-  ADD COLUMN IF NOT EXISTS TransferDetailID INT NULL,
-  ADD COLUMN IF NOT EXISTS PackUnit VARCHAR(20) NULL,
-  ADD COLUMN IF NOT EXISTS PackCapacity INT NOT NULL DEFAULT 1,
-  ADD COLUMN IF NOT EXISTS PackQuantity INT NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS PackPrice DECIMAL(18,4) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS LooseQuantity DECIMAL(18,3) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS FreeofCharge INT NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS ItemTotal DECIMAL(18,2) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS RejectQuantity INT NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS Reason VARCHAR(200) NULL,
-  ADD COLUMN IF NOT EXISTS SellingPrice DECIMAL(18,2) NOT NULL DEFAULT 0;
 
 CREATE TABLE IF NOT EXISTS tmptransferstockdetail (
   TransferID INT NOT NULL,
@@ -193,15 +132,11 @@ CREATE TABLE IF NOT EXISTS transferstockdetailedcost (
   PRIMARY KEY (TransferCostID),
   KEY ix_tsdc_transfer (TransferID)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE transferstockdetailedcost
-  ADD COLUMN IF NOT EXISTS Barcode VARCHAR(50) NULL,
-  ADD COLUMN IF NOT EXISTS BatchID VARCHAR(30) NULL,
-  ADD COLUMN IF NOT EXISTS Qty DECIMAL(18,3) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS UnitCost DECIMAL(18,4) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS RejectedQty DECIMAL(18,3) NOT NULL DEFAULT 0;
 
 -- Receive notes of the receiving branch (ReceiveID = the sender's TransferID; ConfirmFlag 1 = received), their lines,
 -- and the batches that came with them (receivestockdetailedcost, AcceptedQty of each).
+-- Stock received from another branch: receivestock (one a transfer note), receivestockdetail (its lines by barcode),
+-- receivestockdetailedcost (the accepted quantity a batch).
 CREATE TABLE IF NOT EXISTS receivestock (
   ReceiveID INT NOT NULL,
   FromBranchID INT NULL,
@@ -226,26 +161,6 @@ CREATE TABLE IF NOT EXISTS receivestock (
   PRIMARY KEY (ReceiveID),
   KEY ix_receivestock_no (TransferNo)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE receivestock
-  ADD COLUMN IF NOT EXISTS FromBranchID INT NULL,
-  ADD COLUMN IF NOT EXISTS ToBranchID INT NULL,
-  ADD COLUMN IF NOT EXISTS TransferNo VARCHAR(30) NULL,
-  ADD COLUMN IF NOT EXISTS TransferID INT NULL,
-  ADD COLUMN IF NOT EXISTS TransferDate DATETIME NULL,
-  ADD COLUMN IF NOT EXISTS SendDateTime DATETIME NULL,
-  ADD COLUMN IF NOT EXISTS ConfirmNo VARCHAR(30) NULL,
-  ADD COLUMN IF NOT EXISTS ConfirmDateTime DATETIME NULL,
-  ADD COLUMN IF NOT EXISTS ReplyFlag INT NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS ErrorOccur INT NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS SubTotal DECIMAL(18,2) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS Discount DECIMAL(18,2) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS GST DECIMAL(18,2) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS TTotal DECIMAL(18,2) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS AcceptTotal DECIMAL(18,2) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS Employeename VARCHAR(100) NULL,
-  ADD COLUMN IF NOT EXISTS ConfirmFlag INT NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS SInvoiceNo VARCHAR(30) NULL,
-  ADD COLUMN IF NOT EXISTS TNotes VARCHAR(500) NULL;
 
 CREATE TABLE IF NOT EXISTS receivestockdetail (
   ReceiveDetailID INT NOT NULL AUTO_INCREMENT,
@@ -259,19 +174,10 @@ CREATE TABLE IF NOT EXISTS receivestockdetail (
   AcceptQuantity INT NOT NULL DEFAULT 0,
   RejectQuantity INT NOT NULL DEFAULT 0,
   Reason VARCHAR(200) NULL,
+  InventoryID INT NOT NULL DEFAULT 0,
   PRIMARY KEY (ReceiveDetailID),
   KEY ix_receivestockdetail_receive (ReceiveID)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE receivestockdetail
-  ADD COLUMN IF NOT EXISTS TSDetailID INT NULL,
-  ADD COLUMN IF NOT EXISTS Barcode VARCHAR(50) NULL,
-  ADD COLUMN IF NOT EXISTS PackUnit VARCHAR(20) NULL,
-  ADD COLUMN IF NOT EXISTS SendQuantity INT NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS ItemTotal DECIMAL(18,2) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS DeliveryQuantity INT NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS AcceptQuantity INT NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS RejectQuantity INT NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS Reason VARCHAR(200) NULL;
 
 CREATE TABLE IF NOT EXISTS receivestockdetailedcost (
   ReceiveCostID INT NOT NULL AUTO_INCREMENT,
@@ -285,14 +191,9 @@ CREATE TABLE IF NOT EXISTS receivestockdetailedcost (
   PRIMARY KEY (ReceiveCostID),
   KEY ix_rsdc_receive (ReceiveID)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE receivestockdetailedcost
-  ADD COLUMN IF NOT EXISTS Barcode VARCHAR(50) NULL,
-  ADD COLUMN IF NOT EXISTS BatchID VARCHAR(30) NULL,
-  ADD COLUMN IF NOT EXISTS Qty DECIMAL(18,3) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS UnitCost DECIMAL(18,4) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS AcceptedQty DECIMAL(18,3) NOT NULL DEFAULT 0;
 
 -- Returns (kept by the sender of the transfer; ReturnFlag 1 = confirmed) and their lines.
+-- Stock returned by another branch (ReturnFlag 1 = returned).
 CREATE TABLE IF NOT EXISTS returnstock (
   ReturnID INT NOT NULL,
   FromBranchID INT NULL,
@@ -315,24 +216,6 @@ CREATE TABLE IF NOT EXISTS returnstock (
   PRIMARY KEY (ReturnID),
   KEY ix_returnstock_no (ReturnNo)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE returnstock
-  ADD COLUMN IF NOT EXISTS FromBranchID INT NULL,
-  ADD COLUMN IF NOT EXISTS ToBranchID INT NULL,
-  ADD COLUMN IF NOT EXISTS ReturnNo VARCHAR(30) NULL,
-  ADD COLUMN IF NOT EXISTS ReturnDate DATETIME NULL,
-  ADD COLUMN IF NOT EXISTS TransferID INT NULL,
-  ADD COLUMN IF NOT EXISTS TransferNo VARCHAR(30) NULL,
-  ADD COLUMN IF NOT EXISTS ConfirmID INT NULL,
-  ADD COLUMN IF NOT EXISTS ConfirmNo VARCHAR(30) NULL,
-  ADD COLUMN IF NOT EXISTS Subtotal DECIMAL(18,2) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS Discount DECIMAL(18,2) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS GST DECIMAL(18,2) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS TTotal DECIMAL(18,2) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS AcceptTotal DECIMAL(18,2) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS EmployeeName VARCHAR(100) NULL,
-  ADD COLUMN IF NOT EXISTS ReturnFlag INT NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS SInvoiceNo VARCHAR(30) NULL,
-  ADD COLUMN IF NOT EXISTS TNotes VARCHAR(500) NULL;
 
 CREATE TABLE IF NOT EXISTS returnstockdetail (
   ReturnDetailID INT NOT NULL AUTO_INCREMENT,
@@ -343,13 +226,7 @@ CREATE TABLE IF NOT EXISTS returnstockdetail (
   TransferPrice DECIMAL(18,4) NOT NULL DEFAULT 0,
   ReturnQuantity INT NOT NULL DEFAULT 0,
   Reason VARCHAR(200) NULL,
+  InventoryID INT NOT NULL DEFAULT 0,
   PRIMARY KEY (ReturnDetailID),
   KEY ix_returnstockdetail_return (ReturnID)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-ALTER TABLE returnstockdetail
-  ADD COLUMN IF NOT EXISTS TSDetailID INT NULL,
-  ADD COLUMN IF NOT EXISTS Barcode VARCHAR(50) NULL,
-  ADD COLUMN IF NOT EXISTS PackUnit VARCHAR(20) NULL,
-  ADD COLUMN IF NOT EXISTS TransferPrice DECIMAL(18,4) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS ReturnQuantity INT NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS Reason VARCHAR(200) NULL;
