@@ -29,16 +29,12 @@ INSERT IGNORE INTO milalixhq.inventory (InventoryID, BarCode, InventoryName, Des
 INSERT IGNORE INTO milalixhq.inventorycostaverage (InventoryID) VALUES (9101);
 
 -- ---- milalixoutlet1 ----
-INSERT IGNORE INTO milalixoutlet1.tax (TaxID, TaxName, Tax, AddOn, TaxOnTax) VALUES
-  (1, 'SVC', 0.10, 1, 0), (2, 'GST', 0.09, 1, 1), (3, 'Tax3', 0, 0, 0), (4, 'Tax4', 0, 0, 0), (5, 'Tax5', 0, 0, 0), (6, 'Tax6', 0, 0, 0);
-INSERT IGNORE INTO milalixoutlet1.runningnumber (ModuleName, RunningNo) VALUES ('InventoryPackage', 0);
-INSERT IGNORE INTO milalixoutlet1.menugroup (MenuGroupid, MenuGroupName, IsActive, SeqNo) VALUES (1, 'DRINKS', 1, 1), (2, 'MEALS', 1, 2);
-INSERT IGNORE INTO milalixoutlet1.menu (MenuId, ParentMenuId, Title, Description, Url, CategoryId, SeqNo, Visibility, FromTime, ToTime, ActiveTiming, Menugroupid) VALUES
-  (1, 0, 'BEVERAGES', 'BEVERAGES', '~/ProductDetails.aspx?Categoryid=1', 1, 1, 'Enable', '1001-10-10 00:00:00', '1001-10-10 00:00:00', 0, 1),
-  (2, 0, 'FOOD', 'FOOD', '~/ProductDetails.aspx?Categoryid=2', 2, 2, 'Enable', '1001-10-10 00:00:00', '1001-10-10 00:00:00', 0, 0);
-INSERT IGNORE INTO milalixoutlet1.inventory (InventoryID, BarCode, InventoryName, Description, CategoryID, Class, Unit, Price, DateCreated, Active, PackageType, PackageValue) VALUES
-  (9101, 'PKG9101', 'Breakfast Set', 'Breakfast Set', 2, 9, 'SET', 8.00, '2026-11-01 09:00:00', 1, 2, 8.00);
-INSERT IGNORE INTO milalixoutlet1.inventorycostaverage (InventoryID) VALUES (9101);
+INSERT IGNORE INTO milalixoutlet1.tax SELECT * FROM milalixhq.tax;
+INSERT IGNORE INTO milalixoutlet1.runningnumber SELECT * FROM milalixhq.runningnumber WHERE ModuleName = 'InventoryPackage';
+INSERT IGNORE INTO milalixoutlet1.menugroup SELECT * FROM milalixhq.menugroup;
+INSERT IGNORE INTO milalixoutlet1.menu SELECT * FROM milalixhq.menu;
+INSERT IGNORE INTO milalixoutlet1.inventory SELECT * FROM milalixhq.inventory WHERE InventoryID = 9101;
+INSERT IGNORE INTO milalixoutlet1.inventorycostaverage SELECT * FROM milalixhq.inventorycostaverage WHERE InventoryID = 9101;
 
 -- ---- audhq: the NAV company of portaldb.catalogue.sql (cm_id 2, branch 3) ----
 -- navadmin / Admin@123: its super admin; plan 1 (the same module flags as the demo company).

@@ -39,15 +39,10 @@ INSERT IGNORE INTO milalixhq.transpayment (PaymentID, TransID, BusinessDate, Pay
   (1001, 1001, '2026-11-20', '2026-11-20 11:00:00', 'Cash', 14.39);
 
 -- ---- milalixoutlet1 ----
-INSERT IGNORE INTO milalixoutlet1.tax (TaxID, TaxName, Tax, AddOn, TaxOnTax) VALUES
-  (1, 'SVC', 0.1000, 1, 0), (2, 'GST', 0.0900, 1, 1), (3, 'TAX3', 0.0000, 0, 0);
-INSERT IGNORE INTO milalixoutlet1.customers (CustomerNumber, CustomerName, Address) VALUES
-  ('C1001', 'LIM BEE LING', '10 Orchard Road, Singapore'),
-  ('C1002', 'RAJESH KUMAR', '22 Bedok North, Singapore');
-INSERT IGNORE INTO milalixoutlet1.group1 (GroupID, GroupName, Description) VALUES
-  (101, 'HOT DRINKS', 'Hot drinks'), (102, 'COLD DRINKS', 'Cold drinks'), (103, 'MEALS', 'Meals');
-INSERT IGNORE INTO milalixoutlet1.group2 (GroupID, GroupName, Description) VALUES
-  (101, 'MORNING', 'Morning sets'), (102, 'LUNCH', 'Lunch sets'), (103, 'DINNER', 'Dinner sets');
+INSERT IGNORE INTO milalixoutlet1.tax SELECT * FROM milalixhq.tax;
+INSERT IGNORE INTO milalixoutlet1.customers SELECT * FROM milalixhq.customers;
+INSERT IGNORE INTO milalixoutlet1.group1 SELECT * FROM milalixhq.group1;
+INSERT IGNORE INTO milalixoutlet1.group2 SELECT * FROM milalixhq.group2;
 -- 3 bills: 20 Nov 09:10 (23.98, a manual discount of 3.00 on the Nasi Lemak), 20 Nov 13:40 (32.37, take-away),
 -- 27 Nov 18:20 (16.18); SVC 10% and GST 9% on each line. November total 72.53.
 INSERT IGNORE INTO milalixoutlet1.trans (TransID, TransNo, BusinessDate, TransDate, TransTime, TransStatus, UserID, CashierName, CustomerNumber, SubTotal, DiscAmount, TaxAmount1, TaxAmount2, Total, LastDate) VALUES

@@ -142,18 +142,9 @@ INSERT INTO milalixhq.transpayment (TransID, BusinessDate, PayDate, PaymentType,
 -- milalixhq: 4 bills, total 63.00
 
 -- ---- milalixoutlet1 ----
-INSERT INTO milalixoutlet1.branches (BranchID, BranchName, BranchFullName, DataPath, BranchPrefix, Active, UpdateBranch) VALUES
-  (1, 'milalixhq', 'MILALIX HQ', 'milalixhq', 'HQ', 1, 1),
-  (2, 'milalixoutlet1', 'MILALIX OUTLET 1', 'milalixoutlet1', 'OL1', 1, 1);
-INSERT INTO milalixoutlet1.inventorycategories (CategoryID, CategoryNumber, CategoryName, Description, DateCreated, Active) VALUES
-  (1, 1, 'BEVERAGES', 'BEVERAGES', '2026-11-01 09:00:00', 1),
-  (2, 2, 'FOOD', 'FOOD', '2026-11-01 09:00:00', 1);
-INSERT INTO milalixoutlet1.inventory (InventoryID, BarCode, InventoryName, Description, CategoryID, Unit, Price, Price2, Price3, Price4, DateCreated, Active, ReorderLevel) VALUES
-  (1001, 'B1001', 'Kopi O', 'Kopi O', 1, 'PCS', 2.50, 2.50, 2.50, 2.50, '2026-11-01 09:00:00', 1, 0),
-  (1002, 'B1002', 'Teh Tarik', 'Teh Tarik', 1, 'PCS', 3.00, 3.00, 3.00, 3.00, '2026-11-01 09:00:00', 1, 0),
-  (1003, 'B1003', 'Iced Lemon Tea', 'Iced Lemon Tea', 1, 'PCS', 3.50, 3.50, 3.50, 3.50, '2026-11-01 09:00:00', 1, 10),
-  (2001, 'B2001', 'Nasi Lemak', 'Nasi Lemak', 2, 'PCS', 6.50, 6.50, 6.50, 6.50, '2026-11-01 09:00:00', 1, 0),
-  (2002, 'B2002', 'Chicken Rice', 'Chicken Rice', 2, 'PCS', 7.00, 7.00, 7.00, 7.00, '2026-11-01 09:00:00', 1, 0);
+INSERT INTO milalixoutlet1.branches SELECT * FROM milalixhq.branches;
+INSERT INTO milalixoutlet1.inventorycategories SELECT * FROM milalixhq.inventorycategories;
+INSERT INTO milalixoutlet1.inventory SELECT * FROM milalixhq.inventory;
 INSERT INTO milalixoutlet1.inventorycostaverage (InventoryID, PQuantity, PAmount, CutQuantity, CutAmount, UnitCost, RetailQty, RetailAmount) VALUES
   (1001, 100, 60.00, 0, 0, 0.6000, 5, 12.50),
   (1002, 100, 80.00, 0, 0, 0.8000, 9, 27.00),
