@@ -293,6 +293,11 @@ namespace MILALIX
         {
             BranchFullName = cmbBranches.SelectedItem.Text;
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
+            if (Convert.ToString(Session["Write_Acess"]) == "N")
+            {
+                ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "err_msg", "alert('No Access To write.')", true);
+                return;
+            }
             SavePriceCaption(Cmb_BranchName);
         }
 
@@ -437,6 +442,7 @@ namespace MILALIX
 
             }
             ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "success_msg", "alert(' Price Caption Successfully Update. ')", true);
+            txtPriceCaptionID.Text = "";
             txtPriceCaptionName.Text = "";
             txtPrice1Caption1.Text = "";
             txtPrice1Caption2.Text = "";
