@@ -142,7 +142,15 @@ namespace CLS_DL
                 con.Close();
                 objLog.Write(ex);
             }
-            return cmd.ExecuteReader(CommandBehavior.CloseConnection);
+            try
+            {
+                return cmd.ExecuteReader(CommandBehavior.CloseConnection);
+            }
+            catch
+            {
+                con.Close();
+                throw;
+            }
         }
 
         public string ExecuteScalar(string MYsqlQuery)
