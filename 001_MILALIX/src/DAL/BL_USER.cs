@@ -13,6 +13,11 @@ namespace CLS_BL
         BL_ErrorLog ObjLog = new BL_ErrorLog();
         string MaxId = string.Empty;
 
+        private static string QuoteIdent(string name)
+        {
+            return "`" + name.Replace("`", "``") + "`";
+        }
+
         /// <summary>
         /// the below function just for doing training and test the query
         /// </summary>
@@ -73,7 +78,7 @@ namespace CLS_BL
             try
             {
 
-                DT = MysqlObj.GetData_DT("SELECT distinct CD.cd_id as cd_id, CD.cd_Branchname FROM portaldb.companymaster as CM inner join portaldb.companydetails as CD ON CM.cm_id=CD.cm_id where CD.status ='A' AND CM.cm_id=" + Cm_Id + " UNION SELECT cd_id ,cd_BranchName from portaldb.companydetails where cm_id=" + Cm_Id + ";");
+                DT = MysqlObj.NewGetData_DT("SELECT distinct CD.cd_id as cd_id, CD.cd_Branchname FROM portaldb.companymaster as CM inner join portaldb.companydetails as CD ON CM.cm_id=CD.cm_id where CD.status ='A' AND CM.cm_id=@Cm_Id UNION SELECT cd_id ,cd_BranchName from portaldb.companydetails where cm_id=@Cm_Id;", new MySql.Data.MySqlClient.MySqlParameter[] { new MySql.Data.MySqlClient.MySqlParameter("@Cm_Id", Cm_Id) });
             }
             catch (Exception ex)
             {
@@ -188,7 +193,7 @@ namespace CLS_BL
                        "  portaldb.pagedetails as P inner join  portaldb.usermaster AS U " +
                        " on P.UserId=U.UserId " +
                        "inner join portaldb.pagemaster PM ON P.Pid=PM.Pid " +
-                       " where   U.UserId=" + UserId + ";");
+                       " where   U.UserId='" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(UserId) + "';");
 
                 }
 
@@ -196,6 +201,7 @@ namespace CLS_BL
                 {
                     ObjLog.Write(ex);
                     Log.Error(ex.Message);
+                    DT = new System.Data.DataTable();
                 }
                 return DT;
             }
@@ -235,7 +241,7 @@ namespace CLS_BL
             try
             {
 
-                DT = MysqlObj.GetData_DT("select B.BranchId  AS BranchId ,B.BranchName as Branches,S.UserId as UserId ,S.sb_Id, S.cm_id, S.cd_Branchid,S.Multi_Access from " + Hq_Txt + ".branches as B  inner join  portaldb.subcompmaster as S on B.BranchID=S.cd_Branchid where  userid=" + userid + ";");
+                DT = MysqlObj.NewGetData_DT("select B.BranchId  AS BranchId ,B.BranchName as Branches,S.UserId as UserId ,S.sb_Id, S.cm_id, S.cd_Branchid,S.Multi_Access from " + QuoteIdent(Hq_Txt) + ".branches as B  inner join  portaldb.subcompmaster as S on B.BranchID=S.cd_Branchid where  userid=@userid;", new MySql.Data.MySqlClient.MySqlParameter[] { new MySql.Data.MySqlClient.MySqlParameter("@userid", userid) });
 
             }
 
@@ -505,7 +511,7 @@ namespace CLS_BL
         {
             try
             {
-                DT = MysqlObj.GetData_DT("SELECT * FROM " + BranchName + ".branches  where branchname='" + BranchName + "'");
+                DT = MysqlObj.NewGetData_DT("SELECT * FROM " + QuoteIdent(BranchName) + ".branches  where branchname=@BranchName", new MySql.Data.MySqlClient.MySqlParameter[] { new MySql.Data.MySqlClient.MySqlParameter("@BranchName", BranchName) });
             }
 
             catch (Exception ex)
@@ -681,7 +687,7 @@ namespace CLS_BL
 
             try
             {
-                StrGetPortalId = MysqlObj.ExecuteScalar("Select branchid from "+ BranchAlias + ".Branches where Branchname = '" + BranchName + "'");
+                StrGetPortalId = MysqlObj.ExecuteScalar("Select branchid from "+ QuoteIdent(BranchAlias) + ".Branches where Branchname = '" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(BranchName) + "'");
             }
             catch (Exception ex)
             {
@@ -699,7 +705,7 @@ namespace CLS_BL
 
             try
             {
-                StrGetPortalId = MysqlObj.ExecuteScalar("SELECT  BranchName FROM "+ BranchHQ + ".branches  as b inner join portaldb.subcompmaster as S  on b.Branchid=S.cd_Branchid   where S.userid='"+Userid+"' and Branchfullname='"+ BranchFullNameName+"';");
+                StrGetPortalId = MysqlObj.ExecuteScalar("SELECT  BranchName FROM "+ BranchHQ + ".branches  as b inner join portaldb.subcompmaster as S  on b.Branchid=S.cd_Branchid   where S.userid='"+Userid+"' and Branchfullname='"+ MySql.Data.MySqlClient.MySqlHelper.EscapeString(BranchFullNameName)+"';");
             }
             catch (Exception ex)
             {
@@ -754,7 +760,7 @@ namespace CLS_BL
 
             try
             {
-                StrGetPortalId = MysqlObj.ExecuteScalar("SELECT  BranchFullName FROM " + BanchHQ + ".branches  as b inner join portaldb.subcompmaster as S  on b.Branchid=S.cd_Branchid   where S.userid='" + Userid + "' and Branchname='" + BranchName + "';");
+                StrGetPortalId = MysqlObj.ExecuteScalar("SELECT  BranchFullName FROM " + BanchHQ + ".branches  as b inner join portaldb.subcompmaster as S  on b.Branchid=S.cd_Branchid   where S.userid='" + Userid + "' and Branchname='" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(BranchName) + "';");
 
             }
             catch (Exception ex)
