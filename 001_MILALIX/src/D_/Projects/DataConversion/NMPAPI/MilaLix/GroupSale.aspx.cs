@@ -91,6 +91,7 @@ namespace MILALIX
             PID = "8";
             MySqlConnection con = new MySqlConnection(ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString);
             con.Open();
+            con.Close();
 
             if (!IsPostBack)
             {
@@ -126,12 +127,15 @@ namespace MILALIX
                     LoadBranchName4SuperAdmin();
                 }
 
+                if (cmbBranches.SelectedIndex > 0)
+                {
                 cd_BranchAlias = cmbBranches.SelectedItem.Text;
                 BraNam = cd_BranchAlias;
                 FDate = txtFromDt.Text;
                 TDate = txtToDt.Text;
 
                 LoadGroupSalesMainQuery(cd_BranchAlias, Microsoft.Security.Application.Encoder.HtmlEncode(txtFromDt.Text), Microsoft.Security.Application.Encoder.HtmlEncode(txtToDt.Text));
+                }
 
             }
             else if (Convert.ToBoolean(Session["IsMultiBranch"]) == true && Session["PortalTypeId"].ToString() == "")
@@ -478,6 +482,7 @@ namespace MILALIX
                 GridView2.DataSource = Dt2;
 
                 GridView2.DataBind();
+                cons.Close();
             }
         }
 
@@ -486,7 +491,7 @@ namespace MILALIX
             string FDate = Microsoft.Security.Application.Encoder.HtmlEncode(txtFromDt.Text);
             string TDate = Microsoft.Security.Application.Encoder.HtmlEncode(txtToDt.Text);
 
-            cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), cmbBranches.SelectedItem.Text.Trim());
+            cd_BranchAlias = !cmbBranches.Visible ? Session["Branch_HQ"].ToString() : ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), cmbBranches.SelectedItem.Text.Trim());
             string Qt_Excel = "Select  'Group1' as GroupHeader, B.Group1 as GroupName,sum(Qty) as Qty,Format(sum(b.Amount),2) as TotalAmount  From {0}.Trans A Join {0}.transdetail B on A.TransID = B.TransID Join {0}.inventorycategories C on B.CategoryNumber = C.Categorynumber  Where date(businessdate)  between  @StartDT  and  @EndDt    and B.Itemstatus = 0 And A.Transstatus in (2, 3, 4) and Group1<>''  Group by Group1  UNION  Select  'Group2' as GroupHeader, B.Group2 as GroupName,sum(Qty) as Qty,Format(sum(b.Amount), 2) as TotalAmount  From {0}.Trans A Join {0}.transdetail B on A.TransID = B.TransID Join {0}.inventorycategories C on B.CategoryNumber = C.Categorynumber Where date(businessdate)  between  @StartDT  and  @EndDt    and B.Itemstatus = 0 And A.Transstatus in (2, 3, 4) and Group2<>'' Group by Group2  UNION Select  'Group3' as GroupHeader, B.Group3 as GroupName,sum(Qty) as Qty,Format(sum(b.Amount), 2) as TotalAmount  From {0}.Trans A Join {0}.transdetail B on A.TransID = B.TransID Join {0}.inventorycategories C on B.CategoryNumber = C.Categorynumber Where date(businessdate)  between  @StartDT  and  @EndDt    and B.Itemstatus = 0 And A.Transstatus in (2, 3, 4) and Group3<>'' Group by Group3 UNION Select  'Group4' as GroupHeader, B.Group4 as GroupName,sum(Qty) as Qty,Format(sum(b.Amount), 2) as TotalAmount From {0}.Trans A Join {0}.transdetail B on A.TransID = B.TransID Join {0}.inventorycategories C on B.CategoryNumber = C.Categorynumber Where date(businessdate)  between  @StartDT  and  @EndDt    and B.Itemstatus = 0 And A.Transstatus in (2, 3, 4) and Group4<>'' Group by Group4 UNION  Select  'Group5' as GroupHeader, B.Group5 as GroupName,sum(Qty) as Qty,Format(sum(b.Amount), 2) as TotalAmount From {0}.Trans A Join {0}.transdetail B on A.TransID = B.TransID Join {0}.inventorycategories C on B.CategoryNumber = C.Categorynumber Where date(businessdate)  between  @StartDT  and  @EndDt    and B.Itemstatus = 0 And A.Transstatus in (2, 3, 4) and Group5<>'' Group by Group5 Order by 1,3 desc; ";
             string QryGet = string.Format(Qt_Excel, QuoteIdentifier(cd_BranchAlias));
             MySqlParameter[] mysqlParameters = { new MySqlParameter("@StartDT", FDate.Trim()), new MySqlParameter("@EndDt", TDate.Trim()) };
