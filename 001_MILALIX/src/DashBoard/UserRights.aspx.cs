@@ -478,7 +478,7 @@ namespace MILALIX
             MySqlParameter[] MyPara = { new MySqlParameter("@UserId", cmbUser.SelectedItem.Value) };
             cd_id = ObjMain.NewExecuteScalar(sqlQry, MyPara);
 
-            string myStringVariable2 = "select  cd_id  from {0}.companydetails  where cd_id=@cd_id; ";
+            string myStringVariable2 = "select  cm_id  from {0}.companydetails  where cd_id=@cd_id; ";
             string sqlQry2 = string.Format(myStringVariable2, "portaldb");
             MySqlParameter[] MyPara2 = { new MySqlParameter("@cd_id", cd_id) };
             cm_id = ObjMain.NewExecuteScalar(sqlQry2, MyPara2);
@@ -1562,7 +1562,7 @@ namespace MILALIX
             MySqlParameter[] MyPara1 = { new MySqlParameter("@UserId", cmbUser.SelectedItem.Value) };
             cd_id = ObjMain.NewExecuteScalar(sqlQry1, MyPara1);
 
-            string myStringVariable2 = "select  cd_id  from {0}.companydetails  where cd_id=@cd_id; ";
+            string myStringVariable2 = "select  cm_id  from {0}.companydetails  where cd_id=@cd_id; ";
             string sqlQry2 = string.Format(myStringVariable2, "portaldb");
             MySqlParameter[] MyPara2 = { new MySqlParameter("@cd_id", cd_id) };
             cm_id = ObjMain.NewExecuteScalar(sqlQry2, MyPara2);
@@ -1592,7 +1592,7 @@ namespace MILALIX
             MySqlParameter[] MyPara1 = { new MySqlParameter("@UserId", cmbUser.SelectedItem.Value) };
             cd_id = ObjMain.NewExecuteScalar(sqlQry1, MyPara1);
 
-            string myStringVariable2 = "select  cd_id  from {0}.companydetails  where cd_id=@cd_id; ";
+            string myStringVariable2 = "select  cm_id  from {0}.companydetails  where cd_id=@cd_id; ";
             string sqlQry2 = string.Format(myStringVariable2, "portaldb");
             MySqlParameter[] MyPara2 = { new MySqlParameter("@cd_id", cd_id) };
             cm_id = ObjMain.NewExecuteScalar(sqlQry2, MyPara2);
