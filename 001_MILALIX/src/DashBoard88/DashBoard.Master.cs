@@ -18,7 +18,7 @@ namespace MILALIX
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            lblSessionUser.Text = Session["UserName"].ToString();
+            lblSessionUser.Text = Convert.ToString(Session["UserName"]);
             
         }
     }
