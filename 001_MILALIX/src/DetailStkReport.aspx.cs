@@ -124,10 +124,16 @@ namespace MILALIX
                 if (!IsPostBack)
                 {
                     LoadBranchesOnID();
-                }
-                cd_BranchAlias = cmbBranches.SelectedItem.Text;
+                    cd_BranchAlias = Session["Branch_HQ"].ToString();
+                    LoadCategoryList(cd_BranchAlias);
+                    cmbSearchBy.Items.Clear();
+                    cmbSearchBy.Items.Add("InventoryID");
+                    cmbSearchBy.Items.Add("Barcode");
+                    cmbSearchBy.Items.Add("Description");
+                    cmbSearchBy.Items.Add("Name");
 
-                 LoadDetailedStockMainQuery(cd_BranchAlias, txtFromDt.Text, txtToDt.Text);
+                    LoadDetailedStockMainQuery(cd_BranchAlias, txtFromDt.Text, txtToDt.Text);
+                }
                
                
             }
@@ -606,7 +612,7 @@ namespace MILALIX
             FROM {0}.inventoryadjust
             Where date(DateAdjusted)  Between @D1 and @D2 And If(notes is null,'',notes) like '%STOCKCHECK%'
             Group by inventoryid) ST ON IT.INVENTORYID = ST.INVENTORYID
-            LEFT JOIN(Select IT.INVENTORYID, IT.barcode, IT.DESCRIPTION, if (SI.QTY is null,0,SI.QTY) -if (RT.qty is null,0,RT.QTY)+if (PI.QTY is null,0,PI.QTY) -if (PR.QTY is null,0,PR.QTY) -if (TR.QTY is null,0,TR.QTY) +if (RS.QTY is null,0,RS.QTY) + if (TRR.QTY is null,0,TRR.QTY) + if (WT.QTY is null,0,WT.QTY) + if (ST.QTY is null,0,ST.QTY) as OpeningBalance
+            LEFT JOIN(Select IT.INVENTORYID, IT.barcode, IT.DESCRIPTION, if (SI.QTY is null,0,SI.QTY) -if (RT.qty is null,0,RT.QTY)+if (SO.QTY is null,0,SO.QTY) +if (PI.QTY is null,0,PI.QTY) -if (PR.QTY is null,0,PR.QTY) -if (TR.QTY is null,0,TR.QTY) +if (RS.QTY is null,0,RS.QTY) + if (TRR.QTY is null,0,TRR.QTY) + if (WT.QTY is null,0,WT.QTY) + if (ST.QTY is null,0,ST.QTY) as OpeningBalance
             From {0}.Inventory IT
             LEFT JOIN(Select BarCode, Sum(qty) as Qty From(Select b.barcode, b.qty AS qty
             From {0}.trans A join {0}.TransDetail B on A.transid = B.transid INNER JOIN  {0}.transdetailcosting as CT  ON CT.Transid = A.Transid AND CT.Itemid = B.Itemid
