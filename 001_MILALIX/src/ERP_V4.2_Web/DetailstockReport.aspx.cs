@@ -124,10 +124,16 @@ namespace MILALIX
                 if (!IsPostBack)
                 {
                     LoadBranchesOnID();
-                }
-                cd_BranchAlias = cmbBranches.SelectedItem.Text;
+                    cd_BranchAlias = Session["Branch_HQ"].ToString();
+                    LoadCategoryList(cd_BranchAlias);
+                    cmbSearchBy.Items.Clear();
+                    cmbSearchBy.Items.Add("InventoryID");
+                    cmbSearchBy.Items.Add("Barcode");
+                    cmbSearchBy.Items.Add("Description");
+                    cmbSearchBy.Items.Add("Name");
 
-                LoadDetailedStockMainQuery(cd_BranchAlias, txtFromDt.Text, txtToDt.Text);
+                    LoadDetailedStockMainQuery(cd_BranchAlias, txtFromDt.Text, txtToDt.Text);
+                }
             }
             else if (Convert.ToBoolean(Session["IsMultiBranch"]) && Session["PortalTypeId"].ToString() == "")
             {
@@ -579,7 +585,7 @@ namespace MILALIX
 
                 LoadDetailedStockMainQuery(Microsoft.Security.Application.Encoder.HtmlEncode(BranchAlias), txtFromDt1, txtToDt2);
             }
-            ScriptManager.RegisterStartupScript(this, this.GetType(), "Script", " loadDate('" + FDate + "','" + TDate + "','" + cmbCategoryname.SelectedItem.Text + "','" + cmbSearchBy.SelectedItem.Text + "','" + txtBarcode.Text + "');", true);
+            ScriptManager.RegisterStartupScript(this, this.GetType(), "Script", " loadDate('" + HttpUtility.JavaScriptStringEncode(FDate) + "','" + HttpUtility.JavaScriptStringEncode(TDate) + "','" + HttpUtility.JavaScriptStringEncode(cmbCategoryname.SelectedItem.Text) + "','" + HttpUtility.JavaScriptStringEncode(cmbSearchBy.SelectedItem.Text) + "','" + HttpUtility.JavaScriptStringEncode(txtBarcode.Text) + "');", true);
         }
 
         protected void LoadDetailedStockMainQuery(String BranchAlias, String D1, String D2)
@@ -592,7 +598,7 @@ namespace MILALIX
             }
             else
             {
-                SubQryValue = " And ICA.CategoryName='" + Microsoft.Security.Application.Encoder.HtmlEncode(cmbCategoryname.SelectedItem.Text) + "' ";
+                SubQryValue = " And ICA.CategoryName=@Category ";
             }
             switch (cmbSearchBy.SelectedItem.Text)
             {
@@ -651,9 +657,9 @@ namespace MILALIX
                             "WHERE A.TransStatus in (2,3,4) And B.ItemStatus<>1 And B.Class=3 and A.businessdate  < @D1  " +
                             ")T Group by T.BARCODE) RT on IT.BARCODE=RT.BARCODE " +
                             "LEFT Join (SELECT InventoryID,sum(Adjustquantity) AS QTY FROM {0}.Inventoryadjust Where DateAdjusted " +
-                            " < @D1  and adjustquantity>0 And If(notes is null,'',notes) not like '%STOCKCHECK%' Group by inventoryid) SI on IT.INVENTORYID=SI.INVENTORYID " +
+                            " < @D1  and adjustquantity>0 And If(notes is null,'',notes) not like '%STOCKCHECK%' And If(notes is null,'',notes) not like '%Wastage%' Group by inventoryid) SI on IT.INVENTORYID=SI.INVENTORYID " +
                             "LEFT JOIN (SELECT InventoryID,sum(Adjustquantity) as qty FROM {0}.Inventoryadjust Where DateAdjusted " +
-                            " < @D1   and adjustquantity<0 And If(notes is null,'',notes) not like '%STOCKCHECK%' Group by inventoryid) SO ON IT.INVENTORYID=SO.INVENTORYID " +
+                            " < @D1   and adjustquantity<0 And If(notes is null,'',notes) not like '%STOCKCHECK%' And If(notes is null,'',notes) not like '%Wastage%' Group by inventoryid) SO ON IT.INVENTORYID=SO.INVENTORYID " +
                             "LEFT JOIN (SELECT D.InventoryID,sum((D.PackCapacity*D.PackQuantity)+D.LO+D.FOC) as qty " +
                             "FROM {0}.Purchaseinvoice C JOIN {0}.Purchaseinvoicedetail D ON C.invoiceID=D.invoiceid " +
                             " Where C.PinvoiceDate  < @D1  group by D.inventoryid)PI ON IT.INVENTORYID=PI.INVENTORYID " +
@@ -682,6 +688,7 @@ namespace MILALIX
 
             MySqlParameter[] paramArr = new MySqlParameter[] {
                                                     new MySqlParameter("@Barcode",txtBarcode.Text.ToString().ToString()),
+                                                    new MySqlParameter("@Category",cmbCategoryname.SelectedItem.Text),
                                                     new MySqlParameter("@D1",D1),
                                                     new MySqlParameter("@D2",D2)
                                                     };
