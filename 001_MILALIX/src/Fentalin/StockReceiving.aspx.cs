@@ -178,7 +178,7 @@ namespace MILALIX
                         }
 
                     } else {
-                        LoadData(ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), cmbBranches.SelectedItem.Text), sFromDate, sToDate);
+                        LoadData(Session["Branch_HQ"].ToString(), txtStartDt.Text.Trim(), txtEndDt.Text.Trim());
                     }
                 }
                 
@@ -276,7 +276,7 @@ namespace MILALIX
             MySqlParameter[] MyPara = {
                     new MySqlParameter("@D1", sFromDate),
                     new MySqlParameter("@D2", sToDate),
-                    new MySqlParameter("@BranchName" , cmbBranches.SelectedItem.Text )};
+                    new MySqlParameter("@BranchName" , cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : cd_BranchAlias )};
             DT = ObjMainCloud.NewGetData_DT(SQuery, MyPara);
             grdStockReceiving.DataSource = DT;
             grdStockReceiving.DataBind();
@@ -294,7 +294,7 @@ namespace MILALIX
         protected void grdStockReceiving_PageIndexChanging(object sender, GridViewPageEventArgs e)
         {
             grdStockReceiving.PageIndex = e.NewPageIndex;
-            LoadData(ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), cmbBranches.SelectedItem.Text), Encoder.HtmlEncode(sFromDate), Encoder.HtmlEncode(sToDate));
+            LoadData(ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), cmbBranches.SelectedItem.Text), Encoder.HtmlEncode(txtStartDt.Text.Trim()), Encoder.HtmlEncode(txtEndDt.Text.Trim()));
         }
         public void ActiveCall()
         {
@@ -404,9 +404,13 @@ namespace MILALIX
 
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public static string GET_ReceiveStockList(string db)
         {
+            if (System.Web.HttpContext.Current.Session == null || System.Web.HttpContext.Current.Session["UserName"] == null)
+            {
+                return string.Empty;
+            }
             BL_API objbl = new BL_API();
             string token = string.Empty;
             token = objbl.GetBarerToken();
