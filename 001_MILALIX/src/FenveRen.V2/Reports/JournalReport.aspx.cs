@@ -129,6 +129,7 @@ namespace MILALIX
 
             MySqlConnection con = new MySqlConnection(ConStr_Rds);
             con.Open();
+            con.Close();
 
             if (!IsPostBack)
             {
@@ -514,7 +515,7 @@ namespace MILALIX
             }
             else
             {
-                BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem.Text;
                 BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
             }
 
@@ -564,7 +565,7 @@ namespace MILALIX
             }
             else
             {
-                BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem.Text;
                 BraNam = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
             }
 
@@ -572,6 +573,7 @@ namespace MILALIX
             {
                 MySqlConnection con = new MySqlConnection(ConStr_Rds);
                 con.Open();
+                con.Close();
 
 
                 TableCell tstatus = e.Row.Cells[3];
@@ -672,7 +674,7 @@ namespace MILALIX
             }
             else
             {
-                BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem.Text;
                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                 GridView1.PageIndex = e.NewPageIndex;
                 LoadJournalMainQuery(Cmb_BranchName, FDT, TDT);
@@ -687,7 +689,7 @@ namespace MILALIX
             string TDT = Microsoft.Security.Application.Encoder.HtmlEncode(txtToDt.Text.Trim());
             if (cmbBranches.Visible == true)
             {
-                Curr_BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                Curr_BranchFullName = cmbBranches.SelectedItem.Text;
                 cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
                 BraNam = cd_BranchAlias;
             }
@@ -721,13 +723,13 @@ namespace MILALIX
                 {
                     if (sSelQry == "")
                     {
-                        sSelQry = ",format(Sum(Round(ifnull(K." + dr["PaymentType"].ToString() + ",0),2)),2) as " + dr["PaymentType"].ToString();
-                        sCondQry = ",case when Replace(TP.PaymentType,' ','')='" + dr["PaymentType"].ToString() + "' then TP.PaymentAmount end As " + dr["PaymentType"].ToString();
+                        sSelQry = ",format(Sum(Round(ifnull(K.`" + dr["PaymentType"].ToString().Replace("`", "``") + "`,0),2)),2) as `" + dr["PaymentType"].ToString().Replace("`", "``") + "`";
+                        sCondQry = ",case when Replace(TP.PaymentType,' ','')='" + MySqlHelper.EscapeString(dr["PaymentType"].ToString()) + "' then TP.PaymentAmount end As `" + dr["PaymentType"].ToString().Replace("`", "``") + "`";
                     }
                     else
                     {
-                        sSelQry = sSelQry + ",format(Sum(Round(ifnull(K." + dr["PaymentType"].ToString() + ",0),2)),2) as " + dr["PaymentType"].ToString();
-                        sCondQry = sCondQry + ",case when Replace(TP.PaymentType,' ','')='" + dr["PaymentType"].ToString() + "' then TP.PaymentAmount end As " + dr["PaymentType"].ToString();
+                        sSelQry = sSelQry + ",format(Sum(Round(ifnull(K.`" + dr["PaymentType"].ToString().Replace("`", "``") + "`,0),2)),2) as `" + dr["PaymentType"].ToString().Replace("`", "``") + "`";
+                        sCondQry = sCondQry + ",case when Replace(TP.PaymentType,' ','')='" + MySqlHelper.EscapeString(dr["PaymentType"].ToString()) + "' then TP.PaymentAmount end As `" + dr["PaymentType"].ToString().Replace("`", "``") + "`";
                     
                     }
                 }
@@ -911,6 +913,7 @@ namespace MILALIX
         {
             HttpContext context = HttpContext.Current;
             string selecteddb = context.Session["selecteddb"].ToString();
+            if (context.Session["Write_Acess"] != null && context.Session["Write_Acess"].ToString() == "N") return;
             MYSQLCLOUD conn = new MYSQLCLOUD();
             string query = "update {0}.transpayment set paymenttype = @paymenttype where transid=@transid;";
             query = string.Format(query, selecteddb);
@@ -926,6 +929,7 @@ namespace MILALIX
             string selectedDB = context.Session["selecteddb"].ToString();
             string userId = context.Session["UserId"].ToString();
             string userName = context.Session["UserName"].ToString();
+            if (context.Session["Write_Acess"] != null && context.Session["Write_Acess"].ToString() == "N") return;
             string query = "insert into {0}.changepaymentlog(transid,transno,transactiondate,frompaymenttype,changepaymenttypedate,topaymenttype,userid,username)           values(@transid,@transno,@transactiondate,@frompaymenttype,@chanegpaymenttypedate,@topaymenttype,@userid,@username)";
             query = string.Format(query, selectedDB);
             MySqlParameter[] paramArr = { new MySqlParameter("@transid", transid),
