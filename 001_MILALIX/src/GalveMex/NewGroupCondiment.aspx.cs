@@ -1149,7 +1149,7 @@ new MySqlParameter("@CondimentGroupDefaultQTY",CondimentGroupDefaultQTY),
                 string sGetFileNameValue = ObjMain.NewExecuteScalar(sGetFileNameQry, _FileNameparam) ?? "";
                 if (sGetFileNameValue != "")
                 {
-                    string UpdateQuery = "UPDATE " + branchalias + ".filedetails SET fileName=@fileName, BucketName=@BucketName,Url=@Url,Extention=@Extention ,ModifiedDate=@ModifiedDate where Module=@Module AND CompanyName=@CompanyName AND StoreName=@StoreName ; ";
+                    string UpdateQuery = "UPDATE " + branchalias + ".filedetails SET fileName=@fileName, BucketName=@BucketName,Url=@Url,Extention=@Extention ,ModifiedDate=@ModifiedDate where Module=@Module AND InventoryID=@InventoryID AND CompanyName=@CompanyName AND StoreName=@StoreName ; ";
 
                     string query = string.Format(UpdateQuery, branchalias);
                     MySqlParameter[] _Mysqlparam = {
@@ -1159,6 +1159,7 @@ new MySqlParameter("@CondimentGroupDefaultQTY",CondimentGroupDefaultQTY),
                                 new MySqlParameter("@Extention",Extention),
                                 new MySqlParameter("@ModifiedDate",Curr_Date),
                                 new MySqlParameter("@Module",module),
+                                new MySqlParameter("@InventoryID",CondimentID),
                                 new MySqlParameter("@CompanyName",container),
                                 new MySqlParameter("@StoreName",sStoreName)
                     };
