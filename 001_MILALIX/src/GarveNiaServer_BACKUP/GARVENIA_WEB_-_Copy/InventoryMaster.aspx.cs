@@ -30,6 +30,7 @@ namespace MILALIX
             MySqlConnection cnn = new MySqlConnection(ConStr);
 
             cnn.Open();
+            cnn.Close();
             if (cmbBranches.Visible == false)
             {
                 BranchAlias = Session["Branch_HQ"].ToString();
