@@ -491,7 +491,6 @@ namespace MILALIX
                                             CutQty = Convert.ToDecimal(ObjCloudMain.ExecuteScalar(SP100));
 
                                             OldPQty = OldPQty - CutQty;
-                                            ObjPL.PQuantity = ObjPL.PQuantity - CutQty;
                                             OldPAmount = OldPQty * OldUnitCost;
                                             NewPAmount = ObjPL.PQuantity * ObjPL.UnitCost;
                                             OldPAmount = OldPAmount + NewPAmount;
@@ -507,7 +506,7 @@ namespace MILALIX
                                             }
                                             string SPa = "Update {0}.inventorycostaverage  set PQuantity=@PQuantity,PAmount=@PAmount, UnitCost=@UnitCost  where InventoryID=@InventoryID;";
                                             string SPb = string.Format(SPa, BranchAlias);
-                                            MySqlParameter[] spGS1 = { new MySqlParameter("@PQuantity", ObjPL.PQuantity),
+                                            MySqlParameter[] spGS1 = { new MySqlParameter("@PQuantity", ObjPL.PQuantity + CutQty),
                                          new MySqlParameter("@PAmount", OldPAmount),
                                         new MySqlParameter("@UnitCost", JAmount),
                                         new MySqlParameter("@InventoryID",ObjPL.InventoryId) };
