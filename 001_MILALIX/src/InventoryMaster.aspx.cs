@@ -115,7 +115,7 @@ namespace MILALIX
             else
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "alert", "alert('You clicked NO!')", true);
-                
+                return;
             }
 
             BranchFullName = cmbBranches.SelectedItem.Text;
