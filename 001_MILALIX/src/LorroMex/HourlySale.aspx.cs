@@ -943,8 +943,10 @@ namespace MILALIX
             }
             else if (cmbBranches.SelectedIndex != 0)
             {
-                MySqlConnection conn = new MySqlConnection(ConStr_Rds);
-                conn.Open();
+                using (MySqlConnection conn = new MySqlConnection(ConStr_Rds))
+                {
+                    conn.Open();
+                }
 
                 if (cmbBranches.Visible)
                 {
