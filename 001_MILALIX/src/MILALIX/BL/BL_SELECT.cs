@@ -700,7 +700,7 @@ namespace CLS_BL
             }
             if (ID != "")
             {
-                TID = Convert.ToInt16(ID) + 1;
+                TID = Convert.ToInt32(ID) + 1;
                 return TID.ToString();
             }
             else
@@ -724,7 +724,7 @@ namespace CLS_BL
             if (ID != "")
             {
                 string[] cNo = ID.Split('-');
-                TID = Convert.ToInt16(cNo[1]) + 1;
+                TID = Convert.ToInt32(cNo[1]) + 1;
                 return String.Format("{0:D7}", TID);
             }
             else
@@ -856,7 +856,7 @@ namespace CLS_BL
             }
             if (ID != "")
             {
-                TID = Convert.ToInt16(ID) + 1;
+                TID = Convert.ToInt32(ID) + 1;
                 return TID.ToString();
             }
             else
