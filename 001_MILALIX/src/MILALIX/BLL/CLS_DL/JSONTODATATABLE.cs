@@ -14,14 +14,14 @@ namespace CLS_DL
             DataTable dataTable = new DataTable();
 
             //To remove starting and ending '[' and ']'
-            string[] jsonStringArray = Regex.Split(jsonString.Replace("[", "").Replace("]", ""), "},{");
+            string[] jsonStringArray = Regex.Split(jsonString.Trim().TrimStart('[').TrimEnd(']'), @"\}\s*,\s*\{").Where(s => s.Trim().Length > 0).ToArray();
 
             //Selection only the column names from json string.
 
             List<string> ColumnsName = new List<string>();
             foreach (string jSA in jsonStringArray)
             {
-                string[] jsonStringData = Regex.Split(jSA.Replace("{", "").Replace("}", ""), ",");
+                string[] jsonStringData = Regex.Split(jSA.Replace("{", "").Replace("}", ""), @",(?=(?:[^""]*""[^""]*"")*[^""]*$)");
                 foreach (string ColumnsNameData in jsonStringData)
                 {
                     try
@@ -53,7 +53,7 @@ namespace CLS_DL
 
             foreach (string jSA in jsonStringArray)
             {
-                string[] RowData = Regex.Split(jSA.Replace("{", "").Replace("}", ""), ",");
+                string[] RowData = Regex.Split(jSA.Replace("{", "").Replace("}", ""), @",(?=(?:[^""]*""[^""]*"")*[^""]*$)");
                 DataRow newRow = dataTable.NewRow();
                 foreach (string rowData in RowData)
                 {
