@@ -139,7 +139,15 @@ namespace CLS_DL
                 mySqlConnection.Close();
                 BLErrorLog.Write(ex);
             }
-            return sqlCmd.ExecuteReader(CommandBehavior.CloseConnection);
+            try
+            {
+                return sqlCmd.ExecuteReader(CommandBehavior.CloseConnection);
+            }
+            catch
+            {
+                mySqlConnection.Close();
+                throw;
+            }
         }
         public string ExecuteScalar(string MYsqlQuery)
         {
