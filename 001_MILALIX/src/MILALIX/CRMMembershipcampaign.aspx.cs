@@ -156,6 +156,11 @@ namespace MILALIX
                 {
                     if (!IsPostBack)
                     {
+                        LoadPointExpiryMonths();
+                        LoadLoaltyPoints();
+                        LoadCashbackGrid();
+                        LoadLoyaltyPointsGrid();
+                        LoadPExpiryMonths();
                         if (Session["Isdowld_Acess"].ToString() == "N")
                         {
                             Response.Write("<script language='javascript'>alert('No Access To download.')</script>");
