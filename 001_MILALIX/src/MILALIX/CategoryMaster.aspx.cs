@@ -225,7 +225,7 @@ namespace MILALIX
             S = ObjMain.ExecuteQuery(Menuformated, Menuparameters);
             #endregion
             #region Create Log Table
-            if (L > 0 && S>0)
+            if (L > 0)
             {
                 CreateLog_Inventorycategories(hidCategoryNo.Value);
                 //---update Inventory------
