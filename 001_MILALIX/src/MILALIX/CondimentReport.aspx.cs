@@ -82,8 +82,10 @@ namespace MILALIX
         {
             PID = "14";
             //To Avoid MySql freeze issue only
-            MySqlConnection Cone = new MySqlConnection(ConStr_Rds);
-            Cone.Open();
+            using (MySqlConnection Cone = new MySqlConnection(ConStr_Rds))
+            {
+                Cone.Open();
+            }
 
             //Intial Period
             if (!IsPostBack)
