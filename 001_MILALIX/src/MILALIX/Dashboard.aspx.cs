@@ -337,6 +337,7 @@ namespace MILALIX
             }
             dtDashboardList.DataSource = DTFinalSalesData;
             dtDashboardList.DataBind();
+            conn.Close();
         }
 
         public void LoadCurr_MonSaleTotalNew(string Branch_Name)
@@ -406,6 +407,7 @@ namespace MILALIX
             string LstUpdatedTime = "SELECT DATE_FORMAT(TransTime, '%d-%M-%Y %H:%i:%s') as TransTime FROM " + Branch_Name + ".trans ORDER BY TransID DESC LIMIT 1";
             MySqlCommand cmd1 = new MySqlCommand(LstUpdatedTime, conn);
             LastUpdatedTM = Convert.ToString(cmd1.ExecuteScalar());
+            conn.Close();
             if (DTFinalSalesData.Rows.Count > 0)
             {
                 DataRow dr1 = DTFinalSalesData.NewRow();
@@ -799,6 +801,7 @@ namespace MILALIX
             DtResult.Rows.Add(DtRow12);
             DtResult.AcceptChanges();
             Session["DtResult"] = DtResult;
+            conn.Close();
         }
 
 
@@ -1126,6 +1129,7 @@ namespace MILALIX
                     K = ObjMain.ExecuteQuery(" Insert into portaldb.dashcount(Userid,Month,TotalsalesAmt) Values(@Userid,@Month,@TotalsalesAmt) ", pmIns);
                 }
                 Session["DtResult"] = DtResult;
+                conn.Close();
             }
         }
 
@@ -1137,6 +1141,8 @@ namespace MILALIX
             MySqlDataAdapter da3 = new MySqlDataAdapter(str3, conn);
             DTFinalSalesAmt.Clear();
             da3.Fill(DTFinalSalesAmt);
+            conn.Close();
+            JanAmt = FebAmt = MarAmt = AprAmt = MayAmt = JuneAmt = JulAmt = AugAmt = SepAmt = OctAmt = NovAmt = DecAmt = 0;
             if (DTFinalSalesAmt.Rows.Count > 0)
             {
                 for (int i = 0; i < DTFinalSalesAmt.Rows.Count; i++)
