@@ -286,8 +286,8 @@ namespace MILALIX
                 string jsonString = JsonConvert.SerializeObject(validationResults, Formatting.Indented);
                 Log.Info(Curr_Date + ": Failed-Row Barcode : " + record.Barcode + "");
                 Log.Info(Curr_Date + ": Validation Errors : " + jsonString + "");
-                sb.AppendLine(Curr_Date + ": Import Failed -Row Barcode -> " + record.Barcode + "" + "<br/>");
-                sb.AppendLine(Curr_Date + ": Validation Errors Details -> " + jsonString + "" + "<br/>");
+                sb.AppendLine(Curr_Date + ": Import Failed -Row Barcode -> " + HttpUtility.HtmlEncode(record.Barcode) + "" + "<br/>");
+                sb.AppendLine(Curr_Date + ": Validation Errors Details -> " + HttpUtility.HtmlEncode(jsonString) + "" + "<br/>");
                 lblimportError.Text = sb.ToString();
             }
             else
