@@ -168,6 +168,7 @@ namespace MILALIX
         {
 
             PID = "56";
+            Session["InteractiveDashboard_Access"] = false;
             if (!IsPostBack)
             {
                 DateTime date = DateTime.Today;
@@ -366,6 +367,7 @@ namespace MILALIX
             }
             #endregion
 
+            Session["InteractiveDashboard_Access"] = true;
 
         }
 
@@ -506,9 +508,18 @@ namespace MILALIX
 
 
 
+        private static void EnsureDashboardAccess()
+        {
+            if (!Convert.ToBoolean(HttpContext.Current.Session["InteractiveDashboard_Access"]))
+            {
+                throw new HttpException(403, "Access denied.");
+            }
+        }
+
         [WebMethod]
         public static string Web_GetTotalSaleslist()
         {
+            EnsureDashboardAccess();
             List<Dashcount> objList = new List<Dashcount>();
             string connectionString = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
 
@@ -555,6 +566,7 @@ namespace MILALIX
         [WebMethod]
         public static string Web_GetTotalSaleslist5(string Startdt)
         {
+            EnsureDashboardAccess();
             List<Dashcount> objList = new List<Dashcount>();
             string connectionString = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
 
@@ -601,6 +613,7 @@ namespace MILALIX
         [WebMethod]
         public static string GetBranchId(string BranchFullName)
         {
+            EnsureDashboardAccess();
             CLS_DL.MYSQLCLOUD ObjMain = new CLS_DL.MYSQLCLOUD();
             string Branchid = "";
             Branchid = ObjMain.ExecuteScalar("Select Branchid from " + HttpContext.Current.Session["Branch_HQ"].ToString() + ".Branches where BranchFullName='" + MySqlHelper.EscapeString(BranchFullName.ToString().Trim()) + "';");
@@ -610,6 +623,7 @@ namespace MILALIX
         [WebMethod]
         public static string WebCategoryListByBranchid(string BranchID)
         {
+            EnsureDashboardAccess();
             List<Category> objList = new List<Category>();
             string connectionString = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
 
@@ -659,6 +673,7 @@ namespace MILALIX
         [WebMethod]
         public static string WebCategoryListAll()
         {
+            EnsureDashboardAccess();
             List<Category> objList = new List<Category>();
             string connectionString = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
 
@@ -708,6 +723,7 @@ namespace MILALIX
         [WebMethod]
         public static string WebCategoryListQuantitywiseByBranchid(string BranchID)
         {
+            EnsureDashboardAccess();
             List<QuantityCategory> objList = new List<QuantityCategory>();
             string connectionString = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
 
@@ -757,6 +773,7 @@ namespace MILALIX
         [WebMethod]
         public static string WebCategoryListQuantitywiseALL()
         {
+            EnsureDashboardAccess();
             List<QuantityCategory> objList = new List<QuantityCategory>();
             string connectionString = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
 
@@ -807,6 +824,7 @@ namespace MILALIX
         [WebMethod]
         public static string WebInventoryByAmountBranchid(string BranchID)
         {
+            EnsureDashboardAccess();
             List<Inventory> objList = new List<Inventory>();
             string connectionString = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
 
@@ -856,6 +874,7 @@ namespace MILALIX
         [WebMethod]
         public static string WebInventoryByAmountBranchidAndCategory(string BranchID, string CategoryName)
         {
+            EnsureDashboardAccess();
             List<Inventory> objList = new List<Inventory>();
             string connectionString = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
 
@@ -907,6 +926,7 @@ namespace MILALIX
         [WebMethod]
         public static string WebInventoryByQtyBranchidAndCategory(string BranchID, string CategoryName)
         {
+            EnsureDashboardAccess();
             List<QtyInventory> objList = new List<QtyInventory>();
             string connectionString = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
 
@@ -958,6 +978,7 @@ namespace MILALIX
         [WebMethod]
         public static string WebInventoryByAmountALL()
         {
+            EnsureDashboardAccess();
             List<Inventory> objList = new List<Inventory>();
             string connectionString = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
 
@@ -1005,6 +1026,7 @@ namespace MILALIX
         [WebMethod]
         public static string WebQtyInventoryWiseBranchid(string BranchID)
         {
+            EnsureDashboardAccess();
             List<QtyInventory> objList = new List<QtyInventory>();
             string connectionString = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
 
@@ -1059,6 +1081,7 @@ namespace MILALIX
         [WebMethod]
         public static string WebQtyInventoryALL()
         {
+            EnsureDashboardAccess();
             List<QtyInventory> objList = new List<QtyInventory>();
             string connectionString = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
 
@@ -1107,6 +1130,7 @@ namespace MILALIX
         [WebMethod]
         public static string WebInventoryItemsAndAmountByCategoryName(string CategoryName)
         {
+            EnsureDashboardAccess();
             List<Inventory> objList = new List<Inventory>();
             string connectionString = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
 
@@ -1156,6 +1180,7 @@ namespace MILALIX
         [WebMethod]
         public static string WebInventoryItemsAndAmountALL()
         {
+            EnsureDashboardAccess();
             List<Inventory> objList = new List<Inventory>();
             string connectionString = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
 
@@ -1204,6 +1229,7 @@ namespace MILALIX
         [WebMethod]
         public static string WebInventoryQtyWiseItemsAndAmountByCategoryName(string CategoryName)
         {
+            EnsureDashboardAccess();
             List<QtyInventory> objList = new List<QtyInventory>();
             string connectionString = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
 
@@ -1255,6 +1281,7 @@ namespace MILALIX
         [WebMethod]
         public static string QTYWiseProductListByCategoryNameAndBranch(string BranchID, string CategoryName)
         {
+            EnsureDashboardAccess();
             List<QtyInventory> objList = new List<QtyInventory>();
             string connectionString = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
 
@@ -1307,6 +1334,7 @@ namespace MILALIX
         [WebMethod]
         public static string Fourth_WebBranchAmountData(string Name)
         {
+            EnsureDashboardAccess();
             List<Branch> objList = new List<Branch>();
             string connectionString = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
 
@@ -1359,6 +1387,7 @@ namespace MILALIX
         [WebMethod]
         public static string Fourth_WebBranchQtyData(string Name)
         {
+            EnsureDashboardAccess();
             List<Branch> objList = new List<Branch>();
             string connectionString = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
 
@@ -1411,6 +1440,7 @@ namespace MILALIX
         [WebMethod]
         public static string BranchDat_Pie(string Name)
         {
+            EnsureDashboardAccess();
             List<Branch> objList = new List<Branch>();
             string connectionString = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
 
@@ -1521,6 +1551,7 @@ namespace MILALIX
         [WebMethod]
         public static string WebGrid1(string CategoryName)
         {
+            EnsureDashboardAccess();
             List<InventorylIST> objList = new List<InventorylIST>();
             string connectionString = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
 
@@ -1581,6 +1612,7 @@ namespace MILALIX
         [WebMethod]
         public static string WebGridwithBranchid(string CategoryName, string BranchID)
         {
+            EnsureDashboardAccess();
             List<InventorylIST> objList = new List<InventorylIST>();
             string connectionString = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
 
@@ -1642,6 +1674,7 @@ namespace MILALIX
         [WebMethod]
         public static string WebGrid11(string CategoryName)
         {
+            EnsureDashboardAccess();
 
             DataSet ds = new DataSet();
             string connectionString = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
@@ -1667,6 +1700,7 @@ namespace MILALIX
         [WebMethod]
         public static string WebGridByBranchAndProducts(string BranchID, string Name)
         {
+            EnsureDashboardAccess();
             string connectionString = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
             List<InventorylIST> objList = new List<InventorylIST>();
             string json = String.Empty;
@@ -1718,6 +1752,7 @@ namespace MILALIX
         [WebMethod]
         public static string WebGridByProductsAlone(string Name)
         {
+            EnsureDashboardAccess();
             string connectionString = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
             List<InventorylIST> objList = new List<InventorylIST>();
             string json = String.Empty;
@@ -1773,6 +1808,7 @@ namespace MILALIX
         [WebMethod]
         public static string WebGetTopCategory()
         {
+            EnsureDashboardAccess();
             List<QuantityCategory> objList = new List<QuantityCategory>();
             string connectionString = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
 
@@ -1818,6 +1854,7 @@ namespace MILALIX
         [WebMethod]
         public static string BranchwiseAmount(string CategoryName)
         {
+            EnsureDashboardAccess();
             List<Branch> objList = new List<Branch>();
             string connectionString = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
 
@@ -1869,6 +1906,7 @@ namespace MILALIX
         [WebMethod]
         public static string BranchwiseQty(string CategoryName)
         {
+            EnsureDashboardAccess();
             List<Branch> objList = new List<Branch>();
             string connectionString = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
 
@@ -1921,6 +1959,7 @@ namespace MILALIX
         [WebMethod]
         public static string AllBranchWiseGrandTotalAmount()
         {
+            EnsureDashboardAccess();
             List<Branch> objList = new List<Branch>();
             string connectionString = ConfigurationManager.ConnectionStrings["ConRDS"].ConnectionString;
 
