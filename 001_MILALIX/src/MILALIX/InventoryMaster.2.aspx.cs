@@ -103,10 +103,10 @@ namespace MILALIX
 
             string isHDR = "Yes"; //"Yes" if the first row contains column names. 
                                   // Check if file is available before upload
-            if (FileUpload1.HasFile)
+            if (FileUpload1.HasFile && string.Equals(Path.GetExtension(FileUpload1.PostedFile.FileName), ".csv", StringComparison.OrdinalIgnoreCase))
             {
                 // Get the server-mapped path to the old file
-                string fileName = Path.GetFileName(FileUpload1.PostedFile.FileName);
+                string fileName = Guid.NewGuid().ToString("N") + Path.GetExtension(FileUpload1.PostedFile.FileName).ToLowerInvariant();
                 string Extension = Path.GetExtension(FileUpload1.PostedFile.FileName);
                 string FolderPath = ConfigurationManager.AppSettings["FolderPath"];
 
@@ -260,10 +260,10 @@ namespace MILALIX
 
         protected void btnImportMSBarcode_Click(object sender, EventArgs e)
         {
-            if (FileUploadMasterSlave.HasFile)
+            if (FileUploadMasterSlave.HasFile && IsExcelFile(FileUploadMasterSlave.PostedFile.FileName))
             {
                 // Get the server-mapped path to the old file
-                string fileName = Path.GetFileName(FileUploadMasterSlave.PostedFile.FileName);
+                string fileName = Guid.NewGuid().ToString("N") + Path.GetExtension(FileUploadMasterSlave.PostedFile.FileName).ToLowerInvariant();
                 string Extension = Path.GetExtension(FileUploadMasterSlave.PostedFile.FileName);
                 string FolderPath = ConfigurationManager.AppSettings.Get("FolderPath");
                 string FilePath = Server.MapPath(FolderPath + fileName);
@@ -349,13 +349,20 @@ namespace MILALIX
                 }
             }
 
-            GridView1.Caption = Path.GetFileName(FilePath);
+            GridView1.Caption = Path.GetFileName(FileUploadMasterSlave.PostedFile.FileName);
             GridView1.DataSource = dt;
             GridView1.DataBind();
 
             ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "err_msg", "alert(' Master and Slave Imported  Successfully ') ", true);
 
 
+        }
+
+        private static bool IsExcelFile(string name)
+        {
+            string ext = Path.GetExtension(name ?? string.Empty);
+            return string.Equals(ext, ".xls", StringComparison.OrdinalIgnoreCase)
+                || string.Equals(ext, ".xlsx", StringComparison.OrdinalIgnoreCase);
         }
 
         public string CheckSlaveBarcode(string sDB, string sBarcode)
