@@ -87,6 +87,7 @@ namespace MILALIX
             {
                 MySqlConnection conn = new MySqlConnection(ConStr_Rds);
                 conn.Open();
+                conn.Close();
                 if (cmbBranches.Visible == false)
                 {
 
@@ -709,7 +710,7 @@ namespace MILALIX
                 _arrPara[30] = new MySqlParameter("@TAId", cmbTakeAway.SelectedValue);
                 _arrPara[31] = new MySqlParameter("@productrelationmain", sProductRelationMain);
                 _arrPara[32] = new MySqlParameter("@productrelationnotinclude", sProductRelationNotInculde);
-                _arrPara[33] = new MySqlParameter("@WebstockCount", Convert.ToDecimal(txtWebstockcount.Text));
+                _arrPara[33] = new MySqlParameter("@WebstockCount", txtWebstockcount.Text == "" ? 0m : Convert.ToDecimal(txtWebstockcount.Text));
 
                 _arrPara[34] = new MySqlParameter("@InventoryID", ObjPL.InventoryId);
 
@@ -762,7 +763,7 @@ namespace MILALIX
                 _arrPara[28] = new MySqlParameter("@TAId", cmbTakeAway.SelectedValue);
                 _arrPara[29] = new MySqlParameter("@productrelationmain", sProductRelationMain);
                 _arrPara[30] = new MySqlParameter("@productrelationnotinclude", sProductRelationNotInculde);
-                _arrPara[31] = new MySqlParameter("@WebstockCount", Convert.ToDecimal(txtWebstockcount.Text));
+                _arrPara[31] = new MySqlParameter("@WebstockCount", txtWebstockcount.Text == "" ? 0m : Convert.ToDecimal(txtWebstockcount.Text));
 
                 _arrPara[32] = new MySqlParameter("@InventoryID", ObjPL.InventoryId);
 
