@@ -14,6 +14,7 @@ namespace MILALIX
             {
                 grdInventoryView.PageIndex = e.NewPageIndex;
                 LoadInventoryview(Session["Branch_HQ"].ToString());
+                return;
             }
 
             else
@@ -236,7 +237,7 @@ namespace MILALIX
                     sActive = " and I.active = 0";
                 }
 
-                string Query = "select * from {0}.inventory as I join  {0}.inventorycategories  as c ON I.Categoryid=c.categoryid where Price =@SearchVal  OR price2 =@SearchVal OR price3 =@SearchVal OR  price4 =@SearchVal " + sActive;
+                string Query = "select * from {0}.inventory as I join  {0}.inventorycategories  as c ON I.Categoryid=c.categoryid where (Price =@SearchVal  OR price2 =@SearchVal OR price3 =@SearchVal OR  price4 =@SearchVal) " + sActive;
                 string Query1 = string.Format(Query, BranchAlias);
                 MySqlParameter[] _array = new MySqlParameter[]
                 {
@@ -313,7 +314,7 @@ namespace MILALIX
                 {
                     sActive = " and I.active = 0";
                 }
-                string Query = "Select * from {0}.inventory as A join {0}.inventorycategories as B on A.CategoryID = B.CategoryID Where Class = '10' and BarCode like CONCAT('%', @SearchVal, '%') " + sActive;
+                string Query = "Select * from {0}.inventory as I join {0}.inventorycategories as B on I.CategoryID = B.CategoryID Where Class = '10' and BarCode like CONCAT('%', @SearchVal, '%') " + sActive;
                 string Query1 = string.Format(Query, BranchAlias);
                 MySqlParameter[] _array = new MySqlParameter[]
                 {
