@@ -1949,7 +1949,7 @@ namespace MILALIX
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
 
                     if ((lblcommonname.Text == "3") || (lblcommonname.Text == "5") || (lblcommonname.Text == "6")
-                        || (lblcommonname.Text == "4") || (lblcommonname.Text == "38")
+                        || (lblcommonname.Text == "7") || (lblcommonname.Text == "38")
                         || (lblcommonname.Text == "39") || (lblcommonname.Text == "40") || (lblcommonname.Text == "42")
                         || (lblcommonname.Text == "45") || (lblcommonname.Text == "46") || (lblcommonname.Text == "47")
                         || (lblcommonname.Text == "70"))
@@ -2383,19 +2383,19 @@ namespace MILALIX
                         }
                         else if (IniID == 13)
                         {
-                            ScriptManager.RegisterStartupScript(Page, this.Page.GetType(), "err_msg", "alert(' Company Logo  Updated Successfully ');window.location.href='" + Request.RawUrl + "';", true);
+                            ScriptManager.RegisterStartupScript(Page, this.Page.GetType(), "err_msg", "alert(' Company Logo  Updated Successfully ');window.location.href='" + HttpUtility.JavaScriptStringEncode(Request.RawUrl) + "';", true);
                         }
                         else if (IniID == 66)
                         {
-                            ScriptManager.RegisterStartupScript(Page, this.Page.GetType(), "err_msg", "alert(' Advertisement Image  Updated Successfully ');window.location.href='" + Request.RawUrl + "';", true);
+                            ScriptManager.RegisterStartupScript(Page, this.Page.GetType(), "err_msg", "alert(' Advertisement Image  Updated Successfully ');window.location.href='" + HttpUtility.JavaScriptStringEncode(Request.RawUrl) + "';", true);
                         }
                         else if (IniID == 71)
                         {
-                            ScriptManager.RegisterStartupScript(Page, this.Page.GetType(), "err_msg", "alert('ICRM Company Logo  Added Successfully ');window.location.href='" + Request.RawUrl + "';", true);
+                            ScriptManager.RegisterStartupScript(Page, this.Page.GetType(), "err_msg", "alert('ICRM Company Logo  Added Successfully ');window.location.href='" + HttpUtility.JavaScriptStringEncode(Request.RawUrl) + "';", true);
                         }
                         else if (IniID == 84)
                         {
-                            ScriptManager.RegisterStartupScript(Page, this.Page.GetType(), "err_msg", "alert('ICRM Company Background Image  Added Successfully ');window.location.href='" + Request.RawUrl + "';", true);
+                            ScriptManager.RegisterStartupScript(Page, this.Page.GetType(), "err_msg", "alert('ICRM Company Background Image  Added Successfully ');window.location.href='" + HttpUtility.JavaScriptStringEncode(Request.RawUrl) + "';", true);
                         }
                     }
                     else
@@ -2454,15 +2454,15 @@ namespace MILALIX
                         }
                         else if (IniID == 13)
                         {
-                            ScriptManager.RegisterStartupScript(Page, this.Page.GetType(), "err_msg", "alert(' Company Logo  Added Successfully ');window.location.href='" + Request.RawUrl + "';", true);
+                            ScriptManager.RegisterStartupScript(Page, this.Page.GetType(), "err_msg", "alert(' Company Logo  Added Successfully ');window.location.href='" + HttpUtility.JavaScriptStringEncode(Request.RawUrl) + "';", true);
                         }
                         else if (IniID == 71)
                         {
-                            ScriptManager.RegisterStartupScript(Page, this.Page.GetType(), "err_msg", "alert('ICRM Company Logo  Added Successfully ');window.location.href='" + Request.RawUrl + "';", true);
+                            ScriptManager.RegisterStartupScript(Page, this.Page.GetType(), "err_msg", "alert('ICRM Company Logo  Added Successfully ');window.location.href='" + HttpUtility.JavaScriptStringEncode(Request.RawUrl) + "';", true);
                         }
                         else if (IniID == 84)
                         {
-                            ScriptManager.RegisterStartupScript(Page, this.Page.GetType(), "err_msg", "alert('ICRM Company Background Image  Added Successfully ');window.location.href='" + Request.RawUrl + "';", true);
+                            ScriptManager.RegisterStartupScript(Page, this.Page.GetType(), "err_msg", "alert('ICRM Company Background Image  Added Successfully ');window.location.href='" + HttpUtility.JavaScriptStringEncode(Request.RawUrl) + "';", true);
                         }
                     }
                     else
