@@ -57,6 +57,8 @@ namespace MILALIX
             catch (Exception ex)
             {
                 Log.Error("Error on Logout : ", ex);
+                Session.Abandon();
+                Session.Clear();
                 Response.Redirect("Login.aspx", true);
             }
         }
