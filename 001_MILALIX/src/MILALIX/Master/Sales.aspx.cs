@@ -276,7 +276,11 @@ namespace MILALIX
             Curr_BranchFullName = ObjUserBL.GetBranchCurr_BranchVal(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), cd_BranchAlias);
 
             Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
-            cmbBranches.Items.FindByText(Curr_BranchFullName).Selected = true;
+            ListItem Curr_BranchItem = cmbBranches.Items.FindByText(Curr_BranchFullName);
+            if (Curr_BranchItem != null)
+            {
+                Curr_BranchItem.Selected = true;
+            }
             Branchidval = ObjUserBL.GetBranchIDbyName(ActiveCallvalue, ActiveCallvalue);
 
             DT = ObjUserBL.GetPageRightsDetailsPIDNew(Session["UserId"].ToString(), PID, Branchidval);
