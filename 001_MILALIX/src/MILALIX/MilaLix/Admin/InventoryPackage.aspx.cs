@@ -586,7 +586,7 @@ namespace MILALIX
             }
             else
             {
-                BranchFullName = cmbBranches.SelectedItem.Text;
+                BranchFullName = cmbBranches.Visible ? cmbBranches.SelectedItem.Text : "HQ";
                 if (BranchFullName == "HQ")
                 {
                     BranchAlias = Session["Branch_HQ"].ToString();
@@ -1112,6 +1112,7 @@ namespace MILALIX
             {
                 ScriptManager.RegisterStartupScript(this, GetType(), "Pop", "return CloseModal2();", true);
 
+                bool bSaved = false;
                 foreach (GridViewRow row in grdPIInventoryView.Rows)
                 {
                     TextBox txtQty = (TextBox)row.FindControl("txtQty");
@@ -1125,9 +1126,10 @@ namespace MILALIX
                         string PIUpdated = "0";
                         InsertPackageItems(BranchAlias, PInventoryID.Trim(), lblPInventoryId.Text.Trim(), txtQty.Text.Trim(), lblPrice.Text.Trim(), PIUpdated.Trim());
                         Session["PInventoryID"] = PInventoryID.ToString().Trim();
+                        bSaved = true;
                     }
                 }
-                ShowPackagedItemsListUnderMaster(BranchAlias, Session["PInventoryID"].ToString());
+                ShowPackagedItemsListUnderMaster(BranchAlias, txtPInvID.Text.ToString().Trim());
 
 
                 //to empty all data in grid
@@ -1141,7 +1143,8 @@ namespace MILALIX
                     }
                 }
 
-                ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "Info_msg", "alert('Inventory Package Items added successfully.')", true);
+                if (bSaved)
+                    ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "Info_msg", "alert('Inventory Package Items added successfully.')", true);
             }
             else
             {
@@ -1220,8 +1223,8 @@ namespace MILALIX
             DataTable dtValue = ObjMain.NewGetData_DT(sC1, param1);
             String sRetVal = dtValue.Rows.Count > 0 ? Convert.ToString(dtValue.Rows[0][0]) : "";
 
-            txtFinalPackagePrice.Text = string.Format("{0:0.00}", Convert.ToDecimal(sRetVal));
-            lblCurrentPackageAmount.Text = string.Format("{0:0.00}", Convert.ToDecimal(sRetVal));
+            txtFinalPackagePrice.Text = sRetVal == "" ? "" : string.Format("{0:0.00}", Convert.ToDecimal(sRetVal));
+            lblCurrentPackageAmount.Text = sRetVal == "" ? "" : string.Format("{0:0.00}", Convert.ToDecimal(sRetVal));
         }
 
         protected void btnAddPackageItem_Click(object sender, EventArgs e)
@@ -1265,9 +1268,10 @@ namespace MILALIX
 
         private void InsertPackageItems(String sDB, String PInventoryID, String PIInventoryID, String PIQty, String PIPrice, String PIUpdated)
         {
-            string sCmdv1 = "Delete from {0}.inventorypackage where PackageInventoryID =@PIInventoryID ";
+            string sCmdv1 = "Delete from {0}.inventorypackage where PackageInventoryID =@PIInventoryID and InventoryID=@PInventoryID ";
             string sCv1 = string.Format(sCmdv1, sDB);
-            MySql.Data.MySqlClient.MySqlParameter[] delParam = { new MySql.Data.MySqlClient.MySqlParameter("@PIInventoryID", PIInventoryID) };
+            MySql.Data.MySqlClient.MySqlParameter[] delParam = { new MySql.Data.MySqlClient.MySqlParameter("@PIInventoryID", PIInventoryID),
+                new MySql.Data.MySqlClient.MySqlParameter("@PInventoryID", PInventoryID) };
             DeleteExistingPackageItem = ObjMain.ExecuteQuery(sCv1, delParam);
 
             String PackageID = ObjSel.GetMax_RunningNoInvPackage(BranchAlias);
@@ -1530,7 +1534,7 @@ namespace MILALIX
                 if (cmbBranches.Visible == false)
                 {
                     grdPIInventoryView.PageIndex = e.NewPageIndex;
-                    LoadPIInventoryview(Session["Branch_HQ"].ToString());
+                    btnPISearch_Click(sender, e);
 
                 }
                 else
@@ -1548,7 +1552,7 @@ namespace MILALIX
                         BranchAlias = Cmb_BranchName;
                     }
                     grdPIInventoryView.PageIndex = e.NewPageIndex;
-                    LoadPIInventoryview(BranchAlias);
+                    btnPISearch_Click(sender, e);
                 }
             }
             else if (cmbPISearch.SelectedIndex == 2)//--Barcode
@@ -1556,7 +1560,7 @@ namespace MILALIX
                 if (cmbBranches.Visible == false)
                 {
                     grdPIInventoryView.PageIndex = e.NewPageIndex;
-                    LoadPIInventoryview(Session["Branch_HQ"].ToString());
+                    btnPISearch_Click(sender, e);
                 }
                 else
                 {
@@ -1573,7 +1577,7 @@ namespace MILALIX
                         BranchAlias = Cmb_BranchName;
                     }
                     grdPIInventoryView.PageIndex = e.NewPageIndex;
-                    LoadPIInventoryview(BranchAlias);
+                    btnPISearch_Click(sender, e);
                 }
             }
             else if (cmbPISearch.SelectedIndex == 3)//--InventoryName
@@ -1581,7 +1585,7 @@ namespace MILALIX
                 if (cmbBranches.Visible == false)
                 {
                     grdPIInventoryView.PageIndex = e.NewPageIndex;
-                    LoadPIInventoryview(Session["Branch_HQ"].ToString());
+                    btnPISearch_Click(sender, e);
                 }
                 else
                 {
@@ -1598,13 +1602,13 @@ namespace MILALIX
                         BranchAlias = Cmb_BranchName;
                     }
                     grdPIInventoryView.PageIndex = e.NewPageIndex;
-                    LoadPIInventoryview(BranchAlias);
+                    btnPISearch_Click(sender, e);
                 }
             }
             else if (cmbPISearch.SelectedIndex == 4)//--Category
             {
 
-                BranchFullName = cmbBranches.SelectedItem.Text;
+                BranchFullName = cmbBranches.Visible ? cmbBranches.SelectedItem.Text : "HQ";
                 if (BranchFullName == "HQ")
                 {
                     BranchAlias = Session["Branch_HQ"].ToString();
@@ -1680,7 +1684,7 @@ namespace MILALIX
 
             if (cmbPISearch.SelectedIndex == 10)//--Descriptionname
             {
-                BranchFullName = cmbBranches.SelectedItem.Text;
+                BranchFullName = cmbBranches.Visible ? cmbBranches.SelectedItem.Text : "HQ";
                 if (BranchFullName == "HQ")
                 {
                     BranchAlias = Session["Branch_HQ"].ToString();
