@@ -532,6 +532,10 @@ namespace MILALIX
                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                 BranchAlias = Session["Branch_HQ"].ToString();
             }
+            if (!cmbBranches.Visible)
+            {
+                Cmb_BranchName = Session["Branch_HQ"].ToString();
+            }
             if (Cmb_BranchName != "")
             {
                 AES_Key = ObjApi.Get_AESKey(Cmb_BranchName);
@@ -611,6 +615,10 @@ namespace MILALIX
                 BranchFullName = cmbBranches.SelectedItem.Text;
                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                 BranchAlias = Session["Branch_HQ"].ToString();
+            }
+            if (!cmbBranches.Visible)
+            {
+                Cmb_BranchName = Session["Branch_HQ"].ToString();
             }
             if (BranchAlias != "")
             {
