@@ -200,7 +200,7 @@ namespace MILALIX
             if (!IsPostBack)
             {
 
-                BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
 
                 Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
@@ -575,7 +575,7 @@ namespace MILALIX
                     }
                 }
 
-                UPDATEBRANCH(Cmb_BranchName);
+                UPDATEBRANCH(BranchAlias);
 
                 Response.Redirect(Request.RawUrl);
             }
@@ -635,7 +635,7 @@ namespace MILALIX
 
         protected void btnStep_Click(object sender, EventArgs e)
         {
-            BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
 
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
@@ -656,7 +656,7 @@ namespace MILALIX
 
         protected void btnLevel1_click(object sender, EventArgs e)
         {
-            BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
 
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
@@ -680,7 +680,7 @@ namespace MILALIX
 
         protected void btnLevel2_click(object sender, EventArgs e)
         {
-            BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
 
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
@@ -704,7 +704,7 @@ namespace MILALIX
 
         protected void btnLevel3_click(object sender, EventArgs e)
         {
-            BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
 
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
@@ -728,7 +728,7 @@ namespace MILALIX
 
         protected void btnLevel4_click(object sender, EventArgs e)
         {
-            BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
 
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
@@ -752,7 +752,7 @@ namespace MILALIX
 
         protected void btnLevel5_click(object sender, EventArgs e)
         {
-            BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
 
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
@@ -776,7 +776,7 @@ namespace MILALIX
 
         protected void btnLevel6_click(object sender, EventArgs e)
         {
-            BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
 
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
@@ -800,7 +800,7 @@ namespace MILALIX
 
         protected void btnLevel7_click(object sender, EventArgs e)
         {
-            BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
 
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
@@ -824,7 +824,7 @@ namespace MILALIX
 
         protected void btnLevel8_click(object sender, EventArgs e)
         {
-            BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
 
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
@@ -848,7 +848,7 @@ namespace MILALIX
 
         protected void btnLevel9_click(object sender, EventArgs e)
         {
-            BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
 
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
@@ -872,7 +872,7 @@ namespace MILALIX
 
         protected void btnLevel10_click(object sender, EventArgs e)
         {
-            BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
 
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
@@ -896,7 +896,7 @@ namespace MILALIX
 
         protected void btnSaveModifier_click(object sender, EventArgs e)
         {
-            BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
 
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
@@ -1012,7 +1012,7 @@ namespace MILALIX
 
         protected void btnSelect_Click(object sender, EventArgs e)
         {
-            BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
 
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
@@ -1043,7 +1043,7 @@ namespace MILALIX
 
         protected void btnUpdate_Click(object sender, EventArgs e)
         {
-            BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
 
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
@@ -1073,7 +1073,7 @@ namespace MILALIX
 
         protected void btnDelete_Click(object sender, EventArgs e)
         {
-            BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
 
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
@@ -1209,7 +1209,7 @@ namespace MILALIX
 
         protected void chkSelect_CheckedChanged(object sender, EventArgs e)
         {
-            BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
 
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
@@ -1325,7 +1325,7 @@ namespace MILALIX
 
         protected void chkSelectCondimentGroup_CheckedChanged(object sender, EventArgs e)
         {
-            BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
 
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
@@ -2131,7 +2131,7 @@ namespace MILALIX
 
         protected void btnApplySearchModifier_Click(object sender, EventArgs e)
         {
-            BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
 
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
@@ -2177,7 +2177,7 @@ namespace MILALIX
 
         protected void btnApplySearch_Click(object sender, EventArgs e)
         {
-            BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
 
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
@@ -2186,7 +2186,7 @@ namespace MILALIX
 
         protected void btnApplySearchCondimentGroup_Click(object sender, EventArgs e)
         {
-            BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
 
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
@@ -2266,7 +2266,7 @@ namespace MILALIX
 
         private void DisableRowItem()
         {
-            BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
 
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
