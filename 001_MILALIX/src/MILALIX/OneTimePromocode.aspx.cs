@@ -438,7 +438,7 @@ namespace MILALIX
                          new MySqlParameter("@Promocode",txtPromoCode.Text.ToString().Trim()),
                  };
             Vw_Chk = ObjMain.NewExecuteScalar(finalQuery, Params);
-            btnUpdate.Visible = true;
+            btnUpdate.Visible = !string.IsNullOrEmpty(hidvaluePromoid.Value);
 
             if (Vw_Chk != "")
             {
