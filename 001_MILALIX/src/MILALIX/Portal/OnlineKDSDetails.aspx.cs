@@ -480,6 +480,11 @@ namespace MILALIX
 
         protected void btnCofirm_Click(object sender, EventArgs e)
         {
+            if (Convert.ToString(Session["Write_Acess"]) == "N")
+            {
+                ScriptManager.RegisterStartupScript(this.Page, Page.GetType(), "err_msg", "alert(' No Write Access !');", true);
+                return;
+            }
             BranchFullName = cmbBranches.SelectedItem.Text;
             Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
             long TransIdValue;
@@ -509,6 +514,11 @@ namespace MILALIX
 
         protected void btnCancel_Click(object sender, EventArgs e)
         {
+            if (Convert.ToString(Session["Write_Acess"]) == "N")
+            {
+                ScriptManager.RegisterStartupScript(this.Page, Page.GetType(), "err_msg", "alert(' No Write Access !');", true);
+                return;
+            }
             BranchFullName = cmbBranches.SelectedItem.Text;
             Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
             long TransIdValue;
