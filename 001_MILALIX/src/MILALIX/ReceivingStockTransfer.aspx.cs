@@ -339,13 +339,13 @@ namespace MILALIX
 
                     Double StPqty = Pqty - Double.Parse(accept.Text);
 
-                    string Str3 = "Update {0}.inventorycostaverage A inner join {0}.inventory B on A.InventoryID = B.InventoryID set PQuantity = @pquantity  where barcode = @barcode;";
+                    string Str3 = "Update {0}.inventorycostaverage A inner join {0}.inventory B on A.InventoryID = B.InventoryID set PQuantity = PQuantity - @pquantity  where barcode = @barcode;";
 
                     string UpdQry = string.Format(Str3, fromDBname);
 
                     MySql.Data.MySqlClient.MySqlParameter[] param3 = new MySql.Data.MySqlClient.MySqlParameter[]
                     {
-                        new MySql.Data.MySqlClient.MySqlParameter("@pquantity", StPqty),
+                        new MySql.Data.MySqlClient.MySqlParameter("@pquantity", Double.Parse(accept.Text)),
                         new MySql.Data.MySqlClient.MySqlParameter("@barcode", lblBarcode.Text)
                     };
 
@@ -370,13 +370,13 @@ namespace MILALIX
 
                     Double StPqty1 = Pqty1 + Double.Parse(accept.Text);
 
-                    string Str5 = "Update {0}.inventorycostaverage A inner join {0}.inventory B on A.InventoryID = B.InventoryID set PQuantity = @pquantity  where barcode = @barcode;";
+                    string Str5 = "Update {0}.inventorycostaverage A inner join {0}.inventory B on A.InventoryID = B.InventoryID set PQuantity = PQuantity + @pquantity  where barcode = @barcode;";
 
                     string UpdQry1 = string.Format(Str5, sBranchAlias);
 
                     MySql.Data.MySqlClient.MySqlParameter[] param5 = new MySql.Data.MySqlClient.MySqlParameter[]
                     {
-                        new MySql.Data.MySqlClient.MySqlParameter("@pquantity", StPqty1),
+                        new MySql.Data.MySqlClient.MySqlParameter("@pquantity", Double.Parse(accept.Text)),
                         new MySql.Data.MySqlClient.MySqlParameter("@barcode", lblBarcode.Text)
                     };
 
@@ -417,7 +417,7 @@ namespace MILALIX
 
             ConfirmReceiveStock(tToBranch, ReceiveID);
 
-            ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "err_msg", "alert(' Confirmed Items. ');location.href='ReceivingStockTransfer.aspx?TransferNo=" + txtRefNo.Text + "&ToBranch=" + tToBranch + "'", true);
+            ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "err_msg", "alert(' Confirmed Items. ');location.href='ReceivingStockTransfer.aspx?TransferNo=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(txtRefNo.Text)) + "&ToBranch=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(tToBranch)) + "'", true);
            
             txtRefNo.Text = Request.QueryString["TransferNo"].ToString();
 
@@ -467,7 +467,7 @@ namespace MILALIX
 
             String ReceiveID = ObjSel.GetReceiveIDbyTransferNo(tToBranch, txtRefNo.Text);
 
-            ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "err_msg", "alert(' Are you sure you want to go to Return Invoice?. ');location.href='ReturnStockTransfer.aspx?TransferNo=" + txtRefNo.Text + "&ToBranch=" + tToBranch + "'", true);
+            ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "err_msg", "alert(' Are you sure you want to go to Return Invoice?. ');location.href='ReturnStockTransfer.aspx?TransferNo=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(txtRefNo.Text)) + "&ToBranch=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(tToBranch)) + "'", true);
 
         }
 
@@ -585,10 +585,17 @@ namespace MILALIX
             return "`" + (name ?? string.Empty).Replace("`", "``") + "`";
         }
 
+        private static bool IsSignedIn()
+        {
+            HttpContext ctx = HttpContext.Current;
+            return ctx != null && ctx.Session != null && ctx.Session["UserName"] != null;
+        }
 
-        [WebMethod]
+
+        [WebMethod(EnableSession = true)]
         public static string GetReceivingHeader(string DB, string TransferID)
         {
+            if (!IsSignedIn()) return string.Empty;
             DataTable dt = new DataTable();
             CLS_DL.MYSQLDB objDb = new CLS_DL.MYSQLDB();
             string json = string.Empty;
@@ -606,9 +613,10 @@ namespace MILALIX
             return json;
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public static string GetReceivingDetail(string DB, string TransferID)
         {
+            if (!IsSignedIn()) return string.Empty;
             DataTable dt = new DataTable();
             CLS_DL.MYSQLDB objDb = new CLS_DL.MYSQLDB();
             string json = string.Empty;
@@ -626,9 +634,10 @@ namespace MILALIX
             return json;
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public static string GetBranchFullName(string DB, string BranchID)
         {
+            if (!IsSignedIn()) return string.Empty;
             DataTable dt = new DataTable();
             CLS_DL.MYSQLDB objDb = new CLS_DL.MYSQLDB();
             string json = string.Empty;
@@ -645,9 +654,10 @@ namespace MILALIX
             return json;
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public static string GET_ReceiveStockList(string db)
         {
+            if (!IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objBL = new CLS_BL.BL_API();
 
             string Barrertoken = string.Empty;
@@ -661,9 +671,10 @@ namespace MILALIX
             return response.ToString();
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public static string PUT_ReceiveStock(string jsondata)
         {
+            if (!IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objBL = new CLS_BL.BL_API();
 
             string Barrertoken = string.Empty;
@@ -677,9 +688,10 @@ namespace MILALIX
             return response.ToString();
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public static string GET_ReceiveStockByReceiveID(string db, int receiveid)
         {
+            if (!IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objBL = new CLS_BL.BL_API();
 
             string Barrertoken = string.Empty;
@@ -694,10 +706,11 @@ namespace MILALIX
         }
 
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
 
         public static string PUT_ReceiveStockDetailedCost(string jsondata)
         {
+            if (!IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objBL = new CLS_BL.BL_API();
 
             string Barrertoken = string.Empty;
@@ -711,9 +724,10 @@ namespace MILALIX
             return response.ToString();
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public static string POST_InventoryCostAverageDetail(string db, string jsondata)
         {
+            if (!IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objBL = new CLS_BL.BL_API();
 
             string Barrertoken = string.Empty;
@@ -728,9 +742,10 @@ namespace MILALIX
 
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public static string GET_InventoryCostAverageDetail(string db)
         {
+            if (!IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objBL = new CLS_BL.BL_API();
 
             string Barrertoken = string.Empty;
@@ -744,9 +759,10 @@ namespace MILALIX
             return response.ToString();
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public static string PUT_TransferStock(string jsondata)
         {
+            if (!IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objBL = new CLS_BL.BL_API();
 
             string Barrertoken = string.Empty;
@@ -760,9 +776,10 @@ namespace MILALIX
             return response.ToString();
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public static string PUT_TransferStockDetailedCost(string jsondata)
         {
+            if (!IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objBL = new CLS_BL.BL_API();
 
             string Barrertoken = string.Empty;
@@ -776,9 +793,10 @@ namespace MILALIX
             return response.ToString();
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public static string POST_ReturnStock(string db, string jsondata)
         {
+            if (!IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objBL = new CLS_BL.BL_API();
 
             string Barrertoken = string.Empty;
@@ -792,9 +810,10 @@ namespace MILALIX
             return response.ToString();
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public static string GET_ReturnStockDetailList(string db)
         {
+            if (!IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objBL = new CLS_BL.BL_API();
 
             string Barrertoken = string.Empty;
