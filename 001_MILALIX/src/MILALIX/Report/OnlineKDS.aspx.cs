@@ -395,7 +395,9 @@ namespace MILALIX
             Cmd.Parameters.AddWithValue("@ToDate", txtEndDt.Text);
             MySqlDataAdapter Da = new MySqlDataAdapter(Cmd);
             ds = new DataSet();
+            Dt1.Clear();
             Da.Fill(Dt1);
+            Con_Rds.Close();
             GridView1.DataSource = Dt1;
             GridView1.DataBind();
         }
@@ -433,7 +435,9 @@ namespace MILALIX
             Cmd.Parameters.AddWithValue("@ToDate", txtEndDt.Text);
             MySqlDataAdapter Da = new MySqlDataAdapter(Cmd);
             ds = new DataSet();
+            Dt2.Clear();
             Da.Fill(Dt2);
+            Con_Rds.Close();
             GridView2.DataSource = Dt2;
             GridView2.DataBind();
         }
@@ -469,7 +473,9 @@ namespace MILALIX
             Cmd.Parameters.AddWithValue("@ToDate", txtEndDt.Text);
             MySqlDataAdapter Da = new MySqlDataAdapter(Cmd);
             ds = new DataSet();
+            Dt3.Clear();
             Da.Fill(Dt3);
+            Con_Rds.Close();
             GridView3.DataSource = Dt3;
             GridView3.DataBind();
         }
@@ -503,7 +509,9 @@ namespace MILALIX
 
             MySqlDataAdapter Da = new MySqlDataAdapter(SqlQry1, Con_Rds);
             ds = new DataSet();
+            Dt4.Clear();
             Da.Fill(Dt4);
+            Con_Rds.Close();
             GridView4.DataSource = Dt4;
             GridView4.DataBind();
 
