@@ -1205,20 +1205,20 @@ namespace MILALIX
             double DQtyDiff;
 
             MySqlConnection Conn = new MySqlConnection(ConStr_Rds);
-
-            Conn.Open();
-            MySqlTransaction SQLtrans = Conn.BeginTransaction();
+            MySqlTransaction SQLtrans = null;
 
             sStockChkID = Encoder.HtmlEncode(txtSTCID.Text);
 
 
             try
             {
+                Conn.Open();
+                SQLtrans = Conn.BeginTransaction();
 
                 Q = "Update {0}.StockCheckDetail SD Left Outer Join {0}.InventoryCostAverage ICA On SD.InventoryID=ICA.InventoryID " +
                  "Set SD.OldQty=ICA.PQuantity-ICA.CutQuantity-ICA.RetailQty Where SD.StockCheckID=" + Convert.ToInt32(sStockChkID) + " ";
                 string TTQ = string.Format(Q, BranchAlias);
-                K = ObjCloudMain.ExecuteNonQuery(TTQ);
+                K = new MySqlCommand(TTQ, Conn, SQLtrans).ExecuteNonQuery();
 
                 Q = "Select SM.TransDate As TransDate, SD.InventoryId, Sum(SD.CheckedQty) As SCheckedQty, Avg(SD.OldQty) As SOldQty, Avg(SD.UnitCost) As UCost  " +
                     " From {0}.StockCheckMaster SM Left Outer Join {0}.StockCheckDetail SD On SM.StockCheckID=SD.StockCheckID Where SM.StockCheckId=@StockCheckId And SM.Confirmed=0 " +
@@ -1228,7 +1228,10 @@ namespace MILALIX
 
                 new MySqlParameter("@StockCheckId",sStockChkID)
              };
-                DT = ObjMain.NewGetData_DT(QR, parameter8);
+                MySqlCommand SelCmd = new MySqlCommand(QR, Conn, SQLtrans);
+                SelCmd.Parameters.AddRange(parameter8);
+                DT = new DataTable();
+                new MySqlDataAdapter(SelCmd).Fill(DT);
 
                 foreach (DataRow dr in DT.Rows)
                 {
@@ -1241,20 +1244,20 @@ namespace MILALIX
                             "PAmount=PAmount+(" + (DQtyDiff * Convert.ToDouble(dr["UCost"])).ToString() + ") " +
                             " Where InventoryID= " + dr["InventoryId"].ToString() + " ";
                         string QS = string.Format(Q, BranchAlias);
-                        K = ObjCloudMain.ExecuteNonQuery(QS);
+                        K = new MySqlCommand(QS, Conn, SQLtrans).ExecuteNonQuery();
 
                         Q = "INSERT INTO {0}.InventoryAdjust " +
                             "(InventoryID,AdjustQuantity,UnitCost,Notes,DateAdjusted) " +
                             "VALUES (" + dr["InventoryId"].ToString() + "," + DQtyDiff.ToString() + "," + dr["UCost"].ToString() + ", '*STOCKCHECK*' ,'" + TransDt + "')";
                         string QE = string.Format(Q, BranchAlias);
-                        K = ObjCloudMain.ExecuteNonQuery(QE);
+                        K = new MySqlCommand(QE, Conn, SQLtrans).ExecuteNonQuery();
 
                     }
                 }
 
                 Q = "Update {0}.StockCheckMaster Set Confirmed=1 Where StockCheckId=" + Convert.ToInt32(sStockChkID) + " ";
                 string QT = string.Format(Q, BranchAlias);
-                K = ObjCloudMain.ExecuteNonQuery(QT);
+                K = new MySqlCommand(QT, Conn, SQLtrans).ExecuteNonQuery();
 
 
 
@@ -1263,9 +1266,12 @@ namespace MILALIX
                 Session["DtStchkDetail"] = null;
 
             }
-            catch (IOException)
+            catch (Exception)
             {
-                SQLtrans.Rollback();
+                if (SQLtrans != null)
+                {
+                    SQLtrans.Rollback();
+                }
                 Conn.Close();
 
                 ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "err_msg", "alert(' StockCheck Error Occurred ');location.href='InventoryStockCollector.aspx' ", true);
@@ -1371,7 +1377,7 @@ namespace MILALIX
                 }
             }
 
-            DB = Cmb_BranchName;
+            DB = cmbBranches.Visible ? BranchAlias : Cmb_BranchName;
 
             if (txtSTCID.Text.Trim() == "")
             {
@@ -1667,7 +1673,7 @@ namespace MILALIX
                 }
             }
 
-            DB = Cmb_BranchName;
+            DB = cmbBranches.Visible ? BranchAlias : Cmb_BranchName;
             if (e.CommandName == "Delete")
             {
                 int jRow = Convert.ToInt32(e.CommandArgument);
@@ -1776,8 +1782,11 @@ namespace MILALIX
                 BranchAlias = Cmb_BranchName;
             }
 
-            DB = Cmb_BranchName;
-            VoidSTCCheckList(DB,int.Parse(txtSTCID.Text.Trim()));
+            DB = BranchAlias;
+            if (txtSTCID.Text.Trim() != "")
+            {
+                VoidSTCCheckList(DB,int.Parse(txtSTCID.Text.Trim()));
+            }
             Session["DtStchkDetail"] = null;
         }
 
