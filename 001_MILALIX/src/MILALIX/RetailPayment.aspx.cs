@@ -102,6 +102,7 @@ namespace MILALIX
             PID = "19";
             MySqlConnection Con = new MySqlConnection(ConStr_Rds);
             Con.Open();
+            Con.Close();
             if (!IsPostBack)
             {
                 txtFromDt.Text = Curr_DateOnly;
@@ -131,11 +132,12 @@ namespace MILALIX
                 {
                     LoadBranchName4SuperAdmin();
                 }
-                cd_BranchAlias = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), cmbBranches.SelectedItem.Text);
                 BraNam = cd_BranchAlias;
                 FDate = txtFromDt.Text;
                 TDate = txtToDt.Text;
-                LoadRetailPaymentQry(cd_BranchAlias, Encoder.HtmlEncode(txtFromDt.Text), Encoder.HtmlEncode(txtToDt.Text));
+                if (cmbBranches.SelectedIndex > 0)
+                    LoadRetailPaymentQry(cd_BranchAlias, Encoder.HtmlEncode(txtFromDt.Text), Encoder.HtmlEncode(txtToDt.Text));
             }
             else if (Convert.ToBoolean(Session["IsMultiBranch"]) && Session["PortalTypeId"].ToString() == "")
             {
@@ -467,13 +469,13 @@ namespace MILALIX
                 {
                     if (sSelQry == "")
                     {
-                        sSelQry = ",format(Sum(Round(ifnull(K." + R["PaymentType"] + ",0),2)),2) as " + R["PaymentType"].ToString();
-                        sCondQry = ",case when Replace(TP.PaymentType,' ','')='" + R["PaymentType"].ToString() + "' then TP.PaymentAmount end As " + R["PaymentType"].ToString();
+                        sSelQry = ",format(Sum(Round(ifnull(K.`" + R["PaymentType"].ToString().Replace("`", "``") + "`,0),2)),2) as `" + R["PaymentType"].ToString().Replace("`", "``") + "`";
+                        sCondQry = ",case when Replace(TP.PaymentType,' ','')='" + MySqlHelper.EscapeString(R["PaymentType"].ToString()) + "' then TP.PaymentAmount end As `" + R["PaymentType"].ToString().Replace("`", "``") + "`";
                     }
                     else
                     {
-                        sSelQry = sSelQry + ",format(Sum(Round(ifnull(K." + R["PaymentType"] + ",0),2)),2) as " + R["PaymentType"].ToString();
-                        sCondQry = sCondQry + ",case when Replace(TP.PaymentType,' ','')='" + R["PaymentType"].ToString() + "' then TP.PaymentAmount end As " + R["PaymentType"].ToString();
+                        sSelQry = sSelQry + ",format(Sum(Round(ifnull(K.`" + R["PaymentType"].ToString().Replace("`", "``") + "`,0),2)),2) as `" + R["PaymentType"].ToString().Replace("`", "``") + "`";
+                        sCondQry = sCondQry + ",case when Replace(TP.PaymentType,' ','')='" + MySqlHelper.EscapeString(R["PaymentType"].ToString()) + "' then TP.PaymentAmount end As `" + R["PaymentType"].ToString().Replace("`", "``") + "`";
                     }
                 }
 
@@ -500,7 +502,7 @@ namespace MILALIX
                       " Union Select Date_Format(T.BusinessDate,'%M-%y') As Mth,Date_Format(T.BusinessDate,'%d') as Date, 0 as AMEX, case when TP.PaymentType in ('NetsCC','NetsCC4','NetsUOBCC4','U_Credit') then TP.PaymentAmount end as 'DINERS', 0 As DISCOVER,0 As JCB,0 as MASTERS,0 as VISA,0 as UNIONPAY From {0}.Trans T Left Outer Join {0}.TransPayment TP On T.TransID=TP.TransID" +
                       " Where T. TransStatus in (2) And T.BusinessDate Between @D1  and  @D2   And Left(TP.CardNumber,2) in ('30','36','38','39')" +
                       " Union Select Date_Format(T.BusinessDate,'%M-%y') As Mth,Date_Format(T.BusinessDate,'%d') as Date, 0 as AMEX,0 as DINERS, case when TP.PaymentType in ('NetsCC','NetsCC4','NetsUOBCC4','U_Credit') then TP.PaymentAmount end as 'DISCOVER', 0 as JCB,0 as MASTERS,0 as VISA,0 as UNIONPAY From {0}.Trans T Left Outer Join {0}.TransPayment TP On T.TransID=TP.TransID" +
-                      " Where T. TransStatus in (2) And T.BusinessDate Between @D1  and  @D2   And Left(TP.CardNumber,6) Between '601100' And '601109' And Left(TP.CardNumber,6) Between '601120' And '601149' And Left(TP.CardNumber,6) ='601174' And Left(TP.CardNumber,6) Between '601177' And '601179' And Left(TP.CardNumber,6) Between '601186' And '601199' And Left(TP.CardNumber,6) Between '644000' And '659999'" +
+                      " Where T. TransStatus in (2) And T.BusinessDate Between @D1  and  @D2   And (Left(TP.CardNumber,6) Between '601100' And '601109' or Left(TP.CardNumber,6) Between '601120' And '601149' or Left(TP.CardNumber,6) ='601174' or Left(TP.CardNumber,6) Between '601177' And '601179' or Left(TP.CardNumber,6) Between '601186' And '601199' or Left(TP.CardNumber,6) Between '644000' And '659999')" +
                       " Union Select Date_Format(T.BusinessDate,'%M-%y') As Mth,Date_Format(T.BusinessDate,'%d') as Date, 0 as AMEX,0 as DINERS,0 as DISCOVER, case when TP.PaymentType in ('NetsCC','NetsCC4','NetsUOBCC4','U_Credit') then TP.PaymentAmount end as 'JCB', 0 as MASTERS,0 as VISA,0 as UNIONPAY From {0}.Trans T Left Outer Join {0}.TransPayment TP On T.TransID=TP.TransID " +
                       " Where T. TransStatus in (2) And T.BusinessDate Between @D1  and  @D2   And Left(TP.CardNumber,4) Between '3528' And '3589'" +
                       " Union Select Date_Format(T.BusinessDate,'%M-%y') As Mth,Date_Format(T.BusinessDate,'%d') as Date,  0 as AMEX,0 as DINERS,0 as DISCOVER,0 as JCB, case when TP.PaymentType in ('NetsCC','NetsCC4','NetsUOBCC4','U_Credit') then TP.PaymentAmount end as 'MASTERS', 0 as VISA,0 as UNIONPAY From {0}.Trans T Left Outer Join {0}.TransPayment TP On T.TransID=TP.TransID" +
