@@ -36,6 +36,7 @@ namespace MILALIX
         secretIsBase32 ? Base32Encoding.ToBytes(secret) : Encoding.UTF8.GetBytes(secret);
         public bool ValidateToken(string token)
         {
+            if (Session["UserId"] == null) return false;
             string GetgtAuthkey = ObjMain.ExecuteScalar(" select googleauthLogic from  portaldb.googleauthdetails where userid='" + SqlText(Session["UserId"].ToString()) + "';");
             int _tolerance = 1;
             TwoFactorAuthenticator tfa = new TwoFactorAuthenticator();
@@ -45,6 +46,11 @@ namespace MILALIX
 
         public void AuthenticateToken(string _token)
         {
+            if (Session["UserId"] == null)
+            {
+                Response.Redirect("Login.aspx", false);
+                return;
+            }
             bool valid = ValidateToken(_token);
             Log.Info("IsValid - " + valid.ToString());
 
