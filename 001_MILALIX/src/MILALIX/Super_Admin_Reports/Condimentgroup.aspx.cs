@@ -176,7 +176,7 @@ namespace MILALIX
                 
             if (!IsPostBack)
             {
-                BranchFullName = cmbBranches.SelectedItem.Text;
+                BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
                 Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
 
@@ -354,7 +354,7 @@ namespace MILALIX
 
         protected void btnStep_Click(object sender, EventArgs e)
         {
-            BranchFullName = cmbBranches.SelectedItem.Text;
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
 
@@ -376,7 +376,7 @@ namespace MILALIX
 
         protected void btnLevel1_click(object sender, EventArgs e)
         {
-            BranchFullName = cmbBranches.SelectedItem.Text;
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
             GrdLinkView.DataSource = null;
@@ -399,7 +399,7 @@ namespace MILALIX
 
         protected void btnLevel2_click(object sender, EventArgs e)
         {
-            BranchFullName = cmbBranches.SelectedItem.Text;
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
             GrdLinkView.DataSource = null;
@@ -422,7 +422,7 @@ namespace MILALIX
 
         protected void btnLevel3_click(object sender, EventArgs e)
         {
-            BranchFullName = cmbBranches.SelectedItem.Text;
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
             GrdLinkView.DataSource = null;
@@ -445,7 +445,7 @@ namespace MILALIX
 
         protected void btnLevel4_click(object sender, EventArgs e)
         {
-            BranchFullName = cmbBranches.SelectedItem.Text;
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
             GrdLinkView.DataSource = null;
@@ -468,7 +468,7 @@ namespace MILALIX
 
         protected void btnLevel5_click(object sender, EventArgs e)
         {
-            BranchFullName = cmbBranches.SelectedItem.Text;
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
             GrdLinkView.DataSource = null;
@@ -490,7 +490,7 @@ namespace MILALIX
 
         protected void btnSaveModifier_click(object sender, EventArgs e)
         {
-            BranchFullName = cmbBranches.SelectedItem.Text;
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
             if (cmbStep1.SelectedValue != "0")
@@ -515,7 +515,7 @@ namespace MILALIX
 
         protected void btnUpdate_Click(object sender, EventArgs e)
         {
-            BranchFullName = cmbBranches.SelectedItem.Text;
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
             DataTable dtSelectedRows = new DataTable();
@@ -597,7 +597,7 @@ namespace MILALIX
 
         protected void chkSelect_CheckedChanged(object sender, EventArgs e)
         {
-            BranchFullName = cmbBranches.SelectedItem.Text;
+            BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
             DataTable dtSelectedRows = new DataTable();
