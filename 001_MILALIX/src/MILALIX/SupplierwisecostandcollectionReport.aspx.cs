@@ -474,17 +474,19 @@ namespace MILALIX
             {
                 foreach (DataRow dr in DtT.Rows)
                 {
+                    string sSupCol = "`" + dr["SupplierName"].ToString().Replace("`", "``") + "`";
+                    string sSupVal = MySqlHelper.EscapeString(dr["SupplierName"].ToString());
                     if (sSelQry == "")
                     {
-                        sSelQry = ",format(Sum(Round(ifnull(K." + dr["SupplierName"].ToString() + ",0),2)),2) as " + dr["SupplierName"].ToString() + "";
-                        sTotQry = " Round(ifnull(K." + dr["SupplierName"].ToString() + ",0),2)+";
-                        sCondQry = ",case when Replace(SP.SupplierName,' ','')='" + dr["SupplierName"].ToString() + "' then SP.Amount end As " + dr["SupplierName"].ToString();
+                        sSelQry = ",format(Sum(Round(ifnull(K." + sSupCol + ",0),2)),2) as " + sSupCol + "";
+                        sTotQry = " Round(ifnull(K." + sSupCol + ",0),2)+";
+                        sCondQry = ",case when Replace(SP.SupplierName,' ','')='" + sSupVal + "' then SP.Amount end As " + sSupCol;
                     }
                     else
                     {
-                        sSelQry = sSelQry + ",format(Sum(Round(ifnull(K." + dr["SupplierName"].ToString() + ",0),2)),2) as " + dr["SupplierName"].ToString() + "";
-                        sTotQry = sTotQry + " Round(ifnull(K." + dr["SupplierName"].ToString() + ",0),2)+";
-                        sCondQry = sCondQry + ",case when Replace(SP.SupplierName,' ','')='" + dr["SupplierName"].ToString() + "' then SP.Amount end As " + dr["SupplierName"].ToString();
+                        sSelQry = sSelQry + ",format(Sum(Round(ifnull(K." + sSupCol + ",0),2)),2) as " + sSupCol + "";
+                        sTotQry = sTotQry + " Round(ifnull(K." + sSupCol + ",0),2)+";
+                        sCondQry = sCondQry + ",case when Replace(SP.SupplierName,' ','')='" + sSupVal + "' then SP.Amount end As " + sSupCol;
                     }
                 }
                 sTotQry = ",format(Sum(" + sTotQry + "),2) as TotalPurchase ";
