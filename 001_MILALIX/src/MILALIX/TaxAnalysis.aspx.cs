@@ -299,9 +299,9 @@ namespace MILALIX
             if (cmbBranches.SelectedItem.Text != "Select Branch")
             {
                 string From = Microsoft.Security.Application.Encoder.HtmlEncode(txtFromDt.Text); string To = Microsoft.Security.Application.Encoder.HtmlEncode(txtToDt.Text);
-                Curr_BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                Curr_BranchFullName = cmbBranches.SelectedItem.Text;
                 cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
-                LoadDate(Microsoft.Security.Application.Encoder.HtmlEncode(cd_BranchAlias), From, To);
+                LoadDate(cd_BranchAlias, From, To);
                 lblMsgTotalSelection.Text = "Search Result - from &nbsp;&nbsp;  " + From.Trim() + "&nbsp;&nbsp; to &nbsp;&nbsp;" + To.Trim();
                 idTax.Attributes.Add("style", "background-color: #4c4c4c; color: White;font-size:14px;");
             }
@@ -327,9 +327,9 @@ namespace MILALIX
                 btnExcel.Enabled = false;
             }
             string From = Microsoft.Security.Application.Encoder.HtmlEncode(txtFromDt.Text); string To = Microsoft.Security.Application.Encoder.HtmlEncode(txtToDt.Text);
-            Curr_BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            Curr_BranchFullName = cmbBranches.SelectedItem.Text;
             cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
-            LoadDate(Microsoft.Security.Application.Encoder.HtmlEncode(cd_BranchAlias), From, To);
+            LoadDate(cd_BranchAlias, From, To);
             lblMsgTotalSelection.Text = "Search Result - from &nbsp;&nbsp;  " + From.Trim() + "&nbsp;&nbsp; to &nbsp;&nbsp;" + To.Trim();
             idTax.Attributes.Add("style", "background-color: #4c4c4c; color: White;font-size:14px;");
             UPDATEBRANCH(cd_BranchAlias);
@@ -342,7 +342,7 @@ namespace MILALIX
             {
                 if (cmbBranches.Visible)
                 {
-                    Curr_BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    Curr_BranchFullName = cmbBranches.SelectedItem.Text;
                     cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
                 }
                 else
@@ -394,7 +394,7 @@ namespace MILALIX
                                                                                                             };
             DtExcel = ObjMain.NewGetData_DT(SqryChild2, ParamList);
 
-            string Query3 = " Select distinct(date(b.businessdate))as businessdate,'' as Paymenttype,round(Sum(Total),2) as Total,   round(sum(b.total-b.taxamount1-b.taxamount2),2) as taxableamount,   round(sum(+b.TaxAmount1),2) as Tax1,  round(sum(+b.TaxAmount2), 2) as Tax2,  (Select sum(Tax*100) from  {0}.tax where taxid = 3) as Tax3,   round(sum(b.TaxAmount1+b.TaxAmount2+b.TaxAmount3+b.TaxAmount4+b.TaxAmount5),2) as TaxAmount     from  {0}.Trans b  where date(b.businessdate)  between @D1  and  @D2  and transstatus in (2,3,4) group by businessdate;";
+            string Query3 = " Select distinct(date(b.businessdate))as businessdate,'' as Paymenttype,round(Sum(Total),2) as Total,   round(sum(b.total-b.taxamount1-b.taxamount2),2) as taxableamount,   round(sum(+b.TaxAmount1),2) as Tax1,  round(sum(+b.TaxAmount2), 2) as Tax2,  round(sum(+b.TaxAmount3), 2) as Tax3,  round(sum(b.TaxAmount4+b.TaxAmount5), 2) as Othertax,   round(sum(b.TaxAmount1+b.TaxAmount2+b.TaxAmount3+b.TaxAmount4+b.TaxAmount5),2) as TaxAmount     from  {0}.Trans b  where date(b.businessdate)  between @D1  and  @D2  and transstatus in (2,3,4) group by businessdate;";
             string Squery3 = string.Format(Query3, SqlIdent(cd_BranchAlias));
             MySql.Data.MySqlClient.MySqlParameter[] ParamList2 = new MySql.Data.MySqlClient.MySqlParameter[] { new MySql.Data.MySqlClient.MySqlParameter("@D1", FromDt.Trim()),
                                                                                                               new MySql.Data.MySqlClient.MySqlParameter("@D2", ToDt.Trim() ) };
@@ -408,6 +408,7 @@ namespace MILALIX
                 Tax1 = Tax1 + Convert.ToDecimal(DtM.Rows[K1]["Tax1"]);
                 Tax2 = Tax2 + Convert.ToDecimal(DtM.Rows[K1]["Tax2"]);
                 Tax3 = Tax3 + Convert.ToDecimal(DtM.Rows[K1]["Tax3"]);
+                Othertax = Othertax + Convert.ToDecimal(DtM.Rows[K1]["Othertax"]);
             }
             
             DtExcel.Rows.Add(DtExcel.NewRow());
