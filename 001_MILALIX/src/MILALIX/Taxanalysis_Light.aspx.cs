@@ -273,8 +273,15 @@ namespace MILALIX
                
                 string From_Dt = Encoder.HtmlEncode(txtFromDt.Text);
                 string To_Dt = Encoder.HtmlEncode(txtToDt.Text);
-                BranchFullName = cmbBranches.SelectedItem.Text;
-                Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
+                if (cmbBranches.Visible)
+                {
+                    BranchFullName = cmbBranches.SelectedItem.Text;
+                    Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
+                }
+                else
+                {
+                    Cmb_BranchName = Session["Branch_HQ"].ToString();
+                }
                 LoadTaxanalysisData(Cmb_BranchName, From_Dt, To_Dt);
 
 
@@ -479,7 +486,7 @@ namespace MILALIX
             {
                 if (cmbBranches.Visible)
                 {
-                    Curr_BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    Curr_BranchFullName = cmbBranches.SelectedItem.Text;
                     cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
                 }
                 else
@@ -535,12 +542,16 @@ namespace MILALIX
 
         protected void btnExcel_Click(object sender, EventArgs e)
         {
+            if (Session["Isdowld_Acess"] != null && Session["Isdowld_Acess"].ToString() == "N")
+            {
+                return;
+            }
            
 
 
             if (cmbBranches.Visible)
             {
-                Curr_BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                Curr_BranchFullName = cmbBranches.SelectedItem.Text;
                 cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
             }
             else
