@@ -116,6 +116,8 @@ namespace MILALIX
             if (Session["UserName"] == null)
             {
                 Response.Redirect("Login.aspx", false);
+                Context.ApplicationInstance.CompleteRequest();
+                return;
             }
 
             if (Session["UserName"] == null)
@@ -220,7 +222,7 @@ namespace MILALIX
                 }
                 else
                 {
-                    gTransferNo = Request.QueryString["TransferNo"].ToString();
+                    gTransferNo = Request.QueryString["TransferNo"] ?? string.Empty;
                     LoadToBranch(Session["Branch_HQ"].ToString());
 
                     LoadRefNo(Session["Branch_HQ"].ToString());
@@ -253,7 +255,8 @@ namespace MILALIX
                 txtFBranch.Text = cmbBranches.Text;
 
 
-                cmbTBranch.SelectedItem.Text = ObjSel.GetBranchFullNameByDB(ObjSel.GetToBranch(ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), cmbBranches.Text), sTransferID));
+                string sToBranchName = ObjSel.GetBranchFullNameByDB(ObjSel.GetToBranch(ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), cmbBranches.Text), sTransferID));
+                cmbTBranch.SelectedIndex = cmbTBranch.Items.IndexOf(cmbTBranch.Items.FindByText(sToBranchName));
 
 
                 GetTransferStockHeader(ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), cmbBranches.Text), sTransferID);
@@ -562,7 +565,7 @@ namespace MILALIX
             dtItemTransfer.Clear();
             dtFItemTransfer.Clear();
 
-            ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "err_msg", "alert(' Items Added ');location.href='AddTransferStock.aspx?Branchname=" + cmbBranches.Text + "&TransferNo=" + txtRefNo.Text + "'", true);
+            ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "err_msg", "alert(' Items Added ');location.href='AddTransferStock.aspx?Branchname=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(cmbBranches.Text)) + "&TransferNo=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(txtRefNo.Text)) + "'", true);
 
 
         }
@@ -635,20 +638,21 @@ namespace MILALIX
         private void InsertTranferDetails(string BranchAlias)
         {
 
-            string asInsTranferdetails = " Insert into {0}.transferstockdetail(TransferID,InventoryID,Barcode,PackUnit,PackCapacity,PackQuantity,PackPrice,LooseQuantity,FreeofCharge,ItemTotal,RejectQuantity,Reason,SellingPrice) Select *from {0}.tmptransferstockdetail;";
+            string asInsTranferdetails = " Insert into {0}.transferstockdetail(TransferID,InventoryID,Barcode,PackUnit,PackCapacity,PackQuantity,PackPrice,LooseQuantity,FreeofCharge,ItemTotal,RejectQuantity,Reason,SellingPrice) Select *from {0}.tmptransferstockdetail where TransferID=@TransferID;";
 
             string sISQL = string.Format(asInsTranferdetails, BranchAlias);
 
-            L = ObjCloud.ExecuteNonQuery(sISQL);
+            MySqlParameter[] TDPar = { new MySqlParameter("@TransferID", ObjSel.CheckedTransferNoifExist(BranchAlias, txtRefNo.Text.Trim())) };
+            L = ObjCloud.ExecuteQuery(sISQL, TDPar);
         }
 
         private void DeleteTmpTransferDetail(string BranchAlias)
         {
-            string asDelTmpTran = "Delete From {0}.tmptransferstockdetail ";
+            string asDelTmpTran = "Delete From {0}.tmptransferstockdetail where TransferID=@TransferID ";
             string sTPSQL = string.Format(asDelTmpTran, BranchAlias);
 
-
-            K = ObjCloud.ExecuteNonQuery(sTPSQL);
+            MySqlParameter[] DTPar = { new MySqlParameter("@TransferID", ObjSel.CheckedTransferNoifExist(BranchAlias, txtRefNo.Text.Trim())) };
+            K = ObjCloud.ExecuteQuery(sTPSQL, DTPar);
         }
         protected void CheckBoxProcess_OnCheckedChanged(object sender, EventArgs e)
         {
@@ -898,7 +902,7 @@ namespace MILALIX
                 txtRefNo.Text = ObjSel.GetLastTransferNo(ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), cmbBranches.Text));
 
 
-                ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "err_msg", "alert(' Items Added ');location.href='AddTransferStock.aspx?Branchname=" + cmbBranches.Text + "&TransferNo=" + txtRefNo.Text + "'", true);
+                ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "err_msg", "alert(' Items Added ');location.href='AddTransferStock.aspx?Branchname=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(cmbBranches.Text)) + "&TransferNo=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(txtRefNo.Text)) + "'", true);
 
             }
             else
