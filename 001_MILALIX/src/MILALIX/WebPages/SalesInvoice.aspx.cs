@@ -373,6 +373,7 @@ namespace MILALIX
                     BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                     cd_BranchAlias = Cmb_BranchName;
+                    Session["selecteddb"] = cd_BranchAlias;
                 }
 
             }
@@ -440,6 +441,7 @@ namespace MILALIX
         public static string POST_SITransaction(string jsondata)
         {
             HttpContext context = HttpContext.Current;
+            if (context.Session["Write_Acess"] as string == "N") return "false";
             string selecteddb = context.Session["selecteddb"].ToString();
             BL_API BLAPI = new BL_API();
             string TOKEN = String.Empty;
@@ -452,6 +454,7 @@ namespace MILALIX
         public static string POST_SITranspayment(string jsondata)
         {
             HttpContext context = HttpContext.Current;
+            if (context.Session["Write_Acess"] as string == "N") return "false";
             string selecteddb = context.Session["selecteddb"].ToString();
             BL_API BLAPI = new BL_API();
             string TOKEN = String.Empty;
@@ -466,6 +469,7 @@ namespace MILALIX
         public static string PUT_SITrans(string jsondata)
         {
             HttpContext context = HttpContext.Current;
+            if (context.Session["Write_Acess"] as string == "N") return "false";
             string selecteddb = context.Session["selecteddb"].ToString();
             BL_API BLAPI = new BL_API();
             string TOKEN = String.Empty;
@@ -587,6 +591,7 @@ namespace MILALIX
         public static string DELETE_SITransbyTransid(int transid)
         {
             HttpContext context = HttpContext.Current;
+            if (context.Session["Write_Acess"] as string == "N") return "false";
             string selecteddb = context.Session["selecteddb"].ToString();
             BL_API BLAPI = new BL_API();
             string TOKEN = String.Empty;
@@ -600,6 +605,7 @@ namespace MILALIX
         public static string DELETE_SITransdetailbyTransid(int transid)
         {
             HttpContext context = HttpContext.Current;
+            if (context.Session["Write_Acess"] as string == "N") return "false";
             string selecteddb = context.Session["selecteddb"].ToString();
             BL_API BLAPI = new BL_API();
             string TOKEN = String.Empty;
@@ -615,6 +621,7 @@ namespace MILALIX
         public static string DELETE_SITranspaymentbyTransid(int transid)
         {
             HttpContext context = HttpContext.Current;
+            if (context.Session["Write_Acess"] as string == "N") return "false";
             string selecteddb = context.Session["selecteddb"].ToString();
             BL_API BLAPI = new BL_API();
             string TOKEN = String.Empty;
@@ -628,6 +635,7 @@ namespace MILALIX
         public static string POST_SITransdetailCosting(string jsondata)
         {
             HttpContext context = HttpContext.Current;
+            if (context.Session["Write_Acess"] as string == "N") return "false";
             string selecteddb = context.Session["selecteddb"].ToString();
             BL_API BLAPI = new BL_API();
             string TOKEN = String.Empty;
@@ -642,6 +650,7 @@ namespace MILALIX
         public static string POST_InventoryCostAverageDetail(string jsondata)
         {
             HttpContext context = HttpContext.Current;
+            if (context.Session["Write_Acess"] as string == "N") return "false";
             BL_API BLAPI = new BL_API();
             string TOKEN = String.Empty;
             string selecteddb = context.Session["selecteddb"].ToString();
