@@ -290,6 +290,7 @@ namespace MILALIX
             if (ReadHQ == "HQ")
             {
                 cmbBranches.Items.FindByText(ReadHQ).Selected = true;
+                Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), ReadHQ);
             }
             else
             {
@@ -403,7 +404,7 @@ namespace MILALIX
                 txtServiceTax.Text = ServiceC_TaxName;
                 decimal Servicetax2 = default(decimal);
                 Servicetax2 = Service_Taxval * Convert.ToDecimal(100);
-                txtServiceTaxValue.Text = Convert.ToInt16(Servicetax2).ToString();
+                txtServiceTaxValue.Text = Servicetax2.ToString("G29");
                 if (Service_AddOn.Equals("0"))
                 {
                     chkSERVICECAddon.Checked = false;
@@ -416,7 +417,7 @@ namespace MILALIX
                 txtGST.Text = Gst_TaxName;
                 decimal Gst = default(decimal);
                 Gst = Gst_TaxVal * Convert.ToDecimal(100);
-                txtGSTTaxValue.Text = Microsoft.Security.Application.Encoder.HtmlEncode(Convert.ToInt16(Gst).ToString());
+                txtGSTTaxValue.Text = Microsoft.Security.Application.Encoder.HtmlEncode(Gst.ToString("G29"));
                 if (Gst_AddOn.Equals("0"))
                 {
                     chkGSTAddon.Checked = false;
@@ -429,7 +430,7 @@ namespace MILALIX
                 txtTax3.Text = Tax3_TaxName;
                 decimal Tax3 = default(decimal);
                 Tax3 = Tax3_TaxVal * Convert.ToDecimal(100);
-                txtTax3TaxValue.Text = Microsoft.Security.Application.Encoder.HtmlEncode(Convert.ToInt16(Tax3).ToString());
+                txtTax3TaxValue.Text = Microsoft.Security.Application.Encoder.HtmlEncode(Tax3.ToString("G29"));
                 if (Tax3_AddOn.Equals("0"))
                 {
                     chkTax3AddOn.Checked = false;
@@ -443,7 +444,7 @@ namespace MILALIX
 
                 decimal Tax4 = default(decimal);
                 Tax4 = Tax4_TaxVal * Convert.ToDecimal(100);
-                txtTax4Taxvalue.Text = Microsoft.Security.Application.Encoder.HtmlEncode(Convert.ToInt16(Tax4).ToString());
+                txtTax4Taxvalue.Text = Microsoft.Security.Application.Encoder.HtmlEncode(Tax4.ToString("G29"));
                 if (Tax4_AddOn.Equals("0"))
                 {
                     chkTax4Addpn.Checked = false;
@@ -457,7 +458,7 @@ namespace MILALIX
 
                 decimal Tax5 = default(decimal);
                 Tax5 = Tax5_TaxVal * Convert.ToDecimal(100);
-                txtTax5TaxValue.Text = Microsoft.Security.Application.Encoder.HtmlEncode(Convert.ToInt16(Tax5).ToString());
+                txtTax5TaxValue.Text = Microsoft.Security.Application.Encoder.HtmlEncode(Tax5.ToString("G29"));
                 if (Tax5_AddOn.Equals("0"))
                 {
                     chkTax5Addon.Checked = false;
@@ -471,7 +472,7 @@ namespace MILALIX
 
                 decimal Tax6 = default(decimal);
                  Tax6 = Tax6_TaxVal * Convert.ToDecimal(100);
-                txtTax6TaxValue.Text = Microsoft.Security.Application.Encoder.HtmlEncode(Convert.ToInt16(Tax6).ToString());
+                txtTax6TaxValue.Text = Microsoft.Security.Application.Encoder.HtmlEncode(Tax6.ToString("G29"));
                 if (Tax6_AddOn.Equals("0"))
                 {
                     chkTax6Addon.Checked = false;
@@ -495,6 +496,7 @@ namespace MILALIX
             else
             {
 
+                Branchidval = cmbBranches.SelectedItem.Value;
                 if (Branchidval != "")
                 {
                     DT = ObjUserBL.GetPageRightsDetailsPIDNew(Session["UserId"].ToString(), PID, Branchidval);
