@@ -1336,6 +1336,7 @@ namespace MILALIX
 
                     MySqlConnection oConn = new MySqlConnection(ConStr_Rds);
                     oConn.Open();
+                    oConn.Dispose();
                     if (this.cmbBranches.Visible)
                     {
                         BranchFullName = cmbBranches.SelectedItem.Text;
