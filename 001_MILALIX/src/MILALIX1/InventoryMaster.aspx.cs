@@ -477,7 +477,7 @@ namespace MILALIX
                     {
                         Response.Write("<script language='javascript'>alert('" + "No Access To download." + "')</script>");
                     }
-                    else if ((Session["Write_Acess"].ToString() == "N"))
+                    if ((Session["Write_Acess"].ToString() == "N"))
                     {
                         Response.Redirect("DeniedPage.aspx");
                     }
