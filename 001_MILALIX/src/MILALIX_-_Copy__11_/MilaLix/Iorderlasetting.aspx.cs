@@ -209,6 +209,7 @@ namespace MILALIX
                 if(ReadHQ== "HQ")
                 {
                    cmbBranches.Items.FindByText(ReadHQ).Selected = true;
+                   Cmb_BranchName = Session["Branch_HQ"].ToString();
                 }
                 else
                 {
@@ -848,7 +849,7 @@ namespace MILALIX
                     IsActivequery = " and I.active = 0";
                 }
                 string query = "select * from {0}.inventory as I join  {0}.inventorycategories  as c ON I.Categoryid=c.categoryid where " +
-                               "Price =@SearchText  OR price2 =@SearchText  OR price3 =@SearchText OR  price3 =@SearchText " + IsActivequery;
+                               "(Price =@SearchText  OR price2 =@SearchText  OR price3 =@SearchText OR  price4 =@SearchText) " + IsActivequery;
 
                 string query2 = string.Format(query, BranchAlias);
                 MySqlParameter[] p = { new MySqlParameter("@SearchText", txtSearchVal.Text.ToString().Trim()) };
