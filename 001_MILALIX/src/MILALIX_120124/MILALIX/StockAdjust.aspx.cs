@@ -462,6 +462,11 @@ namespace MILALIX
 
         public void btnStockAdjust_Click(object sender, EventArgs e)
         {
+            if (Session["Write_Acess"] != null && Session["Write_Acess"].ToString() == "N")
+            {
+                ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "err_msg", "alert(' No Access To write. ');", true);
+                return;
+            }
 
             if (cmbBranches.Visible == false)
             {
