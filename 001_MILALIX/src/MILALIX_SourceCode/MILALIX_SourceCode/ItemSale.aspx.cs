@@ -91,8 +91,11 @@ namespace MILALIX
                 {
                     LoadBranchName4SuperAdmin();
                 }
-                cd_BranchAlias = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
-                LoadProductSaleGrid(cd_BranchAlias, SD, ED);
+                if (cmbBranches.SelectedIndex > 0)
+                {
+                    cd_BranchAlias = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    LoadProductSaleGrid(cd_BranchAlias, SD, ED);
+                }
             }
             else if (Convert.ToBoolean(Session["IsMultiBranch"]) && Session["PortalTypeId"].ToString() == "")
             {
@@ -493,7 +496,7 @@ namespace MILALIX
         {
             if (cmbBranches.SelectedIndex == 0)
             {
-                Response.Write("ItemSale.aspx");
+                Response.Redirect("ItemSale.aspx");
             }
             else
             {
@@ -561,9 +564,9 @@ namespace MILALIX
                 #endregion-----------
             }
 
-            UPDATEBRANCH(cd_BranchAlias);
             Curr_BranchFullName = cmbBranches.SelectedItem.Text;
             cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
+            UPDATEBRANCH(cd_BranchAlias);
             lblMsgTotalSelection.Text = " Search Result - from " + txtStartDt.Text + "&nbsp;&nbsp; to &nbsp;&nbsp;" + txtEndDt.Text;
             idGenReport.Attributes.Add("style", "background-color: #4c4c4c; color: White;font-size:14px;");
             BindGridview(cd_BranchAlias, txtStartDt.Text, txtEndDt.Text);
