@@ -757,7 +757,7 @@ namespace MILALIX
 
                 MySqlParameter[] DbQryParams99 = new MySqlParameter[]
                           {
-                                              new MySqlParameter("@Menugroupid", Bname),
+                                              new MySqlParameter("@Menugroupid", cmbgroupsMenus.SelectedValue),
                                               new MySqlParameter("@categoryid", categoryid)
                           };
                 K = ObjMain.ExecuteQuery(FinalQry, DbQryParams99);
