@@ -1241,7 +1241,7 @@ namespace MILALIX
 
 
             RName = DTProA.Rows[0]["Name"].ToString();
-            txtProName.Text = RName;
+            txtProName.Text = HttpUtility.HtmlDecode(RName);
 
             RTimeType = DTProA.Rows[0]["TimeType"].ToString();
 
@@ -1295,10 +1295,10 @@ namespace MILALIX
 
                 txtStartDt.Text = FromDts;
                 txtEndDt.Text = ToDt;
-                cmbHours.SelectedItem.Text = Hour;
-                cmbMinutes.SelectedItem.Text = Mintes;
-                cmbHours1.SelectedItem.Text = Hourst;
-                CmbMinutes1.SelectedItem.Text = Mintest;
+                cmbHours.SelectedValue = Hour.PadLeft(2, '0');
+                cmbMinutes.SelectedValue = Mintes.PadLeft(2, '0');
+                cmbHours1.SelectedValue = Hourst.PadLeft(2, '0');
+                CmbMinutes1.SelectedValue = Mintest.PadLeft(2, '0');
             }
             else if (RTimeType.Equals("3"))
             {
@@ -1317,10 +1317,10 @@ namespace MILALIX
 
                 Ds1.Visible = false;
                 ds2.Visible = true;
-                cmbHours.SelectedItem.Text = Hour;
-                cmbMinutes.SelectedItem.Text = Mintes;
-                cmbHours1.SelectedItem.Text = Hourst;
-                CmbMinutes1.SelectedItem.Text = Mintest;
+                cmbHours.SelectedValue = Hour.PadLeft(2, '0');
+                cmbMinutes.SelectedValue = Mintes.PadLeft(2, '0');
+                cmbHours1.SelectedValue = Hourst.PadLeft(2, '0');
+                CmbMinutes1.SelectedValue = Mintest.PadLeft(2, '0');
             }
 
             RPriceType = DTProA.Rows[0]["PriceType"].ToString();
@@ -1467,7 +1467,7 @@ namespace MILALIX
             RDescription = DTProA.Rows[0]["Description"].ToString();
             if (RDescription != "")
             {
-                txtProDescription.Text = RDescription;
+                txtProDescription.Text = HttpUtility.HtmlDecode(RDescription);
             }
 
             RActive = DTProA.Rows[0]["Active"].ToString();
@@ -1722,7 +1722,8 @@ namespace MILALIX
             else if (cmbSearch.SelectedIndex == 3)
             {
                 GrdInventory.PageIndex = e.NewPageIndex;
-                string PQry = "select * from {0}.inventory as I join  {0}.inventorycategories  as c ON I.Categoryid=c.categoryid where  I.barcode like CONCAT('%',@SearchVal, '%') ; ";
+                string PQry = "Select *  from {0}.inventory as I  join {0}.inventorycategories  as c ON I.Categoryid=c.categoryid  join {0}.inventorycostaverage ic on ic.inventoryid=i.inventoryid"
+                                     + " left   join  {0}.inventorypromotiondetail as IP ON I.Barcode=IP.Barcode  where IP.Barcode IS NULL AND  I.barcode like CONCAT('%',@SearchVal, '%')  ";
 
                 string Qry = string.Format(PQry, BranchAlias);
                 MySqlParameter[] ProjParamsSearch = new MySqlParameter[1];
@@ -1735,7 +1736,8 @@ namespace MILALIX
             else if (cmbSearch.SelectedIndex == 4)
             {
                 GrdInventory.PageIndex = e.NewPageIndex;
-                string PQry = "select * from {0}.inventory as I join  {0}.inventorycategories  as c ON I.Categoryid=c.categoryid where  I.InventoryName like  CONCAT('%',@SearchVal, '%'); ";
+                string PQry = "Select * from {0}.inventory as I  join {0}.inventorycategories  as c ON I.Categoryid=c.categoryid  join {0}.inventorycostaverage ic on ic.inventoryid=i.inventoryid"
+                                     + " left   join  {0}.inventorypromotiondetail as IP ON I.Barcode=IP.Barcode  where IP.Barcode IS NULL AND  I.InventoryName like CONCAT('%',@SearchVal, '%') ";
 
                 string Qry = string.Format(PQry, BranchAlias);
                 MySqlParameter[] ProjParamsSearch = new MySqlParameter[1];
@@ -1748,7 +1750,8 @@ namespace MILALIX
             else if (cmbSearch.SelectedIndex == 5)
             {
                 GrdInventory.PageIndex = e.NewPageIndex;
-                string PQry = "select * from {0}.inventory as I join  {0}.inventorycategories  as c ON I.Categoryid=c.categoryid where  I.Description like CONCAT('%',@SearchVal, '%'); ";
+                string PQry = "Select * from {0}.inventory as I  join {0}.inventorycategories  as c ON I.Categoryid=c.categoryid  join {0}.inventorycostaverage ic on ic.inventoryid=i.inventoryid"
+                                     + " left   join  {0}.inventorypromotiondetail as IP ON I.Barcode=IP.Barcode  where IP.Barcode IS NULL AND  I.Description like CONCAT('%',@SearchVal, '%') ";
 
                 string Qry = string.Format(PQry, BranchAlias);
                 MySqlParameter[] ProjParamsSearch = new MySqlParameter[1];
@@ -1761,8 +1764,8 @@ namespace MILALIX
             else if (cmbSearch.SelectedIndex == 6)
             {
                 GrdInventory.PageIndex = e.NewPageIndex;
-                string PQry = "select * from {0}.inventory as I join  {0}.inventorycategories  as c ON I.Categoryid=c.categoryid where "
-                    + " Price =@SearchVal  OR price2 =@SearchVal OR price3 =@SearchVal OR  price4 =@SearchVal ;";
+                string PQry = " Select * from {0}.inventory as I  join {0}.inventorycategories  as c ON I.Categoryid=c.categoryid  join {0}.inventorycostaverage ic on ic.inventoryid=i.inventoryid"
+                                     + " left   join  {0}.inventorypromotiondetail as IP ON I.Barcode=IP.Barcode  where IP.Barcode IS NULL AND  c.CategoryName like CONCAT('%',@SearchVal, '%')  ";
 
                 string Qry = string.Format(PQry, BranchAlias);
                 MySqlParameter[] ProjParamsSearch = new MySqlParameter[1];
@@ -1775,8 +1778,8 @@ namespace MILALIX
             else if (cmbSearch.SelectedIndex == 7)
             {
                 GrdInventory.PageIndex = e.NewPageIndex;
-                string PQry = "select * from {0}.inventory as I join  {0}.inventorycategories  as c ON I.Categoryid=c.categoryid where "
-                            + "   c.CategoryName like CONCAT('%',@SearchVal, '%') ";
+                string PQry = " Select * from {0}.inventory as I  join {0}.inventorycategories  as c ON I.Categoryid=c.categoryid  join {0}.inventorycostaverage ic on ic.inventoryid=i.inventoryid"
+                                     + " left   join  {0}.inventorypromotiondetail as IP ON I.Barcode=IP.Barcode  where IP.Barcode IS NULL AND  I.Stockcode like CONCAT('%',@SearchVal, '%')  ";
 
                 string Qry = string.Format(PQry, BranchAlias);
                 MySqlParameter[] ProjParamsSearch = new MySqlParameter[1];
