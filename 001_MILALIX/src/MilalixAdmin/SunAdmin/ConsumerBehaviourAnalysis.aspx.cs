@@ -484,6 +484,7 @@ namespace MILALIX
                 GridView1.DataSource = null;
                 GridView1.DataBind();
             }
+            myCon.Close();
 
 
         }
@@ -573,6 +574,7 @@ namespace MILALIX
                 GridView1.DataSource = null;
                 GridView1.DataBind();
             }
+            myCon.Close();
         }
 
 
@@ -696,6 +698,7 @@ namespace MILALIX
                 GridView2.DataSource = null;
                 GridView2.DataBind();
             }
+            myCon.Close();
 
         }
 
@@ -729,7 +732,10 @@ namespace MILALIX
 
                 FDate = txtFromDt.Text;
                 TDate = txtToDt.Text;
-                LoadItemwiseRpt(Session["Branch_HQ"].ToString(), FDate, TDate);
+                if (CmbSelect.SelectedItem.Text == "Categorywise")
+                    LoadCategorywiseRpt(Session["Branch_HQ"].ToString(), FDate, TDate);
+                else
+                    LoadItemwiseRpt(Session["Branch_HQ"].ToString(), FDate, TDate);
             }
 
             //SELECTED BRANCH
@@ -740,7 +746,10 @@ namespace MILALIX
                 GridView1.PageIndex = e.NewPageIndex;
                 FDate = txtFromDt.Text;
                 TDate = txtToDt.Text;
-                LoadItemwiseRpt(Session["Branch_HQ"].ToString(), FDate, TDate);
+                if (CmbSelect.SelectedItem.Text == "Categorywise")
+                    LoadCategorywiseRpt(Session["Branch_HQ"].ToString(), FDate, TDate);
+                else
+                    LoadItemwiseRpt(Session["Branch_HQ"].ToString(), FDate, TDate);
 
             }
         }
@@ -787,6 +796,7 @@ namespace MILALIX
                 ds = new DataSet();
                 Dt2.Clear();
                 da.Fill(Dt2);
+                myCon.Close();
                 GridView3.DataSource = Dt2;
                 GridView3.DataBind();
             }
