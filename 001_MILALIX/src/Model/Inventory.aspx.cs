@@ -1035,7 +1035,24 @@ namespace MILALIX
         protected void OnSorting(object sender, GridViewSortEventArgs e)
         {
 
-            LoadInventoryview(e.SortExpression);
+            if (!cmbBranches.Visible)
+            {
+                BranchAlias = Session["Branch_HQ"].ToString();
+            }
+            else
+            {
+                BranchFullName = cmbBranches.SelectedItem.Text;
+                if (BranchFullName == "HQ")
+                {
+                    BranchAlias = Session["Branch_HQ"].ToString();
+                }
+                else
+                {
+                    Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
+                    BranchAlias = Cmb_BranchName;
+                }
+            }
+            LoadInventoryview(BranchAlias);
         }
 
 
@@ -1175,6 +1192,7 @@ namespace MILALIX
                     {
                         sActive = " and I.active = 0";
                     }
+                    BranchAlias = Session["Branch_HQ"].ToString();
                 }
                 else
                 {
@@ -1199,32 +1217,48 @@ namespace MILALIX
                     }
                     grdInventoryView.PageIndex = e.NewPageIndex;
                 }
+                string lcmd = "Select *,Round(UnitCost,3) as UCost,sum(pquantity-(CutQuantity+RetailQty))as OnHandICA , '' as Qty  from {0}.inventory as I " +
+                         " join {0}.inventorycategories  as c ON I.Categoryid=c.categoryid  " +
+                    " join {0}.inventorycostaverage ic on ic.inventoryid=i.inventoryid" +
+                    " where  c.categoryname like  CONCAT('%', @SearchVal ,'%')   " + sActive + "   group by I.inventoryid";
+                string lcmd1 = string.Format(lcmd, BranchAlias);
+                MySqlParameter[] Cmdpara = { 
+                          new MySqlParameter("@SearchVal", txtSearchVal.Text.ToString().Trim()) };
+                DT = ObjMain.NewGetData_DT(lcmd1, Cmdpara);
+                grdInventoryView.PageIndex = e.NewPageIndex;
+                grdInventoryView.DataSource = DT;
+                grdInventoryView.DataBind();
 
             }
             if (cmbSearch.SelectedIndex == 6)
             {
                 string lcmd = "group1";
                 grdInventoryView.PageIndex = e.NewPageIndex;
+                LoadGroupDetail(lcmd, txtSearchVal.Text.ToString().Trim());
             }
             else if (cmbSearch.SelectedIndex == 7)
             {
                 string lcmd = "group2";
                 grdInventoryView.PageIndex = e.NewPageIndex;
+                LoadGroupDetail(lcmd, txtSearchVal.Text.ToString().Trim());
             }
             else if (cmbSearch.SelectedIndex == 8)
             {
                 string lcmd = "group3";
                 grdInventoryView.PageIndex = e.NewPageIndex;
+                LoadGroupDetail(lcmd, txtSearchVal.Text.ToString().Trim());
             }
             else if (cmbSearch.SelectedIndex == 9)
             {
                 string lcmd = "group4";
                 grdInventoryView.PageIndex = e.NewPageIndex;
+                LoadGroupDetail(lcmd, txtSearchVal.Text.ToString().Trim());
             }
             else if (cmbSearch.SelectedIndex == 10)
             {
                 string lcmd = "group5";
                 grdInventoryView.PageIndex = e.NewPageIndex;
+                LoadGroupDetail(lcmd, txtSearchVal.Text.ToString().Trim());
             }
 
             if (cmbSearch.SelectedIndex == 11)
@@ -1731,7 +1765,8 @@ namespace MILALIX
                                      new MySqlParameter("@DateAdjusted",Curr_DateOnly),
                                      new MySqlParameter("@EmployeeID",1)}; 
 
-                    K = ObjMain.ExecuteQuery(Query3, CmdPara3);
+                    if (lblFlag.Text != "1")
+                        K = ObjMain.ExecuteQuery(Query3, CmdPara3);
                 }
 
                 string Value4 = "Select invadjID from {0}.invadjDetail where invadjID=@invadjID  ";
@@ -1774,7 +1809,7 @@ namespace MILALIX
         public void Wastage()
         {
             InAdjId = ObjSel.GetMax_InvAdjID(BranchAlias);
-            NAdjqty = Convert.ToDecimal(Convert.ToInt32(JQty) * -1);
+            NAdjqty = Convert.ToDecimal(JQty) * -1;
 
             Jcmd = "Insert into {0}.invadjDetail(invadjID,inventoryID,barcode,inventoryName,Description,soldqty,adjqty,printstatus,UnitCost)values (@invadjID,@inventoryID ,@barcode ,@inventoryName ,@Description,@soldqty,@adjqty ,@printstatus,@UnitCost)";
             string query = string.Format(Jcmd, BranchAlias);
