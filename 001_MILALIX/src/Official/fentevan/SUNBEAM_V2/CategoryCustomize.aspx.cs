@@ -394,6 +394,10 @@ namespace MILALIX
 
         protected void cmbBranches_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (cmbBranches.SelectedIndex == 0)
+            {
+                return;
+            }
             string Query = "select cd_branchalias from {0}.companydetails where cm_id={1} and cd_branchid =" + cmbBranches.SelectedValue + ";";
             string Rquery = string.Format(Query, "portaldb", Session["CM_ID"].ToString());
             R_BrachAlias = ObjMain.ExecuteScalar(Rquery);
