@@ -665,6 +665,10 @@ namespace MILALIX
                 UPDATEBRANCH(Cmb_BranchName);
                 Session["Active_Branch"] = Cmb_BranchName;
             }
+            else if (cmbBranches.Visible == false)
+            {
+                Cmb_BranchName = Session["Branch_HQ"].ToString();
+            }
             else
             {
                 BranchFullName = cmbBranches.SelectedItem.Text;
@@ -703,6 +707,10 @@ namespace MILALIX
                 Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
                 UPDATEBRANCH(Cmb_BranchName);
                 Session["Active_Branch"] = Cmb_BranchName;
+            }
+            else if (cmbBranches.Visible == false)
+            {
+                Cmb_BranchName = Session["Branch_HQ"].ToString();
             }
             else
             {
@@ -877,7 +885,7 @@ namespace MILALIX
                 {
                     Strsql = " and I.active = 0";
                 }
-                string InventoryItems = "select * from {0}.inventory as I join  {0}.inventorycategories  as c ON I.Categoryid=c.categoryid  left  join {0}.SwitchPrice P on I.inventoryid=P.inventoryid  where P.iNVENTORYID IS NULL AND  Price =@SearchVal  OR price2 =@SearchVal OR price3 =@SearchVal OR  price4 =@SearchVal  " + Strsql;
+                string InventoryItems = "select * from {0}.inventory as I join  {0}.inventorycategories  as c ON I.Categoryid=c.categoryid  left  join {0}.SwitchPrice P on I.inventoryid=P.inventoryid  where P.iNVENTORYID IS NULL AND  (Price =@SearchVal  OR price2 =@SearchVal OR price3 =@SearchVal OR  price4 =@SearchVal)  " + Strsql;
                 string GetInventoryItems = string.Format(InventoryItems, BranchAlias);
                 MySqlParameter[] _arrPara = { new MySqlParameter("@SearchVal",txtSearchVal.Text.ToString().Trim()) };
                 DT = ObjMain.NewGetData_DT(GetInventoryItems, _arrPara);
@@ -1136,7 +1144,7 @@ namespace MILALIX
                 {
                     Strsql = " and I.active = 0";
                 }
-                string InventoryItems = "select * from {0}.inventory as I join  {0}.inventorycategories  as c ON I.Categoryid=c.categoryid   left  join {0}.SwitchPrice P on I.inventoryid=P.inventoryid where P.iNVENTORYID IS NULL AND  Price =@Price  OR price2 =@Price OR price3 =@Price OR  price4 =@Price " + Strsql;
+                string InventoryItems = "select * from {0}.inventory as I join  {0}.inventorycategories  as c ON I.Categoryid=c.categoryid   left  join {0}.SwitchPrice P on I.inventoryid=P.inventoryid where P.iNVENTORYID IS NULL AND  (Price =@Price  OR price2 =@Price OR price3 =@Price OR  price4 =@Price) " + Strsql;
                 string GetInventoryItems = string.Format(InventoryItems, BranchAlias);
                 MySqlParameter[] _arrPara = { new MySqlParameter("@Price",txtSearchVal.Text.ToString().Trim()) };
                 DT = ObjMain.NewGetData_DT(GetInventoryItems, _arrPara);
@@ -1222,7 +1230,8 @@ namespace MILALIX
             if (cmbBranches.Visible == false)
             {
                 grdInventoryView.PageIndex = e.NewPageIndex;
-                LoadInventoryview(Session["Branch_HQ"].ToString());
+                LoadInventoryview();
+                return;
             }
             else
             {
@@ -1411,7 +1420,7 @@ namespace MILALIX
                     sActive = " and I.active = 0";
                 }
 
-                string InventoryItems = "select * from {0}.inventory as I join  {0}.inventorycategories  as c ON I.Categoryid=c.categoryid left   join {0}.SwitchPrice P on I.inventoryid=P.inventoryid  where P.iNVENTORYID IS NULL AND Price =@SearchVal  OR price2 =@SearchVal OR price3 =@SearchVal OR  price4 =@SearchVal " + sActive;
+                string InventoryItems = "select * from {0}.inventory as I join  {0}.inventorycategories  as c ON I.Categoryid=c.categoryid left   join {0}.SwitchPrice P on I.inventoryid=P.inventoryid  where P.iNVENTORYID IS NULL AND (Price =@SearchVal  OR price2 =@SearchVal OR price3 =@SearchVal OR  price4 =@SearchVal) " + sActive;
                 string GetInventoryItems = string.Format(InventoryItems, BranchAlias);
                 MySqlParameter[] _arrPara = { new MySqlParameter("@SearchVal",txtSearchVal.Text.ToString().Trim()) };
                 DT = ObjMain.NewGetData_DT(GetInventoryItems, _arrPara);
@@ -1648,7 +1657,7 @@ namespace MILALIX
             string PSGID = (grdPriceGroup.SelectedRow.FindControl("lblPSGID") as Label).Text;
             hidpsid.Value = PSGID;
             MySqlParameter[] _arrPara = { new MySqlParameter("@PSGID", PSGID) };
-            DataTable dt1 = ObjMain.NewGetData_DT("Select PSGroupName from " + Cmb_BranchName + ".switchpriceGroup where PSGID=@PSGID  ", _arrPara);
+            DataTable dt1 = ObjMain.NewGetData_DT("Select PSGroupName from " + BranchAlias + ".switchpriceGroup where PSGID=@PSGID  ", _arrPara);
             string S = dt1.Rows[0]["PSGroupName"].ToString();
 
             txtGroupName.Text = S;
