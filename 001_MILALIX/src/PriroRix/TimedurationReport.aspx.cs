@@ -288,7 +288,7 @@ namespace MILALIX
         {
             if ((cmbBranches.SelectedIndex == 0))
             {
-                Response.Write("ItemSale.aspx");
+                Response.Redirect("TimedurationReport.aspx");
             }
             else
             {
@@ -319,15 +319,19 @@ namespace MILALIX
                     DtLicense = ObjUserBL.GetLicenseDetails(RPortalid);
                 }
             }
-            UPDATEBRANCH(cd_BranchAlias);
             Curr_BranchFullName = cmbBranches.SelectedItem.Text;
             cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
+            UPDATEBRANCH(cd_BranchAlias);
             lblMsgTotalSelection.Text = " Search Result - from " + txtStartDt.Text + "&nbsp;" + "&nbsp;" + " to " + "&nbsp;" + "&nbsp;" + txtEndDt.Text;
         }
 
         [WebMethod]
         public static string LoadData(string DB, string StartDate, string EndDate)
         {
+            if (HttpContext.Current.Session["UserName"] == null)
+            {
+                return "[]";
+            }
             MYSQLDB ObjMain = new MYSQLDB();
             DataTable Dt = new DataTable();
 
@@ -347,6 +351,10 @@ namespace MILALIX
         [WebMethod]
         public static string LoadDataFooter(string DB, string StartDate, string EndDate)
         {
+            if (HttpContext.Current.Session["UserName"] == null)
+            {
+                return "[]";
+            }
             MYSQLDB ObjMain = new MYSQLDB();
             DataTable Dt = new DataTable();
 
@@ -363,6 +371,10 @@ namespace MILALIX
         [WebMethod]
         public static string LoadDataExceed(string DB, string StartDate, string EndDate, string TimeDuration)
         {
+            if (HttpContext.Current.Session["UserName"] == null)
+            {
+                return "[]";
+            }
             MYSQLDB ObjMain = new MYSQLDB();
             DataTable Dt = new DataTable();
 
@@ -383,6 +395,10 @@ namespace MILALIX
         [WebMethod]
         public static string LoadDataExceedFooter(string DB, string StartDate, string EndDate, string TimeDuration)
         {
+            if (HttpContext.Current.Session["UserName"] == null)
+            {
+                return "[]";
+            }
             MYSQLDB ObjMain = new MYSQLDB();
             DataTable Dt = new DataTable();
 
@@ -400,6 +416,10 @@ namespace MILALIX
         [WebMethod]
         public static string GetTimeDuration(string DB)
         {
+            if (HttpContext.Current.Session["UserName"] == null)
+            {
+                return "[]";
+            }
             MYSQLDB ObjMain = new MYSQLDB();
             DataTable Dt = new DataTable();
 
