@@ -696,6 +696,7 @@ namespace MILALIX
                     new MySqlParameter("@ID", Microsoft.Security.Application.Encoder.HtmlEncode(txtID.Text) )
                      };
                 dt2 = ObjMain.NewGetData_DT(S125, MyPara);
+                msq.Close();
                 grdTopSales.DataSource = dt2;
                 grdTopSales.DataBind();
 
@@ -815,8 +816,9 @@ namespace MILALIX
                 MySqlParameter[] MyPara = {
                     new MySqlParameter("@D1",D1),
                     new MySqlParameter("@D2",D2),
-                    new MySqlParameter("@CategoryNo",Microsoft.Security.Application.Encoder.HtmlEncode(CategoryNo) )}; ;
+                    new MySqlParameter("@CategoryNo",CategoryNo )}; ;
                 dt2 = ObjMain.NewGetData_DT(S129, MyPara);
+                msq.Close();
                 return dt2;
 
             }
@@ -894,7 +896,7 @@ namespace MILALIX
                     new MySqlParameter("@D2",Microsoft.Security.Application.Encoder.HtmlEncode(txtToDt.Text.Trim())),
                     new MySqlParameter("@TopN",Microsoft.Security.Application.Encoder.HtmlEncode(txtTopN.Text)),
                     new MySqlParameter("@CategoryNo", Microsoft.Security.Application.Encoder.HtmlEncode(Catno)) };
-                        DTExcelTemp = ObjMain.NewGetData_DT(S131, MyPara);
+                        DTExcelTemp.Merge(ObjMain.NewGetData_DT(S131, MyPara));
                     }
                 }
                 else
@@ -915,7 +917,7 @@ namespace MILALIX
                     new MySqlParameter("@D2",Microsoft.Security.Application.Encoder.HtmlEncode(txtToDt.Text.Trim())),
                     new MySqlParameter("@TopN",Microsoft.Security.Application.Encoder.HtmlEncode(txtTopN.Text)),
                     new MySqlParameter("@CategoryNo", Microsoft.Security.Application.Encoder.HtmlEncode(Catno) ) };
-                        DTExcelTemp = ObjMain.NewGetData_DT(S133, MyPara);
+                        DTExcelTemp.Merge(ObjMain.NewGetData_DT(S133, MyPara));
                     }
                 }
                 DTExcelTemp.Columns.Remove("QTYPERTemp");
