@@ -383,9 +383,12 @@ namespace MILALIX
             grdviewReturn.DataBind();
         }
 
-        [System.Web.Services.WebMethod]
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string GET_ReturnStockDetailList(string db)
         {
+            var session = HttpContext.Current.Session;
+            if (session == null || session["UserName"] == null || Convert.ToString(session["Page_Acess"]) == "N")
+                return string.Empty;
             CLS_BL.BL_API objbl = new CLS_BL.BL_API();
             String token = String.Empty;
             token = objbl.GetBarerToken();
