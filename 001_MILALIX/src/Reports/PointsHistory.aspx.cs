@@ -593,7 +593,7 @@ namespace MILALIX
                      " AND   date(x.Transdate) " +
                       " between @D1 and @D2 group by x.CustomerNumber  " +
                      " UNION ALL select T.Transdate,T.TransNo,T.CustomerNumber, SUM(ROUND(T.Points,2)) as EP , " +
-                       "ROUND(T.rdpoints,2)  AS RDM  , 0 as Adj , 0 as OPBAL   " +
+                       "SUM(ROUND(T.rdpoints,2))  AS RDM  , 0 as Adj , 0 as OPBAL   " +
                       "from {0}.customerpointsdetails as T where   T.TransStatus=1 " +
                       "AND   date(T.Transdate) between @D1 and @D2 group by T.CustomerNumber  " +
 
@@ -621,9 +621,9 @@ namespace MILALIX
 
                 Dt2 = ObjCloudMain.NewGetData_DT(SQLQuery, Params);
 
-                R_EP = Convert.ToDecimal(Dt2.Compute("sum(EP)", string.Empty));
-                R_RP = Convert.ToDecimal(Dt2.Compute("sum(RDM)", string.Empty));
-                R_ADJ = Convert.ToDecimal(Dt2.Compute("sum(Adj)", string.Empty));
+                R_EP = SumOrZero(Dt2.Compute("sum(EP)", string.Empty));
+                R_RP = SumOrZero(Dt2.Compute("sum(RDM)", string.Empty));
+                R_ADJ = SumOrZero(Dt2.Compute("sum(Adj)", string.Empty));
 
                 grdPointsHead.DataSource = Dt2;
                 grdPointsHead.DataBind();
@@ -662,7 +662,7 @@ namespace MILALIX
                      " AND   date(x.Transdate) " +
                       " between @D1 and @D2  group by x.CustomerNumber   " +  
                      " UNION ALL select T.Transdate,T.TransNo,T.CustomerNumber, SUM(ROUND(T.Points,2)) as EP , " +
-                       "ROUND(T.rdpoints,2)  AS RDM  , 0 as Adj , 0 as OPBAL   " +
+                       "SUM(ROUND(T.rdpoints,2))  AS RDM  , 0 as Adj , 0 as OPBAL   " +
                       "from {0}.customerpointsdetails as T where   T.TransStatus=1 " +
                       "AND   date(T.Transdate) between @D1 and @D2  group by T.CustomerNumber   " +
 
@@ -687,9 +687,9 @@ namespace MILALIX
 
                 Dt2 = ObjCloudMain.NewGetData_DT(SQLQuery, Params);
 
-                R_EP = Convert.ToDecimal(Dt2.Compute("sum(EP)", string.Empty));
-                R_RP = Convert.ToDecimal(Dt2.Compute("sum(RDM)", string.Empty));
-                R_ADJ = Convert.ToDecimal(Dt2.Compute("sum(Adj)", string.Empty));
+                R_EP = SumOrZero(Dt2.Compute("sum(EP)", string.Empty));
+                R_RP = SumOrZero(Dt2.Compute("sum(RDM)", string.Empty));
+                R_ADJ = SumOrZero(Dt2.Compute("sum(Adj)", string.Empty));
                 grdPointsHead.DataSource = Dt2;
                 grdPointsHead.DataBind();
             }
@@ -725,7 +725,7 @@ namespace MILALIX
                      " sum(ROUND(x.rdpoints,2))   AS RDM, sum(ROUND(x.Points,2)) as Adj ,0 as OPBAL from  {0}.customerpointsdetails AS x  where   x.TransStatus=2 " +
                       " group by x.CustomerNumber   " +                     
                      " UNION ALL select T.Transdate,T.TransNo,T.CustomerNumber, SUM(ROUND(T.Points,2)) as EP , " +
-                       "ROUND(T.rdpoints,2)  AS RDM  , 0 as Adj , 0 as OPBAL   " +
+                       "SUM(ROUND(T.rdpoints,2))  AS RDM  , 0 as Adj , 0 as OPBAL   " +
                       "from {0}.customerpointsdetails as T where   T.TransStatus=1 " +
                       " group by T.CustomerNumber   " +
 
@@ -743,14 +743,16 @@ namespace MILALIX
 
                 //PassParameters to query
                 MySqlParameter[] Params = new MySqlParameter[]{
+                    new MySqlParameter("@D1",txtStartDt.Text),
+
                     new MySqlParameter("@D2",txtEndDt.Text)
                 };
               
                 Dt2 = ObjCloudMain.NewGetData_DT(SQLQuery, Params);
 
-                R_EP = Convert.ToDecimal(Dt2.Compute("sum(EP)", string.Empty));
-                R_RP = Convert.ToDecimal(Dt2.Compute("sum(RDM)", string.Empty));
-                R_ADJ = Convert.ToDecimal(Dt2.Compute("sum(Adj)", string.Empty));
+                R_EP = SumOrZero(Dt2.Compute("sum(EP)", string.Empty));
+                R_RP = SumOrZero(Dt2.Compute("sum(RDM)", string.Empty));
+                R_ADJ = SumOrZero(Dt2.Compute("sum(Adj)", string.Empty));
                 grdPointsHead.DataSource = Dt2;
                 grdPointsHead.DataBind();
             }
@@ -762,6 +764,11 @@ namespace MILALIX
         }
 
 
+
+        private static decimal SumOrZero(object value)
+        {
+            return value == DBNull.Value ? 0 : Convert.ToDecimal(value);
+        }
 
         protected void btnExcelHeader_Click(object sender, EventArgs e)
         {
@@ -777,6 +784,7 @@ namespace MILALIX
                 {
                     MySqlConnection conn = new MySqlConnection(ConStr_Rds);
                     conn.Open();
+                    conn.Close();
 
                     if (txtCutomerNumber.Text != "")
                     {
@@ -809,7 +817,7 @@ namespace MILALIX
                              " AND   date(x.Transdate) " +
                               " between @D1 and @D2  group by x.CustomerNumber  " +
                              " UNION ALL select T.Transdate ,T.CustomerNumber, SUM(ROUND(T.Points,2)) as EarnPoints , " +
-                               "ROUND(T.rdpoints,2)  AS RedeemPoints  , 0 as AdjustPoints , 0 as OPBAL   " +
+                               "SUM(ROUND(T.rdpoints,2))  AS RedeemPoints  , 0 as AdjustPoints , 0 as OPBAL   " +
                               "from {0}.customerpointsdetails as T where   T.TransStatus=1 " +
                               "AND   date(T.Transdate) between @D1 and @D2  group by T.CustomerNumber  " +
 
@@ -904,7 +912,7 @@ namespace MILALIX
                            " AND   date(x.Transdate) " +
                             " between @D1 and @D2  group by x.CustomerNumber   " +
                             " UNION ALL select T.Transdate,T.TransNo,T.CustomerNumber, SUM(ROUND(T.Points,2)) as EarnPoints , " +
-                             "ROUND(T.rdpoints,2)  AS RedeemPoints  , 0 as AdjustPoints , 0 as OPBAL   " +
+                             "SUM(ROUND(T.rdpoints,2))  AS RedeemPoints  , 0 as AdjustPoints , 0 as OPBAL   " +
                             "from {0}.customerpointsdetails as T where   T.TransStatus=1 " +
                             "AND   date(T.Transdate) between @D1 and @D2  group by T.CustomerNumber   " +
 
@@ -994,7 +1002,7 @@ namespace MILALIX
                            " sum(ROUND(x.rdpoints,2))   AS RedeemPoints, sum(ROUND(x.Points,2)) as AdjustPoints ,0 as OPBAL from  {0}.customerpointsdetails AS x  where   x.TransStatus=2 " +
                             " group by x.CustomerNumber   " +
                             " UNION ALL select T.CustomerNumber, SUM(ROUND(T.Points,2)) as EarnPoints , " +
-                             "ROUND(T.rdpoints,2)  AS RedeemPoints  , 0 as AdjustPoints , 0 as OPBAL   " +
+                             "SUM(ROUND(T.rdpoints,2))  AS RedeemPoints  , 0 as AdjustPoints , 0 as OPBAL   " +
                             "from {0}.customerpointsdetails as T where   T.TransStatus=1 " +
                             " group by T.CustomerNumber   " +
 
@@ -1012,6 +1020,7 @@ namespace MILALIX
 
                         //PassParameters to query
                         MySqlParameter[] Params = new MySqlParameter[]{                            
+                            new MySqlParameter("@D1",txtStartDt.Text),
                             new MySqlParameter("@D2",txtEndDt.Text)
                         };
                         Dt2 = ObjCloudMain.NewGetData_DT(SQLQuery, Params);
