@@ -335,7 +335,7 @@ namespace MILALIX
             }
             else if (cmbBranches.Visible)
             {
-                Curr_BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text); cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
+                Curr_BranchFullName = cmbBranches.SelectedItem.Text; cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
                 lblMsgTotalSelection.Text = "Search Result - from &nbsp;&nbsp;" + s + "&nbsp;&nbsp;  to  &nbsp;&nbsp;" + ed;
                 idGenReport.Attributes.Add("style", "background-color: #4c4c4c; color: White;font-size:14px;");
 
@@ -510,7 +510,7 @@ namespace MILALIX
 
             if (!cmbBranches.Visible)
             {
-                Curr_BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                Curr_BranchFullName = cmbBranches.SelectedItem != null ? Encoder.HtmlEncode(cmbBranches.SelectedItem.Text) : Curr_BranchFullName;
                 cd_BranchAlias = Session["Branch_HQ"].ToString();
             }
 
@@ -593,10 +593,10 @@ namespace MILALIX
 
                 if (cmbBranches.SelectedIndex != 0)
                 {
-                    if (cmbBranches.Visible)
+                    if (cmbBranches.Visible || !cmbBranches.Enabled)
                     {
-                        BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
-                        Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
+                        BranchFullName = cmbBranches.Visible ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
+                        Cmb_BranchName = cmbBranches.Visible ? ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName) : Session["Branch_HQ"].ToString();
                         if (cmbRAPO.SelectedIndex == 1)
                         {
 
