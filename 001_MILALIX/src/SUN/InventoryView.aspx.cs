@@ -1092,10 +1092,11 @@ namespace MILALIX
         {
             MySqlConnection GConnectionRDS = new MySqlConnection(ConStr_Rds);
             GConnectionRDS.Open();
-            string sql1 = "select CategoryName from " + BranchAlias + ".inventorycategories where  CategoryName  like @CategoryName";
+            string sql1 = "select CategoryName from " + BranchAlias + ".inventorycategories where  CategoryName  = @CategoryName";
             MySqlCommand cmd1 = new MySqlCommand(sql1, GConnectionRDS);
-            cmd1.Parameters.AddWithValue("@CategoryName", txtCategoryName.Text + "%");
+            cmd1.Parameters.AddWithValue("@CategoryName", txtCategoryName.Text);
             CatValue = Convert.ToString(cmd1.ExecuteScalar());
+            GConnectionRDS.Close();
             Grp1_Maxid = ObjSel.GetMax_CatID(BranchAlias);
             if (CatValue != "")
             {
@@ -1161,6 +1162,7 @@ namespace MILALIX
             MySqlCommand cmd1 = new MySqlCommand(sql1, GConnectionRDS);
             cmd1.Parameters.AddWithValue("@GroupName", txtGroupName.Text + "%");
             Grp1Value = Convert.ToString(cmd1.ExecuteScalar());
+            GConnectionRDS.Close();
             Grp1_Maxid = ObjSel.GetMax_GrpID1(BranchAlias);
             if (Grp1Value != "")
             {
@@ -1188,6 +1190,7 @@ namespace MILALIX
             MySqlCommand cmd1 = new MySqlCommand(sql1, GConnectionRDS);
             cmd1.Parameters.AddWithValue("@GroupName", txtGroupName1.Text + "%");
             Grp2Value = Convert.ToString(cmd1.ExecuteScalar());
+            GConnectionRDS.Close();
             Grp2_Maxid = ObjSel.GetMax_GrpID2(BranchAlias);
             if (Grp2Value != "")
             {
@@ -1412,6 +1415,7 @@ namespace MILALIX
             MySqlCommand cmd1 = new MySqlCommand(sql1, GConnectionRDS);
             cmd1.Parameters.AddWithValue("@GroupName", txtGroupName3.Text + "%");
             Grp3Value = Convert.ToString(cmd1.ExecuteScalar());
+            GConnectionRDS.Close();
             Grp3_Maxid = ObjSel.GetMax_GrpID3(BranchAlias);
             if (Grp3Value != "")
             {
@@ -1439,6 +1443,7 @@ namespace MILALIX
             MySqlCommand cmd1 = new MySqlCommand(sql1, GConnectionRDS);
             cmd1.Parameters.AddWithValue("@GroupName", txtGroupName4.Text + "%");
             Grp4Value = Convert.ToString(cmd1.ExecuteScalar());
+            GConnectionRDS.Close();
             Grp4_Maxid = ObjSel.GetMax_GrpID4(BranchAlias);
             if (Grp4Value != "")
             {
@@ -1466,6 +1471,7 @@ namespace MILALIX
             MySqlCommand cmd1 = new MySqlCommand(sql1, GConnectionRDS);
             cmd1.Parameters.AddWithValue("@GroupName", txtGroupName5.Text + "%");
             Grp5Value = Convert.ToString(cmd1.ExecuteScalar());
+            GConnectionRDS.Close();
             Grp5_Maxid = ObjSel.GetMax_GrpID5(BranchAlias);
             if (Grp5Value != "")
             {
@@ -1630,6 +1636,7 @@ namespace MILALIX
                 string RegCommInv = "update " + BranchAlias + ".runningnumber set RunningNo=" + ObjPL.InventoryId + "   where ModuleName='Inventory';";
                 U = ObjCloudMain.ExecuteNonQuery(RegCommInv);
             }
+            GConnectionRDS.Close();
 
         }
 
@@ -1709,6 +1716,7 @@ namespace MILALIX
             }
             string sqlupdateQry = "Update " + BranchAlias + ".Inventory Set InventoryName='" + SqlEsc(txtInventoryName.Text) + "', Description='" + SqlEsc(txtDescription.Text) + "', CategoryID='" + SqlEsc(cmbCategoryName.SelectedValue) + "',  Class='" + SqlEsc(cmbClass.SelectedItem.Value) + "',Unit='" + SqlEsc(ObjPL.Units) + "',Price=" + ObjPL.Price1.ToString() + ",Price2=" + ObjPL.Price2.ToString() + ",Price3=" + ObjPL.Price3.ToString() + ", Price4=" + ObjPL.Price4.ToString() + ", Group1='" + SqlEsc(cmbGroup1.SelectedItem.Text) + "',Group2='" + SqlEsc(cmbGroup2.SelectedItem.Text) + "',  Group3='" + SqlEsc(cmbGroup3.SelectedItem.Text) + "',Group4='" + SqlEsc(cmbGroup4.SelectedItem.Text) + "',Group5='" + SqlEsc(cmbGroup5.SelectedItem.Text) + "',  StockCode='" + SqlEsc(txtStockCode.Text) + "',Flag1='" + SqlEsc(hidenInventoryTax.Value) + "',Flag2='" + SqlEsc(HideInvenPrinter.Value) + "',ReorderLevel=" + ObjPL.ReoderLevel.ToString() + ",MaxiumLevel=" + ObjPL.MaixmumLevel.ToString() + ",SafetyLevel=" + ObjPL.SaftyLevel.ToString() + "  Where InventoryID='" + SqlEsc(ObjPL.InventoryId) + "' ";
                 K = ObjCloudMain.ExecuteNonQuery(sqlupdateQry);
+            GConnectionRDS.Close();
            
         }
 
@@ -2540,6 +2548,7 @@ namespace MILALIX
                     Srows[2] = lblBarcode.Text;
                     Srows[3] = txtAdjustCtrl.Text;
                     AdjDt.Rows.Add(Srows);
+                    txtAdjustCtrl.Text = String.Empty;
                 }
             }
             Session["QtyTable"] = AdjDt;
@@ -2610,6 +2619,7 @@ namespace MILALIX
             if (dt.Rows.Count > 0)
             {
                 dt.Rows[e.RowIndex].Delete();
+                dt.AcceptChanges();
                 // Bind data again to GridView after deleting the selected Row.
                 GrdInvAdjView.DataSource = dt;
                 GrdInvAdjView.DataBind();
