@@ -541,6 +541,7 @@ namespace MILALIX
                 MySqlParameter[] paramP = { new MySqlParameter("@StartDT", startdt123), new MySqlParameter("@EndDt", enddt123) };
                 Dt3 = ObjMain.NewGetData_DT(ExecQry3, paramP);
 
+                Stat2 = "0";
                 for (int k = 0; k <= Dt3.Rows.Count - 1; k++)
                 {
                     CZhohoPaymentSummary.RootValP RootsP = new CZhohoPaymentSummary.RootValP
@@ -577,18 +578,18 @@ namespace MILALIX
 
                     if (Stat2 != "0")
                     {
-                        return;
+                        break;
                     }
 
                 }
 
+                sCmd = "Update {0}.Trans Set NavSync=1 Where BusinessDate Between @StartDT  and  @EndDt And TransStatus in (2) And NavSync=0 ";
+                string ExecQrySync = string.Format(sCmd, BranchAlias);
+                MySqlParameter[] paramS = { new MySqlParameter("@StartDT", startdt123), new MySqlParameter("@EndDt", enddt123) };
+                int SaveStatus = ObjCloudMain.ExecuteQuery(ExecQrySync, paramS);
+
                 if (Stat1 == "0" && Stat2 == "0")
                 {
-                    sCmd = "Update {0}.Trans Set NavSync=1 Where BusinessDate Between @StartDT  and  @EndDt ";
-                    string ExecQrySync = string.Format(sCmd, BranchAlias);
-                    MySqlParameter[] paramS = { new MySqlParameter("@StartDT", startdt123), new MySqlParameter("@EndDt", enddt123) };
-                    int SaveStatus = ObjCloudMain.ExecuteQuery(ExecQrySync, paramS);
-
                     btnGetReports_Click(btnGetReports, EventArgs.Empty);
                     ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "err_msg", "alert(' Sales Summary uploaded to Zoho successfully ') ", true);
                 }
