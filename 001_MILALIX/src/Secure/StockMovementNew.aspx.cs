@@ -292,7 +292,7 @@ namespace MILALIX
             dtTransdetailCosting = ObjSel.TransDetailCosting(Cmb_BranchName);
             String tdc = JsonConvert.SerializeObject(dtTransdetailCosting);
             Session["tdc"] = tdc;
-            ScriptManager.RegisterStartupScript(this, GetType(), "Script", " loadData('" + txtStartDt.Text + "','" + txtEndDt.Text + "','" + tdc + "');", true);
+            ScriptManager.RegisterStartupScript(this, GetType(), "Script", " loadData('" + HttpUtility.JavaScriptStringEncode(txtStartDt.Text) + "','" + HttpUtility.JavaScriptStringEncode(txtEndDt.Text) + "','" + HttpUtility.JavaScriptStringEncode(tdc) + "');", true);
 
         }
 
@@ -339,7 +339,7 @@ namespace MILALIX
         {
             if (cmbBranches.SelectedIndex == 0)
             {
-                Response.Write("ItemSale.aspx");
+                Response.Redirect("StockMovementNew.aspx");
             }
             else
             {
@@ -1389,7 +1389,7 @@ namespace MILALIX
         {
             GetConsilidatedRPT();
             LoadStockMovement();
-            ScriptManager.RegisterStartupScript(this, GetType(), "Script", " loadData('" + txtStartDt.Text + "','" + txtEndDt.Text + "','" + Session["tdc"].ToString().Trim() + "');", true);
+            ScriptManager.RegisterStartupScript(this, GetType(), "Script", " loadData('" + HttpUtility.JavaScriptStringEncode(txtStartDt.Text) + "','" + HttpUtility.JavaScriptStringEncode(txtEndDt.Text) + "','" + HttpUtility.JavaScriptStringEncode(Session["tdc"].ToString().Trim()) + "');", true);
 
         }
 
@@ -1519,6 +1519,7 @@ namespace MILALIX
                 {
                     MySqlConnection myConn = new MySqlConnection(ConStr_Rds);
                     myConn.Open();
+                    myConn.Close();
 
                     if (cmbBranches.Visible == true)
                     {
