@@ -158,6 +158,13 @@ namespace MILALIX
                     Session["Write_Acess"] = Write_Acess;
                     Session["Isdowld_Acess"] = Isdowld_Acess;
                 }
+                else
+                {
+                    Session["Page_Acess"] = "N";
+                    Session["Read_Acess"] = "N";
+                    Session["Write_Acess"] = "N";
+                    Session["Isdowld_Acess"] = "N";
+                }
                 if (Session["L_TakeAwaysetting"].ToString() == "N" || Session["Page_Acess"].ToString() == "N")
                 {
                     Response.Redirect("DeniedPage.aspx");
@@ -227,6 +234,13 @@ namespace MILALIX
                 Session["Read_Acess"] = Read_Acess;
                 Session["Write_Acess"] = Write_Acess;
                 Session["Isdowld_Acess"] = Isdowld_Acess;
+            }
+            else
+            {
+                Session["Page_Acess"] = "N";
+                Session["Read_Acess"] = "N";
+                Session["Write_Acess"] = "N";
+                Session["Isdowld_Acess"] = "N";
             }
 
 
