@@ -493,6 +493,8 @@ namespace MILALIX
         protected void grdTransfer_PageIndexChanging(object sender, GridViewPageEventArgs e)
         {
             grdTransfer.PageIndex = e.NewPageIndex;
+            sFromDate = txtStartDt.Text.Trim();
+            sToDate = txtEndDt.Text.Trim();
             LoadData(ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), cmbBranches.SelectedItem.Text), sFromDate, sToDate);
         }
     }
