@@ -161,6 +161,7 @@ namespace MILALIX
             PID = "6";
             MySqlConnection MyCon2 = new MySqlConnection(ConStr_Rds);
             MyCon2.Open();
+            MyCon2.Close();
 
             if (!IsPostBack)
             {
@@ -426,7 +427,7 @@ namespace MILALIX
         {
             if (cmbBranches.SelectedIndex == 0)
             {
-                Response.Write("GroupSale.aspx");
+                Response.Redirect("MonthlySale.aspx");
             }
             else
             {
@@ -924,10 +925,12 @@ namespace MILALIX
                         using (StringWriter sw = new StringWriter())
                         {
                             HtmlTextWriter hw = new HtmlTextWriter(sw);
+                            GridView1 = new GridView();
                             GridView1.AllowPaging = false;
 
                             //Change the Header Row back to white color
-                            LoadMonthlySalesMainQuery(Session["Branch_HQ"].ToString(), Encoder.HtmlEncode(txtFromDt.Text), Encoder.HtmlEncode(txtToDt.Text));
+                            GridView1.DataSource = Dt1;
+                            GridView1.DataBind();
                             GridView1.HeaderRow.BackColor = System.Drawing.ColorTranslator.FromHtml("#ffffff");
                             //Apply style to Individual Cells
                             foreach (TableCell cell in GridView1.HeaderRow.Cells)
