@@ -750,6 +750,10 @@ namespace MILALIX
 
                 BranchAlias = Session["Branch_HQ"].ToString();
             }
+            if (!cmbBranches.Visible)
+            {
+                Cmb_BranchName = Session["Branch_HQ"].ToString();
+            }
 
             if (Cmb_BranchName != "")
             {
