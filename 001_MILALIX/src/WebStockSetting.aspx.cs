@@ -898,7 +898,7 @@ namespace MILALIX
                 {
                     strQry = " and I.active = 0";
                 }
-                string strQrys2 = "select * from {0}.inventory as I join  {0}.inventorycategories  as c ON I.Categoryid=c.categoryid where Price =@SearchVal  OR price2 =@SearchVal OR price3 =@SearchVal OR  price4 =@SearchVal " + strQry;
+                string strQrys2 = "select * from {0}.inventory as I join  {0}.inventorycategories  as c ON I.Categoryid=c.categoryid where (Price =@SearchVal  OR price2 =@SearchVal OR price3 =@SearchVal OR  price4 =@SearchVal) " + strQry;
                 string strQrysq2 = string.Format(strQrys2, BranchAlias);
                 MySql.Data.MySqlClient.MySqlParameter[] spars = new MySql.Data.MySqlClient.MySqlParameter[]
                             {
@@ -1155,7 +1155,7 @@ namespace MILALIX
                 {
                     strQry = " and I.active = 0";
                 }
-                string strQrys2 = "select * from {0}.inventory as I join  {0}.inventorycategories  as c ON I.Categoryid=c.categoryid where Price =@SearchVal  OR price2 =@SearchVal OR price3 =@SearchVal OR  price4 =@SearchVal " + strQry;
+                string strQrys2 = "select * from {0}.inventory as I join  {0}.inventorycategories  as c ON I.Categoryid=c.categoryid where (Price =@SearchVal  OR price2 =@SearchVal OR price3 =@SearchVal OR  price4 =@SearchVal) " + strQry;
                 string strQrysq2 = string.Format(strQrys2, BranchAlias);
                 MySql.Data.MySqlClient.MySqlParameter[] spars = new MySql.Data.MySqlClient.MySqlParameter[]
                             {
@@ -1480,7 +1480,7 @@ namespace MILALIX
                 {
                     sActive = " and I.active = 0";
                 }
-                string strQrys2 = "select * from {0}.inventory as I join  {0}.inventorycategories  as c ON I.Categoryid=c.categoryid where Price =@SearchVal  OR price2 =@SearchVal OR price3 =@SearchVal OR  price4 =@SearchVal " + sActive;
+                string strQrys2 = "select * from {0}.inventory as I join  {0}.inventorycategories  as c ON I.Categoryid=c.categoryid where (Price =@SearchVal  OR price2 =@SearchVal OR price3 =@SearchVal OR  price4 =@SearchVal) " + sActive;
                 string strQrysq2 = string.Format(strQrys2, BranchAlias);
                 MySql.Data.MySqlClient.MySqlParameter[] spars = new MySql.Data.MySqlClient.MySqlParameter[]
                             {
