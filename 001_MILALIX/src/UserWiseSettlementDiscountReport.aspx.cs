@@ -393,6 +393,10 @@ namespace MILALIX
         }
         protected void cmbBranches_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (cmbBranches.SelectedIndex == 0)
+            {
+                return;
+            }
             string strquery = "select cd_branchalias from {0}.companydetails where cm_id={1} and cd_branchid =" + cmbBranches.SelectedValue + ";";
             string strformat = string.Format(strquery, "portaldb", Session["CM_ID"].ToString());
             R_BrachAlias = ObjMain.ExecuteScalar(strformat);
