@@ -639,7 +639,7 @@ namespace MILALIX
             if (Stat1 == "OK" && Stat2 == "OK")
             {
                 sCmd = "Update {0}.Trans Set NavSync=1 Where BusinessDate Between @StartDT " +
-                           " and  @EndDt ";
+                           " and  @EndDt And TransStatus in (2) ";
                 string ExecQry5 = string.Format(sCmd, BranchAlias);
                 MySqlParameter[] _arrPara5 = {
             new MySqlParameter("@StartDT",FD),new MySqlParameter("@EndDt",TD)                    
