@@ -685,7 +685,7 @@ namespace MILALIX
 
                     if (Stat1 == "0" && Stat2 == "0")
                     {
-                        sCmd = "Update {0}.Trans Set NavSync=1 Where BusinessDate Between @StartDT  and  @EndDt ";
+                        sCmd = "Update {0}.Trans Set NavSync=1 Where BusinessDate Between @StartDT  and  @EndDt And TransStatus in (2) ";
                         var exeqrytrans = string.Format(sCmd, BranchAlias);
                         var scnn3 = new MySqlParameter[] { new MySqlParameter("@StartDT", StartDt), new MySqlParameter("@EndDt", EndDt) };
                         int qtrans = ObjCloudMain.ExecuteQuery(exeqrytrans, scnn3);
