@@ -1345,6 +1345,7 @@ namespace MILALIX
                 {
                     MySqlConnection rds = new MySqlConnection(ConStr_Rds);
                     rds.Open();
+                    rds.Close();
 
                     if (cmbBranches.Visible == true)
                     {
