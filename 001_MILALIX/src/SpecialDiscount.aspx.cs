@@ -269,7 +269,7 @@ namespace MILALIX
             }
             else
             {
-                cd_BranchAlias = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                cd_BranchAlias = cmbBranches.SelectedItem.Text;
                 System.Threading.Thread.Sleep(2000);
             }
 
@@ -351,7 +351,7 @@ namespace MILALIX
                 }
                 else
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                     Rcd_id = GetScalar("select cd_id from portaldb.companydetails where cd_branchid=@BranchId and cd_branchalias=@BranchAlias;", new MySqlParameter("@BranchId", cmbBranches.SelectedItem.Value), new MySqlParameter("@BranchAlias", Cmb_BranchName));
                     RPortalid = GetScalar("select portaltypeid  from portaldb.invoicedetails where cd_id=@CdId;", new MySqlParameter("@CdId", Rcd_id));
@@ -397,7 +397,7 @@ namespace MILALIX
             else if (cmbBranches.Visible)
             {
                 lblMsgTotalSelection.Text = " Search Result - Special Discount Between&nbsp;&nbsp;&nbsp;" + F1 + "&nbsp;&nbsp;&nbsp;  And &nbsp;&nbsp;&nbsp;" + F2 + "";
-                Curr_BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                Curr_BranchFullName = cmbBranches.SelectedItem.Text;
                 cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
 
                 BraNam = cd_BranchAlias;
@@ -516,7 +516,7 @@ namespace MILALIX
             }
             else
             {
-                BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem.Text;
                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                 GridView1.PageIndex = e.NewPageIndex;
                 LoadSpecialDiscountQry(Cmb_BranchName, F1, F2);

@@ -341,7 +341,7 @@ namespace MILALIX
         public void LoadData(String sBranch, String sFromDate, String sToDate)
         {
             string Branchnmae = ObjSel.GetBranchFullNameByDB(sBranch);
-            String barnchname = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text));
+            String barnchname = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), cmbBranches.SelectedItem.Text);
             string sQuery = "Select TransferNo,B.BranchFullName as BranchName,@FBranchName as FBranchName,TransferDate,case "
                        + " when SendFlag = 0 then 'Not Send' "
                        + " when SendFlag = 1 then 'Send' "
@@ -389,7 +389,7 @@ namespace MILALIX
 
         protected void btnApplySearch_Click(object sender, EventArgs e)
         {
-            Curr_BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            Curr_BranchFullName = cmbBranches.SelectedItem.Text;
             cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
             sFromDate = txtStartDt.Text.Trim();
             sToDate = txtEndDt.Text.Trim();

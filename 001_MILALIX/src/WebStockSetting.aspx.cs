@@ -316,7 +316,7 @@ namespace MILALIX
                 }
                 else
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                     MySqlParameter[] sparsCd = new MySqlParameter[]
                     {
@@ -372,7 +372,7 @@ namespace MILALIX
                 string txtWebPresetValue = (row.FindControl("txtWebPresetValue") as TextBox).Text;
                 if (cmbBranches.SelectedIndex != 0)
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                     string strQry8 = "UPDATE {0}.WebstockPreset  SET PreSetValue=@PreSetValue  where Inventoryid=@Inventoryid ";
                     string strQrys8 = string.Format(strQry8, Cmb_BranchName);
@@ -489,7 +489,7 @@ namespace MILALIX
 
             if (cmbBranches.SelectedIndex != 0)
             {
-                BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem.Text;
                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                 string strQry8 = "UPDATE {0}.WebstockPreset  SET PreSetValue=@PreSetValue  where Inventoryid=@Inventoryid ";
                 string strQrys8 = string.Format(strQry8, Cmb_BranchName);
@@ -523,7 +523,7 @@ namespace MILALIX
             }
             else
             {
-                BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem.Text;
                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                 BranchAlias = Cmb_BranchName;
             }
@@ -550,7 +550,7 @@ namespace MILALIX
             }
             else
             {
-                BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem.Text;
                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                 BranchAlias = Cmb_BranchName;
             }

@@ -384,7 +384,7 @@ namespace MILALIX
                 }
                 else
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                     Rcd_id = ObjMain.ExecuteScalar("select cd_id from portaldb.companydetails where cd_branchid="
                      + cmbBranches.SelectedItem.Value + " and cd_branchalias='" + Cmb_BranchName + "';");
@@ -441,7 +441,7 @@ namespace MILALIX
 
         protected void btnApplySearch_Click(object sender, EventArgs e)
         {
-            Curr_BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            Curr_BranchFullName = cmbBranches.SelectedItem.Text;
             cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
 
             #region Search AInventory
@@ -659,7 +659,7 @@ namespace MILALIX
             #region Branches visible
             else if (cmbBranches.Visible == true)
             {
-                Curr_BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                Curr_BranchFullName = cmbBranches.SelectedItem.Text;
                 cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
                 BindGridview(cd_BranchAlias, txtStartDt.Text, txtEndDt.Text);
             }

@@ -126,10 +126,10 @@ namespace MILALIX
                 {
                     LoadBranchesOnID();
                 }
-                BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem.Text;
                 Cmb_BranchName= ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                 BranchAlias = Cmb_BranchName;
-                cd_BranchAlias = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                cd_BranchAlias = cmbBranches.SelectedItem.Text;
             }
             else if (Convert.ToBoolean(Session["IsMultiBranch"]) == true && Session["PortalTypeId"].ToString() == "")
             {
@@ -284,7 +284,7 @@ namespace MILALIX
 
         protected void btnApplySearch_Click(object sender, EventArgs e)
         {
-            Curr_BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            Curr_BranchFullName = cmbBranches.SelectedItem.Text;
             cd_BranchAlias= ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
             sFromDate = txtStartDt.Text.Trim();
             sToDate = txtEndDt.Text.Trim();
@@ -393,7 +393,7 @@ namespace MILALIX
         {
             sFromDate = txtStartDt.Text.Trim();
             sToDate = txtEndDt.Text.Trim();
-            BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem.Text;
             LoadData(ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), cmbBranches.SelectedItem.Text), sFromDate, sToDate);
             cd_BranchAlias= ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(),BranchFullName);
             UPDATEBRANCH(cd_BranchAlias);

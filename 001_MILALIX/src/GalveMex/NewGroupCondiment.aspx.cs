@@ -691,7 +691,7 @@ new MySqlParameter("@CondimentGroupDefaultQTY",CondimentGroupDefaultQTY),
         protected void btnAddCondiment_Click(object sender, EventArgs e)
         {
 
-            BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem.Text;
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
 
@@ -883,7 +883,7 @@ new MySqlParameter("@CondimentGroupDefaultQTY",CondimentGroupDefaultQTY),
 
             btnAddNew.CssClass = "btn btn-success";
             
-            BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem.Text;
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
  
         
@@ -917,7 +917,7 @@ new MySqlParameter("@CondimentGroupDefaultQTY",CondimentGroupDefaultQTY),
         protected void chkAvailable_Changed(object sender, EventArgs e)
         {
             string sDB = string.Empty;
-            BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem.Text;
             sDB = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
             string query = string.Empty;
             
@@ -963,7 +963,7 @@ new MySqlParameter("@CondimentGroupDefaultQTY",CondimentGroupDefaultQTY),
         protected void chkSingleSelection_Changed(object sender, EventArgs e)
         {
             string sDB = string.Empty;
-            BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem.Text;
             sDB = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
             string query = string.Empty;
 
@@ -1011,7 +1011,7 @@ new MySqlParameter("@CondimentGroupDefaultQTY",CondimentGroupDefaultQTY),
         protected void chknosubcondiment_Changed(object sender, EventArgs e)
         {
             string sDB = string.Empty;
-            BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem.Text;
             sDB = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
             string query = string.Empty;
 
@@ -1060,7 +1060,7 @@ new MySqlParameter("@CondimentGroupDefaultQTY",CondimentGroupDefaultQTY),
         protected void chkCondimentStatus_Changed(object sender, EventArgs e)
         {
             string sDB = string.Empty;
-            BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem.Text;
             sDB = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
             string query = string.Empty;
 
@@ -1311,7 +1311,7 @@ new MySqlParameter("@CondimentGroupDefaultQTY",CondimentGroupDefaultQTY),
 
             CondimentID = modallblCondmentID.Text;
             KitchenFlag = KitchenFlag.Substring(1);
-            BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem.Text;
             sDBName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
             query = @"Update {0}.Condiment set kitchenFlag = @kitchenFlag where CondimentID = @CondimentID";
                 

@@ -329,7 +329,7 @@ namespace MILALIX
                 }
                 else
                 {
-                    BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                     Rcd_id = ObjMain.ExecuteScalar("select cd_id from portaldb.companydetails where cd_branchid='" + SqlText(cmbBranches.SelectedItem.Value) + "' and cd_branchalias='" + SqlText(Cmb_BranchName) + "';");
                     RPortalid = ObjMain.ExecuteScalar("select portaltypeid  from portaldb.invoicedetails where cd_id='" + SqlText(Rcd_id) + "';");
@@ -398,7 +398,7 @@ namespace MILALIX
             }
             else if (cmbBranches.Visible == true)
             {
-                Curr_BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                Curr_BranchFullName = cmbBranches.SelectedItem.Text;
                 cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
                 lblMsgTotalSelection.Text = " Search Result - from &nbsp;&nbsp; " + D1.Trim() + "&nbsp;&nbsp; to &nbsp;&nbsp;" + D2.Trim();
                 idGenReport.Attributes.Add("style", "background-color: #4c4c4c; color: White;font-size:14px;");

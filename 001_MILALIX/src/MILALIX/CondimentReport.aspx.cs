@@ -118,7 +118,7 @@ namespace MILALIX
                 {
                     LoadBranchName4SuperAdmin();
                 }
-                cd_BranchAlias = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                cd_BranchAlias = cmbBranches.SelectedItem.Text;
                 BraNam = cd_BranchAlias;
                 FDate = txtFromDt.Text;
                 TDate = txtToDt.Text;
@@ -399,7 +399,7 @@ namespace MILALIX
                 }
                 else
                 {
-                    BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                     Rcd_id = ObjMain.ExecuteScalar("select cd_id from portaldb.companydetails where cd_branchid=" + cmbBranches.SelectedItem.Value + " and cd_branchalias='" + Cmb_BranchName + "';");
                     RPortalid = ObjMain.ExecuteScalar("select portaltypeid  from portaldb.invoicedetails where cd_id=" + Rcd_id + ";");
@@ -451,7 +451,7 @@ namespace MILALIX
             string SafeToDt = Microsoft.Security.Application.Encoder.HtmlEncode(txtToDt.Text.Trim());
             if (cmbBranches.Visible == true)
             {
-                Curr_BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                Curr_BranchFullName = cmbBranches.SelectedItem.Text;
                 cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
                 BraNam = cd_BranchAlias;
             }

@@ -220,7 +220,7 @@ namespace MILALIX
                     LoadBranchesOnID();
                 }
 
-                BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem.Text;
 
                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
 

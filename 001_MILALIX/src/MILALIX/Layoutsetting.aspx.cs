@@ -323,7 +323,7 @@ namespace MILALIX
             }
             else
             {
-                cd_BranchAlias = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                cd_BranchAlias = cmbBranches.SelectedItem.Text;
                 System.Threading.Thread.Sleep(2000);
                 LoadProductIni(ActiveCallvalue);
                 LoadIndexIni(ActiveCallvalue);
@@ -687,7 +687,7 @@ namespace MILALIX
 
                 if (cmbBranches.SelectedIndex != 0)
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
 
                     if ((Lid.ToString() == "1") || (Lid.ToString() == "4") || (Lid.ToString() == "23")
@@ -769,7 +769,7 @@ namespace MILALIX
                 {
                     if ((Lid.ToString() == "2") || (Lid.ToString() == "66"))
                     {
-                        BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                        BranchFullName = cmbBranches.SelectedItem.Text;
                         Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
 
                         string Comquery1 = "Update {0}.weborderinginisetting set IniValue=@IniValue where id=@id";
@@ -875,7 +875,7 @@ namespace MILALIX
                 string lviewcart = (rowIndex.FindControl("txtViewCartShowCount") as TextBox).Text;
                 if (cmbBranches.SelectedIndex != 0)
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
 
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
 
@@ -1067,7 +1067,7 @@ namespace MILALIX
 
                 if (cmbBranches.SelectedIndex != 0)
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
 
                     if (Lid.ToString() == "1")
@@ -1115,7 +1115,7 @@ namespace MILALIX
 
                 if (cmbBranches.SelectedIndex != 0)
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                     string Comquery3 = "Update {0}.webtakeawaychargeonly set TakeAwayCaption=@TakeAwayCaption,Value=@Value,TaxFlag=@TaxFlag,IsEnable=@IsEnable  where ID=@ID; ";
                     string Final3 = string.Format(Comquery3, Cmb_BranchName);
@@ -1160,7 +1160,7 @@ namespace MILALIX
         }
         protected void Insert(object sender, EventArgs e)
         {
-            BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem.Text;
             Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
             string Comquery4 = "Insert into {0}.webtakeawaychargeonly(TakeAwayCaption,Value,TaxFlag,IsEnable)values(@TakeAwayCaption,@Value,@TaxFlag,@IsEnable);";
             string Final4 = string.Format(Comquery4, Cmb_BranchName);
@@ -1209,7 +1209,7 @@ namespace MILALIX
 
                 if (cmbBranches.SelectedIndex != 0)
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                     if ((Lid.ToString().Trim() == "9") || (Lid.ToString().Trim() == "12") || (Lid.ToString().Trim() == "22"))
                     {
@@ -1281,7 +1281,7 @@ namespace MILALIX
                 string lemailvalue = (rowIndex.FindControl("lblEmailSettingValue") as TextBox).Text;
                 if (cmbBranches.SelectedIndex != 0)
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                     if (Lid.ToString() == "14")
                     {
@@ -1344,7 +1344,7 @@ namespace MILALIX
                 string lemailvalue = (rowIndex.FindControl("lblSMSSettingValue") as TextBox).Text;
                 if (cmbBranches.SelectedIndex != 0)
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                     if (Lid.ToString() == "30")
                     {
@@ -1485,7 +1485,7 @@ namespace MILALIX
                 string lvalue = (rowIndex.FindControl("lblFomoSettingValue") as TextBox).Text;
                 if (cmbBranches.SelectedIndex != 0)
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                     if (Lid.ToString() == "34")
                     {
@@ -1746,7 +1746,7 @@ namespace MILALIX
                 }
                 if (cmbBranches.SelectedIndex != 0)
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
 
 
@@ -1810,7 +1810,7 @@ namespace MILALIX
 
                 if (cmbBranches.SelectedIndex != 0)
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                     if ((lblcommonname.Text == "2") || (lblcommonname.Text == "17") || (lblcommonname.Text == "71"))
                     {
@@ -1945,7 +1945,7 @@ namespace MILALIX
                 }
                 if (cmbBranches.SelectedIndex != 0)
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
 
                     if ((lblcommonname.Text == "3") || (lblcommonname.Text == "5") || (lblcommonname.Text == "6")
@@ -2065,7 +2065,7 @@ namespace MILALIX
 
                 if (cmbBranches.SelectedIndex != 0)
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                     if ((lblchargeid.Text == "9") || (lblchargeid.Text == "12") || (lblchargeid.Text == "22"))
                     {
@@ -2103,7 +2103,7 @@ namespace MILALIX
                 TextBox txtemailvalue = (TextBox)e.Row.FindControl("lblEmailSettingValue") as TextBox;
                 if (cmbBranches.SelectedIndex != 0)
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                     if (lblemailid.Text == "15")
                     {
@@ -2125,7 +2125,7 @@ namespace MILALIX
                 TextBox txtsmsvalue = (TextBox)e.Row.FindControl("lblSMSSettingValue") as TextBox;
                 if (cmbBranches.SelectedIndex != 0)
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                     if (lblsmsid.Text == "32")
                     {
@@ -2151,7 +2151,7 @@ namespace MILALIX
                 TextBox txtfomovalue = (TextBox)e.Row.FindControl("lblFomoSettingValue") as TextBox;
                 if (cmbBranches.SelectedIndex != 0)
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                     if (lblfomoid.Text == "35")
                     {
@@ -2219,7 +2219,7 @@ namespace MILALIX
                 BranchAlias = Cmb_BranchName;
             }
 
-            BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem.Text;
             Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
 
             SaveImagedetailstoS3(BranchAlias, "LANDINGPAGE", 2, "Index");
@@ -2239,7 +2239,7 @@ namespace MILALIX
 
                 BranchAlias = Cmb_BranchName;
             }
-            BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem.Text;
             Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
 
             SaveImagedetailstoS3(BranchAlias, "COMPANYLOGO", 13, "Email");
@@ -2260,7 +2260,7 @@ namespace MILALIX
 
                 BranchAlias = Cmb_BranchName;
             }
-            BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem.Text;
             Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
 
             SaveImagedetailstoS3(BranchAlias, "ADVERTISEMENTIMAGE", 66, "Product");
@@ -2702,7 +2702,7 @@ namespace MILALIX
 
                 if (cmbBranches.SelectedIndex != 0)
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
 
                     if (Lid.ToString() == "45")
@@ -2904,7 +2904,7 @@ namespace MILALIX
 
                 if (cmbBranches.SelectedIndex != 0)
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
 
                     if (Lid.ToString() == "19")
@@ -3194,7 +3194,7 @@ namespace MILALIX
                     BranchAlias = Cmb_BranchName;
                 }
             }
-            BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem.Text;
             Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
             SaveImagedetailstoS3(BranchAlias, "ICRMCOMPANYLOGO", 71, "ICRM");
 
@@ -3257,7 +3257,7 @@ namespace MILALIX
 
                 if (cmbBranches.SelectedIndex != 0)
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
 
                     if (Lid.ToString() == "82")
@@ -3584,7 +3584,7 @@ namespace MILALIX
 
                 BranchAlias = Cmb_BranchName;
             }
-            BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem.Text;
             Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
             SaveImagedetailstoS3(BranchAlias, "ICRMCOMPANYBG", 84, "ICRM");
 

@@ -400,7 +400,7 @@ namespace MILALIX
 
 
 
-                cd_BranchAlias = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                cd_BranchAlias = cmbBranches.SelectedItem.Text;
 
                 BranchFullName = cmbBranches.SelectedItem.Text;
                 if (BranchFullName == "HQ")

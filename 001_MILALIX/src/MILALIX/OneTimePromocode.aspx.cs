@@ -296,7 +296,7 @@ namespace MILALIX
                 {
 
 
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                     MySqlParameter[] CompanyParams ={
                          new MySqlParameter("@BranchId",cmbBranches.SelectedItem.Value),
@@ -390,7 +390,7 @@ namespace MILALIX
             }
             else
             {
-                BranchFullName =Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName =cmbBranches.SelectedItem.Text;
                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                 BranchAlias = Encoder.HtmlEncode(Cmb_BranchName);
             }
@@ -426,7 +426,7 @@ namespace MILALIX
             }
             else
             {
-                BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem.Text;
                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                 BranchAlias = Encoder.HtmlEncode(Cmb_BranchName);
             }
@@ -510,7 +510,7 @@ namespace MILALIX
             }
             else
             {
-                BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem.Text;
                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                 BranchAlias = Encoder.HtmlEncode(Cmb_BranchName);
             }
@@ -550,7 +550,7 @@ namespace MILALIX
             }
             else
             {
-                BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem.Text;
                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                 BranchAlias = Encoder.HtmlEncode(Cmb_BranchName);
             }
@@ -592,7 +592,7 @@ namespace MILALIX
             }
             else
             {
-                BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem.Text;
                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                 BranchAlias = Encoder.HtmlEncode(Cmb_BranchName);
             }

@@ -278,7 +278,7 @@ namespace MILALIX
             }
             else
             {
-                cd_BranchAlias = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                cd_BranchAlias = cmbBranches.SelectedItem.Text;
                 System.Threading.Thread.Sleep(2000);
             }
         }
@@ -342,7 +342,7 @@ namespace MILALIX
                 }
                 else
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                     Rcd_id = ObjMain.ExecuteScalar("select cd_id from portaldb.companydetails where cd_branchid=" + cmbBranches.SelectedItem.Value + " and cd_branchalias='" + Cmb_BranchName + "';");
 
@@ -416,7 +416,7 @@ namespace MILALIX
                 lblMsgTotalSelection.Text = "Search Result - from &nbsp;&nbsp;" + D1 + "&nbsp;&nbsp; to &nbsp;&nbsp;" + D2;
                 idGenReport.Attributes.Add("style", "background-color: #4c4c4c; color: White; font-size:14px;");
 
-                Curr_BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                Curr_BranchFullName = cmbBranches.SelectedItem.Text;
                 cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
 
                 BraNam = cd_BranchAlias;

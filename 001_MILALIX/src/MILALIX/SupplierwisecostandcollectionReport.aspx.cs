@@ -305,7 +305,7 @@ namespace MILALIX
                 }
                 else
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
 
                     //License Check
@@ -365,7 +365,7 @@ namespace MILALIX
                 lblMsgTotalSelection.Text = "Search Result - from &nbsp;&nbsp;" + FrmDt + "&nbsp;&nbsp; to &nbsp;&nbsp;" + toDt;
                 idGenReport.Attributes.Add("style", "background-color: #4c4c4c; color: White; font-size:14px;");
 
-                Curr_BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                Curr_BranchFullName = cmbBranches.SelectedItem.Text;
 
                 cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
 
@@ -403,7 +403,7 @@ namespace MILALIX
                 lblMsgTotalSelection.Text = "Search Result - from &nbsp;&nbsp;" + FrmDt + "&nbsp;&nbsp; to &nbsp;&nbsp;" + toDt;
                 idGenReport.Attributes.Add("style", "background-color: #4c4c4c; color: White; font-size:14px;");
 
-                Curr_BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                Curr_BranchFullName = cmbBranches.SelectedItem.Text;
 
                 cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
 

@@ -389,13 +389,13 @@ namespace MILALIX
 
                 if (cmbBranches.SelectedIndex == 1)
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
                     UPDATEBRANCH(Cmb_BranchName);
                 }
                 else
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
 
                     MySqlParameter[] CdIdParams = new MySqlParameter[]
@@ -442,7 +442,7 @@ namespace MILALIX
 
         protected void btnSaveMenugroup_Click(object sender, EventArgs e)
         {
-            BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem.Text;
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
             String InQry = "Insert into {0}.menugroup(MenuGroupName,IsActive,SeqNo) values(@MenuGroupName,@IsActive,@SeqNo);";
             string FinalQry = string.Format(InQry, Cmb_BranchName);
@@ -477,7 +477,7 @@ namespace MILALIX
 
         protected void btnUpdateMenugroup_Click(object sender, EventArgs e)
         {
-            BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem.Text;
             Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
             String UpQry = " Update {0}.menugroup set MenuGroupName=@MenuGroupName,IsActive=@IsActive, SeqNo=@SeqNo where MenuGroupid=@MenuGroupid ;";
             string FinalQry = string.Format(UpQry, Cmb_BranchName);
@@ -553,7 +553,7 @@ namespace MILALIX
         {
             ScriptManager.RegisterStartupScript(this, this.GetType(), "Pop", "Show_Model_menugroup();", true);
 
-            BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem.Text;
                         Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
 
             string SelQry1 = "SELECT * FROM {0}.menugroup where MenuGroupName like CONCAT('%', @SearchVal, '%')  ";
@@ -572,7 +572,7 @@ namespace MILALIX
 
         protected void grdMenuGroupName_SelectedIndexChanged(object sender, EventArgs e)
         {
-            BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem.Text;
                         Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
 
             GridView grd = grdMenuGroupName;
@@ -667,7 +667,7 @@ namespace MILALIX
         {
             if (e.Row.RowType == DataControlRowType.DataRow)
             {
-                BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem.Text;
                                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
 
                 Label lblCategoryID = e.Row.FindControl("lblCategoryID") as Label;

@@ -280,7 +280,7 @@ namespace MILALIX
             }
             else
             {
-                cd_BranchAlias = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                cd_BranchAlias = cmbBranches.SelectedItem.Text;
                 Thread.Sleep(2000);
             }
         }
@@ -288,7 +288,7 @@ namespace MILALIX
 
         protected void BtnGenerate_Click(object sender, EventArgs e)
         {
-            if (cmbBranches.Visible == true) { Curr_BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text); cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName); }
+            if (cmbBranches.Visible == true) { Curr_BranchFullName = cmbBranches.SelectedItem.Text; cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName); }
             else if (cmbBranches.Visible == false) { cd_BranchAlias = Session["Branch_HQ"].ToString(); }
             Thread.Sleep(2000);
             lblSearchResult2.Text = " Search Result - " + " Points History " + " Between&nbsp;&nbsp;&nbsp;&nbsp;" + Encoder.HtmlEncode(txtStartDt.Text) + "&nbsp;&nbsp;&nbsp;  and  &nbsp;&nbsp;&nbsp;" + Encoder.HtmlEncode(txtEndDt.Text);
@@ -371,7 +371,7 @@ namespace MILALIX
 
         protected void grdPointsHead_RowCommand(object sender, GridViewCommandEventArgs e)
         {
-            if (cmbBranches.Visible == true) { Curr_BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text); cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName); }
+            if (cmbBranches.Visible == true) { Curr_BranchFullName = cmbBranches.SelectedItem.Text; cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName); }
             else if (cmbBranches.Visible == false) { cd_BranchAlias = Session["Branch_HQ"].ToString(); }
             int MGrpid1 = int.Parse(e.CommandName.ToString());
             int al = int.Parse(e.CommandArgument.ToString());
@@ -388,7 +388,7 @@ namespace MILALIX
                 }
                 else
                 {
-                    Curr_BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text); cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
+                    Curr_BranchFullName = cmbBranches.SelectedItem.Text; cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
                     gvchild.DataSource = LoadChild(Convert.ToString(MGrpid1), cd_BranchAlias);
                 }
 

@@ -510,7 +510,7 @@ namespace MILALIX
 
             if (!cmbBranches.Visible)
             {
-                Curr_BranchFullName = cmbBranches.SelectedItem != null ? Encoder.HtmlEncode(cmbBranches.SelectedItem.Text) : Curr_BranchFullName;
+                Curr_BranchFullName = cmbBranches.SelectedItem != null ? cmbBranches.SelectedItem.Text : Curr_BranchFullName;
                 cd_BranchAlias = Session["Branch_HQ"].ToString();
             }
 

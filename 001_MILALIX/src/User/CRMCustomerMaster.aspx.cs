@@ -476,7 +476,7 @@ namespace MILALIX
                 if (cmbBranches.SelectedIndex == 1)
                 {
 
-                    BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
                     UPDATEBRANCH(Cmb_BranchName);
 
@@ -484,7 +484,7 @@ namespace MILALIX
                 }
                 else
                 {
-                    BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                     MySqlParameter[] cdParams = {
                         new MySqlParameter("@cd_branchid", cmbBranches.SelectedItem.Value),

@@ -154,7 +154,7 @@ namespace MILALIX
                     {
                         this.ActiveCall();
 
-                        BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                        BranchFullName = cmbBranches.SelectedItem.Text;
                         Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                         BranchAlias = Cmb_BranchName;
                         loadChecklist(BranchAlias, Encoder.HtmlEncode(txtStartDt.Text), Encoder.HtmlEncode(txtEndDt.Text));
@@ -170,7 +170,7 @@ namespace MILALIX
 
                     LoadBranchesOnID();
                     this.ActiveCall();
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                     BranchAlias = Cmb_BranchName;
                     loadChecklist(BranchAlias, Encoder.HtmlEncode(txtStartDt.Text), Encoder.HtmlEncode(txtEndDt.Text));
@@ -185,7 +185,7 @@ namespace MILALIX
 
                     LoadBranchesOnID();
                     this.ActiveCall();
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                     BranchAlias = Cmb_BranchName;
                     loadChecklist(BranchAlias, txtStartDt.Text, txtEndDt.Text);
@@ -340,7 +340,7 @@ namespace MILALIX
                 {
 
 
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                   
                     Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
@@ -348,7 +348,7 @@ namespace MILALIX
                 }
                 else
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
 
                    
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
@@ -709,7 +709,7 @@ namespace MILALIX
 
         public void Temp_CheckListItems_Exists()
         {
-            BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem.Text;
 
             Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
             BranchAlias = Cmb_BranchName;

@@ -524,7 +524,7 @@ namespace MILALIX
                 if (cmbBranches.SelectedIndex == 1)
                 {
 
-                    BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
                     UPDATEBRANCH(Cmb_BranchName);
 
@@ -532,7 +532,7 @@ namespace MILALIX
                 else
                 {
 
-                    BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                     Rcd_id = ObjMain.ExecuteScalar("select cd_id from portaldb.companydetails where cd_branchid='" + MySqlHelper.EscapeString(cmbBranches.SelectedItem.Value) + "' and cd_branchalias='" + MySqlHelper.EscapeString(Cmb_BranchName) + "';");
                     RPortalid = ObjMain.ExecuteScalar("select portaltypeid  from portaldb.invoicedetails where cd_id=" + Rcd_id + ";");
@@ -693,7 +693,7 @@ namespace MILALIX
                 else
                 {
 
-                    BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                     BranchAlias = Microsoft.Security.Application.Encoder.HtmlEncode(Cmb_BranchName);
                     UPDATEBRANCH(Cmb_BranchName);

@@ -278,7 +278,7 @@ namespace MILALIX
             }
             else
             {
-                cd_BranchAlias = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                cd_BranchAlias = cmbBranches.SelectedItem.Text;
                 LoadBaseTiming(Cmb_BranchName);
                 LoadInventoryview();
                 INS_ScheduleFlag(Cmb_BranchName);
@@ -383,7 +383,7 @@ namespace MILALIX
                 }
                 else
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                     Rcd_id = ObjMain.ExecuteScalar("select cd_id from portaldb.companydetails where cd_branchid=" + Encoder.HtmlEncode(cmbBranches.SelectedItem.Value) + " and cd_branchalias='" + MySqlHelper.EscapeString(Cmb_BranchName ?? "") + "';");
                     RPortalid = ObjMain.ExecuteScalar("select portaltypeid  from portaldb.invoicedetails where cd_id=" + Rcd_id + ";");
@@ -513,7 +513,7 @@ namespace MILALIX
             }
             else
             {
-                BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem.Text;
                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                 BranchAlias = Cmb_BranchName;
             }
@@ -622,7 +622,7 @@ namespace MILALIX
             }
             else
             {
-                BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem.Text;
                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                 BranchAlias = Cmb_BranchName;
             }
@@ -691,13 +691,13 @@ namespace MILALIX
             {
                 if (cmbBranches.SelectedItem.Text == "HQ")
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
                     BranchAlias = Cmb_BranchName;
                 }
                 else
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                     BranchAlias = Cmb_BranchName;
                 }
@@ -732,7 +732,7 @@ namespace MILALIX
             ScriptManager.RegisterStartupScript(this, GetType(), "Pop", "ShowModalInventoryList();", true);
             if (cmbBranches.Visible)
             {
-                BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem.Text;
                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                 BranchAlias = Cmb_BranchName;
             }
@@ -917,7 +917,7 @@ namespace MILALIX
         {
             if (cmbBranches.Visible)
             {
-                BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem.Text;
                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                 BranchAlias = Cmb_BranchName;
             }
@@ -951,7 +951,7 @@ namespace MILALIX
         {
             if (cmbBranches.Visible)
             {
-                BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem.Text;
                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                 BranchAlias = Cmb_BranchName;
             }
@@ -989,7 +989,7 @@ namespace MILALIX
                 }
                 else
                 {
-                    BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                     BranchAlias = Cmb_BranchName;
                 }
@@ -1050,7 +1050,7 @@ namespace MILALIX
                 }
                 else
                 {
-                        BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                        BranchFullName = cmbBranches.SelectedItem.Text;
                         Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                         BranchAlias = Cmb_BranchName;
                 }
@@ -1107,7 +1107,7 @@ namespace MILALIX
             }
             else
             {
-                BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem.Text;
                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                 BranchAlias = Cmb_BranchName;
             }
@@ -1136,7 +1136,7 @@ namespace MILALIX
             }
             else
             {
-                BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem.Text;
                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                 BranchAlias = Cmb_BranchName;
             }
@@ -1165,7 +1165,7 @@ namespace MILALIX
                     }
                     else
                     {
-                        BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                        BranchFullName = cmbBranches.SelectedItem.Text;
                         Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                         BranchAlias = Cmb_BranchName;
                     }
@@ -1225,7 +1225,7 @@ namespace MILALIX
                     }
                     else
                     {
-                            BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                            BranchFullName = cmbBranches.SelectedItem.Text;
                             Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                             BranchAlias = Cmb_BranchName;
                     }
@@ -1283,7 +1283,7 @@ namespace MILALIX
             }
             else
             {
-                BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem.Text;
                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                 BranchAlias = Cmb_BranchName;
             }

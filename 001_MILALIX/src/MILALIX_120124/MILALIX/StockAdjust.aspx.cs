@@ -387,14 +387,14 @@ namespace MILALIX
                 }
                 if (cmbBranches.SelectedIndex == 1)
                 {
-                    BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
 
                     BranchAlias = Cmb_BranchName;
                 }
                 else
                 {
-                    BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
 
                     Rcd_id = GetScalar("select cd_id from portaldb.companydetails where cd_branchid=@BranchId and cd_branchalias=@BranchAlias;", new MySqlParameter("@BranchId", cmbBranches.SelectedItem.Value), new MySqlParameter("@BranchAlias", Cmb_BranchName));

@@ -93,7 +93,7 @@ namespace MILALIX
                 }
                 if (cmbBranches.SelectedIndex > 0)
                 {
-                    cd_BranchAlias = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    cd_BranchAlias = cmbBranches.SelectedItem.Text;
                     LoadProductSaleGrid(cd_BranchAlias, SD, ED);
                 }
             }
@@ -251,7 +251,7 @@ namespace MILALIX
             }
             else if (cmbBranches.Visible)
             {
-                Curr_BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                Curr_BranchFullName = cmbBranches.SelectedItem.Text;
                 cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
                 BindGridview(cd_BranchAlias, txtStartDt.Text, txtEndDt.Text);
             }
@@ -267,7 +267,7 @@ namespace MILALIX
         }
         protected void btnApplySearch_Click(object sender, EventArgs e)
         {
-            Curr_BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            Curr_BranchFullName = cmbBranches.SelectedItem.Text;
             cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
 
             if (cmbSelectby.Text == "AInventory")
@@ -799,7 +799,7 @@ namespace MILALIX
         {
             if (cmbBranches.Visible)
             {
-                Curr_BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                Curr_BranchFullName = cmbBranches.SelectedItem.Text;
                 cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
             }
             if (cmbSelectby.Text == "SInventory")
@@ -825,7 +825,7 @@ namespace MILALIX
             {
                 if (cmbBranches.Visible)
                 {
-                    Curr_BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    Curr_BranchFullName = cmbBranches.SelectedItem.Text;
                     cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
                 }
                 if (CategoryNo == "No Category")

@@ -402,7 +402,7 @@ namespace MILALIX
                 }
                 else
                 {
-                    BranchFullName =Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName =cmbBranches.SelectedItem.Text;
 
                   
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
@@ -520,7 +520,7 @@ namespace MILALIX
             }
             else
             {
-                BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem.Text;
                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                 BranchAlias = Encoder.HtmlEncode(Cmb_BranchName);
             }
@@ -567,7 +567,7 @@ namespace MILALIX
             }
             else
             {
-                BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem.Text;
                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                 BranchAlias = Encoder.HtmlEncode(Cmb_BranchName);
             }
@@ -616,7 +616,7 @@ namespace MILALIX
             }
             else
             {
-                BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem.Text;
                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                 BranchAlias = Encoder.HtmlEncode(Cmb_BranchName);
             }
@@ -663,7 +663,7 @@ namespace MILALIX
             }
             else
             {
-                BranchFullName =Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName =cmbBranches.SelectedItem.Text;
                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                 BranchAlias = Encoder.HtmlEncode(Cmb_BranchName);
             }
@@ -711,7 +711,7 @@ namespace MILALIX
             }
             else
             {
-                BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem.Text;
                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                 BranchAlias = Encoder.HtmlEncode(Cmb_BranchName);
             }

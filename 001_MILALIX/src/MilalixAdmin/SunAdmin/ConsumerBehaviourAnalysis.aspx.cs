@@ -1043,7 +1043,7 @@ namespace MILALIX
         #region Search
         protected void btnApplySearch_Click(object sender, EventArgs e)
         {
-            Curr_BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            Curr_BranchFullName = cmbBranches.SelectedItem.Text;
             cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
 
             if (cmbSelectby.Text == "AInventory")

@@ -611,7 +611,7 @@ namespace MILALIX
         {
             if(cmbBranches.SelectedIndex != 0)
             {
-                BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem.Text;
                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                 if (cmbBranches.Visible == false)
                 {
@@ -679,7 +679,7 @@ namespace MILALIX
 
         protected void btnAddPromoItem_Click(object sender, EventArgs e)
         {
-            BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem.Text;
             Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
             if (cmbBranches.Visible == false)
             {
@@ -719,7 +719,7 @@ namespace MILALIX
 
         protected void btnApplySearch_Click(object sender, EventArgs e)
         {
-            BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem.Text;
             Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
             if (cmbBranches.Visible == false)
             {
@@ -739,7 +739,7 @@ namespace MILALIX
                     BranchAlias = Cmb_BranchName;
                 }
             }
-            BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+            BranchFullName = cmbBranches.SelectedItem.Text;
             Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
             LoadInventory(BranchAlias);
             ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "Pop", "ShowModalItemList();", true);

@@ -580,7 +580,7 @@ namespace MILALIX
 
             if (cmbBranches.Visible == true)
             {
-                BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                BranchFullName = cmbBranches.SelectedItem.Text;
                 Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                 BranchAlias = Cmb_BranchName;
             }

@@ -460,7 +460,7 @@ namespace MILALIX
 
                 if (cmbBranches.SelectedIndex != 0)// Action Operator Priority
                 {
-                    BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
 
                     if (CurrVisiablStatus.ToString().Trim() == "Disable")
@@ -500,7 +500,7 @@ namespace MILALIX
 
                 if (cmbBranches.SelectedIndex != 0)// Action Operator Priority
                 {
-                    BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
 
                     if (CurrVisiablStatus.ToString().Trim() == "Enable")
@@ -549,7 +549,7 @@ namespace MILALIX
 
                 if (cmbBranches.SelectedIndex != 0)// Action Operator Priority
                 {
-                    BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
 
                     string UpdateTiming12 = "Update {0}.Menu Set FromTime=@FromTime ,ToTime=@ToTime,ActiveTiming=@ActiveTiming where CategoryId= @CategoryId ";

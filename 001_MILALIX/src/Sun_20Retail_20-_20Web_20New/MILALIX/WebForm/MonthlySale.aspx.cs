@@ -967,7 +967,7 @@ namespace MILALIX
                     }
                     else
                     {
-                        BranchFullName = Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                        BranchFullName = cmbBranches.SelectedItem.Text;
                         Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
 
                         string Query = @"Select CategoryName as CategoryName,InventoryDesc as InventoryDesc, Sum(Jan_Qty) as Jan_Qty,Format(Sum(Jan_Amt),2) as Jan_Amt, Sum(Feb_Qty) as Feb_Qty,Format(Sum(Feb_Amt),2) as Feb_Amt, Sum(Mar_Qty) as Mar_Qty,Format(Sum(Mar_Amt),2) as Mar_Amt, Sum(Apr_Qty) as Apr_Qty,Format(Sum(Apr_Amt),2) as Apr_Amt, Sum(May_Qty) as May_Qty,Format(Sum(May_Amt),2) as May_Amt, Sum(Jun_Qty) as Jun_Qty,Format(Sum(Jun_Amt),2) as Jun_Amt, Sum(Jul_Qty) as Jul_Qty,Format(Sum(Jul_Amt),2) as Jul_Amt, Sum(Aug_Qty) as Aug_Qty,Format(Sum(Aug_Amt),2) as Aug_Amt, Sum(Sep_Qty) as Sep_Qty,Format(Sum(Sep_Amt),2) as Sep_Amt, Sum(Oct_Qty) as Oct_Qty,Format(Sum(Oct_Amt),2) as Oct_Amt, Sum(Nov_Qty) as Nov_Qty,Format(Sum(Nov_Amt),2) as Nov_Amt ,Sum(Dec_Qty) as Dec_Qty,Format(Sum(Dec_Amt),2) as Dec_Amt From (

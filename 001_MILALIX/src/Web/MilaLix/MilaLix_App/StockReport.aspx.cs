@@ -401,7 +401,7 @@ namespace MILALIX
         protected void cmbBranches_SelectedIndexChanged(object sender, EventArgs e)
         {
             string CurrActiveVal;
-            CurrActiveVal = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text));
+            CurrActiveVal = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), cmbBranches.SelectedItem.Text);
             LoadTransferBranch(cmbBranches.SelectedItem.Text);
 
             UPDATEBRANCH(CurrActiveVal);

@@ -350,7 +350,7 @@ namespace MILALIX
                 }
                 else
                 {
-                    BranchFullName = Microsoft.Security.Application.Encoder.HtmlEncode(cmbBranches.SelectedItem.Text);
+                    BranchFullName = cmbBranches.SelectedItem.Text;
                     Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
                     Rcd_id = ObjMain.ExecuteScalar("select cd_id from portaldb.companydetails where cd_branchid='" + EscapeSql(cmbBranches.SelectedItem.Value) + "' and cd_branchalias='" + EscapeSql(Cmb_BranchName) + "';");
                     RPortalid = ObjMain.ExecuteScalar("select portaltypeid  from portaldb.invoicedetails where cd_id='" + EscapeSql(Rcd_id) + "';");
