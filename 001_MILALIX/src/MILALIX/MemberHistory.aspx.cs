@@ -831,9 +831,16 @@ namespace MILALIX
 
             return ini_value;
         }
-        [System.Web.Services.WebMethod]
+        private static bool IsSignedIn()
+        {
+            HttpContext ctx = HttpContext.Current;
+            return ctx != null && ctx.Session != null && ctx.Session["UserName"] != null;
+        }
+
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string IsCashbackEnable(string DB)
         {
+            if (!IsSignedIn()) return string.Empty;
             try
             {
                 BL_SELECT objSel = new BL_SELECT();
@@ -854,9 +861,10 @@ namespace MILALIX
             }
         }
 
-        [System.Web.Services.WebMethod]
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string IsPointredemptionEnable(string DB)
         {
+            if (!IsSignedIn()) return string.Empty;
             try
             {
                 BL_SELECT objSel = new BL_SELECT();

@@ -472,9 +472,16 @@ namespace MILALIX
             return "`" + (name ?? string.Empty).Replace("`", "``") + "`";
         }
 
-        [WebMethod]
+        private static bool IsSignedIn()
+        {
+            HttpContext ctx = HttpContext.Current;
+            return ctx != null && ctx.Session != null && ctx.Session["UserName"] != null;
+        }
+
+        [WebMethod(EnableSession = true)]
         public static string GetReturnHeader(string DB,string ReturnID)
         {
+            if (!IsSignedIn()) return string.Empty;
             DataTable dt = new DataTable();
             MYSQLDB ObjMain = new MYSQLDB();
 
@@ -493,9 +500,10 @@ namespace MILALIX
             return jsonString;
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public static string GetReturnDetail(string DB,string ReturnID)
         {
+            if (!IsSignedIn()) return string.Empty;
             DataTable dt = new DataTable();
             MYSQLDB ObjMain = new MYSQLDB();
 
@@ -514,9 +522,10 @@ namespace MILALIX
             return jsonString;
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public static string GetBranchFullName(string DB, string BranchID)
         {
+            if (!IsSignedIn()) return string.Empty;
             DataTable dt = new DataTable();
             MYSQLDB ObjMain = new MYSQLDB();
             String jsonString = string.Empty;
@@ -533,9 +542,10 @@ namespace MILALIX
             return jsonString;
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public static string GET_ReturnStockDetailList(string db)
         {
+            if (!IsSignedIn()) return string.Empty;
             BL_API objApi = new BL_API();
             string Accesstoken = string.Empty;
             Accesstoken = objApi.GetBarerToken();

@@ -435,6 +435,10 @@ namespace MILALIX
         [WebMethod]
         public static string GetDB(string SelectedBranch, string BranchHQ, string UserID)
         {
+            if (HttpContext.Current.Session["UserName"] == null)
+            {
+                return string.Empty;
+            }
             BL_USER ObjWAPI = new BL_USER();
 
             string JSONresult = string.Empty;

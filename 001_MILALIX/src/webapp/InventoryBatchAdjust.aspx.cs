@@ -411,9 +411,16 @@ namespace MILALIX
             return stuff.ToString();
         }
 
-        [System.Web.Services.WebMethod]
+        private static bool IsSignedIn()
+        {
+            HttpContext ctx = HttpContext.Current;
+            return ctx != null && ctx.Session != null && ctx.Session["UserName"] != null;
+        }
+
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string POST_StockAdjustGroup(string db, string json)
         {
+            if (!IsSignedIn()) return string.Empty;
             var context = HttpContext.Current;
 
             CLS_BL.BL_API bL_API = new CLS_BL.BL_API();
@@ -424,9 +431,10 @@ namespace MILALIX
             return stuff.ToString();
         }
 
-        [System.Web.Services.WebMethod]
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string PUT_StockAdjustGroup_By_ID(string json)
         {
+            if (!IsSignedIn()) return string.Empty;
             CLS_BL.BL_API bL_API = new CLS_BL.BL_API();
             string BarerToken = string.Empty;
             BarerToken = bL_API.GetBarerToken();
@@ -435,9 +443,10 @@ namespace MILALIX
             return stuff.ToString();
         }
 
-        [System.Web.Services.WebMethod]
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string POST_StockAdjustUnit(string db, string json)
         {
+            if (!IsSignedIn()) return string.Empty;
             var context = HttpContext.Current;
 
             CLS_BL.BL_API bL_API = new CLS_BL.BL_API();
@@ -448,9 +457,10 @@ namespace MILALIX
             return stuff.ToString();
         }
 
-        [System.Web.Services.WebMethod]
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string PUT_StockAdjustUnit_by_ID(string json)
         {
+            if (!IsSignedIn()) return string.Empty;
             CLS_BL.BL_API bL_API = new CLS_BL.BL_API();
             string BarerToken = string.Empty;
             BarerToken = bL_API.GetBarerToken();

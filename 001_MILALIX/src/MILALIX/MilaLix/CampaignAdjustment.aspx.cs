@@ -1213,9 +1213,16 @@ namespace MILALIX
             return re;
 
         }
-        [System.Web.Services.WebMethod]
+        private static bool IsSignedIn()
+        {
+            HttpContext ctx = HttpContext.Current;
+            return ctx != null && ctx.Session != null && ctx.Session["UserName"] != null;
+        }
+
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string IsCashbackEnable(string DB)
         {
+            if (!IsSignedIn()) return string.Empty;
             try
             {
                 BL_SELECT OBJSELECT = new BL_SELECT();
@@ -1237,9 +1244,10 @@ namespace MILALIX
             }
         }
 
-        [System.Web.Services.WebMethod]
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string IsPointredemptionEnable(string DB)
         {
+            if (!IsSignedIn()) return string.Empty;
             try
             {
                 BL_SELECT OBJSELECT = new BL_SELECT();

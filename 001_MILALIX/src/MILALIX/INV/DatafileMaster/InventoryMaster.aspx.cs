@@ -302,9 +302,10 @@ namespace MILALIX
 
         #region -> for unit wise price after enable checking
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public static string IsEnableUnitPrice(string DB)
         {
+            if (!IsSignedIn()) return string.Empty;
             try
             {
                 BL_SELECT ObjSel = new CLS_BL.BL_SELECT();

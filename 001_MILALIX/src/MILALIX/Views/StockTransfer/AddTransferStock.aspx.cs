@@ -1155,9 +1155,16 @@ namespace MILALIX
             }
         }
 
-        [System.Web.Services.WebMethod]
+        private static bool IsSignedIn()
+        {
+            HttpContext ctx = HttpContext.Current;
+            return ctx != null && ctx.Session != null && ctx.Session["UserName"] != null;
+        }
+
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string GetReportHeader(string DB, string TransferID)
         {
+            if (!IsSignedIn()) return string.Empty;
             DataTable dt = new DataTable();
             CLS_DL.MYSQLDB ObjMain = new CLS_DL.MYSQLDB();
 
@@ -1174,9 +1181,10 @@ namespace MILALIX
             return strJSON_Dt;
         }
 
-        [System.Web.Services.WebMethod]
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string GetReportDetail(string DB, string TransferID)
         {
+            if (!IsSignedIn()) return string.Empty;
             DataTable dt = new DataTable();
             CLS_DL.MYSQLDB ObjMain = new CLS_DL.MYSQLDB();
 
@@ -1199,9 +1207,10 @@ namespace MILALIX
 
         }
 
-        [System.Web.Services.WebMethod]
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string GetBranchFullName(string DB, string BranchID)
         {
+            if (!IsSignedIn()) return string.Empty;
             DataTable dt = new DataTable();
             CLS_DL.MYSQLDB ObjMain = new CLS_DL.MYSQLDB();
 
@@ -1221,9 +1230,10 @@ namespace MILALIX
             return strJSON_Dt;
         }
 
-        [System.Web.Services.WebMethod]
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string GET_TransferStockList(string db)
         {
+            if (!IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objApi = new CLS_BL.BL_API();
             string res = string.Empty;
             res = objApi.GetBarerToken();
@@ -1236,9 +1246,10 @@ namespace MILALIX
         }
 
 
-        [System.Web.Services.WebMethod]
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string GET_InventoryList(string db)
         {
+            if (!IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objApi = new CLS_BL.BL_API();
             string res = string.Empty;
             res = objApi.GetBarerToken();
@@ -1250,9 +1261,10 @@ namespace MILALIX
             return jsonData.ToString();
         }
 
-        [System.Web.Services.WebMethod]
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string GET_Categories(string db)
         {
+            if (!IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objApi = new CLS_BL.BL_API();
             string res = string.Empty;
             res = objApi.GetBarerToken();
@@ -1264,9 +1276,10 @@ namespace MILALIX
             return jsonData.ToString();
         }
 
-        [System.Web.Services.WebMethod]
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string GET_InventoryCostAverageDetail(string db)
         {
+            if (!IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objApi = new CLS_BL.BL_API();
             string res = string.Empty;
             res = objApi.GetBarerToken();
@@ -1278,9 +1291,10 @@ namespace MILALIX
             return jsonData.ToString();
         }
 
-        [System.Web.Services.WebMethod]
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string GET_InventoryCostAverage(string db)
         {
+            if (!IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objApi = new CLS_BL.BL_API();
             string res = string.Empty;
             res = objApi.GetBarerToken();
@@ -1294,9 +1308,10 @@ namespace MILALIX
         }
 
 
-        [System.Web.Services.WebMethod]
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string ICAD(string db)
         {
+            if (!IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objApi = new CLS_BL.BL_API();
             string res = string.Empty;
             res = objApi.GetBarerToken();
@@ -1310,9 +1325,10 @@ namespace MILALIX
             return jsonData.ToString();
         }
 
-        [System.Web.Services.WebMethod]
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string InventoryWithCostDetail(string db)
         {
+if (!IsSignedIn()) return string.Empty;
 
             JavaScriptSerializer jmodel = new JavaScriptSerializer();
 
@@ -1394,9 +1410,10 @@ namespace MILALIX
             return result4;
         }
 
-        [System.Web.Services.WebMethod]
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string POST_TransferStock(string db, string jsondata)
         {
+            if (!IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objApi = new CLS_BL.BL_API();
             string res = string.Empty;
             res = objApi.GetBarerToken();
@@ -1410,9 +1427,10 @@ namespace MILALIX
         }
 
 
-        [System.Web.Services.WebMethod]
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string PUT_TransferStock(string jsondata)
         {
+            if (!IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objApi = new CLS_BL.BL_API();
             string res = string.Empty;
             res = objApi.GetBarerToken();
@@ -1425,9 +1443,10 @@ namespace MILALIX
 
         }
 
-        [System.Web.Services.WebMethod]
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string PUT_TransferStockDetailedCost(string jsondata)
         {
+            if (!IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objApi = new CLS_BL.BL_API();
             string res = string.Empty;
             res = objApi.GetBarerToken();
@@ -1441,9 +1460,10 @@ namespace MILALIX
         }
 
 
-        [System.Web.Services.WebMethod]
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string POST_TransferStockDetailedCost(string db, string jsondata)
         {
+            if (!IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objApi = new CLS_BL.BL_API();
             string res = string.Empty;
             res = objApi.GetBarerToken();
@@ -1456,9 +1476,10 @@ namespace MILALIX
 
         }
 
-        [System.Web.Services.WebMethod]
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string DELETE_TransferStockDetailedCost(string db, Int32 transferid)
         {
+            if (!IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objApi = new CLS_BL.BL_API();
             string res = string.Empty;
             res = objApi.GetBarerToken();
@@ -1471,9 +1492,10 @@ namespace MILALIX
 
         }
 
-        [System.Web.Services.WebMethod]
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string POST_ReceiveStock(string db, string jsondata)
         {
+            if (!IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objApi = new CLS_BL.BL_API();
             string res = string.Empty;
             res = objApi.GetBarerToken();
@@ -1486,9 +1508,10 @@ namespace MILALIX
         }
 
 
-        [System.Web.Services.WebMethod]
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string GET_ReceiveStockList(string db)
         {
+            if (!IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objApi = new CLS_BL.BL_API();
 
             string res = string.Empty;

@@ -614,9 +614,16 @@ namespace MILALIX
             return strJSNN;
         }
 
-        [System.Web.Services.WebMethod]
+        private static bool IsSignedIn()
+        {
+            HttpContext ctx = HttpContext.Current;
+            return ctx != null && ctx.Session != null && ctx.Session["UserName"] != null;
+        }
+
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string GET_TransferStockList(string db)
         {
+            if (!IsSignedIn()) return string.Empty;
             BL_API ObjAPI = new BL_API();
             string strtoken = string.Empty;
 
@@ -627,9 +634,10 @@ namespace MILALIX
             return jobj.ToString();
         }
 
-        [System.Web.Services.WebMethod]
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string GET_ReceiveStockList(string db)
         {
+            if (!IsSignedIn()) return string.Empty;
             BL_API ObjAPI = new BL_API();
             string strtoken = string.Empty;
 
@@ -639,9 +647,10 @@ namespace MILALIX
 
             return jobj.ToString();
         }
-        [System.Web.Services.WebMethod]
+        [System.Web.Services.WebMethod(EnableSession = true)]
         public static string GET_ReturnStockDetailList(string db )
         {
+            if (!IsSignedIn()) return string.Empty;
             BL_API ObjAPI = new BL_API();
             string strtoken = string.Empty;
 
