@@ -50,6 +50,8 @@ public class AccountingTests
         using var module = new Module("ZOHO");
         try
         {
+            // a bill held on the day is not uploaded, and stays to be synced
+            Db.Execute("INSERT INTO milalixoutlet1.trans (TransID, BusinessDate, TransStatus, NavSync) VALUES (990001, '2026-09-15', 3, 0)");
             using var site = Open("Zoho.aspx", "2026-09-15");
             Assert.Contains("Iced Lemon Tea", site.Html);
             site.PostBack("Zoho.aspx", new Dictionary<string, string>(), "btnUploadSales");
@@ -58,8 +60,9 @@ public class AccountingTests
             Assert.Equal("23.00|0.00|4", Scalar("SELECT CONCAT(Total,'|',Balance,'|',(SELECT COUNT(*) FROM accountingstandin.zoho_invoiceline l WHERE l.InvoiceID=i.InvoiceID)) FROM accountingstandin.zoho_invoice i WHERE InvoiceID=" + invoice));
             Assert.Equal("CASH:12.50,VISA:10.50", Scalar("SELECT GROUP_CONCAT(CONCAT(PaymentMode,':',AmountApplied) ORDER BY PaymentMode) FROM accountingstandin.zoho_payment WHERE InvoiceID=" + invoice));
             Assert.Equal("2", Scalar("SELECT SUM(NavSync) FROM milalixoutlet1.trans WHERE BusinessDate='2026-09-15'"));
+            Assert.Equal("0", Scalar("SELECT NavSync FROM milalixoutlet1.trans WHERE TransID=990001"));
         }
-        finally { Unsync("2026-09-15"); }
+        finally { Unsync("2026-09-15"); Db.Execute("DELETE FROM milalixoutlet1.trans WHERE TransID=990001"); }
     }
 
     [Fact]

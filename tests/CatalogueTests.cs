@@ -232,10 +232,13 @@ public class CatalogueTests
             site.PostBack("InventoryPackage.aspx", F("cmbSearch", "3", "txtSearchVal", "Breakfast"), "btnSearch");
             RowCommand(site, "InventoryPackage.aspx", "grdInventory", "Breakfast Set", "Select");
             Assert.Contains("value=\"9101\"", site.Html);
+            // Kopi O is in another package too: it stays there
+            Db.Execute("INSERT INTO milalixoutlet1.inventorypackage (PackageID, InventoryID, PackageInventoryID, Quantity) VALUES (900001, 9102, 1001, 1)");
             site.PostBack("InventoryPackage.aspx", F("cmbPISearch", "4", "txtPISearchVal", "BEVERAGES"), "btnPISearch");
             site.PostBack("InventoryPackage.aspx", F(InRow(site, "grdPIInventoryView", "Kopi O", "txtQty"), "2", InRow(site, "grdPIInventoryView", "Teh Tarik", "txtQty"), "1"), "btnSave");
             Assert.Contains("Inventory Package Items added successfully.", site.Html);
             Assert.Equal("1001x2.000,1002x1.000", Db.Scalar("SELECT GROUP_CONCAT(CONCAT(PackageInventoryID, 'x', Quantity) ORDER BY PackageInventoryID) FROM milalixoutlet1.inventorypackage WHERE InventoryID=9101"));
+            Assert.Equal(1L, Db.Scalar("SELECT COUNT(*) FROM milalixoutlet1.inventorypackage WHERE InventoryID=9102"));
 
             site.PostBack("InventoryPackage.aspx", F("txtFinalPackagePrice", "9.50"), "btnSetPackagePrice");
             Assert.Contains("Inventory Package Price saved successfully.", site.Html);
@@ -243,7 +246,7 @@ public class CatalogueTests
         }
         finally
         {
-            Db.Execute("DELETE FROM milalixoutlet1.inventorypackage WHERE InventoryID=9101");
+            Db.Execute("DELETE FROM milalixoutlet1.inventorypackage WHERE InventoryID IN (9101, 9102)");
             Db.Execute("UPDATE milalixoutlet1.inventory SET PackageType=2, PackageValue=8.00 WHERE InventoryID=9101");
             Db.Execute("UPDATE milalixoutlet1.runningnumber SET RunningNo=0 WHERE ModuleName='InventoryPackage'");
         }

@@ -91,10 +91,9 @@ public class CondimentsTests
             Assert.Contains("Condiment Group Successfully Added", site.Html);
             // the image as the page's UploadImage sends it to the file service; its url goes in hdnPath
             using var http = new HttpClient();
-            var upload = new MultipartFormDataContent { { new ByteArrayContent(new byte[] { 1, 2, 3 }), "file", "test-pearls.png" },
-                { new StringContent("1"), "clientname" }, { new StringContent(Outlet), "storeName" }, { new StringContent("Condiment"), "folder" } };
-            string url = JsonDocument.Parse(http.PostAsync("http://127.0.0.1:8091/api/FileService/Upload", upload).Result.Content.ReadAsStringAsync().Result).RootElement.GetProperty("url").GetString();
-            site.PostBack("NewGroupCondiment.aspx", F("txtCondimentName", "Test Pearls", "txtCondimentDesc", "Pearls", "txtCondimentDefaultQTY", "1", "hdnPath", "{\"dbPath\":\"" + url + "\"}"), "btnAddCondiment");
+            string Upload(string file) => "{\"dbPath\":\"" + JsonDocument.Parse(http.PostAsync("http://127.0.0.1:8091/api/FileService/Upload", new MultipartFormDataContent { { new ByteArrayContent(new byte[] { 1, 2, 3 }), "file", file },
+                { new StringContent("1"), "clientname" }, { new StringContent(Outlet), "storeName" }, { new StringContent("Condiment"), "folder" } }).Result.Content.ReadAsStringAsync().Result).RootElement.GetProperty("url").GetString() + "\"}";
+            site.PostBack("NewGroupCondiment.aspx", F("txtCondimentName", "Test Pearls", "txtCondimentDesc", "Pearls", "txtCondimentDefaultQTY", "1", "hdnPath", Upload("test-pearls.png")), "btnAddCondiment");
             Assert.Contains("Condiment Successfully Added", site.Html);
             Assert.Contains("Test Pearls", site.Html);
             string id = Db.Scalar($"SELECT CondimentID FROM {Outlet}.condiment WHERE CondimentName='Test Pearls'").ToString();
@@ -104,12 +103,19 @@ public class CondimentsTests
             Assert.Contains("Test Jelly", site.Html);
             Assert.Equal(DBNull.Value, Db.Scalar($"SELECT ImagePath FROM {Outlet}.condiment WHERE CondimentName='Test Jelly'"));
             Assert.Equal("Test Toppings", Db.Scalar($"SELECT g.CondimentGroupName FROM {Outlet}.condiment c JOIN {Outlet}.condimentgroupdetails d ON d.CondimentID=c.CondimentID JOIN {Outlet}.condimentgroup g ON g.CondimentGroupID=d.CondimentGroupID WHERE c.CondimentName='Test Pearls'"));
+            // a new image for Pearls (its Edit row) leaves the image of another condiment as it was
+            site.PostBack("NewGroupCondiment.aspx", F("txtCondimentName", "Test Boba", "txtCondimentDesc", "Boba", "txtCondimentDefaultQTY", "1", "hdnPath", Upload("test-boba.png")), "btnAddCondiment");
+            int row = Regex.Matches(site.Html, "_lblCondimentName\">([^<]*)<").Select(m => m.Groups[1].Value).ToList().IndexOf("Test Pearls");
+            site.PostBack("NewGroupCondiment.aspx", F("__EVENTARGUMENT", "EditRow$" + row), eventTarget: "ctl00$ContentPlaceHolder1$grdCondimentList");
+            site.PostBack("NewGroupCondiment.aspx", F("hdnPath", Upload("test-pearls2.png")), "btnAddCondiment");
+            Assert.Equal("test-pearls2.png", Db.Scalar($"SELECT fileName FROM {Outlet}.filedetails WHERE Module='Condiment' AND InventoryID={id}"));
+            Assert.Equal("test-boba.png", Db.Scalar($"SELECT f.fileName FROM {Outlet}.filedetails f JOIN {Outlet}.condiment c ON c.CondimentID=f.InventoryID WHERE f.Module='Condiment' AND c.CondimentName='Test Boba'"));
         }
         finally
         {
             Db.Execute($"DELETE FROM {Outlet}.condimentgroupdetails WHERE CondimentGroupID IN (SELECT CondimentGroupID FROM {Outlet}.condimentgroup WHERE CondimentGroupName='Test Toppings')");
-            Db.Execute($"DELETE FROM {Outlet}.filedetails WHERE Module='Condiment' AND fileName='test-pearls.png'");
-            Db.Execute($"DELETE FROM {Outlet}.condiment WHERE CondimentName IN ('Test Pearls', 'Test Jelly')");
+            Db.Execute($"DELETE FROM {Outlet}.filedetails WHERE Module='Condiment' AND fileName IN ('test-pearls.png', 'test-pearls2.png', 'test-boba.png')");
+            Db.Execute($"DELETE FROM {Outlet}.condiment WHERE CondimentName IN ('Test Pearls', 'Test Jelly', 'Test Boba')");
             Db.Execute($"DELETE FROM {Outlet}.condimentgroup WHERE CondimentGroupName='Test Toppings'");
         }
     }

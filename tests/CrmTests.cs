@@ -144,6 +144,12 @@ public class CrmTests
         Assert.Contains("Alice Tan</td><td>0.00</td><td>42.00</td><td>0.00</td><td>0.00</td><td>42.00</td>", site.Html);
         site.PostBack("PointsHistory.aspx", new Dictionary<string, string> { ["txtStartDt"] = "2026-11-05", ["txtEndDt"] = "2026-11-30" }, "BtnGenerate");
         Assert.Contains("Alice Tan</td><td>30.00</td><td>12.00</td><td>10.00</td><td>0.00</td><td>32.00</td>", site.Html);
+        // every customer, from today: no points today, the report still opens
+        using var all = Site.SignedIn();
+        all.Get("PointsHistory.aspx");
+        string today = DateTime.Now.ToString("yyyy-MM-dd");
+        all.PostBack("PointsHistory.aspx", new Dictionary<string, string> { ["txtStartDt"] = today, ["txtEndDt"] = today }, "BtnGenerate");
+        Assert.Contains("Search Result -  Points History", all.Html);
     }
 
     [Fact]

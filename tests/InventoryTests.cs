@@ -93,7 +93,7 @@ public class InventoryTests
             Db.Execute($"DELETE FROM {db}.{t} WHERE InventoryID > 5003 AND InventoryID NOT IN (SELECT InventoryID FROM {db}.inventory WHERE BarCode NOT LIKE 'TST%')");
         Db.Execute($"DELETE FROM {db}.inventory WHERE BarCode LIKE 'TST%'");
         Db.Execute($"DELETE FROM {db}.inventorymulticode WHERE SlaveBarcode LIKE 'TST%' OR MasterBarcode LIKE 'TST%'");
-        Db.Execute($"DELETE FROM {db}.inventorycategories WHERE CategoryName = 'TSTCAT'");
+        Db.Execute($"DELETE FROM {db}.inventorycategories WHERE CategoryName IN ('TSTCAT', 'FOO')");
         foreach (string m in runningNo.Split(',', StringSplitOptions.RemoveEmptyEntries))
             Db.Execute($"UPDATE {db}.runningnumber SET RunningNo=@n WHERE ModuleName=@m", ("@n", m.Split('=')[1]), ("@m", m.Split('=')[0]));
     }
@@ -124,7 +124,8 @@ public class InventoryTests
             var select = RowCommand(site, "grdInventoryView", "TST901", "Select");
             site.PostBack("InventoryMaster.aspx", F("__EVENTARGUMENT", select.arg), eventTarget: select.target);
             Assert.Equal("Test Milo", Value(site, "txtInventoryName"));
-            site.PostBack("InventoryMaster.aspx", F("txtPrice1", "3.60", "txtPrice2", "3.40"), "btnUpdateInv");
+            // an empty web stock count is saved as 0, as the other numbers
+            site.PostBack("InventoryMaster.aspx", F("txtPrice1", "3.60", "txtPrice2", "3.40", "txtWebstockcount", ""), "btnUpdateInv");
             Assert.Contains("Inventory Updated Successfully", site.Html);
             Assert.Equal("3.60|3.40|9", Db.Scalar($"SELECT CONCAT_WS('|', Price, Price2, Class) FROM {Outlet}.inventory WHERE BarCode='TST901'"));
 
@@ -223,6 +224,9 @@ public class InventoryTests
             site.PostBack("InventoryView.aspx", F("txtCategoryName", "TSTCAT", "txtCategoryDescription", "Test category"), "btnSaveCategory");
             Assert.Contains("Category Name Created", site.Html);
             Assert.Equal("00000000|00000000000000000000", Db.Scalar($"SELECT CONCAT_WS('|', Flag1, Flag2) FROM {Hq}.inventorycategories WHERE CategoryName='TSTCAT'"));
+            // a name that begins another category's name (FOOD) is a new category
+            site.PostBack("InventoryView.aspx", F("txtCategoryName", "FOO", "txtCategoryDescription", "Test category"), "btnSaveCategory");
+            Assert.Contains("Category Name Created", site.Html);
         }
         finally
         {

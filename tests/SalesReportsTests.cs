@@ -66,6 +66,10 @@ public class SalesReportsTests
         // 27 November: BEVERAGES 2 Iced Lemon Tea (7.70 + 0.69), FOOD 1 Nasi Lemak (7.15 + 0.64)
         Assert.Matches("BEVERAGES</td><td>2\\.000</td><td>66\\.67%</td><td>8\\.39</td>", site.Html);
         Assert.Contains("Nasi Lemak", site.Html);
+        // the export holds the items of every category of the grid
+        site.PostBack("TopsaleNew.aspx", new Dictionary<string, string>(), "btnExcel");
+        Assert.Contains("Iced Lemon Tea", site.Html);
+        Assert.Contains("Nasi Lemak", site.Html);
     }
 
     [Fact]

@@ -106,6 +106,14 @@ public class SalesTests
         Assert.Contains("<th scope=\"col\">VOUCHER</th>", site.Html);
         Assert.Matches("<td>October-26</td><td>12</td><td>30.00</td><td>5.00</td><td>0.00</td><td>10.00</td><td>20.00</td>", site.Html);
         Assert.Matches("<td>Total</td><td>&nbsp;</td><td>60.00</td><td>5.00</td><td>50.00</td>", site.Html);
+        // a Discover card (6011...): its amount is in DISCOVER (AMEX, DINERS, DISCOVER, JCB, MASTERS, VISA after NETS)
+        Db.Execute("UPDATE milalixoutlet1.transpayment SET CardNumber='6011000000000004' WHERE CardNumber='4111111111111111'");
+        try
+        {
+            site.PostBack("RetailPayment.aspx", new Dictionary<string, string> { ["txtFromDt"] = "2026-10-12", ["txtToDt"] = "2026-10-13" }, "btnGenerate");
+            Assert.Matches("<td>October-26</td><td>12</td>(<td>[^<]*</td>){6}<td>0.00</td><td>0.00</td><td>20.00</td><td>0.00</td><td>0.00</td><td>0.00</td>", site.Html);
+        }
+        finally { Db.Execute("UPDATE milalixoutlet1.transpayment SET CardNumber='4111111111111111' WHERE CardNumber='6011000000000004'"); }
     }
 
     [Fact]

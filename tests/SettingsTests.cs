@@ -80,11 +80,15 @@ public class SettingsTests
             site.PostBack("PriceCaptionSetting.aspx", new Dictionary<string, string> { ["txtPrice1Caption3"] = "Family" }, "btnSavePriceCaption");
             Assert.Contains("Price Caption Successfully Update.", Alerts(site.Html));
             Assert.Equal("Small,Big,Family,", Db.Scalar("SELECT GROUP_CONCAT(PriceCaption ORDER BY PriceID) FROM milalixoutlet1.webpricecaptiondetail WHERE PriceCaptionID=@id", ("@id", id)));
+            // a new name saved after the edit is a new caption set; the edited one stays
+            site.PostBack("PriceCaptionSetting.aspx", new Dictionary<string, string> { ["txtPriceCaptionName"] = "Test drinks", ["txtPrice1Caption1"] = "Cup" }, "btnSavePriceCaption");
+            Assert.Equal("Test desserts", Db.Scalar("SELECT PriceCaptionName FROM milalixoutlet1.webpricecaption WHERE ID=@id", ("@id", id)));
+            Assert.Equal(1L, Db.Scalar("SELECT COUNT(*) FROM milalixoutlet1.webpricecaption WHERE PriceCaptionName='Test drinks'"));
         }
         finally
         {
-            Db.Execute("DELETE FROM milalixoutlet1.webpricecaptiondetail WHERE PriceCaptionID IN (SELECT ID FROM milalixoutlet1.webpricecaption WHERE PriceCaptionName='Test desserts')");
-            Db.Execute("DELETE FROM milalixoutlet1.webpricecaption WHERE PriceCaptionName='Test desserts'");
+            Db.Execute("DELETE FROM milalixoutlet1.webpricecaptiondetail WHERE PriceCaptionID IN (SELECT ID FROM milalixoutlet1.webpricecaption WHERE PriceCaptionName IN ('Test desserts','Test drinks'))");
+            Db.Execute("DELETE FROM milalixoutlet1.webpricecaption WHERE PriceCaptionName IN ('Test desserts','Test drinks')");
         }
     }
 

@@ -83,6 +83,10 @@ public class StockReportsTests
         Assert.Equal("-3", Cells(site.Html, "B2001", 6)[5]);
         site.PostBack("DetailStkReport.aspx", new Dictionary<string, string>(), "btnExcel");
         Assert.Contains("Roti Bakar", site.Html);
+        // from 5 November the opening of Nasi Lemak takes in its adjustment out of the 4th
+        site.Get("DetailStkReport.aspx");
+        site.PostBack("DetailStkReport.aspx", new Dictionary<string, string> { ["txtFromDt"] = "2026-11-05", ["txtToDt"] = "2026-11-30" }, "btnGenerate");
+        Assert.Equal("9.00", Cells(site.Html, "B2001", 3)[2]);
     }
 
     [Fact]
@@ -95,6 +99,9 @@ public class StockReportsTests
         Assert.Equal(new[] { "Roti Bakar", "FOOD", "0.00", "0", "0", "0", "0", "0", "0", "6", "0", "0", "0", "6" }, Cells(site.Html, "B900002", 14));
         Assert.Equal("3", Cells(site.Html, "B2002", 11)[10]);
         Assert.Contains("loadDate('2026-11-01','2026-11-30','Select Category'", site.Html);
+        // from 5 November Teh Tarik's wastage before that day is counted once in its opening
+        site.PostBack("DetailstockReport.aspx", new Dictionary<string, string> { ["txtFromDt"] = "2026-11-05", ["txtToDt"] = "2026-11-30" }, "btnGenerate");
+        Assert.Equal("5.00", Cells(site.Html, "B1002", 3)[2]);
     }
 
     [Fact]
