@@ -1192,7 +1192,6 @@ namespace MILALIX
                     {
                         sActive = " and I.active = 0";
                     }
-                    BranchAlias = Session["Branch_HQ"].ToString();
                 }
                 else
                 {
@@ -1217,17 +1216,8 @@ namespace MILALIX
                     }
                     grdInventoryView.PageIndex = e.NewPageIndex;
                 }
-                string lcmd = "Select *,Round(UnitCost,3) as UCost,sum(pquantity-(CutQuantity+RetailQty))as OnHandICA , '' as Qty  from {0}.inventory as I " +
-                         " join {0}.inventorycategories  as c ON I.Categoryid=c.categoryid  " +
-                    " join {0}.inventorycostaverage ic on ic.inventoryid=i.inventoryid" +
-                    " where  c.categoryname like  CONCAT('%', @SearchVal ,'%')   " + sActive + "   group by I.inventoryid";
-                string lcmd1 = string.Format(lcmd, BranchAlias);
-                MySqlParameter[] Cmdpara = { 
-                          new MySqlParameter("@SearchVal", txtSearchVal.Text.ToString().Trim()) };
-                DT = ObjMain.NewGetData_DT(lcmd1, Cmdpara);
                 grdInventoryView.PageIndex = e.NewPageIndex;
-                grdInventoryView.DataSource = DT;
-                grdInventoryView.DataBind();
+                btnSearch_Click(sender, e);
 
             }
             if (cmbSearch.SelectedIndex == 6)
