@@ -383,16 +383,11 @@ namespace MILALIX
             else { }
         }
 
-        private static bool IsSignedIn()
-        {
-            HttpContext ctx = HttpContext.Current;
-            return ctx != null && ctx.Session != null && ctx.Session["UserName"] != null;
-        }
 
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static int SaveImagetoS3(string branchalias,string Barcode, string data)
         {
-            if (!IsSignedIn()) return 0;
+            if (!BL_USER.IsSignedIn()) return 0;
                     DataTable DtJsonResult = new DataTable();
             MYSQLDB ObjMain = new MYSQLDB();
             string FileID = string.Empty;

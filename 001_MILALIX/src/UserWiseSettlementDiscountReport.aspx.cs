@@ -405,16 +405,11 @@ namespace MILALIX
 
         }
 
-        private static bool IsSignedIn()
-        {
-            System.Web.HttpContext ctx = System.Web.HttpContext.Current;
-            return ctx != null && ctx.Session != null && ctx.Session["UserName"] != null;
-        }
 
         [WebMethod(EnableSession = true)]
         public static int BulkImageSavingtoS3(string branchalias, string Barcode, string data)
         {
-            if (!IsSignedIn()) return 0;
+            if (!BL_USER.IsSignedIn()) return 0;
             MYSQLDB ObjMain = new MYSQLDB();
             string strid = string.Empty;
             string currDate = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");

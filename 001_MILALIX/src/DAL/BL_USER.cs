@@ -13,6 +13,13 @@ namespace CLS_BL
         BL_ErrorLog ObjLog = new BL_ErrorLog();
         string MaxId = string.Empty;
 
+        // A page method's caller is signed in when its session holds the user name.
+        public static bool IsSignedIn()
+        {
+            System.Web.HttpContext ctx = System.Web.HttpContext.Current;
+            return ctx != null && ctx.Session != null && ctx.Session["UserName"] != null;
+        }
+
         private static string QuoteIdent(string name)
         {
             return "`" + name.Replace("`", "``") + "`";

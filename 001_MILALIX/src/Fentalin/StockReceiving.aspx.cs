@@ -407,10 +407,7 @@ namespace MILALIX
         [WebMethod(EnableSession = true)]
         public static string GET_ReceiveStockList(string db)
         {
-            if (System.Web.HttpContext.Current.Session == null || System.Web.HttpContext.Current.Session["UserName"] == null)
-            {
-                return string.Empty;
-            }
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             BL_API objbl = new BL_API();
             string token = string.Empty;
             token = objbl.GetBarerToken();

@@ -831,16 +831,11 @@ namespace MILALIX
 
             return ini_value;
         }
-        private static bool IsSignedIn()
-        {
-            HttpContext ctx = HttpContext.Current;
-            return ctx != null && ctx.Session != null && ctx.Session["UserName"] != null;
-        }
 
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string IsCashbackEnable(string DB)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             try
             {
                 BL_SELECT objSel = new BL_SELECT();
@@ -864,7 +859,7 @@ namespace MILALIX
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string IsPointredemptionEnable(string DB)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             try
             {
                 BL_SELECT objSel = new BL_SELECT();

@@ -585,17 +585,12 @@ namespace MILALIX
             return "`" + (name ?? string.Empty).Replace("`", "``") + "`";
         }
 
-        private static bool IsSignedIn()
-        {
-            HttpContext ctx = HttpContext.Current;
-            return ctx != null && ctx.Session != null && ctx.Session["UserName"] != null;
-        }
 
 
         [WebMethod(EnableSession = true)]
         public static string GetReceivingHeader(string DB, string TransferID)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             DataTable dt = new DataTable();
             CLS_DL.MYSQLDB objDb = new CLS_DL.MYSQLDB();
             string json = string.Empty;
@@ -616,7 +611,7 @@ namespace MILALIX
         [WebMethod(EnableSession = true)]
         public static string GetReceivingDetail(string DB, string TransferID)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             DataTable dt = new DataTable();
             CLS_DL.MYSQLDB objDb = new CLS_DL.MYSQLDB();
             string json = string.Empty;
@@ -637,7 +632,7 @@ namespace MILALIX
         [WebMethod(EnableSession = true)]
         public static string GetBranchFullName(string DB, string BranchID)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             DataTable dt = new DataTable();
             CLS_DL.MYSQLDB objDb = new CLS_DL.MYSQLDB();
             string json = string.Empty;
@@ -657,7 +652,7 @@ namespace MILALIX
         [WebMethod(EnableSession = true)]
         public static string GET_ReceiveStockList(string db)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objBL = new CLS_BL.BL_API();
 
             string Barrertoken = string.Empty;
@@ -674,7 +669,7 @@ namespace MILALIX
         [WebMethod(EnableSession = true)]
         public static string PUT_ReceiveStock(string jsondata)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objBL = new CLS_BL.BL_API();
 
             string Barrertoken = string.Empty;
@@ -691,7 +686,7 @@ namespace MILALIX
         [WebMethod(EnableSession = true)]
         public static string GET_ReceiveStockByReceiveID(string db, int receiveid)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objBL = new CLS_BL.BL_API();
 
             string Barrertoken = string.Empty;
@@ -710,7 +705,7 @@ namespace MILALIX
 
         public static string PUT_ReceiveStockDetailedCost(string jsondata)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objBL = new CLS_BL.BL_API();
 
             string Barrertoken = string.Empty;
@@ -727,7 +722,7 @@ namespace MILALIX
         [WebMethod(EnableSession = true)]
         public static string POST_InventoryCostAverageDetail(string db, string jsondata)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objBL = new CLS_BL.BL_API();
 
             string Barrertoken = string.Empty;
@@ -745,7 +740,7 @@ namespace MILALIX
         [WebMethod(EnableSession = true)]
         public static string GET_InventoryCostAverageDetail(string db)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objBL = new CLS_BL.BL_API();
 
             string Barrertoken = string.Empty;
@@ -762,7 +757,7 @@ namespace MILALIX
         [WebMethod(EnableSession = true)]
         public static string PUT_TransferStock(string jsondata)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objBL = new CLS_BL.BL_API();
 
             string Barrertoken = string.Empty;
@@ -779,7 +774,7 @@ namespace MILALIX
         [WebMethod(EnableSession = true)]
         public static string PUT_TransferStockDetailedCost(string jsondata)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objBL = new CLS_BL.BL_API();
 
             string Barrertoken = string.Empty;
@@ -796,7 +791,7 @@ namespace MILALIX
         [WebMethod(EnableSession = true)]
         public static string POST_ReturnStock(string db, string jsondata)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objBL = new CLS_BL.BL_API();
 
             string Barrertoken = string.Empty;
@@ -813,7 +808,7 @@ namespace MILALIX
         [WebMethod(EnableSession = true)]
         public static string GET_ReturnStockDetailList(string db)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objBL = new CLS_BL.BL_API();
 
             string Barrertoken = string.Empty;

@@ -472,16 +472,11 @@ namespace MILALIX
             return "`" + (name ?? string.Empty).Replace("`", "``") + "`";
         }
 
-        private static bool IsSignedIn()
-        {
-            HttpContext ctx = HttpContext.Current;
-            return ctx != null && ctx.Session != null && ctx.Session["UserName"] != null;
-        }
 
         [WebMethod(EnableSession = true)]
         public static string GetReturnHeader(string DB,string ReturnID)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             DataTable dt = new DataTable();
             MYSQLDB ObjMain = new MYSQLDB();
 
@@ -503,7 +498,7 @@ namespace MILALIX
         [WebMethod(EnableSession = true)]
         public static string GetReturnDetail(string DB,string ReturnID)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             DataTable dt = new DataTable();
             MYSQLDB ObjMain = new MYSQLDB();
 
@@ -525,7 +520,7 @@ namespace MILALIX
         [WebMethod(EnableSession = true)]
         public static string GetBranchFullName(string DB, string BranchID)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             DataTable dt = new DataTable();
             MYSQLDB ObjMain = new MYSQLDB();
             String jsonString = string.Empty;
@@ -545,7 +540,7 @@ namespace MILALIX
         [WebMethod(EnableSession = true)]
         public static string GET_ReturnStockDetailList(string db)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             BL_API objApi = new BL_API();
             string Accesstoken = string.Empty;
             Accesstoken = objApi.GetBarerToken();

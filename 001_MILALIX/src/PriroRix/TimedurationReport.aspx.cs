@@ -328,10 +328,7 @@ namespace MILALIX
         [WebMethod]
         public static string LoadData(string DB, string StartDate, string EndDate)
         {
-            if (HttpContext.Current.Session["UserName"] == null)
-            {
-                return "[]";
-            }
+            if (!BL_USER.IsSignedIn()) return "[]";
             MYSQLDB ObjMain = new MYSQLDB();
             DataTable Dt = new DataTable();
 
@@ -351,10 +348,7 @@ namespace MILALIX
         [WebMethod]
         public static string LoadDataFooter(string DB, string StartDate, string EndDate)
         {
-            if (HttpContext.Current.Session["UserName"] == null)
-            {
-                return "[]";
-            }
+            if (!BL_USER.IsSignedIn()) return "[]";
             MYSQLDB ObjMain = new MYSQLDB();
             DataTable Dt = new DataTable();
 
@@ -371,10 +365,7 @@ namespace MILALIX
         [WebMethod]
         public static string LoadDataExceed(string DB, string StartDate, string EndDate, string TimeDuration)
         {
-            if (HttpContext.Current.Session["UserName"] == null)
-            {
-                return "[]";
-            }
+            if (!BL_USER.IsSignedIn()) return "[]";
             MYSQLDB ObjMain = new MYSQLDB();
             DataTable Dt = new DataTable();
 
@@ -395,10 +386,7 @@ namespace MILALIX
         [WebMethod]
         public static string LoadDataExceedFooter(string DB, string StartDate, string EndDate, string TimeDuration)
         {
-            if (HttpContext.Current.Session["UserName"] == null)
-            {
-                return "[]";
-            }
+            if (!BL_USER.IsSignedIn()) return "[]";
             MYSQLDB ObjMain = new MYSQLDB();
             DataTable Dt = new DataTable();
 
@@ -416,10 +404,7 @@ namespace MILALIX
         [WebMethod]
         public static string GetTimeDuration(string DB)
         {
-            if (HttpContext.Current.Session["UserName"] == null)
-            {
-                return "[]";
-            }
+            if (!BL_USER.IsSignedIn()) return "[]";
             MYSQLDB ObjMain = new MYSQLDB();
             DataTable Dt = new DataTable();
 
@@ -435,10 +420,7 @@ namespace MILALIX
         [WebMethod]
         public static string GetDB(string SelectedBranch, string BranchHQ, string UserID)
         {
-            if (HttpContext.Current.Session["UserName"] == null)
-            {
-                return string.Empty;
-            }
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             BL_USER ObjWAPI = new BL_USER();
 
             string JSONresult = string.Empty;

@@ -411,16 +411,11 @@ namespace MILALIX
             return stuff.ToString();
         }
 
-        private static bool IsSignedIn()
-        {
-            HttpContext ctx = HttpContext.Current;
-            return ctx != null && ctx.Session != null && ctx.Session["UserName"] != null;
-        }
 
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string POST_StockAdjustGroup(string db, string json)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!CLS_BL.BL_USER.IsSignedIn()) return string.Empty;
             var context = HttpContext.Current;
 
             CLS_BL.BL_API bL_API = new CLS_BL.BL_API();
@@ -434,7 +429,7 @@ namespace MILALIX
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string PUT_StockAdjustGroup_By_ID(string json)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!CLS_BL.BL_USER.IsSignedIn()) return string.Empty;
             CLS_BL.BL_API bL_API = new CLS_BL.BL_API();
             string BarerToken = string.Empty;
             BarerToken = bL_API.GetBarerToken();
@@ -446,7 +441,7 @@ namespace MILALIX
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string POST_StockAdjustUnit(string db, string json)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!CLS_BL.BL_USER.IsSignedIn()) return string.Empty;
             var context = HttpContext.Current;
 
             CLS_BL.BL_API bL_API = new CLS_BL.BL_API();
@@ -460,7 +455,7 @@ namespace MILALIX
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string PUT_StockAdjustUnit_by_ID(string json)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!CLS_BL.BL_USER.IsSignedIn()) return string.Empty;
             CLS_BL.BL_API bL_API = new CLS_BL.BL_API();
             string BarerToken = string.Empty;
             BarerToken = bL_API.GetBarerToken();

@@ -1213,16 +1213,11 @@ namespace MILALIX
             return re;
 
         }
-        private static bool IsSignedIn()
-        {
-            HttpContext ctx = HttpContext.Current;
-            return ctx != null && ctx.Session != null && ctx.Session["UserName"] != null;
-        }
 
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string IsCashbackEnable(string DB)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             try
             {
                 BL_SELECT OBJSELECT = new BL_SELECT();
@@ -1247,7 +1242,7 @@ namespace MILALIX
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string IsPointredemptionEnable(string DB)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             try
             {
                 BL_SELECT OBJSELECT = new BL_SELECT();

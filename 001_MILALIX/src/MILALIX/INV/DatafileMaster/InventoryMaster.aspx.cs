@@ -305,7 +305,7 @@ namespace MILALIX
         [WebMethod(EnableSession = true)]
         public static string IsEnableUnitPrice(string DB)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             try
             {
                 BL_SELECT ObjSel = new CLS_BL.BL_SELECT();

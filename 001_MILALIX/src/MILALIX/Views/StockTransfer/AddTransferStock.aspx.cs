@@ -1155,16 +1155,11 @@ namespace MILALIX
             }
         }
 
-        private static bool IsSignedIn()
-        {
-            HttpContext ctx = HttpContext.Current;
-            return ctx != null && ctx.Session != null && ctx.Session["UserName"] != null;
-        }
 
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string GetReportHeader(string DB, string TransferID)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             DataTable dt = new DataTable();
             CLS_DL.MYSQLDB ObjMain = new CLS_DL.MYSQLDB();
 
@@ -1184,7 +1179,7 @@ namespace MILALIX
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string GetReportDetail(string DB, string TransferID)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             DataTable dt = new DataTable();
             CLS_DL.MYSQLDB ObjMain = new CLS_DL.MYSQLDB();
 
@@ -1210,7 +1205,7 @@ namespace MILALIX
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string GetBranchFullName(string DB, string BranchID)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             DataTable dt = new DataTable();
             CLS_DL.MYSQLDB ObjMain = new CLS_DL.MYSQLDB();
 
@@ -1233,7 +1228,7 @@ namespace MILALIX
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string GET_TransferStockList(string db)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objApi = new CLS_BL.BL_API();
             string res = string.Empty;
             res = objApi.GetBarerToken();
@@ -1249,7 +1244,7 @@ namespace MILALIX
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string GET_InventoryList(string db)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objApi = new CLS_BL.BL_API();
             string res = string.Empty;
             res = objApi.GetBarerToken();
@@ -1264,7 +1259,7 @@ namespace MILALIX
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string GET_Categories(string db)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objApi = new CLS_BL.BL_API();
             string res = string.Empty;
             res = objApi.GetBarerToken();
@@ -1279,7 +1274,7 @@ namespace MILALIX
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string GET_InventoryCostAverageDetail(string db)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objApi = new CLS_BL.BL_API();
             string res = string.Empty;
             res = objApi.GetBarerToken();
@@ -1294,7 +1289,7 @@ namespace MILALIX
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string GET_InventoryCostAverage(string db)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objApi = new CLS_BL.BL_API();
             string res = string.Empty;
             res = objApi.GetBarerToken();
@@ -1311,7 +1306,7 @@ namespace MILALIX
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string ICAD(string db)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objApi = new CLS_BL.BL_API();
             string res = string.Empty;
             res = objApi.GetBarerToken();
@@ -1328,7 +1323,7 @@ namespace MILALIX
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string InventoryWithCostDetail(string db)
         {
-if (!IsSignedIn()) return string.Empty;
+if (!BL_USER.IsSignedIn()) return string.Empty;
 
             JavaScriptSerializer jmodel = new JavaScriptSerializer();
 
@@ -1413,7 +1408,7 @@ if (!IsSignedIn()) return string.Empty;
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string POST_TransferStock(string db, string jsondata)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objApi = new CLS_BL.BL_API();
             string res = string.Empty;
             res = objApi.GetBarerToken();
@@ -1430,7 +1425,7 @@ if (!IsSignedIn()) return string.Empty;
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string PUT_TransferStock(string jsondata)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objApi = new CLS_BL.BL_API();
             string res = string.Empty;
             res = objApi.GetBarerToken();
@@ -1446,7 +1441,7 @@ if (!IsSignedIn()) return string.Empty;
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string PUT_TransferStockDetailedCost(string jsondata)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objApi = new CLS_BL.BL_API();
             string res = string.Empty;
             res = objApi.GetBarerToken();
@@ -1463,7 +1458,7 @@ if (!IsSignedIn()) return string.Empty;
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string POST_TransferStockDetailedCost(string db, string jsondata)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objApi = new CLS_BL.BL_API();
             string res = string.Empty;
             res = objApi.GetBarerToken();
@@ -1479,7 +1474,7 @@ if (!IsSignedIn()) return string.Empty;
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string DELETE_TransferStockDetailedCost(string db, Int32 transferid)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objApi = new CLS_BL.BL_API();
             string res = string.Empty;
             res = objApi.GetBarerToken();
@@ -1495,7 +1490,7 @@ if (!IsSignedIn()) return string.Empty;
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string POST_ReceiveStock(string db, string jsondata)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objApi = new CLS_BL.BL_API();
             string res = string.Empty;
             res = objApi.GetBarerToken();
@@ -1511,7 +1506,7 @@ if (!IsSignedIn()) return string.Empty;
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string GET_ReceiveStockList(string db)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             CLS_BL.BL_API objApi = new CLS_BL.BL_API();
 
             string res = string.Empty;

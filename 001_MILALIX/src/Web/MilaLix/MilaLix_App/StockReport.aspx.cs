@@ -614,16 +614,11 @@ namespace MILALIX
             return strJSNN;
         }
 
-        private static bool IsSignedIn()
-        {
-            HttpContext ctx = HttpContext.Current;
-            return ctx != null && ctx.Session != null && ctx.Session["UserName"] != null;
-        }
 
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string GET_TransferStockList(string db)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             BL_API ObjAPI = new BL_API();
             string strtoken = string.Empty;
 
@@ -637,7 +632,7 @@ namespace MILALIX
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string GET_ReceiveStockList(string db)
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             BL_API ObjAPI = new BL_API();
             string strtoken = string.Empty;
 
@@ -650,7 +645,7 @@ namespace MILALIX
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string GET_ReturnStockDetailList(string db )
         {
-            if (!IsSignedIn()) return string.Empty;
+            if (!BL_USER.IsSignedIn()) return string.Empty;
             BL_API ObjAPI = new BL_API();
             string strtoken = string.Empty;
 
