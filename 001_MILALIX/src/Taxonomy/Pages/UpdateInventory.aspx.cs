@@ -549,9 +549,9 @@ namespace MILALIX
                     {
                         SaveModule(22, Dpath, BrID);
                     }
+                    UpdateRunningNo();
                 }
             }
-            UpdateRunningNo();
             ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "err_msg", "alert(' Update Branch (Inventory Information) completed Successfully ');location.href='UpdateInventory.aspx' ", true);
         }
 
@@ -842,7 +842,7 @@ namespace MILALIX
             string strQ = string.Empty;
             string strSQ = string.Empty;
             strQ = " Update {0}.InventoryCostAverage IC  "
-                         + " Left Outer Join {1}.InventoryCostAverage IC1 On IC.InventoryID=IC1.InventoryID "
+                         + " Inner Join {1}.InventoryCostAverage IC1 On IC.InventoryID=IC1.InventoryID "
                          + " Set IC.UnitCost=IC1.UnitCost";
             string pBRAlias = string.Format(strQ, BRAlias, HQAlias);
             Q = ObjMain.ExecuteNonQuery(pBRAlias);
@@ -852,7 +852,7 @@ namespace MILALIX
             string strQ = string.Empty;
             string strSQ = string.Empty;
             strQ = " Update {0}.Inventory I "
-                         + " Left Outer Join {1}.Inventory I1 On I.InventoryID=I1.InventoryID "
+                         + " Inner Join {1}.Inventory I1 On I.InventoryID=I1.InventoryID "
                          + " Set I.PriceshiftID=I1.PriceshiftID "
                          + " Where I.InventoryID Is Not Null ";
             string pBRAlias = string.Format(strQ, BRAlias, HQAlias);
@@ -1019,9 +1019,13 @@ namespace MILALIX
                     {
                         SaveModuleP(6, Dpath, BrID);
                     }
+                    if (chkRolePermission.Checked == true)
+                    {
+                        SaveModuleP(7, Dpath, BrID);
+                    }
+                    UpdateRunningNoP();
                 }
             }
-            UpdateRunningNoP();
             ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "err_msg", "alert(' Update Branch (People Information) completed Successfully ');location.href='UpdateInventory.aspx' ", true);
         }
 
