@@ -430,6 +430,7 @@ namespace MILALIX
                 Dt2 = ObjMain.NewGetData_DT(ExecQry, _arrPara);
                 GridView2.DataSource = Dt2;
                 GridView2.DataBind();
+                con.Close();
             }
         }
         protected void GridView1_PageIndexChanging(Object sender, GridViewPageEventArgs e)
@@ -454,7 +455,7 @@ namespace MILALIX
         {
             string fDt1 = Encoder.HtmlEncode(txtStartDt.Text);
             string fDt2 = Encoder.HtmlEncode(txtEndDt.Text);
-            cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), cmbBranches.SelectedItem.Text.Trim());
+            cd_BranchAlias = !cmbBranches.Visible ? Session["Branch_HQ"].ToString() : ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), cmbBranches.SelectedItem.Text.Trim());
 
             string sSql = "SELECT ID, EmployeeNumber, EmployeeName, InTime, OutTime, WorkTime, DaybyWorkTime FROM {0}.timeinoutrecord;";
             string ExecQry = string.Format(sSql, cd_BranchAlias);
