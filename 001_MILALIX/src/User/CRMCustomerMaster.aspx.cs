@@ -566,8 +566,16 @@ namespace MILALIX
 
         }
 
+        private bool DenyWrite()
+        {
+            if (Convert.ToString(Session["Write_Acess"]) != "N") return false;
+            ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "err_msg", "alert('No Access To write.');", true);
+            return true;
+        }
+
         protected void btnSave_Click(object sender, EventArgs e)
         {
+            if (DenyWrite()) return;
             if (!cmbBranches.Visible)
             {
                 BranchAlias = Session["Branch_HQ"].ToString();
@@ -588,7 +596,7 @@ namespace MILALIX
             }
             if (BranchAlias != "")
             {
-                AES_Key = ObjApi.Get_AESKey(Cmb_BranchName);
+                AES_Key = ObjApi.Get_AESKey(Cmb_BranchName != "" ? Cmb_BranchName : BranchAlias);
                 en_userName = ObjSel.EncryptString(txtUserName.Text, AES_Key);
             }
 
@@ -633,7 +641,7 @@ namespace MILALIX
 
                     if (BranchAlias != "")
                     {
-                        AES_Key = ObjApi.Get_AESKey(Cmb_BranchName);
+                        AES_Key = ObjApi.Get_AESKey(Cmb_BranchName != "" ? Cmb_BranchName : BranchAlias);
                     }
                     en_CustomerName = ObjSel.Generic_AES_Encrypt(txtCustomerName.Text.ToString().Trim(), AES_Key);
                     en_Mobile = ObjSel.EncryptString(txtMobileNo.Text.ToString().Trim(), AES_Key);
@@ -704,6 +712,7 @@ namespace MILALIX
 
         protected void btnUpdate_Click(object sender, EventArgs e)
         {
+            if (DenyWrite()) return;
             if (txtPIN.Text.Length < 6)
             {
                 ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "err_msg", "alert('Please Enter Minimum of 6 Digits')", true);
@@ -750,7 +759,7 @@ namespace MILALIX
 
                     if (BranchAlias != "")
                     {
-                        AES_Key = ObjApi.Get_AESKey(Cmb_BranchName);
+                        AES_Key = ObjApi.Get_AESKey(Cmb_BranchName != "" ? Cmb_BranchName : BranchAlias);
                     }
                     en_CustomerName = ObjSel.Generic_AES_Encrypt(txtCustomerName.Text.ToString().Trim(), AES_Key);
 
@@ -845,7 +854,7 @@ namespace MILALIX
             }
             if (BranchAlias != "" || Cmb_BranchName != "")
             {
-                if (cmbBranches.SelectedItem.Text == "HQ")
+                if (!cmbBranches.Visible || cmbBranches.SelectedItem.Text == "HQ")
                 {
                     AES_Key = ObjApi.Get_AESKey(BranchAlias);
                     en_userName = ObjSel.EncryptString(SearchTxt, AES_Key);
@@ -911,7 +920,7 @@ namespace MILALIX
 
             if (Cmb_BranchName != "" || BranchAlias != "")
             {
-                if (cmbBranches.SelectedItem.Text == "HQ")
+                if (!cmbBranches.Visible || cmbBranches.SelectedItem.Text == "HQ")
                 {
                     AES_Key = ObjApi.Get_AESKey(BranchAlias);
                 }
@@ -971,9 +980,9 @@ namespace MILALIX
             btnDelete.Visible = true;
 
             ScriptManager.RegisterStartupScript(this, this.GetType(), "Pop", "ToshowDelButton();", true);
-            if (Cmb_BranchName != "")
+            if (BranchAlias != "")
             {
-                AES_Key = ObjApi.Get_AESKey(Cmb_BranchName);
+                AES_Key = ObjApi.Get_AESKey(Cmb_BranchName != "" ? Cmb_BranchName : BranchAlias);
             }
             
 
@@ -1012,8 +1021,12 @@ namespace MILALIX
             PointKeyVAlue = Convert.ToString(ObjMain.NewExecuteScalar(Query12, pointParams));
 
 
-            DateTime dt = DateTime.Parse(PointKeyVAlue);
-            string TimeConvert = dt.ToString("yyyy-MM-dd");
+            string TimeConvert = string.Empty;
+            if (PointKeyVAlue != "")
+            {
+                DateTime dt = DateTime.Parse(PointKeyVAlue);
+                TimeConvert = dt.ToString("yyyy-MM-dd");
+            }
             txtPointExpiryDate.Text = TimeConvert;
             txtPointExpiryDate.Enabled = false;
 
@@ -1051,7 +1064,8 @@ namespace MILALIX
 
         protected void btnDelete_Click(object sender, EventArgs e)
         {
-            BranchFullName = cmbBranches.SelectedItem.Text;
+            if (DenyWrite()) return;
+            BranchFullName = cmbBranches.Visible ? cmbBranches.SelectedItem.Text : "HQ";
             if (BranchFullName == "HQ")
             {
                 BranchAlias = Session["Branch_HQ"].ToString();
@@ -1120,6 +1134,7 @@ namespace MILALIX
 
         protected void btnUpdateCDR_Click(object sender, EventArgs e)
         {
+            if (DenyWrite()) return;
             BranchAlias = Session["Branch_HQ"].ToString();
 
             int RtnVal;
@@ -1142,7 +1157,7 @@ namespace MILALIX
 
         protected void btnExcel_Click(object sender, EventArgs e)
         {
-            Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), cmbBranches.SelectedItem.Text);
+            Cmb_BranchName = cmbBranches.Visible ? ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), cmbBranches.SelectedItem.Text) : Session["Branch_HQ"].ToString();
             AES_Key = ObjApi.Get_AESKey(Cmb_BranchName);
             DtMemberList = ObjSel.GetMemberInformation(Session["Branch_HQ"].ToString().Trim());
 
