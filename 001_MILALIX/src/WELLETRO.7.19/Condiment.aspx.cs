@@ -619,7 +619,7 @@ namespace MILALIX
             iAddCondimentGroupDetail = ObjMain.ExecuteNonQuery(Result);
             #endregion
 
-            if (txtCondimentID.Text != "")
+            if (txtLGCondimentID.Text != "")
             {
                 ShowLinkedCondimentbyGCID(sDB, int.Parse(txtLGCondimentID.Text));
 
@@ -637,7 +637,7 @@ namespace MILALIX
             iDeleteCondimentGroupID = ObjMain.ExecuteNonQuery(Result);
             #endregion
 
-            if (txtCondimentID.Text != "")
+            if (txtLGCondimentID.Text != "")
             {
                 ShowLinkedCondimentbyGCID(sDB, int.Parse(txtLGCondimentID.Text));
             }
