@@ -284,7 +284,7 @@ namespace MILALIX
                     lblSelectedBranchCaption1.Text = BranchFullName;
                     lblSelctedBranchCaption2.Text = BranchFullName;
 
-                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "Javascript", "javascript:GetActiveSession5();", true);
+                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "ActiveSession5", "javascript:GetActiveSession5();", true);
                     Session["BranchDB"] = BranchAlias;
                     var BranchName = Server.HtmlEncode(Cmb_BranchName);
                     var jsScript = "localStorage.setItem('Initialbranch', '" + BranchName + "');";
@@ -294,7 +294,7 @@ namespace MILALIX
                     string strgroup1 = "select inivalue from " + BranchAlias + ".weborderinginisetting where id =82;";
                     string strShowGroup1 = ObjMain.ExecuteScalar(strgroup1);
                     string DbName = Session["BranchDB"] != null ? Session["BranchDB"].ToString() : "";
-                    ScriptManager.RegisterStartupScript(this, this.GetType(), "Javascript", "Loadunitpricelable('" + DbName + "');", true);
+                    ScriptManager.RegisterStartupScript(this, this.GetType(), "LoadUnitPriceLable", "Loadunitpricelable('" + DbName + "');", true);
 
                     btnUpdateInv.Visible = false;
                     btnDelete.Visible = false;
@@ -390,7 +390,7 @@ namespace MILALIX
                 lblSelectedBranchCaption1.Text = BranchFullName;
                 lblSelctedBranchCaption2.Text = BranchFullName;
 
-                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "Javascript", "javascript:GetActiveSession5();", true);
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "ActiveSession5", "javascript:GetActiveSession5();", true);
                 Session["BranchDB"] = BranchAlias;
                 var BranchName = Server.HtmlEncode(Cmb_BranchName);
                 var jsScript = "localStorage.setItem('Initialbranch', '" + BranchName + "');";
@@ -400,7 +400,7 @@ namespace MILALIX
                 string strgroup1 = "select inivalue from " + BranchAlias + ".weborderinginisetting where id =82;";
                 string strShowGroup1 = ObjMain.ExecuteScalar(strgroup1);
                 string DbName = Session["BranchDB"] != null ? Session["BranchDB"].ToString() : "";
-                ScriptManager.RegisterStartupScript(this, this.GetType(), "Javascript", "Loadunitpricelable('" + DbName + "');", true);
+                ScriptManager.RegisterStartupScript(this, this.GetType(), "LoadUnitPriceLable", "Loadunitpricelable('" + DbName + "');", true);
 
                 btnUpdateInv.Visible = false;
                 btnDelete.Visible = false;
@@ -422,7 +422,7 @@ namespace MILALIX
                 UPDATEBRANCH(BranchAlias);
             }
             string DbName1 = BranchAlias != null ? BranchAlias.ToString() : "";
-            ScriptManager.RegisterStartupScript(this, this.GetType(), "Javascript", "Loadunitpricelable('" + DbName1 + "');", true);
+            ScriptManager.RegisterStartupScript(this, this.GetType(), "LoadUnitPriceLable1", "Loadunitpricelable('" + DbName1 + "');", true);
         }
 
         private string ReadScalarValue(string sql, params MySql.Data.MySqlClient.MySqlParameter[] para)
