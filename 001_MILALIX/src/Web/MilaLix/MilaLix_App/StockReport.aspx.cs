@@ -525,7 +525,7 @@ namespace MILALIX
                 MySqlParameter[] cmdparameters ={
                                  new MySqlParameter("@D1", FromDate),
                                  new MySqlParameter("@D2", ToDate),
-                                 new MySqlParameter("@tobranchid", FromBranch_ID),
+                                 new MySqlParameter("@tobranchid", ToBranch_ID),
                                  new MySqlParameter("@TransferNo", TransferNo),
                                  new MySqlParameter("@FromBranch", FromBranch),
                 };
