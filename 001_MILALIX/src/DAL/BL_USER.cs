@@ -20,6 +20,13 @@ namespace CLS_BL
             return ctx != null && ctx.Session != null && ctx.Session["UserName"] != null;
         }
 
+        // ... and may change the page's data when its page and write rights are not 'N'.
+        public static bool CanWrite()
+        {
+            return IsSignedIn() && Convert.ToString(System.Web.HttpContext.Current.Session["Page_Acess"]) != "N"
+                && Convert.ToString(System.Web.HttpContext.Current.Session["Write_Acess"]) != "N";
+        }
+
         private static string QuoteIdent(string name)
         {
             return "`" + name.Replace("`", "``") + "`";

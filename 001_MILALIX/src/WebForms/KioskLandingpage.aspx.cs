@@ -477,6 +477,10 @@ namespace MILALIX
 
         {
             HttpContext context = HttpContext.Current;
+            if (!CLS_BL.BL_USER.CanWrite())
+            {
+                return "Access Denied";
+            }
             CLS_BL.BL_API ObjApi = new CLS_BL.BL_API();
             string AccessTokenval = string.Empty;
 
@@ -494,6 +498,10 @@ namespace MILALIX
         public static string PUT_LandingImage(String jsondata)
         {
             HttpContext context = HttpContext.Current;
+            if (!CLS_BL.BL_USER.CanWrite())
+            {
+                return "Access Denied";
+            }
             CLS_BL.BL_API ObjApi = new CLS_BL.BL_API();
             string AccessTokenval = string.Empty;
 
@@ -527,6 +535,10 @@ namespace MILALIX
         public static string DELETE_LandingImage(int id)
         {
             HttpContext context = HttpContext.Current;
+            if (!CLS_BL.BL_USER.CanWrite())
+            {
+                return "Access Denied";
+            }
             CLS_BL.BL_API ObjApi = new CLS_BL.BL_API();
             string AccessTokenval = string.Empty;
 
