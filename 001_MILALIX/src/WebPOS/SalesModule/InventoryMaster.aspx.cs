@@ -703,7 +703,7 @@ namespace MILALIX
 
 
             sqlStmt = "select ImagePath from  {0}.inventory where Inventoryid=@inventoryid ;";
-            sSqlCmd = string.Format(sqlStmt, Cmb_BranchName);
+            sSqlCmd = string.Format(sqlStmt, BranchAlias);
             ImageVal = ObjMain.NewExecuteScalar(sSqlCmd, new MySqlParameter[] { new MySqlParameter("@inventoryid", txtReadInventroyId.Text.ToString().Trim()) });
 
 
