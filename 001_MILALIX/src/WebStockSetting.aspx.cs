@@ -352,7 +352,7 @@ namespace MILALIX
                     else
                     {
 
-                        INS_WebStock(ActiveCallvalue);
+                        INS_WebStock(Cmb_BranchName);
                         LoadWebStockList(Cmb_BranchName);
                         LoadInventoryview();
                     }
@@ -561,7 +561,7 @@ namespace MILALIX
             {
               
                 strQry = "UPDATE {0}.WebstockPreset  SET PreSetValue=@PreSetValue,PresetTime=@PresetTime;";
-                strQrys = string.Format(strQry, Cmb_BranchName);
+                strQrys = string.Format(strQry, BranchAlias);
                 MySql.Data.MySqlClient.MySqlParameter[] spars = new MySql.Data.MySqlClient.MySqlParameter[]
                         {
                                                  new MySql.Data.MySqlClient.MySqlParameter("@PreSetValue",Convert.ToDecimal(txtWebpresetvalue.Text)),
@@ -574,7 +574,7 @@ namespace MILALIX
             {
 
                 strQry = "UPDATE {0}.WebstockPreset  SET PreSetValue=@PreSetValue;";
-                strQrys = string.Format(strQry, Cmb_BranchName);
+                strQrys = string.Format(strQry, BranchAlias);
                 MySql.Data.MySqlClient.MySqlParameter[] spars = new MySql.Data.MySqlClient.MySqlParameter[]
                         {
                                                  new MySql.Data.MySqlClient.MySqlParameter("@PreSetValue",Convert.ToDecimal(txtWebpresetvalue.Text))
@@ -586,7 +586,7 @@ namespace MILALIX
             {
 
                 strQry = "UPDATE {0}.WebstockPreset  SET PresetTime=@PresetTime;";
-                strQrys = string.Format(strQry, Cmb_BranchName);
+                strQrys = string.Format(strQry, BranchAlias);
                 MySql.Data.MySqlClient.MySqlParameter[] spars = new MySql.Data.MySqlClient.MySqlParameter[]
                         {
                                                  new MySql.Data.MySqlClient.MySqlParameter("@PresetTime",Convert.ToDateTime(txtWebPresetTime.Text))
@@ -1283,7 +1283,7 @@ namespace MILALIX
             if (cmbBranches.Visible == false)
             {
                 grdInventoryView.PageIndex = e.NewPageIndex;
-                 LoadInventoryview(Session["Branch_HQ"].ToString());
+                 LoadInventoryview();
 
             }
             else
@@ -1700,7 +1700,11 @@ namespace MILALIX
 
         public void LoadInventoryview(string sortExpression = null)
         {
-            if (cmbBranches.SelectedIndex == 1)
+            if (cmbBranches.Visible == false)
+            {
+                Cmb_BranchName = Session["Branch_HQ"].ToString();
+            }
+            else if (cmbBranches.SelectedIndex == 1)
             {
                 BranchFullName = cmbBranches.SelectedItem.Text;
                 Cmb_BranchName = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), BranchFullName);
