@@ -80,7 +80,6 @@ namespace MILALIX
             string S_I_Search = "select substring( I.ImagePath,1) AS ImagePath from {0}.inventory as i  where inventoryid={1}";
             string SQ_Imp = string.Format(S_I_Search, BranchAlias, GInventoryID);
             DTImageResult = ObjCloudMain.GetData_DT(SQ_Imp);
-            DTImageResult.Rows[0]["ImagePath"] = DTImageResult.Rows[0]["ImagePath"] + "123";
             dtimg.DataSource = DTImageResult;
             dtimg.DataBind();
 
