@@ -356,8 +356,15 @@ namespace MILALIX
                 string D1 = Microsoft.Security.Application.Encoder.HtmlEncode(txtStartDt.Text);
                 string D2 = Microsoft.Security.Application.Encoder.HtmlEncode(txtEndDt.Text);
 
-                BranchFullName = cmbBranches.SelectedItem.Text;
-                Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
+                if (cmbBranches.Visible == true)
+                {
+                    BranchFullName = cmbBranches.SelectedItem.Text;
+                    Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
+                }
+                else
+                {
+                    Cmb_BranchName = Session["Branch_HQ"].ToString();
+                }
 
                 if (cmbSelectby.Text == "ALLInventory")
                 {
@@ -432,7 +439,7 @@ namespace MILALIX
             if (cmbBranches.Visible == false)
             {
                 gvProductsale.PageIndex = e.NewPageIndex;
-                Curr_BranchFullName = cmbBranches.SelectedItem.Text;
+                Curr_BranchFullName = ObjSel.GetBranchFullName(HQ, Session["Branch_HQ"].ToString());
                 cd_BranchAlias = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), Curr_BranchFullName);
                 LoadProductSale_Header(Session["Branch_HQ"].ToString(), txtStartDt.Text, txtEndDt.Text);
             }
