@@ -156,7 +156,7 @@ namespace MILALIX
                     LoadBranchesOnID();
                 }
 
-                cd_BranchAlias = cmbBranches.SelectedItem.Text;
+                cd_BranchAlias = cmbBranches.SelectedIndex > 0 ? cmbBranches.SelectedItem.Text : Session["Branch_HQ"].ToString();
                 LoadInventoryListGrid(cd_BranchAlias, txtStartDt.Text, txtEndDt.Text);
             }
             else if ((Convert.ToBoolean(Session["IsMultiBranch"])) && (Session["PortalTypeId"].ToString() == ""))
@@ -391,6 +391,7 @@ namespace MILALIX
         private void BindGridview(string BranchName, string D1, string D2)
         {
             Thread.Sleep(1000);
+            BranchAlias = BranchName;
             if (cmbCategory.SelectedIndex == 0 && cmbInventory.SelectedIndex == 0)
             {
                 string qry = "select * , sum(IC.PQuantity - (IC.CutQuantity + IC.RetailQty)) as OnHandQty , IC.Retailqty from {0}.inventory AS I inner join {0}.inventorycategories  as c ON I.CategoryID=c.CategoryID INNER JOIN {0}.inventorycostaverage AS IC ON I.InventoryID=IC.InventoryID group by I.Categoryid order by I.inventoryid;";
@@ -718,7 +719,7 @@ namespace MILALIX
 
         protected void btnExcel_Click(object sender, EventArgs e)
         {
-            if (cmbBranches.SelectedItem.Text == "HQ")
+            if (cmbBranches.Visible && cmbBranches.SelectedItem.Text == "HQ")
             {
             }
             else
@@ -731,9 +732,8 @@ namespace MILALIX
                     return;
                 }
             }
-            if (cmbBranches.Visible)
             {
-                BranchFullName = cmbBranches.SelectedItem.Text;
+                BranchFullName = cmbBranches.Visible ? cmbBranches.SelectedItem.Text : "HQ";
                 if (BranchFullName == "HQ")
                 {
                     BranchAlias = Session["Branch_HQ"].ToString();
