@@ -304,6 +304,10 @@ namespace MILALIX
         [WebMethod]
         public static string putPDPAConsent(string data)
         {
+            if (!BL_USER.CanWrite())
+            {
+                return string.Empty;
+            }
 
             string DbName = new MYSQLDB().ExecuteScalar("select ActiveValue from portaldb.usermaster  where Userid=" + Convert.ToInt32(HttpContext.Current.Session["UserId"]) + " ");
             string id = "1";
