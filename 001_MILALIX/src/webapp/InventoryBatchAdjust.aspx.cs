@@ -421,7 +421,7 @@ namespace MILALIX
             CLS_BL.BL_API bL_API = new CLS_BL.BL_API();
             string BarerToken = string.Empty;
             BarerToken = bL_API.GetBarerToken();
-            string result = bL_API.POST_StockAdjustGroup(BarerToken, db, json);
+            string result = bL_API.POST_StockAdjustGroup(BarerToken, context.Session["selecteddb"].ToString(), json);
             dynamic stuff = JsonConvert.DeserializeObject(result);
             return stuff.ToString();
         }
@@ -447,7 +447,7 @@ namespace MILALIX
             CLS_BL.BL_API bL_API = new CLS_BL.BL_API();
             string BarerToken = string.Empty;
             BarerToken = bL_API.GetBarerToken();
-            string result = bL_API.POST_StockAdjustUnit(BarerToken, db, json);
+            string result = bL_API.POST_StockAdjustUnit(BarerToken, context.Session["selecteddb"].ToString(), json);
             dynamic stuff = JsonConvert.DeserializeObject(result);
             return stuff.ToString();
         }
