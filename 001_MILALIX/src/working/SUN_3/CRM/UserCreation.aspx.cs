@@ -128,6 +128,8 @@ namespace MILALIX
                 if (!IsPostBack)
                 {
                     LoadBranchName4SuperAdmin();
+                    LoadCompany();
+                    LoadBranchHeader();
                 }
                 cd_BranchAlias = cmbBranches.SelectedItem.Text;
             }
@@ -174,6 +176,8 @@ namespace MILALIX
                 {
                     if (!IsPostBack)
                     {
+                        LoadCompany();
+                        LoadBranchHeader();
                         if (Session["Isdowld_Acess"].ToString() == "N")
                         {
                             Response.Write("<script language='javascript'>alert('No Access To download.')</script>");
