@@ -115,7 +115,7 @@ namespace MILALIX
         {
 
             PID = "39";
-            hidclientName.Value = Session["CM_ID"].ToString();
+            hidclientName.Value = Convert.ToString(Session["CM_ID"]);
 
             MonthstartDt = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
 
@@ -295,7 +295,7 @@ namespace MILALIX
                 System.Threading.Thread.Sleep(2000);
             }
 
-            UPDATEBRANCH(Cmb_BranchName);
+            UPDATEBRANCH(string.IsNullOrEmpty(BranchAlias) ? ActiveCallvalue : BranchAlias);
             txtDatabase.Text = Cmb_BranchName;
 
 
