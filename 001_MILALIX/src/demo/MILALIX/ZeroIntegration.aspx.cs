@@ -542,6 +542,12 @@ namespace MILALIX
                     
         };
             Dt2 = ObjMain.NewGetData_DT(ExecQry2, _arrPara2);
+            if (Dt2.Rows.Count == 0 || Dt2.Rows[0]["SubTotal"] == DBNull.Value)
+            {
+                btnGetReports_Click(btnGetReports, System.EventArgs.Empty);
+                System.Web.UI.ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "err_msg", "alert(' No Sales Summary to upload ') ", true);
+                return;
+            }
 
             RootvalV2 SalesSummary = new RootvalV2();
             SalesSummary.Type = "ACCREC";
@@ -634,15 +640,17 @@ namespace MILALIX
                 Result = JsonConvert.DeserializeObject(result1);
                 Results = JsonConvert.DeserializeObject<dynamic>(Result.ToString());
                 Stat2 = Results.Status;
+                if (Stat2 != "OK") break;
             }
 
             if (Stat1 == "OK" && Stat2 == "OK")
             {
                 sCmd = "Update {0}.Trans Set NavSync=1 Where BusinessDate Between @StartDT " +
-                           " and  @EndDt And TransStatus in (2) ";
+                           " and  @EndDt And TransStatus in (2) And NavSync = 0 And TransID <= @EndTransID ";
                 string ExecQry5 = string.Format(sCmd, BranchAlias);
                 MySqlParameter[] _arrPara5 = {
-            new MySqlParameter("@StartDT",FD),new MySqlParameter("@EndDt",TD)                    
+            new MySqlParameter("@StartDT",FD),new MySqlParameter("@EndDt",TD),
+            new MySqlParameter("@EndTransID",Dt2.Rows[0]["EndTransID"])
         };
 
                 int k = ObjCloudMain.ExecuteQuery(ExecQry5, _arrPara5);
