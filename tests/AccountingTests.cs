@@ -80,6 +80,8 @@ public class AccountingTests
             Assert.Equal("22.19|0.00|PAID", Scalar("SELECT CONCAT(Total,'|',AmountDue,'|',Status) FROM accountingstandin.xero_invoice WHERE InvoiceID='" + invoice + "'"));
             Assert.Equal("200:18.50,210:1.85,820:1.83,860:0.01", Scalar("SELECT GROUP_CONCAT(CONCAT(AccountCode,':',LineAmount) ORDER BY LineNum) FROM accountingstandin.xero_invoiceline WHERE InvoiceID='" + invoice + "'"));
             Assert.Equal("1010:14.40,1020:7.79", Scalar("SELECT GROUP_CONCAT(CONCAT(AccountCode,':',Amount) ORDER BY AccountCode) FROM accountingstandin.xero_payment WHERE InvoiceID='" + invoice + "'"));
+            site.PostBack("ZeroIntegration.aspx", new Dictionary<string, string>(), "btnUploadSales");
+            Assert.Contains("No Sales Summary to upload", site.Html);
         }
         finally { Unsync("2026-09-16"); }
     }

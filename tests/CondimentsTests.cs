@@ -71,6 +71,12 @@ public class CondimentsTests
             Assert.Contains("Condiment Successfully Added", site.Html);
             Assert.Equal(2L, Convert.ToInt64(Db.Scalar($"SELECT d.CondimentGroupID FROM {Outlet}.condiment c JOIN {Outlet}.condimentgroupdetails d ON d.CondimentID=c.CondimentID WHERE c.CondimentName='Test Extra Ice'")));
             Assert.Contains("Test Extra Ice", site.Html);
+            // with a condiment chosen, updating a group's links keeps them and says so
+            site.PostBack("Condiment.aspx", F("__EVENTARGUMENT", InRow(site, "Test Extra Ice", "grdCondimentList&#39;,&#39;(Select\\$\\d+)")), eventTarget: Grid(site, "grdCondimentList"));
+            site.PostBack("Condiment.aspx", F("__EVENTARGUMENT", InRow(site, "ICE LEVEL", "grdCondimentGroupList&#39;,&#39;(Select\\$\\d+)")), eventTarget: Grid(site, "grdCondimentGroupList"));
+            site.PostBack("Condiment.aspx", F(), "btnUpdateGCondiment");
+            Assert.Contains("Condiment Group Successfully Updated", site.Html);
+            Assert.Equal(2L, Convert.ToInt64(Db.Scalar($"SELECT d.CondimentGroupID FROM {Outlet}.condiment c JOIN {Outlet}.condimentgroupdetails d ON d.CondimentID=c.CondimentID WHERE c.CondimentName='Test Extra Ice'")));
         }
         finally
         {

@@ -43,6 +43,10 @@ public class CrmTests
             Assert.Equal(1L, Convert.ToInt64(Db.Scalar("SELECT COUNT(*) FROM milalixhq.icustomers c JOIN milalixhq.icustomerspin p ON p.CID=c.CID WHERE p.PIN='990199' AND c.UserName <> '91209901' AND c.CustomerName <> 'Carol Ng' AND c.MembershipType='702'")));
             site.Get("CRMCustomerMaster.aspx");
             Assert.Contains("Carol Ng", site.Html);
+            // a member whose points have no expiry date still opens
+            Db.Execute("UPDATE milalixhq.icurrentpoints SET PointExpiryOn=NULL WHERE CID IN (SELECT CID FROM milalixhq.icustomerspin WHERE PIN='990199')");
+            SelectRow(site, "CRMCustomerMaster.aspx", "grdMember", "Carol Ng");
+            Assert.Contains("value=\"Carol Ng\"", site.Html);
         }
         finally
         {

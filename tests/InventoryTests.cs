@@ -107,6 +107,7 @@ public class InventoryTests
         try
         {
             site.Get("InventoryMaster.aspx");
+            Assert.Contains("Loadunitpricelable('" + Outlet + "')", site.Html);
             string beverages = Regex.Match(site.Html, "<option value=\"(\\d+)\">BEVERAGES<").Groups[1].Value;
             site.PostBack("InventoryMaster.aspx", F("txtBarcode", "TST901", "txtInventoryName", "Test Milo", "txtDescription", "Milo ice",
                 "cmbCategoryName", beverages, "txtPrice1", "3.20", "chkTax2", "on", "cmbClass", "9"), "btnSubmit");
@@ -271,6 +272,7 @@ public class InventoryTests
     {
         using var module = new Module("UPDATEBRANCH");
         Db.Execute($"INSERT INTO {Hq}.inventoryunits (UnitID, Unit) VALUES (990, 'TSTU')");
+        object cost = Db.Scalar($"SELECT UnitCost FROM {Hq}.inventorycostaverage WHERE InventoryID=5001");
         using var site = SignedIn();
         try
         {
@@ -279,9 +281,16 @@ public class InventoryTests
             site.PostBack("UpdateInventory.aspx", F("cmbBranches", "2", "chkUnits", "on"), "btnUpdateInventory");
             Assert.Contains("Update Branch (Inventory Information) completed Successfully", site.Html);
             Assert.Equal("TSTU", Db.Scalar($"SELECT Unit FROM {Outlet}.inventoryunits WHERE UnitID=990"));
+            // unit costs only: the outlet's own item (900001, not at HQ) keeps its cost
+            Db.Execute($"UPDATE {Hq}.inventorycostaverage SET UnitCost=2.5 WHERE InventoryID=5001");
+            site.Get("UpdateInventory.aspx");
+            site.PostBack("UpdateInventory.aspx", F("cmbBranches", "2", "chkInventoryCostAverageCostOnly", "on"), "btnUpdateInventory");
+            Assert.Equal("2.5000|1.2000", Db.Scalar($"SELECT CONCAT((SELECT UnitCost FROM {Outlet}.inventorycostaverage WHERE InventoryID=5001),'|',(SELECT UnitCost FROM {Outlet}.inventorycostaverage WHERE InventoryID=900001))"));
         }
         finally
         {
+            Db.Execute($"UPDATE {Hq}.inventorycostaverage SET UnitCost=@c WHERE InventoryID=5001", ("@c", cost));
+            Db.Execute($"UPDATE {Outlet}.inventorycostaverage SET UnitCost=@c WHERE InventoryID=5001", ("@c", cost));
             Db.Execute($"DELETE FROM {Hq}.inventoryunits WHERE UnitID=990");
             Db.Execute($"DELETE FROM {Outlet}.inventoryunits WHERE UnitID=990");
         }

@@ -180,6 +180,11 @@ public class SettingsTests
         {
             using var site = SignedIn("WebStockSetting.aspx");
             Assert.Contains("B1002", site.Html);
+            // choosing the branch again presets an item that has no preset yet
+            Db.Execute("DELETE FROM milalixoutlet1.webstockpreset WHERE Inventoryid=2002");
+            foreach (string branch in new[] { "Select Branch", "2" })
+                site.PostBack("WebStockSetting.aspx", new Dictionary<string, string> { ["cmbBranches"] = branch }, null, site.Name("cmbBranches"));
+            Assert.Equal(1L, Db.Scalar("SELECT COUNT(*) FROM milalixoutlet1.webstockpreset WHERE Inventoryid=2002"));
             site.PostBack("WebStockSetting.aspx", new Dictionary<string, string> { ["txtWebpresetvalue"] = "25", ["txtWebPresetTime"] = "18:30" }, "btnUpdate");
             Assert.Contains("WebStock Preset value Updated.", Alerts(site.Html));
             Assert.Equal(0L, Db.Scalar("SELECT COUNT(*) FROM milalixoutlet1.webstockpreset WHERE PreSetValue<>25 OR TIME(PresetTime)<>'18:30:00'"));
@@ -190,6 +195,7 @@ public class SettingsTests
         }
         finally
         {
+            Db.Execute("INSERT INTO milalixoutlet1.webstockpreset (Inventoryid, Barcode, PreSetValue, PresetTime, TriggerDate) SELECT 2002, 'B2002', 50, '2026-12-01 06:00:00', NOW() FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM milalixoutlet1.webstockpreset WHERE Inventoryid=2002)");
             Db.Execute("UPDATE milalixoutlet1.webstockpreset SET PreSetValue=50, PresetTime='2026-12-01 06:00:00'");
             Db.Execute("UPDATE milalixoutlet1.inventory SET webstockcount=50");
             Db.Execute("DROP EVENT IF EXISTS milalixoutlet1.RunWebStockUpdate");
@@ -300,6 +306,8 @@ public class SettingsTests
         using var module = new Module("LAYOUTSETTING");
         try
         {
+            using (var expired = new Site())
+                Assert.Contains("Login.aspx", expired.Get("BulkImagePostToS3.aspx") + expired.Url);
             using var site = SignedIn("BulkImagePostToS3.aspx");
             Assert.Contains("value=\"milalixoutlet1\"", site.Html);
             foreach (string barcode in new[] { "B1001", "B2001" })

@@ -299,6 +299,8 @@ public class StockTests
         Assert.Equal(2, lines.GetArrayLength());
         var received = Json(site.WebMethod(P, "GetReportHeader", Ask("RECEIVE TRANSFER", "MILALIX HQ")));
         Assert.Contains(received.EnumerateArray(), r => r.GetProperty("ConfirmNo").GetString() == "HQ-0000001");
+        var returnedToHq = Json(site.WebMethod(P, "GetReportHeader", new { Reporttype = "RETURN TRANSFER", FromBranch = "MILALIX OUTLET 1", ToBranch = "MILALIX HQ", ConfirmStatus = "ALL", SendStatus = "ALL", FromDate = "2026-12-08", ToDate = "2026-12-08", TransferNo = "" }));
+        Assert.Equal("RTHQ-0000001", returnedToHq[0].GetProperty("ConfirmNo").GetString());
         var costs = Json(site.WebMethod(P, "GET_TransferStockList", new { db = "milalixoutlet1" }));
         Assert.Contains(costs.EnumerateArray(), t => t.GetProperty("TransferNo").GetString() == "OL1-0000001" && t.GetProperty("TTotal").GetDecimal() == 13.60m);
     }
