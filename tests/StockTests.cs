@@ -292,14 +292,14 @@ public class StockTests
         site.Get("StockReport.aspx");
         Assert.Contains("MILALIX HQ", site.Html);
         const string P = "StockReport.aspx";
-        object Ask(string type, string branch) => new { Reporttype = type, FromBranch = branch, ToBranch = "ALL", ConfirmStatus = "ALL", SendStatus = "ALL", FromDate = "2026-12-08", ToDate = "2026-12-08", TransferNo = "" };
+        object Ask(string type, string branch, string to = "ALL") => new { Reporttype = type, FromBranch = branch, ToBranch = to, ConfirmStatus = "ALL", SendStatus = "ALL", FromDate = "2026-12-08", ToDate = "2026-12-08", TransferNo = "" };
         var sent = Json(site.WebMethod(P, "GetReportHeader", Ask("STOCK TRANSFER", "MILALIX OUTLET 1")));
         Assert.Equal("OL1-0000001", sent[0].GetProperty("TransferNo").GetString());
         var lines = Json(site.WebMethod(P, "GetReportDetails", new { Reporttype = "STOCK TRANSFER", FromBranch = "MILALIX OUTLET 1", TransferID = "1" }));
         Assert.Equal(2, lines.GetArrayLength());
         var received = Json(site.WebMethod(P, "GetReportHeader", Ask("RECEIVE TRANSFER", "MILALIX HQ")));
         Assert.Contains(received.EnumerateArray(), r => r.GetProperty("ConfirmNo").GetString() == "HQ-0000001");
-        var returnedToHq = Json(site.WebMethod(P, "GetReportHeader", new { Reporttype = "RETURN TRANSFER", FromBranch = "MILALIX OUTLET 1", ToBranch = "MILALIX HQ", ConfirmStatus = "ALL", SendStatus = "ALL", FromDate = "2026-12-08", ToDate = "2026-12-08", TransferNo = "" }));
+        var returnedToHq = Json(site.WebMethod(P, "GetReportHeader", Ask("RETURN TRANSFER", "MILALIX OUTLET 1", "MILALIX HQ")));
         Assert.Equal("RTHQ-0000001", returnedToHq[0].GetProperty("ConfirmNo").GetString());
         var costs = Json(site.WebMethod(P, "GET_TransferStockList", new { db = "milalixoutlet1" }));
         Assert.Contains(costs.EnumerateArray(), t => t.GetProperty("TransferNo").GetString() == "OL1-0000001" && t.GetProperty("TTotal").GetDecimal() == 13.60m);
