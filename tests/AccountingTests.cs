@@ -2,7 +2,7 @@ using Xunit;
 
 namespace MILALIX.Tests;
 
-// Accounting integrations (issue 13): each page posts a day's outlet sales (seed.accounting.sql, 14-16 September 2026)
+// Accounting integrations: each page posts a day's outlet sales (seed.accounting.sql, 14-16 September 2026)
 // to its service's stand-in (stubs/Services/Routes.Accounting.cs, database accountingstandin), read back from there.
 public class AccountingTests
 {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace MILALIX.Tests;
 
-// Sales reports and charts (issue 10), on the outlet's seeded sales: seed.sql (1-10 December 2026) and
+// Sales reports and charts, on the outlet's seeded sales: seed.sql (1-10 December 2026) and
 // seed.salesreports.sql (bills 1001-1003 of 20 and 27 November 2026, with taxes, groups and condiments).
 public class SalesReportsTests
 {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace MILALIX.Tests;
 
-// Stock reports (issue 9) on the outlet milalixoutlet1, over the movements of November 2026 of seed.stockreports.sql.
+// Stock reports on the outlet milalixoutlet1, over the movements of November 2026 of seed.stockreports.sql.
 public class StockReportsTests
 {
     static readonly Dictionary<string, string> November = new() { ["txtStartDt"] = "2026-11-01", ["txtEndDt"] = "2026-11-30" };

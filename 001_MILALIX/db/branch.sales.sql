@@ -1,4 +1,4 @@
--- Sales, invoices, payments, kitchen and time reports (issue 11, area sales): what these pages read and write in a
+-- Sales, invoices, payments, kitchen and time reports: what these pages read and write in a
 -- branch database beyond trans / transdetail / transpayment of branch.sql. No database names in here.
 
 -- Time clock (TimeInOutReport): punches of employees (TimeType 1 = in, else out); the report rebuilds timeinoutrecord.

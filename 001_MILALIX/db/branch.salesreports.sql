@@ -1,4 +1,4 @@
--- Sales reports and charts (issue 10): what the report pages read in a branch database, beyond
+-- Sales reports and charts: what the report pages read in a branch database, beyond
 -- trans / transdetail / transpayment / inventory of branch.sql. No database names in here.
 
 -- Condiments chosen on a sold item line (TransID + ItemID of transdetail); a charged one is named 'NAME +price'.

@@ -1,4 +1,4 @@
--- Stock reports (issue 9): the stock movements, purchases, returns, stock checks, supplier purchases and
+-- Stock reports: the stock movements, purchases, returns, stock checks, supplier purchases and
 -- RA/PO records that StockMovement, StkMovement, StockMovementNew, DetailStkReport, DetailstockReport,
 -- ReorderReport, InventoryStockCollector, SupplierwisecostandcollectionReport and RAPOReport read.
 -- A table several areas use is made once, with all their columns, by the first script loaded that uses it.

@@ -1,4 +1,4 @@
--- Seed of the sales reports (issue 10). Ids of this area: pagedetails 1001..1099, trans / transdetail 1001..1099,
+-- Seed of the sales reports. Ids of this area: pagedetails 1001..1099, trans / transdetail 1001..1099,
 -- customers C1001.., groups 101.., condiment lines 1001... The sales of seed.sql (1-10 December 2026) stay as they are;
 -- the bills here are of November 2026 and carry groups, taxes, a discount, customers and condiments.
 -- Runs after seed.sql (scripts/load-db.sh).

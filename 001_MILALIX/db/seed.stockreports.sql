@@ -1,4 +1,4 @@
--- Seed of the stock reports (issue 9): page rights of superadmin on both branches, and on the outlet
+-- Seed of the stock reports: page rights of superadmin on both branches, and on the outlet
 -- (milalixoutlet1) the stock movements of November 2026 (ids 900000+): purchases, returns, adjustments,
 -- transfers, stock checks, sales with their batch costing, supplier purchases and RA/PO records.
 
