@@ -660,7 +660,7 @@ namespace MILALIX
             Where IT.Class In(0,2,9)  " + SubQryValue + SubQryValue1 + " Order by IT.CATEGORYID, IT.INVENTORYID; ";
 
             String CmdString = string.Format(@"" + CS + "", BranchAlias);
-            MySqlParameter[] cmd = new MySqlParameter[] { new MySqlParameter("@Barcode", txtBarcode.Text.ToString().ToString()), 
+            MySqlParameter[] cmd = new MySqlParameter[] { new MySqlParameter("@Barcode", txtBarcode.Text), 
                                                           new MySqlParameter("@D1", D1), 
                                                           new MySqlParameter("@D2", D2),
                                                           new MySqlParameter("@CategoryName", cmbCategoryname.SelectedItem.Text)

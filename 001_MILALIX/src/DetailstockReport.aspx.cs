@@ -687,7 +687,7 @@ namespace MILALIX
             String ConcatQry = String.Format(Query, BranchAlias);
 
             MySqlParameter[] paramArr = new MySqlParameter[] {
-                                                    new MySqlParameter("@Barcode",txtBarcode.Text.ToString().ToString()),
+                                                    new MySqlParameter("@Barcode",txtBarcode.Text),
                                                     new MySqlParameter("@Category",cmbCategoryname.SelectedItem.Text),
                                                     new MySqlParameter("@D1",D1),
                                                     new MySqlParameter("@D2",D2)

@@ -810,9 +810,9 @@ namespace MILALIX
             {
                 for (int i = 0; i <= legalpCols.Count - 1; i++)
                 {                    
-                    Decimal ColpVal = (decimal)(double)Convert.ToDecimal(dr[pArrayAppCols[i]]);
-                    Decimal ColsVal = (decimal)(double)Convert.ToDecimal(dr[sArrayAppCols[i]]);
-                    Decimal PLVal = (decimal)(double)Convert.ToDecimal(ColsVal - ColpVal);
+                    Decimal ColpVal = Convert.ToDecimal(dr[pArrayAppCols[i]]);
+                    Decimal ColsVal = Convert.ToDecimal(dr[sArrayAppCols[i]]);
+                    Decimal PLVal = ColsVal - ColpVal;
                     dr[pLArrayAppCols[i]] = string.Format("{0:n2}", PLVal);
                 }
             }
@@ -824,9 +824,9 @@ namespace MILALIX
 
             foreach (DataRow dr in Dt1.Rows)
             {
-                Decimal ColpVal = (decimal)(double)Convert.ToDecimal(dr["TotalPurchase"]);
-                Decimal ColsVal = (decimal)(double)Convert.ToDecimal(dr["TotalSales"]);
-                Decimal PLVal = (decimal)(double)Convert.ToDecimal(ColsVal - ColpVal);
+                Decimal ColpVal = Convert.ToDecimal(dr["TotalPurchase"]);
+                Decimal ColsVal = Convert.ToDecimal(dr["TotalSales"]);
+                Decimal PLVal = ColsVal - ColpVal;
 
                 dr["pl"] =  string.Format("{0:n2}", PLVal);
             }

@@ -82,11 +82,11 @@ namespace MILALIX
                         string Icount = string.Empty;
                         string PIcount = string.Empty;
                         string strquery = "Select count(*) as InventoryRows from {0}.Inventory; ";
-                        string strfinalquery = string.Format(strquery, (object)BranchAlias);
+                        string strfinalquery = string.Format(strquery, BranchAlias);
                         Icount = ObjMain.ExecuteScalar(strfinalquery);
 
                         string strPrice = "Select count(*) as PriceflagRows from {0}.priceflag; ";
-                        string strPriceFinalquery = string.Format(strPrice, (object)BranchAlias);
+                        string strPriceFinalquery = string.Format(strPrice, BranchAlias);
                         PIcount = ObjMain.ExecuteScalar(strPriceFinalquery);
 
 
@@ -203,11 +203,11 @@ namespace MILALIX
                     string Icount = string.Empty;
                     string PIcount = string.Empty;
                     string strquery = "Select count(*) as InventoryRows from {0}.Inventory; ";
-                    string strfinalquery = string.Format(strquery, (object)BranchAlias);
+                    string strfinalquery = string.Format(strquery, BranchAlias);
                     Icount = ObjMain.ExecuteScalar(strfinalquery);
 
                     string strPrice = "Select count(*) as PriceflagRows from {0}.priceflag; ";
-                    string strPriceFinalquery = string.Format(strPrice, (object)BranchAlias);
+                    string strPriceFinalquery = string.Format(strPrice, BranchAlias);
                     PIcount = ObjMain.ExecuteScalar(strPriceFinalquery);
 
 
@@ -295,7 +295,7 @@ namespace MILALIX
             string Inventoryid = string.Empty;
             string Barcode = string.Empty;
             string TimeScheduleQuery = "select Inventoryid,Barcode from {0}.inventory where  Inventoryid=@Inventoryid; ";
-            string TimeScheduleSQry = string.Format(TimeScheduleQuery, (object)BranchAlias);
+            string TimeScheduleSQry = string.Format(TimeScheduleQuery, BranchAlias);
 
             MySql.Data.MySqlClient.MySqlParameter[] lvQrInv = new MySql.Data.MySqlClient.MySqlParameter[] { new MySql.Data.MySqlClient.MySqlParameter("@Inventoryid", inventoryid)
             };
@@ -307,7 +307,7 @@ namespace MILALIX
                 Barcode = row["BarCode"].ToString();
                 string BaseScheduleselect = "select * from  {0}.Baseschedule;";
 
-                string BaseScheduleSelectQuery = string.Format(BaseScheduleselect, (object)BranchAlias);
+                string BaseScheduleSelectQuery = string.Format(BaseScheduleselect, BranchAlias);
 
 
                 DtTimeRead = ObjCloudMain.GetData_DT(BaseScheduleSelectQuery);
@@ -330,7 +330,7 @@ namespace MILALIX
 
                     string strqueryselect = "select Barcode from   {0}.timeschedule  where Days=@DayName and Inventoryid=@Inventoryid ; ";
 
-                    string strselectfinalquery = string.Format(strqueryselect, (object)BranchAlias);
+                    string strselectfinalquery = string.Format(strqueryselect, BranchAlias);
 
 
                     MySql.Data.MySqlClient.MySqlParameter[] lvQrupdate = new MySql.Data.MySqlClient.MySqlParameter[] { new MySql.Data.MySqlClient.MySqlParameter("@DayName", DayName),
@@ -341,7 +341,7 @@ namespace MILALIX
                     {
                         string strquery = "Update {0}.timeschedule  set  T1_StTm=@T1_StTm ,T1_EndTm=@T1_EndTm   where Days=@DayName " +
                         " and Inventoryid=@Inventoryid ; ";
-                        string strfinalquery = string.Format(strquery, (object)BranchAlias);
+                        string strfinalquery = string.Format(strquery, BranchAlias);
                         MySql.Data.MySqlClient.MySqlParameter[] lvQury = new MySql.Data.MySqlClient.MySqlParameter[] { new MySql.Data.MySqlClient.MySqlParameter("@T1_StTm", T1_StTm),
                                             new MySql.Data.MySqlClient.MySqlParameter("@T1_EndTm",T1_EndTm),new MySql.Data.MySqlClient.MySqlParameter("@DayName",DayName),
                                             new MySql.Data.MySqlClient.MySqlParameter("@Inventoryid", Inventoryid)
@@ -355,7 +355,7 @@ namespace MILALIX
                         " values( @DayName ,@Days_Visibility, "
                       + " @T1_StTm ,@T1_EndTm ,@T2_StTm,@T2_EndTm ,@T3_StTm ,@T3_EndTm ,@Inventoryid ,@Barcode "
                       + " ); ";
-                        string strfinalquery = string.Format(strquery, (object)BranchAlias);
+                        string strfinalquery = string.Format(strquery, BranchAlias);
                         MySql.Data.MySqlClient.MySqlParameter[] lvQury = new MySql.Data.MySqlClient.MySqlParameter[] { new MySql.Data.MySqlClient.MySqlParameter("@DayName", DayName),new MySql.Data.MySqlClient.MySqlParameter("@Days_Visibility", "1"),
                                             new MySql.Data.MySqlClient.MySqlParameter("@T1_StTm", T1_StTime), new MySql.Data.MySqlClient.MySqlParameter("@T1_EndTm",T1_EndTime),
                                             new MySql.Data.MySqlClient.MySqlParameter("@T2_StTm", T2_StTm),new MySql.Data.MySqlClient.MySqlParameter("@T2_EndTm",T2_EndTm),
@@ -556,7 +556,7 @@ namespace MILALIX
                 BranchAlias = Cmb_BranchName;
             }
             string taxquery = "Select TaxName  from   {0}.tax  where Taxid=@Taxid ;";
-            string taxfinalquery = string.Format(taxquery, (object)BranchAlias);
+            string taxfinalquery = string.Format(taxquery, BranchAlias);
 
             MySql.Data.MySqlClient.MySqlParameter[] lvQrydespatch = new MySql.Data.MySqlClient.MySqlParameter[] { new MySql.Data.MySqlClient.MySqlParameter("@Taxid", taxid)
             };

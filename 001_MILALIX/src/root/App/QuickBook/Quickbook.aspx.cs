@@ -626,7 +626,7 @@ namespace MILALIX
                 var data = objAPI.Quickbook_CreateInvoice(Session["sessionQuickbookAccessToken"].ToString(), Session["sQBRealmID"].ToString(), sendData, Session["sQBTransBaseURL"].ToString());
 
                 dynamic json_String = JsonConvert.DeserializeObject<dynamic>(data);
-                string Id = Convert.ToString(json_String["Invoice"]["Id"].ToString());
+                string Id = json_String["Invoice"]["Id"].ToString();
 
                 if (Id == "" || Id == "0")
                 { return; }
@@ -676,7 +676,7 @@ namespace MILALIX
                         var pmtData = objAPI.Quickbook_CreatePayment(Session["sessionQuickbookAccessToken"].ToString(), Session["sQBRealmID"].ToString(), sendPmt, Session["sQBTransBaseURL"].ToString());
 
                         dynamic pmt_String = JsonConvert.DeserializeObject<dynamic>(pmtData);
-                        string pmtId = Convert.ToString(pmt_String["Payment"]["Id"].ToString());
+                        string pmtId = pmt_String["Payment"]["Id"].ToString();
 
                         if (pmtId == "" || pmtId == "0")
                         { return; }
