@@ -248,11 +248,11 @@ public class InventoryTests
             site.PostBack("Inventory.aspx", F(), "btnAdjustStockSubmit");
             Assert.Contains("Inventory Items Not Added to Adjust", site.Html);
             site.Get("Inventory.aspx");
-            string qty = null;
+            string qtyField = null;
             foreach (Match row in Regex.Matches(site.Html, "<tr.*?</tr>", RegexOptions.Singleline))
                 if (row.Value.Contains(">B1003<"))
-                    qty = Regex.Match(row.Value, "name=\"([^\"]*\\$txtAdjust5)\"").Groups[1].Value;
-            site.PostBack("Inventory.aspx", F(qty, "5"), "btnSave");
+                    qtyField = Regex.Match(row.Value, "name=\"([^\"]*\\$txtAdjust5)\"").Groups[1].Value;
+            site.PostBack("Inventory.aspx", F(qtyField, "5"), "btnSave");
             Assert.Contains("Items Added to ADJUST Section", site.Html);
             site.Get("Inventory.aspx");
             site.PostBack("Inventory.aspx", F(), "btnAdjustStockSubmit");

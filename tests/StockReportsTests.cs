@@ -21,14 +21,14 @@ public class StockReportsTests
             .Take(n).Select(m => WebUtility.HtmlDecode(m.Groups[1].Value).Trim()).ToArray();
     }
 
-    static void Download(int pid, string right) =>
+    static void SetDownloadAccess(int pid, string right) =>
         Db.Execute("UPDATE portaldb.pagedetails SET IDwld_Access=@r WHERE Pid=@p AND Userid=1", ("@r", right), ("@p", pid));
 
     [Fact]
     public void StockMovementTotalsEachCategoryListsItsItemsAndExports()
     {
         using var module = new Module("STKMOVEMENT");
-        Download(65, "N");
+        SetDownloadAccess(65, "N");
         try
         {
             using var site = Open("StockMovement.aspx");
@@ -39,13 +39,13 @@ public class StockReportsTests
             Assert.Contains("loadData('2026-11-01','2026-11-30'", site.Html);
             site.PostBack("StockMovement.aspx", new Dictionary<string, string>(), "Button1");
             Assert.Contains("No Access To download", site.Html);
-            Download(65, "Y");
+            SetDownloadAccess(65, "Y");
             site.Get("StockMovement.aspx");
             site.PostBack("StockMovement.aspx", new Dictionary<string, string>(), "Button1");
             Assert.StartsWith("<style>", site.Html);
             Assert.Contains("PI900002", site.Html);
         }
-        finally { Download(65, "Y"); }
+        finally { SetDownloadAccess(65, "Y"); }
     }
 
     [Fact]
@@ -188,7 +188,7 @@ public class StockReportsTests
     public void RapoReportListsReceivedAndPaidOutWithTheirTotal()
     {
         using var module = new Module("RAPOREPORT");
-        Download(18, "N");
+        SetDownloadAccess(18, "N");
         try
         {
             using var site = Open("RAPOReport.aspx");
@@ -200,12 +200,12 @@ public class StockReportsTests
             Assert.Contains(">30.00<", site.Html);
             site.PostBack("RAPOReport.aspx", new Dictionary<string, string>(), "Button1");
             Assert.Contains("No Access To download", site.Html);
-            Download(18, "Y");
+            SetDownloadAccess(18, "Y");
             site.Get("RAPOReport.aspx");
             site.PostBack("RAPOReport.aspx", new Dictionary<string, string>(November) { ["cmbRAPO"] = "PO" }, "Button1");
             Assert.StartsWith("<style>", site.Html);
             Assert.Contains("Ice delivery", site.Html);
         }
-        finally { Download(18, "Y"); }
+        finally { SetDownloadAccess(18, "Y"); }
     }
 }

@@ -301,8 +301,8 @@ public class StockTests
         Assert.Contains(received.EnumerateArray(), r => r.GetProperty("ConfirmNo").GetString() == "HQ-0000001");
         var returnedToHq = Json(site.WebMethod(P, "GetReportHeader", Ask("RETURN TRANSFER", "MILALIX OUTLET 1", "MILALIX HQ")));
         Assert.Equal("RTHQ-0000001", returnedToHq[0].GetProperty("ConfirmNo").GetString());
-        var costs = Json(site.WebMethod(P, "GET_TransferStockList", new { db = "milalixoutlet1" }));
-        Assert.Contains(costs.EnumerateArray(), t => t.GetProperty("TransferNo").GetString() == "OL1-0000001" && t.GetProperty("TTotal").GetDecimal() == 13.60m);
+        var transfers = Json(site.WebMethod(P, "GET_TransferStockList", new { db = "milalixoutlet1" }));
+        Assert.Contains(transfers.EnumerateArray(), t => t.GetProperty("TransferNo").GetString() == "OL1-0000001" && t.GetProperty("TTotal").GetDecimal() == 13.60m);
     }
 
     [Fact]
