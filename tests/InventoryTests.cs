@@ -136,6 +136,11 @@ public class InventoryTests
             site.PostBack("InventoryMaster.aspx", F(), "btnDelete");
             Assert.Contains("Inventory Deleted Successfully", site.Html);
             Assert.Equal(0L, Convert.ToInt64(Db.Scalar($"SELECT COUNT(*) FROM {Outlet}.inventory WHERE BarCode='TST901'")));
+
+            // "Select Branch" in the branch list opens the page again
+            site.PostBack("InventoryMaster.aspx", F("cmbBranches", "Select Branch"), null, site.Name("cmbBranches"));
+            Assert.False(site.Html.StartsWith("Inventory.aspx"), "the page name is written out instead of the page opened again");
+            Assert.EndsWith("InventoryMaster.aspx", site.Url);
         }
         finally
         {

@@ -483,7 +483,7 @@ namespace MILALIX
             cmbCategory.Enabled = false;
             if (cmbBranches.SelectedIndex == 0)
             {
-                Response.Write("InventoryListReport.aspx");
+                Response.Redirect("InventoryListReport.aspx");
             }
             else
             {

@@ -718,7 +718,7 @@ namespace MILALIX
 
             if (cmbBranches.SelectedIndex == 0)
             {
-                Response.Write("Inventory.aspx");
+                Response.Redirect("InventoryPromotions.aspx");
             }
             else
             {

@@ -359,7 +359,7 @@ namespace MILALIX
         {
             if (cmbBranches.SelectedIndex == 0)
             {
-                Response.Write("Iorderlasetting.aspx");
+                Response.Redirect("Iorderlasetting.aspx");
             }
             else
             {

@@ -477,7 +477,7 @@ namespace MILALIX
             }
             if (cmbBranches.SelectedIndex == 0)
             {
-                Response.Write("NewGroupCondiment.aspx");
+                Response.Redirect("NewGroupCondiment.aspx");
             }
             else
             {

@@ -367,7 +367,7 @@ namespace MILALIX
             ScriptManager.RegisterStartupScript(this, this.GetType(), "Pop", "CloseModalInventoryAdjustList();", true);
             if (cmbBranches.SelectedIndex == 0)
             {
-                Response.Write("Inventory.aspx");
+                Response.Redirect("StockAdjust.aspx");
             }
             else
             {

@@ -417,7 +417,7 @@ namespace MILALIX
         {
             if (cmbBranches.SelectedIndex == 0)
             {
-                Response.Write("UpsellingSetting.aspx");
+                Response.Redirect("UpsellingSetting.aspx");
             }
             else
             {

@@ -287,7 +287,7 @@ namespace MILALIX
         {
             if (cmbBranches.SelectedIndex == 0)
             {
-                Response.Write("Iorderlasetting.aspx");
+                Response.Redirect("WebStockSetting.aspx");
             }
             else
             {

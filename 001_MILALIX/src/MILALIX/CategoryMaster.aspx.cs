@@ -726,7 +726,7 @@ namespace MILALIX
         {
             if (cmbBranches.SelectedIndex == 0)//------- Branch
             {
-                Response.Write("Inventory.aspx");
+                Response.Redirect("CategoryMaster.aspx");
             }
             else
             {

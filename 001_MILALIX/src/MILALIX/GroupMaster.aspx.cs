@@ -1037,7 +1037,7 @@ namespace MILALIX
             if (cmbBranches.SelectedIndex == 0)
             {
 
-                Response.Write("Inventory.aspx");
+                Response.Redirect("GroupMaster.aspx");
 
             }
             else

@@ -372,7 +372,7 @@ namespace MILALIX
             ClearFormdata();
             if (cmbBranches.SelectedIndex == 0)
             {
-                Response.Write("CampaignAdjustment.aspx");
+                Response.Redirect("MemberHistory.aspx");
             }
             else
             {

@@ -510,7 +510,7 @@ namespace MILALIX
 
             if (cmbBranches.SelectedIndex == 0)
             {
-                Response.Write("Modifier.aspx");
+                Response.Redirect("Modifier.aspx");
             }
             else
             {

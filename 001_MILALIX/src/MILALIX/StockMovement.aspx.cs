@@ -308,7 +308,7 @@ namespace MILALIX
         {
             if (cmbBranches.SelectedIndex == 0)
             {
-                Response.Write("ItemSale.aspx");
+                Response.Redirect("StockMovement.aspx");
             }
             else
             {

@@ -346,7 +346,7 @@ namespace MILALIX
         {
             if (cmbBranches.SelectedIndex == 0)
             {
-                Response.Write("ItemSale.aspx");
+                Response.Redirect("StkMovement.aspx");
             }
             else
             {

@@ -369,7 +369,7 @@ namespace MILALIX
 
             if (cmbBranches.SelectedIndex == 0)
             {
-                Response.Write("LayoutSetting.aspx");
+                Response.Redirect("MenuGroupCreation.aspx");
             }
             else
             {

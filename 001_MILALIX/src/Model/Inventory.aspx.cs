@@ -909,7 +909,7 @@ namespace MILALIX
 
             if (cmbBranches.SelectedIndex == 0)
             {
-                Response.Write("Inventory.aspx");
+                Response.Redirect("Inventory.aspx");
             }
             else
             {

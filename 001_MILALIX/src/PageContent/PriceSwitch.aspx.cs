@@ -294,7 +294,7 @@ namespace MILALIX
         {
             if (cmbBranches.SelectedIndex == 0)
             {
-                Response.Write("Iorderlasetting.aspx");
+                Response.Redirect("PriceSwitch.aspx");
             }
             else
             {

@@ -426,7 +426,7 @@ namespace MILALIX
 
             if (cmbBranches.SelectedIndex == 0)
             {
-                Response.Write("RAPOReport.aspx");
+                Response.Redirect("RAPOReport.aspx");
             }
             else
             {

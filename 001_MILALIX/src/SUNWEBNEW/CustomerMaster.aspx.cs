@@ -485,7 +485,7 @@ namespace MILALIX
         {
             if (cmbBranches.SelectedIndex == 0)
             {
-                Response.Write("CustomerMaster.aspx");
+                Response.Redirect("CustomerMaster.aspx");
             }
 
             else

@@ -455,7 +455,7 @@ namespace MILALIX
             ClearForm();
             if (cmbBranches.SelectedIndex == 0)
             {
-                Response.Write("CRMCustomerMaster.aspx");
+                Response.Redirect("CRMCustomerMaster.aspx");
             }
             else
             {

@@ -374,7 +374,7 @@ namespace MILALIX
         {
             if (cmbBranches.SelectedIndex == 0)
             {
-                Response.Write("CampaignReport.aspx");
+                Response.Redirect("CampaignReport.aspx");
             }
             else
             {

@@ -399,7 +399,7 @@ namespace MILALIX
         {
             if (cmbBranches.SelectedIndex == 0)
             {
-                Response.Write("Sales.aspx");
+                Response.Redirect("Sales.aspx");
             }
             else
             {

@@ -377,7 +377,7 @@ namespace MILALIX
             String ispoints = "";
             if (cmbBranches.SelectedIndex == 0)
             {
-                Response.Write("CampaignAdjustment.aspx");
+                Response.Redirect("CampaignAdjustment.aspx");
 
                
             }

@@ -307,7 +307,7 @@ namespace MILALIX
         {
             if (cmbBranches.SelectedIndex == 0)
             {
-                Response.Write("InventoryStockCollector.aspx");
+                Response.Redirect("InventoryStockCollector.aspx");
             }
 
             else

@@ -319,7 +319,7 @@ namespace MILALIX
         {
             if (cmbBranches.SelectedIndex == 0)
             {
-                Response.Write("GroupSale.aspx");
+                Response.Redirect("SalesInvoice.aspx");
             }
 
             else

@@ -820,7 +820,7 @@ namespace MILALIX
 
             if (cmbBranches.SelectedIndex == 0)
             {
-                Response.Write("Inventory.aspx");
+                Response.Redirect("InventoryMaster.aspx");
             }
             else
             {

@@ -495,7 +495,7 @@ namespace MILALIX
 
             if (cmbBranches.SelectedIndex == 0)
             {
-                Response.Write("InventoryPackage.aspx");
+                Response.Redirect("InventoryPackage.aspx");
             }
             else
             {

@@ -305,7 +305,7 @@ namespace MILALIX
 
             if (cmbBranches.SelectedIndex == 0)
             {
-                Response.Write("Quickbook.aspx");
+                Response.Redirect("Quickbook.aspx");
             }
             else
             {
