@@ -384,10 +384,16 @@ namespace MILALIX
         }
 
 
+        private static string QuoteIdentifier(string name)
+        {
+            return "`" + (name ?? string.Empty).Replace("`", "``") + "`";
+        }
+
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static int SaveImagetoS3(string branchalias,string Barcode, string data)
         {
             if (!BL_USER.IsSignedIn()) return 0;
+            branchalias = QuoteIdentifier(branchalias);
                     DataTable DtJsonResult = new DataTable();
             MYSQLDB ObjMain = new MYSQLDB();
             string FileID = string.Empty;
