@@ -171,6 +171,11 @@ public class InventoryTests
             Assert.Contains("Inventory Imported  Successfully.", site.Html);
             Assert.Equal("4.50|10.000|1.2000", Db.Scalar($"SELECT CONCAT_WS('|', i.Price, c.PQuantity, c.UnitCost) FROM {Outlet}.inventory i JOIN {Outlet}.inventorycostaverage c ON c.InventoryID=i.InventoryID WHERE BarCode='TST801'"));
             Assert.Equal("TSTCAT", Db.Scalar($"SELECT c.CategoryName FROM {Outlet}.inventory i JOIN {Outlet}.inventorycategories c ON c.CategoryID=i.CategoryID WHERE BarCode='TST802'"));
+            // the same item again with more stock at another cost: its cost becomes the average of the two, with no second cost adjustment
+            site.Get("InventoryMaster.aspx");
+            Upload(site, "InventoryMaster.aspx", "FileUpload1", "items.csv", Encoding.UTF8.GetBytes(header + "\r\nTST801,Lime Juice,Lime Juice,BEVERAGES,4.5,4.5,4.5,4.5,10,2,0,,,,,,LJ1,PCS,,,10\r\n"), "btnUpload");
+            Assert.Equal("20.000|1.6000", Db.Scalar($"SELECT CONCAT_WS('|', c.PQuantity, c.UnitCost) FROM {Outlet}.inventory i JOIN {Outlet}.inventorycostaverage c ON c.InventoryID=i.InventoryID WHERE BarCode='TST801'"));
+            Assert.Equal(1L, Db.Scalar($"SELECT COUNT(*) FROM {Outlet}.inventoryadjust a JOIN {Outlet}.inventory i ON i.InventoryID=a.InventoryID WHERE BarCode='TST801' AND a.Notes='Excel-CloudImport-FC'"));
 
             // master / slave barcodes from a spreadsheet, then one removed from the master's list
             site.Get("InventoryMaster.aspx");

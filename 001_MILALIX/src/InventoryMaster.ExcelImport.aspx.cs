@@ -524,7 +524,7 @@ namespace MILALIX
                                             K = ObjMain.ExecuteQuery(SP30, spGS);
 
 
-                                            if (ObjPL.UnitCost > 0)
+                                            if (ObjPL.UnitCost > 0 && ObjPL.PQuantity == 0) // no stock left to average: the file's cost stands
                                             {
                                                 string sCmd30 = "Update {0}.inventorycostaverage  set  UnitCost=@UnitCost  where InventoryID=@InventoryID;";
                                                 string sCmdGrpCrUnt = string.Format(sCmd30, BranchAlias);
