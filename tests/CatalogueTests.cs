@@ -135,6 +135,7 @@ public class CatalogueTests
     public void CategoryCustomizeDisablesAndEnablesAWebCategory()
     {
         using var module = new Module("CATEGORYCUSTOMIZE");
+        object[] timing = { Db.Scalar("SELECT FromTime FROM milalixoutlet1.menu WHERE CategoryId=2"), Db.Scalar("SELECT ToTime FROM milalixoutlet1.menu WHERE CategoryId=2"), Db.Scalar("SELECT ActiveTiming FROM milalixoutlet1.menu WHERE CategoryId=2") };
         using var site = SignedIn();
         try
         {
@@ -146,10 +147,16 @@ public class CatalogueTests
             site.Get("CategoryCustomize.aspx");
             site.PostBack("CategoryCustomize.aspx", F(), InRow(site, "grdCategoryCustom", "FOOD", "btnEnable"));
             Assert.Equal("Enable", Db.Scalar("SELECT Visibility FROM milalixoutlet1.menu WHERE CategoryId=2"));
+
+            // a category saved with no time range keeps none
+            site.Get("CategoryCustomize.aspx");
+            site.PostBack("CategoryCustomize.aspx", F(InRow(site, "grdCategoryCustom", "FOOD", "txtFromtime"), "", InRow(site, "grdCategoryCustom", "FOOD", "txtTotime"), ""), InRow(site, "grdCategoryCustom", "FOOD", "btnSave"));
+            Assert.Contains("Category Timing Successfully Updated", site.Html);
+            Assert.Equal(0L, Db.Scalar("SELECT COUNT(FromTime) + COUNT(ToTime) FROM milalixoutlet1.menu WHERE CategoryId=2"));
         }
         finally
         {
-            Db.Execute("UPDATE milalixoutlet1.menu SET Visibility='Enable', SeqNo=2 WHERE CategoryId=2");
+            Db.Execute("UPDATE milalixoutlet1.menu SET Visibility='Enable', SeqNo=2, FromTime=@f, ToTime=@t, ActiveTiming=@a WHERE CategoryId=2", ("@f", timing[0]), ("@t", timing[1]), ("@a", timing[2]));
         }
     }
 

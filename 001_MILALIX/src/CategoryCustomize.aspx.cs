@@ -554,8 +554,8 @@ namespace MILALIX
 
                     string UpdateTiming12 = "Update {0}.Menu Set FromTime=@FromTime ,ToTime=@ToTime,ActiveTiming=@ActiveTiming where CategoryId= @CategoryId ";
                     string RquUpdateTiming12 = string.Format(UpdateTiming12, Cmb_BranchName,FromTime,ToTime);
-                    MySqlParameter[] paramTiming12 = { new MySqlParameter("@FromTime",  Convert.ToDateTime(FromTime)),
-                                                       new MySqlParameter("@ToTime",  Convert.ToDateTime(ToTime)),
+                    MySqlParameter[] paramTiming12 = { new MySqlParameter("@FromTime",  FromTime == "" ? (object)DBNull.Value : Convert.ToDateTime(FromTime)),
+                                                       new MySqlParameter("@ToTime",  ToTime == "" ? (object)DBNull.Value : Convert.ToDateTime(ToTime)),
                                                        new MySqlParameter("@ActiveTiming",  chkStatus),
                                                        new MySqlParameter("@CategoryId",  CateyID)};
                     UpdateTiming = ObjMain.ExecuteQuery(RquUpdateTiming12, paramTiming12);
