@@ -47,6 +47,12 @@ public class CrmTests
             Db.Execute("UPDATE milalixhq.icurrentpoints SET PointExpiryOn=NULL WHERE CID IN (SELECT CID FROM milalixhq.icustomerspin WHERE PIN='990199')");
             SelectRow(site, "CRMCustomerMaster.aspx", "grdMember", "Carol Ng");
             Assert.Contains("value=\"Carol Ng\"", site.Html);
+            Assert.Contains("value=\"91209901\"", Regex.Match(site.Html, "<input[^>]*txtMobileNo[^>]*>").Value);
+            site.PostBack("CRMCustomerMaster.aspx", new Dictionary<string, string> { ["txtMobileNo"] = "91209902", ["txtPassword"] = "pw9901", ["txtPIN"] = "990199" }, "btnUpdate");
+            Assert.Contains("Member details Updated Successfully", Alert(site.Html));
+            site.Get("CRMCustomerMaster.aspx");
+            SelectRow(site, "CRMCustomerMaster.aspx", "grdMember", "Carol Ng");
+            Assert.Contains("value=\"91209902\"", Regex.Match(site.Html, "<input[^>]*txtMobileNo[^>]*>").Value);
         }
         finally
         {

@@ -648,12 +648,13 @@ namespace MILALIX
                     en_userName = ObjSel.EncryptString(txtUserName.Text.ToString().Trim(), AES_Key);
                     en_password = ObjSel.ConvertToAES(HttpUtility.UrlDecode(txtPassword.Text), AES_Key).ToString().Trim();
 
-                    Ins_CustQuery = " INSERT INTO {0}.icustomers(CID, CustomerName,Email, Address, PostalCode, DOB, RegistrationDate, PDPA, Active, MembershipType, Notes, UserName, Password) VALUES  (@CID,@CustomerName,@Email,@Address,@PostalCode,@DOB,@RegistrationDate,@PDPA,@Active,@MembershipType,@Notes, @UserName, @Password) ";
+                    Ins_CustQuery = " INSERT INTO {0}.icustomers(CID, CustomerName,Mobile,Email, Address, PostalCode, DOB, RegistrationDate, PDPA, Active, MembershipType, Notes, UserName, Password) VALUES  (@CID,@CustomerName,@Mobile,@Email,@Address,@PostalCode,@DOB,@RegistrationDate,@PDPA,@Active,@MembershipType,@Notes, @UserName, @Password) ";
                     string insertQuery = string.Format(Ins_CustQuery, BranchAlias);
 
                     MySqlParameter[] cmdParams = {
                     new MySqlParameter("@CID", guidString),
                     new MySqlParameter("@CustomerName", en_CustomerName), 
+                    new MySqlParameter("@Mobile", en_Mobile),
                     new MySqlParameter("@Email", txtEmail.Text), 
                     new MySqlParameter("@Address", txtAddress.Text),
                     new MySqlParameter("@PostalCode", txtPostalCode.Text),
@@ -754,7 +755,7 @@ namespace MILALIX
                     string allowadvrstatus = "1";
                     if (chkAllowAds.Checked == true) { allowadvrstatus = "1"; } else { allowadvrstatus = "0"; }
 
-                    string updateQuery = "UPDATE  {0}.icustomers SET  CustomerName=@CustomerName,Email=@Email,Address=@Address,PostalCode=@PostalCode,DOB=@DOB,Active=@Active,MembershipType=@MembershipType,Notes=@Notes,UserName=@UserName,Password=@Password,AllowAdvertisement=@AllowAdvertisement  WHERE CID=@CID  ";
+                    string updateQuery = "UPDATE  {0}.icustomers SET  CustomerName=@CustomerName,Mobile=@Mobile,Email=@Email,Address=@Address,PostalCode=@PostalCode,DOB=@DOB,Active=@Active,MembershipType=@MembershipType,Notes=@Notes,UserName=@UserName,Password=@Password,AllowAdvertisement=@AllowAdvertisement  WHERE CID=@CID  ";
                     updateQuery = string.Format(updateQuery, BranchAlias);
 
                     if (BranchAlias != "")
@@ -762,13 +763,14 @@ namespace MILALIX
                         AES_Key = ObjApi.Get_AESKey(Cmb_BranchName != "" ? Cmb_BranchName : BranchAlias);
                     }
                     en_CustomerName = ObjSel.Generic_AES_Encrypt(txtCustomerName.Text.ToString().Trim(), AES_Key);
-
+                    en_Mobile = ObjSel.EncryptString(txtMobileNo.Text.ToString().Trim(), AES_Key);
                     en_userName = ObjSel.EncryptString(txtUserName.Text.ToString().Trim(), AES_Key);
                     en_password = ObjSel.EncryptString(txtPassword.Text.ToString().Trim(), AES_Key);
 
                     MySqlParameter[] cmdParams = {
                     new MySqlParameter("@CID", txtCID.Text), 
                     new MySqlParameter("@CustomerName", en_CustomerName), 
+                    new MySqlParameter("@Mobile", en_Mobile),
                     new MySqlParameter("@Email", txtEmail.Text), 
                     new MySqlParameter("@Address", txtAddress.Text),
                     new MySqlParameter("@PostalCode", txtPostalCode.Text),
@@ -994,6 +996,7 @@ namespace MILALIX
             txtCID.Text = DTMemberDL.Rows[0]["CID"].ToString();
             string en_custName = DTMemberDL.Rows[0]["CustomerName"].ToString();
             txtCustomerName.Text = ObjSel.DecryptString(en_custName, AES_Key);
+            txtMobileNo.Text = ObjSel.Generic_AES_Decrypt(DTMemberDL.Rows[0]["Mobile"].ToString(), AES_Key);
             txtDateRegistered.Text = ((DateTime)(DTMemberDL.Rows[0]["RegistrationDate"])).ToString("yyyy-MM-dd");
             txtDOB.Text = ((DateTime)(DTMemberDL.Rows[0]["DOB"])).ToString("yyyy-MM-dd");
 
