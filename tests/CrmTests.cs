@@ -98,9 +98,25 @@ public class CrmTests
             Assert.Matches("Earned <span[^>]*>5.00</span> / Redeemed <span[^>]*>0.00</span>", site.Html);
             site.PostBack("CampaignReport.aspx", new Dictionary<string, string> { ["txtStartDt"] = "2026-11-01", ["txtEndDt"] = "2026-11-30" }, "btnGetReports");
             Assert.Contains("<td>OL1-T1202</td><td>91201202</td><td>Bob Lim</td>", site.Html);
+
+            // a single-branch user of HQ, whose page shows no branch list, adjusts cashback and points on its branch
+            Db.Execute("UPDATE milalixhq.weborderinginisetting SET IniValue='1' WHERE ID=46");
+            using var single = new SingleBranchUser(1, "milalixhq", 51);
+            using var user = Site.SignedIn(SingleBranchUser.Name);
+            user.Get("CampaignAdjustment.aspx");
+            user.PostBack("CampaignAdjustment.aspx", new Dictionary<string, string> { ["txtMobSearch"] = "91201202" }, "btnMemSearch");
+            SelectRow(user, "CampaignAdjustment.aspx", "grdMember", "91201202");
+            user.PostBack("CampaignAdjustment.aspx", new Dictionary<string, string> { ["txtAdjustValue"] = "2", ["txtNotes"] = "crm-single", ["txtCreatedBy"] = "single" }, "btnSave");
+            Assert.Contains("Cashback Adjustment added Successfully", Alert(user.Html));
+            Assert.Equal(1, Convert.ToInt32(Db.Scalar("SELECT BranchID FROM milalixhq.icashbacktrans WHERE Notes='crm-single'")));
+            Assert.Equal("MILALIX HQ|MILALIX HQ", Db.Scalar("SELECT GROUP_CONCAT(Branch SEPARATOR '|') FROM milalixhq.icompaignadjustment WHERE Notes='crm-single'"));
         }
         finally
         {
+            Db.Execute("UPDATE milalixhq.weborderinginisetting SET IniValue='0' WHERE ID=46");
+            Db.Execute("DELETE FROM milalixhq.icashbacktrans WHERE Notes='crm-single'");
+            Db.Execute("DELETE FROM milalixhq.iloyaltypointsdetails WHERE TransID IN (SELECT ReferenceNo FROM milalixhq.icompaignadjustment WHERE Notes='crm-single')");
+            Db.Execute("DELETE FROM milalixhq.icompaignadjustment WHERE Notes='crm-single'");
             Db.Execute("DELETE FROM milalixhq.iloyaltypointsdetails WHERE TransID IN (SELECT ReferenceNo FROM milalixhq.icompaignadjustment WHERE Notes='crm-test')");
             Db.Execute("DELETE FROM milalixhq.icompaignadjustment WHERE Notes='crm-test'");
             Db.Execute("UPDATE milalixhq.icurrentpoints SET CurrentPoint=15, PointExpiryOn='2027-11-02' WHERE CID='crm-1202'");

@@ -138,6 +138,19 @@ public class SalesTests
             site.Get(details);
             site.PostBack(details, new Dictionary<string, string>(), "btnCofirm");
             Assert.Contains("Transaction Status already Updated !", site.Html);
+
+            // a single-branch user of the outlet opens the same link and marks the order prepared
+            Db.Execute("UPDATE milalixoutlet1.trans SET OLStatus = NULL WHERE TransID = 700011");
+            using (new SingleBranchUser(2, "milalixoutlet1", 28))
+            using (var single = Site.SignedIn(SingleBranchUser.Name))
+            {
+                single.Get(details);
+                Assert.Contains("Siti Rahman", single.Html);
+                Assert.Contains("S$ 9.81", single.Html);
+                single.PostBack(details, new Dictionary<string, string>(), "btnCofirm");
+                Assert.Contains("Transaction  Completed !", single.Html);
+                Assert.Equal("Prepared", Db.Scalar("SELECT OLStatus FROM milalixoutlet1.trans WHERE TransID = 700011"));
+            }
         }
         finally { Db.Execute("UPDATE milalixoutlet1.trans SET OLStatus = NULL WHERE TransID BETWEEN 700011 AND 700013"); }
     }

@@ -169,3 +169,24 @@ public sealed class Module : IDisposable
 
     public void Dispose() => Db.Execute("UPDATE portaldb.portaltypechild SET " + flag + "='N'");
 }
+
+// A single-branch user (password Admin@123) of one branch, whose pages show no branch list, with every right on
+// the given pages of that branch; removed after the test.
+public sealed class SingleBranchUser : IDisposable
+{
+    public const string Name = "usrtest_single";
+
+    public SingleBranchUser(int branchId, string branch, params int[] pids)
+    {
+        Db.Execute("INSERT INTO portaldb.usermaster (Userid, UserName, Password, PortalTypeId, cm_id, cd_id, Datapath, cd_BranchAlias, IsMultiBranch, IssuperAdmin, Status, Active, UPTTIME, ActiveValue, IsLightReport, Is2FA) " +
+            "VALUES (950, @u, 'Admin@123', '1', 1, @id, @b, @b, 0, 0, 'A', 0, NOW(), '', 'N', 0)", ("@u", Name), ("@id", branchId), ("@b", branch));
+        foreach (int pid in pids)
+            Db.Execute("INSERT INTO portaldb.pagedetails (Pid, BranchId, Userid, Acess_Status, Read_Access, Write_Access, IDwld_Access) VALUES (@p, @id, 950, 'Y', 'Y', 'Y', 'Y')", ("@p", pid), ("@id", branchId));
+    }
+
+    public void Dispose()
+    {
+        Db.Execute("DELETE FROM portaldb.pagedetails WHERE Userid=950");
+        Db.Execute("DELETE FROM portaldb.usermaster WHERE Userid=950");
+    }
+}

@@ -282,6 +282,13 @@ public class StockTests
             Assert.Equal("1|Bag replaced", Db.Scalar("SELECT CONCAT(ReturnFlag, '|', TNotes) FROM milalixoutlet1.returnstock WHERE ReturnID=1"));
         }
         finally { Db.Execute("UPDATE milalixoutlet1.returnstock SET ReturnFlag=1, TNotes='One bag torn' WHERE ReturnID=1"); }
+
+        // a single-branch user of the outlet, whose page shows no branch list, searches its own branch
+        using var outlet = new SingleBranchUser(2, "milalixoutlet1", 12);
+        using var single = Site.SignedIn(SingleBranchUser.Name);
+        single.Get("StockReturn.aspx");
+        single.PostBack("StockReturn.aspx", new Dictionary<string, string> { ["txtStartDt"] = "2026-12-01", ["txtEndDt"] = "2026-12-09" }, "btnApplySearch");
+        Assert.Contains("RTHQ-0000001", single.Html);
     }
 
     [Fact]

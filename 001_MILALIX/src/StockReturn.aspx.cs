@@ -268,7 +268,7 @@ namespace MILALIX
         {
             sFromDate = txtStartDt.Text.Trim();
             sToDate = txtEndDt.Text.Trim();
-            LoadData(ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), cmbBranches.SelectedItem.Text), sFromDate, sToDate);
+            LoadData(cmbBranches.Visible ? ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), cmbBranches.SelectedItem.Text) : BranchAlias, sFromDate, sToDate);
         }
 
         public void LoadBranchesOnID()
@@ -370,7 +370,7 @@ namespace MILALIX
         public void LoadData(string sBranch, string sFromDate, string sToDate)
         {
             string RBranch = ObjSel.GetBranchFullNameByDB(sBranch);
-            string Db = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), cmbBranches.SelectedItem.Text);
+            string Db = ObjSel.GetBranchDBNamebyFullName(Session["Branch_HQ"].ToString(), cmbBranches.SelectedItem?.Text);
 
             string sSql = "Select ReturnNo,TransferNo,ConfirmNo,B.BranchFullName as BranchName,@RBranch as FBranchName,ReturnDate,if(ReturnFlag=0,'Pending','Confirmed') as Status  from {0}.ReturnStock A "
             + "  join {0}.branches B  on A.ToBranchID = B.BranchID "

@@ -123,6 +123,7 @@ namespace MILALIX
                 lblBranchAliasName.Text = "Branch Name" + "&nbsp;" + "-" + "&nbsp;" + Curr_BranchFullName + "&nbsp;" + " ";
 
                 cd_BranchAlias = Session["Branch_HQ"].ToString();
+                Session["BranchDB"] = cd_BranchAlias;
 
                 Datapath = Session["DataPath"].ToString();
                 PortalTypeId = Session["PortalTypeId"].ToString();
@@ -774,6 +775,7 @@ namespace MILALIX
             if (!cmbBranches.Visible)
             {
                 BranchAlias = Session["Branch_HQ"].ToString();
+                Cmb_BranchName = BranchAlias;
             }
             else
             {
@@ -975,7 +977,7 @@ namespace MILALIX
                         string _notes = txtNotes.Text;
                         decimal _cashbackbalance = Convert.ToDecimal(txtAdjustValue.Text.ToString().Trim());
 
-                        iCRM_SendCashBackTransaction(_cbid, CID, Mobile, _transid, _transType, _cashbackbalance, Convert.ToDecimal(CashBackRate), Convert.ToString(_businessdate), _transstatus, Convert.ToString(cmbBranches.SelectedValue), _notes);
+                        iCRM_SendCashBackTransaction(_cbid, CID, Mobile, _transid, _transType, _cashbackbalance, Convert.ToDecimal(CashBackRate), Convert.ToString(_businessdate), _transstatus, Convert.ToString(cmbBranches.Visible ? cmbBranches.SelectedValue : ObjUserBL.GetBranchIDbyName(BranchAlias, BranchAlias)), _notes);
 
                         decimal _total = Convert.ToDecimal(txtAdjustValue.Text.ToString()) + CashBackBalance;
 
@@ -984,7 +986,7 @@ namespace MILALIX
                         MySqlParameter[] MySqlParama = new MySqlParameter[] { new MySqlParameter("@ReferenceNo", virefno) , new MySqlParameter("@CID", CID),
                         new MySqlParameter("@Rate", Convert.ToDecimal(CashBackRate)),new MySqlParameter("@PreviousCashbackValue", CashBackBalance),
                         new MySqlParameter("@CashBackAdjAmount", Convert.ToDecimal(txtAdjustValue.Text.ToString().Trim())),new MySqlParameter("@CashBackBal", _total),new MySqlParameter("@PreviousPoint", (object)0),new MySqlParameter("@AdjustPoints", (object)0),
-                        new MySqlParameter("@TotalPoints", (object)0) ,new MySqlParameter("@CompaignType","CashBack"),new MySqlParameter("@Branch", cmbBranches.SelectedItem.Text) , new MySqlParameter("@Notes", txtNotes.Text) ,
+                        new MySqlParameter("@TotalPoints", (object)0) ,new MySqlParameter("@CompaignType","CashBack"),new MySqlParameter("@Branch", cmbBranches.Visible ? cmbBranches.SelectedItem.Text : Curr_BranchFullName) , new MySqlParameter("@Notes", txtNotes.Text) ,
                         new MySqlParameter("@CreatedBy", txtCreatedBy.Text.ToString().Trim()),new MySqlParameter("@CreatedDate", _businessdate) };
 
                         String Sqlselect = String.Format(SqlVal, Session["Branch_HQ"].ToString());
@@ -1036,7 +1038,7 @@ namespace MILALIX
 
 
                         //send api for pointadjustment add
-                        ICRM_LoyaltyPointsRedemptionTransaction(lpidval, virefno, virefno, cmbBranches.SelectedItem.Text, txtCID.Text.ToString().Trim(), 0, Convert.ToDouble(txtAdjustValue.Text.ToString().Trim()),
+                        ICRM_LoyaltyPointsRedemptionTransaction(lpidval, virefno, virefno, cmbBranches.Visible ? cmbBranches.SelectedItem.Text : Curr_BranchFullName, txtCID.Text.ToString().Trim(), 0, Convert.ToDouble(txtAdjustValue.Text.ToString().Trim()),
                              0, totalpoints, Convert.ToDecimal(lpratepoint), _transdate,
                              _DateofExpiry, _cashierid, _TransStatus);
 
@@ -1046,7 +1048,7 @@ namespace MILALIX
                         MySqlParameter[] MySqlParama = new MySqlParameter[] { new MySqlParameter("@ReferenceNo", virefno) , new MySqlParameter("@CID", txtCID.Text.ToString().Trim()),
                         new MySqlParameter("@Rate", Convert.ToDecimal(lpratepoint)),new MySqlParameter("@PreviousCashbackValue", (object)0),
                         new MySqlParameter("@CashBackAdjAmount", (object)0),new MySqlParameter("@CashBackBal", (object)0),new MySqlParameter("@PreviousPoint",  Convert.ToDouble(txtCurrentValue.Text.ToString().Trim())),new MySqlParameter("@AdjustPoints", Convert.ToDouble(txtAdjustValue.Text.ToString().Trim())),
-                        new MySqlParameter("@TotalPoints", totalpoints) ,new MySqlParameter("@CompaignType","Points"),new MySqlParameter("@Branch", cmbBranches.SelectedItem.Text) , new MySqlParameter("@Notes", txtNotes.Text) ,
+                        new MySqlParameter("@TotalPoints", totalpoints) ,new MySqlParameter("@CompaignType","Points"),new MySqlParameter("@Branch", cmbBranches.Visible ? cmbBranches.SelectedItem.Text : Curr_BranchFullName) , new MySqlParameter("@Notes", txtNotes.Text) ,
                         new MySqlParameter("@CreatedBy", txtCreatedBy.Text.ToString().Trim()),new MySqlParameter("@CreatedDate", _transdate) };
 
                         String Sqlselect = String.Format(SqlVal, Session["Branch_HQ"].ToString());

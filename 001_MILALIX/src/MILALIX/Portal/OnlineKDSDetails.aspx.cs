@@ -189,6 +189,31 @@ namespace MILALIX
                             Response.Write("<script language='javascript'>alert('No Access To download.')</script>");
                         }
                     }
+
+                    // the order of the link, on the user's own branch
+                    if (Request.QueryString["Transid"] != null)
+                    {
+                        TransID = long.Parse(Decrypt_QueryString(Request.QueryString["Transid"]).ToString().Trim()).ToString();
+                        hidTransid.Value = TransID;
+                        BranchDB = cd_BranchAlias;
+
+                        if (!IsPostBack)
+                        {
+                            Dt = ObjMain.GetData_DT("select T.Transid,T.Userid,T.TransNo,TD.ItemID, TD.Name,TD.InventoryDesc,T.TransStatus,T.TransDate,TP.Paydate,TD.Qty,TD.Price, TD.Amount,T.Subtotal ,TD.TaxableAmount,(T.TaxAmount1+T.Taxamount2+T.Taxamount3+T.TaxAmount4+T.TaxAmount5+T.TaxAmount6) AS Tax  ,TP.PaymentType,TP.PaymentAmount from  " + BranchDB + ".trans As T  join " + BranchDB + ".transdetail AS TD ON T.Transid=TD.Transid  join " + BranchDB + ".transpayment as TP  On T.Transid= TP.Transid  where T.Transid=" + TransID + "; ");
+                            dtOLOrderView.DataSource = Dt;
+                            dtOLOrderView.DataBind();
+
+                            DtRead = ObjMain.GetData_DT("select T.Transid,T.TransNo,T.Userid, DATE_FORMAT(T.Transdate,'%d-%m-%Y') as Transdate,T.Subtotal,T.Taxamount1,T.Taxamount2 ,T.Taxamount3,T.Taxamount4,T.Taxamount5,T.Total,T.discAmount, DATE_FORMAT(TP.Paydate,'%d-%m-%Y') as Paydate,TP.PaymentType from  " + BranchDB + ".trans AS T Join " + BranchDB + ".transpayment as TP   ON T.Transid=TP.Transid where T.transid=" + TransID + ";");
+                            lblHTransNO.Text = DtRead.Rows[0]["TransNo"].ToString();
+                            lblOrderDate.Text = DtRead.Rows[0]["Transdate"].ToString();
+                            lblPaymentType.Text = DtRead.Rows[0]["PaymentType"].ToString();
+                            lblPaymentDate.Text = DtRead.Rows[0]["Paydate"].ToString();
+                            hidUserid.Value = DtRead.Rows[0]["Userid"].ToString();
+                            ReadUserData();
+
+                            S = ObjMain.ExecuteNonQuery("delete from " + BranchDB + ".olkdsnotification where Status=0 and TransID=" + TransID + " ;");
+                        }
+                    }
                 }
             }
 
@@ -485,8 +510,8 @@ namespace MILALIX
                 ScriptManager.RegisterStartupScript(this.Page, Page.GetType(), "err_msg", "alert(' No Write Access !');", true);
                 return;
             }
-            BranchFullName = cmbBranches.SelectedItem.Text;
-            Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
+            BranchFullName = cmbBranches.SelectedItem?.Text;
+            Cmb_BranchName = cmbBranches.Visible ? ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName) : Session["Branch_HQ"].ToString();
             long TransIdValue;
             long.TryParse(hidTransid.Value, out TransIdValue);
             var cCmdText = " Select  OlStatus from " + Cmb_BranchName + ".Trans  where Transid=" + TransIdValue.ToString() + "  ";
@@ -519,8 +544,8 @@ namespace MILALIX
                 ScriptManager.RegisterStartupScript(this.Page, Page.GetType(), "err_msg", "alert(' No Write Access !');", true);
                 return;
             }
-            BranchFullName = cmbBranches.SelectedItem.Text;
-            Cmb_BranchName = ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName);
+            BranchFullName = cmbBranches.SelectedItem?.Text;
+            Cmb_BranchName = cmbBranches.Visible ? ObjUserBL.GetBranchRealValue(Session["Branch_HQ"].ToString(), Session["UserId"].ToString(), BranchFullName) : Session["Branch_HQ"].ToString();
             long TransIdValue;
             long.TryParse(hidTransid.Value, out TransIdValue);
             var cCmdText = " Select  OlStatus from " + Cmb_BranchName + ".Trans  where Transid=" + TransIdValue.ToString() + "  ";
