@@ -151,8 +151,24 @@ public class SalesTests
                 Assert.Contains("Transaction  Completed !", single.Html);
                 Assert.Equal("Prepared", Db.Scalar("SELECT OLStatus FROM milalixoutlet1.trans WHERE TransID = 700011"));
             }
+
+            // with an order waiting, picking the branch in the list plays the order sound in the browser (the user last
+            // worked on a branch the list does not offer, so the list starts on "Select Branch")
+            Db.Execute("INSERT INTO milalixoutlet1.olkdsnotification (TransID, Status) VALUES (700013, 0)");
+            Db.Execute("INSERT INTO milalixhq.branches (BranchID, BranchName, BranchFullName, DataPath, BranchPrefix, Active, UpdateBranch) VALUES (9, 'milalixoutlet9', 'MILALIX OUTLET 9', 'milalixoutlet9', 'OL9', 1, 1)");
+            Db.Execute("INSERT INTO portaldb.subcompmaster (cm_id, cd_Branchid, userid, Multi_Access) VALUES (1, 9, 1, 'Y')");
+            Db.Execute("UPDATE portaldb.usermaster SET ActiveValue='milalixoutlet9' WHERE UserName='superadmin'");
+            site.Get("OnlineKDS.aspx");
+            site.PostBack("OnlineKDS.aspx", new Dictionary<string, string> { ["cmbBranches"] = "2" }, null, site.Name("cmbBranches"));
+            Assert.Contains("new Audio('IMG/Sample.wav').play();", site.Html);
         }
-        finally { Db.Execute("UPDATE milalixoutlet1.trans SET OLStatus = NULL WHERE TransID BETWEEN 700011 AND 700013"); }
+        finally
+        {
+            Db.Execute("UPDATE milalixoutlet1.trans SET OLStatus = NULL WHERE TransID BETWEEN 700011 AND 700013");
+            Db.Execute("DELETE FROM milalixoutlet1.olkdsnotification WHERE TransID = 700013");
+            Db.Execute("DELETE FROM milalixhq.branches WHERE BranchID = 9");
+            Db.Execute("DELETE FROM portaldb.subcompmaster WHERE cd_Branchid = 9");
+        }
     }
 
     [Fact]

@@ -712,8 +712,7 @@ namespace MILALIX
                     dvOrderCnt.Visible = true;
                     lblOrderCnt.Text = OrderCnt;
 
-                    SoundPlayer player = new SoundPlayer(@"D:\DevUser\Developement\MILALIX\MILALIX\IMG\Sample.wav");
-                    player.Play();
+                    ClientScript.RegisterStartupScript(GetType(), "OrderSound", "new Audio('IMG/Sample.wav').play();", true);
                 }
 
                 else
