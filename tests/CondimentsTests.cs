@@ -104,6 +104,13 @@ public class CondimentsTests
             Assert.Contains("Test Pearls", site.Html);
             string id = Db.Scalar($"SELECT CondimentID FROM {Outlet}.condiment WHERE CondimentName='Test Pearls'").ToString();
             Assert.Equal(new byte[] { 1, 2, 3 }, http.GetByteArrayAsync(Db.Scalar($"SELECT ImagePath FROM {Outlet}.condiment WHERE CondimentID={id}").ToString()).Result);
+            // its kitchen printers: printer 17 ticked shows its own name, and hidden printer 18 stays hidden
+            Db.Execute($"UPDATE {Outlet}.condiment SET KitchenFlag='0010000000000000000' WHERE CondimentID={id}");
+            Db.Execute($"UPDATE {Outlet}.printerlable SET Visible=IF(id=2, 0, 1) WHERE id IN (2, 3)");
+            int pearls = Regex.Matches(site.Html, "_lblCondimentName\">([^<]*)<").Select(m => m.Groups[1].Value).ToList().IndexOf("Test Pearls");
+            site.PostBack("NewGroupCondiment.aspx", F("__EVENTARGUMENT", "ViewRow$" + pearls), eventTarget: "ctl00$ContentPlaceHolder1$grdCondimentList");
+            Assert.Contains("lblLPrinter17\">PRINTER 3<", site.Html);
+            Assert.DoesNotContain("lblLPrinter18", site.Html);
             // the next condiment, saved without choosing an image, keeps none
             site.PostBack("NewGroupCondiment.aspx", F("txtCondimentName", "Test Jelly", "txtCondimentDesc", "Jelly", "txtCondimentDefaultQTY", "1"), "btnAddCondiment");
             Assert.Contains("Test Jelly", site.Html);
@@ -123,6 +130,7 @@ public class CondimentsTests
             Db.Execute($"DELETE FROM {Outlet}.filedetails WHERE Module='Condiment' AND fileName IN ('test-pearls.png', 'test-pearls2.png', 'test-boba.png')");
             Db.Execute($"DELETE FROM {Outlet}.condiment WHERE CondimentName IN ('Test Pearls', 'Test Jelly', 'Test Boba')");
             Db.Execute($"DELETE FROM {Outlet}.condimentgroup WHERE CondimentGroupName='Test Toppings'");
+            Db.Execute($"UPDATE {Outlet}.printerlable SET Visible=IF(id=2, 1, 0) WHERE id IN (2, 3)");
         }
     }
 

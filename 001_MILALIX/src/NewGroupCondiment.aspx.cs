@@ -1520,7 +1520,7 @@ new MySqlParameter("@CondimentGroupDefaultQTY",CondimentGroupDefaultQTY),
             if (RPrintno17.Equals("1"))
             {
                 if (RP17.Equals("1"))
-                { chkRP17.Checked = true; chkRP17.Visible = true; lblLPrinter18.Visible = true; }
+                { chkRP17.Checked = true; chkRP17.Visible = true; lblLPrinter17.Visible = true; }
                 else { chkRP17.Checked = false; chkRP17.Visible = true; lblLPrinter17.Visible = true; }
             }
             else

@@ -830,7 +830,7 @@ namespace CLS_BL
             {
                 ObjLog.Write(ex);
             }
-            return int.Parse(strcdr);
+            return string.IsNullOrEmpty(strcdr) ? 0 : int.Parse(strcdr);
         }
 
         #endregion
