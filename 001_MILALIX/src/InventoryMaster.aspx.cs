@@ -384,16 +384,11 @@ namespace MILALIX
         }
 
 
-        private static string QuoteIdentifier(string name)
-        {
-            return "`" + (name ?? string.Empty).Replace("`", "``") + "`";
-        }
-
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static int SaveImagetoS3(string branchalias,string Barcode, string data)
         {
             if (!BL_USER.IsSignedIn()) return 0;
-            branchalias = QuoteIdentifier(branchalias);
+            branchalias = BL_USER.QuoteIdent(branchalias);
                     DataTable DtJsonResult = new DataTable();
             MYSQLDB ObjMain = new MYSQLDB();
             string FileID = string.Empty;

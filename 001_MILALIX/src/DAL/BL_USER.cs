@@ -27,9 +27,10 @@ namespace CLS_BL
                 && Convert.ToString(System.Web.HttpContext.Current.Session["Write_Acess"]) != "N";
         }
 
-        private static string QuoteIdent(string name)
+        // A database name quoted for SQL, its backticks doubled (also for page methods that take the name from the browser).
+        public static string QuoteIdent(string name)
         {
-            return "`" + name.Replace("`", "``") + "`";
+            return "`" + (name ?? string.Empty).Replace("`", "``") + "`";
         }
 
         /// <summary>

@@ -1156,11 +1156,6 @@ namespace MILALIX
         }
 
 
-        private static string QuoteIdentifier(string name)
-        {
-            return "`" + (name ?? string.Empty).Replace("`", "``") + "`";
-        }
-
         [System.Web.Services.WebMethod(EnableSession = true)]
         public static string GetReportHeader(string DB, string TransferID)
         {
@@ -1172,7 +1167,7 @@ namespace MILALIX
 
 
             string sTransferreport = "Select * from  {0}.transferstock where transferid =@transferid";
-            string sTransreport = string.Format(sTransferreport, QuoteIdentifier(DB));
+            string sTransreport = string.Format(sTransferreport, BL_USER.QuoteIdent(DB));
             MySqlParameter[] MPar = { new MySqlParameter("@transferid", TransferID) };
             dt = ObjMain.NewGetData_DT(sTransreport, MPar);
 
@@ -1194,7 +1189,7 @@ namespace MILALIX
             string sTransferreport = "Select A.Barcode,InventoryName,Description,Unit,PackQuantity from {0}.transferstockdetail A " +
                  " join {0}.Inventory B on A.InventoryID = B.InventoryID where transferid = @transferid; ";
 
-            string sTransreport = string.Format(sTransferreport, QuoteIdentifier(DB));
+            string sTransreport = string.Format(sTransferreport, BL_USER.QuoteIdent(DB));
 
             MySqlParameter[] MPar = { new MySqlParameter("@transferid", TransferID) };
             dt = ObjMain.NewGetData_DT(sTransreport, MPar);
@@ -1218,7 +1213,7 @@ namespace MILALIX
 
 
             string sBranchfull = "Select * from {0}.branches where branchid = @BranchID";
-            string sBranchName = string.Format(sBranchfull, QuoteIdentifier(DB));
+            string sBranchName = string.Format(sBranchfull, BL_USER.QuoteIdent(DB));
             MySqlParameter[] MPar = { new MySqlParameter("@BranchID", BranchID) };
             dt = ObjMain.NewGetData_DT(sBranchName, MPar);
 
